@@ -1,0 +1,11 @@
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace ASP
+{
+    public partial class Site_Mobile : System.Web.UI.MasterPage
+    {
+
+    }
+}

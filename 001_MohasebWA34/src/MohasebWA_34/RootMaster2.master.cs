@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Microsoft.AspNet.Identity;
+using Microsoft.AspNet.Identity.Owin;
+using Microsoft.Owin.Security;
+using mohaseb;
+
+public class RootMaster2 : System.Web.UI.MasterPage
+{
+    protected System.Web.UI.HtmlControls.HtmlGenericControl Body;
+    protected System.Web.UI.HtmlControls.HtmlForm form1;
+    protected DevExpress.Web.ASPxSplitter ASPxSplitter1;
+    protected DevExpress.Web.SplitterContentControl SplitterContentControl1;
+    protected System.Web.UI.HtmlControls.HtmlAnchor TitleLink;
+    protected System.Web.UI.WebControls.LoginView HeadLoginView;
+    protected DevExpress.Web.SplitterContentControl SplitterContentControl3;
+    protected System.Web.UI.WebControls.ContentPlaceHolder Content;
+    protected System.Web.UI.WebControls.XmlDataSource XmlDataSourceHeader;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+        if (!IsPostBack)
+        {
+        }
+    }
+    public static string get_app_ver()
+    {
+
+        string sql = "select ver from app_notif where action_type=1 order by id desc limit 1";
+        DB.fun f = ControlBase.define_db2();
+        return f.excute_query(sql);
+
+    }
+
+    protected void HeadLoginStatus_LoggingOut(object sender, LoginCancelEventArgs e)
+    {
+        Context.GetOwinContext().Authentication.SignOut(DefaultAuthenticationTypes.ApplicationCookie);
+    }
+
+    protected void ASPxMenu1_ItemClick(object source, DevExpress.Web.MenuItemEventArgs e)
+    {
+
+    }
+
+    protected void ASPxMenu1_ItemDataBound(object source, DevExpress.Web.MenuItemEventArgs e)
+    {
+        if (e.Item.Name == "1")
+        {
+            e.Item.NavigateUrl = "pages/add_bill.aspx?t=1&id=0";
+        }
+        else if (e.Item.Name == "2")
+        {
+            e.Item.NavigateUrl = "pages/add_bill.aspx?t=2&id=0";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using DB;
+
+public partial class userControls_logs : System.Web.UI.UserControl
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -12,7 +12,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Npgsql;
 public class userControls_account_tree2 : mohaseb.ControlBase
 {
     protected BootstrapComboBox ASPxComboBox1;

@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.IO;
 using RestSharp;
 using System.Collections;
-using Npgsql;
 using System.Net.NetworkInformation;
 using QRCoder;
 using System.Drawing;
@@ -18,13 +17,10 @@ using System.Text;
 using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.AspNet.Identity.EntityFramework;
-using Mono.Security.X509;
-using Mono.Security;
 using System.Net.Mime;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography.Pkcs;
 using Newtonsoft.Json;
-using Microsoft.Owin.Security.Cookies;
 using DevExpress.XtraPrinting;
 using DevExpress.Web;
 using DevExpress.XtraPrintingLinks;
@@ -1475,7 +1471,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
         }
        
 
-        public static void WriteResponse(HttpResponse response, byte[] filearray, string type, string filename_)
+        public static void WriteResponse(System.Web.HttpResponse response, byte[] filearray, string type, string filename_)
         {
             response.ClearContent();
             response.Buffer = true;

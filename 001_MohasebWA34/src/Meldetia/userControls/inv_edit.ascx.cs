@@ -2,7 +2,6 @@ using DevExpress.Data.Helpers;
 using DevExpress.Web;
 using DevExpress.Web.Bootstrap;
 using DevExpress.Web.Data;
-using MohasebMVCApp.code;
 using mohaseb;
 using System;
 using System.Collections.Generic;

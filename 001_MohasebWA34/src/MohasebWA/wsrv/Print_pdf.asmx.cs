@@ -1,4 +1,3 @@
-using MohasebWA.wsrv.DBISAM.Model;
 using QRCoder;
 using RestSharp;
 using System;
@@ -13,7 +12,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Web;
-using System.Web.Http;
 using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -116,7 +114,7 @@ namespace MohasebWA.wsrv
                 return null;
 
             float border_w = .1f;
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -167,7 +165,7 @@ namespace MohasebWA.wsrv
                 using (MemoryStream mm = new MemoryStream(png_bytes))
                 {
                     System.Drawing.Image im = System.Drawing.Image.FromStream(mm);
-                    paper_gif = iTextSharp.text.Image.GetInstance(im, bkcolor, false);
+                    paper_gif = pdf_image(im, bkcolor);
                 }
                 paper_gif.ScaleToFit(150f, 75f);
                 PdfPCell cell_logo = new PdfPCell(paper_gif)
@@ -194,7 +192,7 @@ namespace MohasebWA.wsrv
                 iTextSharp.text.Image paper_gif = null;
                 Bitmap im = new Bitmap(1, 1);
                 im.SetPixel(0, 0, System.Drawing.Color.White);
-                paper_gif = iTextSharp.text.Image.GetInstance(im, bkcolor, false);
+                paper_gif = pdf_image(im, bkcolor);
                 paper_gif.ScaleToFit(90f, 45f);
                 PdfPCell cell_logo = new PdfPCell(paper_gif)
                 {
@@ -673,14 +671,14 @@ and a.item_id=b.id and a.unit_id=c.id
             float border_w = .1f;
             float pads_ = 5;
             Font title_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 12, 1); // 1 , bold
-            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.BLUE); // blue
+            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.Blue); // blue
 
             Font col_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 8, 1); // 1 , bold
             Font value_f = FontFactory.GetFont("Arial", 8, 0);
             Font value_f1 = FontFactory.GetFont("Arial", 8, 0,
               new BaseColor(0, 0, 255));
 
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -794,7 +792,7 @@ and a.item_id=b.id and a.unit_id=c.id
                 }
             }
 
-            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
             {
                 set_cell_stype_1(ccl, border_w, border_color, pads_, bkcolor);
 
@@ -853,7 +851,7 @@ and a.item_id=b.id and a.unit_id=c.id
                 }
 
 
-                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                 {
                     set_cell_stype_1(ccl, border_w, border_color, pads_, null);
 
@@ -1144,7 +1142,7 @@ and a.item_id=b.id and a.unit_id=c.id
                     empty_cells(itemTable, 3);
                     Image qr_gif = null;
 
-                    qr_gif = iTextSharp.text.Image.GetInstance(qrCodeImage, bkcolor, false);
+                    qr_gif = pdf_image(qrCodeImage, bkcolor);
                     qr_gif.ScaleToFit(100f, 100f);
                     PdfPCell cell_logo = new PdfPCell(qr_gif)
                     {
@@ -1386,7 +1384,7 @@ and a.p_id={2}
 
             float border_w = .1f;
             float pads_ = 5;
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -1430,7 +1428,7 @@ and a.p_id={2}
             itemTable.AddCell(cell_th4);
 
 
-            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
             { 
                 set_cell_stype_1(ccl, border_w, border_color, pads_, bkcolor);
 
@@ -1460,7 +1458,7 @@ and a.p_id={2}
                 itemTable.AddCell(cell);
 
 
-                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                 {
                     set_cell_stype_1(ccl, border_w, border_color, pads_, null);
 
@@ -1480,14 +1478,14 @@ and a.p_id={2}
             float border_w = .1f;
             float pads_ = 5;
             Font title_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 12, 1); // 1 , bold
-            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.BLUE); // blue
+            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.Blue); // blue
 
             Font col_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 8, 1); // 1 , bold
             Font value_f = FontFactory.GetFont("Arial", 8, 0);
             Font value_f1 = FontFactory.GetFont("Arial", 8, 0,
               new BaseColor(0, 0, 255));
 
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -1542,7 +1540,7 @@ and a.p_id={2}
                 }
 
 
-                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                 {
                     set_cell_stype_1(ccl, border_w, border_color, pads_, null);
 
@@ -1587,14 +1585,14 @@ get_cc_account_det({0}, {1}, '{2}', '{3}') a;", sql_num(p_cus_id), sql_num(comp_
             float border_w = .1f;
             float pads_ = 0;
             Font title_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 12, 1); // 1 , bold
-            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.BLUE); // blue
+            Font title_f2 = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 14, Font.NORMAL, BaseColor.Blue); // blue
 
             Font col_f = FontFactory.GetFont("Arial", BaseFont.IDENTITY_H, 8, 1); // 1 , bold
             Font value_f = FontFactory.GetFont("Arial", 8, 0);
             Font value_f1 = FontFactory.GetFont("Arial", 8, 0,
               new BaseColor(0, 0, 255));
 
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -1681,7 +1679,7 @@ get_cc_account_det({0}, {1}, '{2}', '{3}') a;", sql_num(p_cus_id), sql_num(comp_
                     cell_th7.HorizontalAlignment = 1;
 
                     itemTable.AddCell(cell_th7);
-                    foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                    foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                     {
                         set_cell_stype_1(ccl, border_w, border_color, pads_, bkcolor);
 
@@ -1724,7 +1722,7 @@ get_cc_account_det({0}, {1}, '{2}', '{3}') a;", sql_num(p_cus_id), sql_num(comp_
                             itemTable.AddCell(cell2);
                             
 
-                            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                             {
                                 set_cell_stype_1(ccl, border_w, border_color, pads_, null);
 
@@ -1810,7 +1808,7 @@ and a.p_id={2}
 
             float border_w = .1f;
             float pads_ = 5;
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
@@ -1860,7 +1858,7 @@ and a.p_id={2}
 
 
 
-            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+            foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
             { 
                 set_cell_stype_1(ccl, border_w, border_color, pads_, bkcolor);
 
@@ -1896,7 +1894,7 @@ and a.p_id={2}
                 itemTable.AddCell(cell);
 
 
-                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.getLastCompletedRowIndex()).GetCells())
+                foreach (PdfPCell ccl in itemTable.GetRow(itemTable.Rows.Count - 1).GetCells())
                 {
                     set_cell_stype_1(ccl, border_w, border_color, pads_, null);
 
@@ -1938,6 +1936,28 @@ and a.p_id={2}
                 cell.BackgroundColor = bk_color;
             }
         }
+        // iTextSharp 5's Image.GetInstance(System.Drawing.Image, BaseColor, false), which iTextSharp.LGPLv2.Core only offers for
+        // SkiaSharp bitmaps: an RGB image in which every pixel with alpha below 250 takes the given colour.
+        private static Image pdf_image(System.Drawing.Image image, BaseColor color)
+        {
+            Bitmap bm = (Bitmap)image;
+            int w = bm.Width;
+            int h = bm.Height;
+            byte[] pixels = new byte[w * h * 3];
+            int index = 0;
+            for (int j = 0; j < h; j++)
+            {
+                for (int i = 0; i < w; i++)
+                {
+                    int argb = bm.GetPixel(i, j).ToArgb();
+                    bool clear = ((argb >> 24) & 0xff) < 250;
+                    pixels[index++] = (byte)(clear ? color.R : (argb >> 16) & 0xff);
+                    pixels[index++] = (byte)(clear ? color.G : (argb >> 8) & 0xff);
+                    pixels[index++] = (byte)(clear ? color.B : argb & 0xff);
+                }
+            }
+            return Image.GetInstance(w, h, 3, 8, pixels);
+        }
 
         //
         public string get_param(Dictionary<string, string> dictionary, string key_name)
@@ -1970,7 +1990,7 @@ and a.p_id={2}
             PdfPTable temp_cell_bill_hdr = print_bill_header(tr_id, comp_id, user_id, offer_flag, ext_params, out dt_bill_hdr);
             doc.Add(temp_cell_h);
 
-            temp_cell_bill_hdr.PaddingTop = 10;
+            temp_cell_bill_hdr.SpacingBefore = 10;
             doc.Add(temp_cell_bill_hdr);
             PdfPTable temp_cell_bill_details = print_bill_details(tr_id, offer_flag, ext_params, dt_bill_hdr);
             doc.Add(temp_cell_bill_details);
@@ -2024,7 +2044,7 @@ and a.p_id={2}
             PdfPTable temp_cell_bill_hdr = print_doc_header(tr_id, comp_id, user_id, bill_id, out dt);
             doc.Add(temp_cell_h);
 
-            temp_cell_bill_hdr.PaddingTop = 10;
+            temp_cell_bill_hdr.SpacingBefore = 10;
             doc.Add(temp_cell_bill_hdr);
             PdfPTable temp_cell_bill_details =null;
 
@@ -2116,7 +2136,7 @@ and a.p_id={2}
             PdfWriter writer1 = PdfWriter.GetInstance(doc, PDFData);
             writer1.RunDirection = PdfWriter.RUN_DIRECTION_RTL;
 
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             Rectangle documentRectangle = writer1.PageSize;
             doc.Open();
@@ -2144,7 +2164,7 @@ and a.p_id={2}
             }
             PdfPTable temp_cell_bill_hdr = print_doc_header(cus_id, comp_id, cus_id, "0", out dt, sub_title);
             doc.Add(temp_cell_h);
-            temp_cell_bill_hdr.PaddingTop = 10;
+            temp_cell_bill_hdr.SpacingBefore = 10;
             doc.Add(temp_cell_bill_hdr);
 
             PdfPTable temp_cell_bill_details = 
@@ -2197,14 +2217,14 @@ and a.p_id={2}
             writer1.RunDirection = PdfWriter.RUN_DIRECTION_RTL;
             Font title_f = FontFactory.GetFont("Arial",12, 1);
             // 1 , bold
-            Font title_f2 = FontFactory.GetFont("Arial",14, Font.NORMAL, BaseColor.BLUE); // blue
+            Font title_f2 = FontFactory.GetFont("Arial",14, Font.NORMAL, BaseColor.Blue); // blue
 
             Font col_f = FontFactory.GetFont("Arial", 8, 1); // 1 , bold
             Font value_f = FontFactory.GetFont("Arial",8, 0);
             Font value_f1 = FontFactory.GetFont("Arial",8, 0,
                          new BaseColor(0, 0, 255));
 
-            BaseColor bkcolor = WebColors.GetRGBColor("#EEEEEE");
+            BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
             Rectangle documentRectangle = writer1.PageSize;
 

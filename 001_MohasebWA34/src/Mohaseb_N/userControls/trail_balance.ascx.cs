@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using System.Web.Http;
 using DevExpress.Web;
 using DevExpress.Web.Bootstrap;
 using DevExpress.Web.Internal;

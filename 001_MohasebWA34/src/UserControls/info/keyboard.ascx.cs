@@ -4,8 +4,6 @@ namespace MohasebWA {
 	using System.Web;
 	using System.Web.UI;
 	using DevExpress.Web;
-	using MohasebWA.include.libmmdbinpr;
-	using MohasebWA.include;
 	using DevExpress.Web.Bootstrap;
 
 	public class userControls_info_keyboard : mohaseb.ControlBase {

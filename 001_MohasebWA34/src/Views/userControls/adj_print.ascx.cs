@@ -18,7 +18,6 @@ using System.Drawing.Printing;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using QRCoder;
-using Mono.Security.X509;
 using Microsoft.Win32;
 using static QRCoder.PayloadGenerator;
 

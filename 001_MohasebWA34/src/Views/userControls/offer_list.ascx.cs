@@ -26,7 +26,6 @@ using System.Security.Cryptography;
 
 using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
-using System.Web.Http;
 
 
 

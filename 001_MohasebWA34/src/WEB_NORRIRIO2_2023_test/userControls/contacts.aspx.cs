@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web;
-using System.Web.Data;
 using DB;
 using System.Security.Cryptography;
 using mohaseb;

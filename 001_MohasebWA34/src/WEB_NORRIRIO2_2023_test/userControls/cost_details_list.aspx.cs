@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web;
-using System.Web.Data;
 using System.Data;
 using DevExpress.Data;
 using DB;

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web;
-using System.Web.Data;
 using DB;
 using mohaseb;
 
@@ -184,7 +183,7 @@ and comp_id={2} and id not in (select cc_cus_id from cc_transactions)
                 and id not in (select cc_t_cus_id from cc_transactions) 
                 and id not in (select cus_id from bills)
 ", e.Keys["id"], e.Keys["id_no"] ,Session["comp_id"]);
-        int insertResult = f.ExecuteTransaction(q);
+        int insertResult = f.ExecuteTransaction(new string[] { q });
         if (insertResult > 0)
         {
             e.Cancel = true;

@@ -6,13 +6,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using System.Web.UI.DataVisualization.Charting;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using DevExpress.Web;
 using DevExpress.Web.Data;
 using mohaseb;
-using Npgsql;
 
 public partial class userControls_balance_sheet {
     

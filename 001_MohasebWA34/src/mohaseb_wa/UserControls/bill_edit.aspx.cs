@@ -577,7 +577,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     {
         DB.fun f = define_db();
 
-        CustomUserManager manager = this.Context.GetOwinContext().GetUserManager<CustomUserManager>();
+        Mohaseb.ApplicationUserManager manager = this.Context.GetOwinContext().GetUserManager<Mohaseb.ApplicationUserManager>();
         if (comp_id == null)
         {
             return;

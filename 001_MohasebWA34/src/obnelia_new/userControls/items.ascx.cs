@@ -290,7 +290,7 @@ public partial class userControls_items : mohaseb.ControlBase
 
             float cell_padding = float.Parse(ConfigurationManager.AppSettings["a4_cell_padding"]);
 
-            iTextSharp.text.Image img = barcode128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.BLACK, iTextSharp.text.BaseColor.BLACK);
+            iTextSharp.text.Image img = barcode128.CreateImageWithBarcode(cb, iTextSharp.text.BaseColor.Black, iTextSharp.text.BaseColor.Black);
             img.ScaleToFit(PageSize.A4.Width / cnt_per_row - cell_padding, PageSize.A4.Height / (2 * (cnt_all / cnt_per_row)) - cell_padding * 2);
 
             string barcodetext =
@@ -300,7 +300,7 @@ public partial class userControls_items : mohaseb.ControlBase
 
             string fontpath = Server.MapPath("~/Content/times.ttf");
             BaseFont bfont = BaseFont.CreateFont(fontpath, BaseFont.IDENTITY_H, BaseFont.EMBEDDED);
-            var font = new Font(bfont, float.Parse(ConfigurationManager.AppSettings["a4_font_size"]), iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
+            var font = new Font(bfont, float.Parse(ConfigurationManager.AppSettings["a4_font_size"]), iTextSharp.text.Font.NORMAL, BaseColor.Black);
 
             iTextSharp.text.pdf.PdfPTable ptable = new iTextSharp.text.pdf.PdfPTable(4);
             ptable.RunDirection = PdfWriter.RUN_DIRECTION_RTL;
@@ -389,8 +389,8 @@ public partial class userControls_items : mohaseb.ControlBase
             System.Drawing.Bitmap w = new System.Drawing.Bitmap((int)cell_w, (int)cell_h);
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(w);
             g.Clear(System.Drawing.Color.White);
-            System.Drawing.Bitmap img2 = new System.Drawing.Bitmap(barcode128.CreateDrawingImage(System.Drawing.Color.Black, System.Drawing.Color.White));
-            iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(img2, System.Drawing.Imaging.ImageFormat.Png);
+            System.Drawing.Bitmap img2 = new System.Drawing.Bitmap(new MemoryStream(barcode128.CreateDrawingImage(System.Drawing.Color.Black, System.Drawing.Color.White).Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray()));
+            iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(barcode128.CreateDrawingImage(System.Drawing.Color.Black, System.Drawing.Color.White), SkiaSharp.SKEncodedImageFormat.Png, 100);
 
             g.DrawImage(img2, 0, 0, cell_w, (int)(cell_h * 0.4f));
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, (int)(cell_h * 0.4f), (int)cell_w, (int)(cell_h * 0.6f));

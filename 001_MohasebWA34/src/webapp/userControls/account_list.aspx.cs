@@ -8,9 +8,7 @@ using DevExpress.XtraRichEdit.Layout;
 using System;
 using System.Linq;
 using System.Runtime.Remoting.Contexts;
-using System.Transactions;
 using System.Web;
-using System.Web.Http.Results;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.WebSockets;
@@ -181,7 +179,7 @@ and comp_id={2} and id not in (select cus_id from transactions)
                 and id not in (select cus_id from bills)
 ",Convert.ToInt64(e.Keys["id"]),Convert.ToInt64(e.Keys["id_no"]), Session["comp_id"]);
 
-        int result = db.ExecuteTransaction(sql);
+        int result = db.ExecuteTransaction(new string[] { sql });
         if (result > 0)
         {
           e.Cancel = true;

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Web.UI.HtmlControls;
 using DevExpress.Web.Bootstrap;
 using DevExpress.Web.Rendering;
-using System.Activities.Expressions;
 
 public partial class userControls_account_tree : mohaseb.ControlBase
 {

@@ -1,15 +1,6 @@
 using DevExpress.Web;
 using DevExpress.Web.Bootstrap;
 using DevExpress.Web.Data;
-using mohaseb.Classes.Entity.Account_Tree;
-using mohaseb.Classes.Entity.Bill_Transaction2;
-using mohaseb.Classes.Entity.Branche;
-using mohaseb.Classes.Entity.Customer;
-using mohaseb.Classes.Entity.Invoice;
-using mohaseb.Services;
-using Mohaseb.Classes.Codes;
-using Mohaseb.Classes.Entity.BillTransaction;
-using Mohaseb.Classes.Entity.Invoice;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -157,7 +157,7 @@ public partial class userControls_transactions_opening : ControlBase
     {
 
         DB.fun db = define_db();
-        var userManager = Context.GetOwinContext().GetUserManager<CustomUserManager>();
+        var userManager = Context.GetOwinContext().GetUserManager<Mohaseb.ApplicationUserManager>();
         if (comp_id == null) return;
         String query = string.Format(sql_search, comp_id);
         DataTable data = db.Get_Data(query);

@@ -625,7 +625,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
         DB.fun db = define_db();
 
 
-        CustomUserManager userManager = HttpContext.Current.GetOwinContext().GetUserManager<CustomUserManager>();
+        Mohaseb.ApplicationUserManager userManager = HttpContext.Current.GetOwinContext().GetUserManager<Mohaseb.ApplicationUserManager>();
 
         if (comp_id == null) return;
 

@@ -1,0 +1,5 @@
+public partial class userControls_upgrade_uc
+{
+    protected global::DevExpress.Web.ASPxLabel ASPxLabel_desc;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl urIframe;
+}

@@ -1,0 +1,4 @@
+public partial class userControls_user_setting
+{
+    protected global::DevExpress.Web.ASPxPageControl ASPxPageControl1;
+}

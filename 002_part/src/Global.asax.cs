@@ -8,7 +8,7 @@ using System.Web.Optimization;
 using System.Web.Routing;
 
 
-namespace ASP
+namespace Mohaseb
 {
     public class global_asax : System.Web.HttpApplication
     {

@@ -1,6 +1,8 @@
 // Stand-in for OWIN on System.Web (Microsoft.Owin, .Security, .Host.SystemWeb): only the members Mohaseb calls.
-// The OWIN context of a request lives in HttpContext.Items; signing out hands on to System.Web forms authentication.
+// The OWIN context of a request lives in HttpContext.Items; signing in and out hands on to System.Web forms
+// authentication, whose user name is the identity's NameIdentifier (the application's users.id).
 using System.Collections.Generic;
+using System.Security.Claims;
 using System.Web;
 using System.Web.Security;
 
@@ -42,13 +44,24 @@ namespace Microsoft.Owin.Security
         IDataProtector Create(params string[] purposes);
     }
 
+    public class AuthenticationProperties
+    {
+        public bool IsPersistent { get; set; }
+    }
+
     public interface IAuthenticationManager
     {
+        void SignIn(AuthenticationProperties properties, params ClaimsIdentity[] identities);
         void SignOut(params string[] authenticationTypes);
     }
 
     public class FormsAuthenticationManager : IAuthenticationManager
     {
+        public void SignIn(AuthenticationProperties properties, params ClaimsIdentity[] identities)
+        {
+            FormsAuthentication.SetAuthCookie(identities[0].FindFirst(ClaimTypes.NameIdentifier).Value, properties.IsPersistent);
+        }
+
         public void SignOut(params string[] authenticationTypes)
         {
             FormsAuthentication.SignOut();

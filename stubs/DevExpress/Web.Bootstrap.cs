@@ -30,6 +30,12 @@ namespace DevExpress.Web.Bootstrap
     public class BootstrapGridView : ASPxGridView
     {
         public new event BootstrapGridViewToolbarItemClickEventHandler ToolbarItemClick;
+
+        protected override void OnToolbarItemClick(GridToolbarItem item)
+        {
+            base.OnToolbarItemClick(item);
+            ToolbarItemClick?.Invoke(this, new BootstrapGridViewToolbarItemClickEventArgs(item));
+        }
         public event BootstrapGridViewContextMenuInitializeEventHandler ContextMenuInitialize;
     }
 

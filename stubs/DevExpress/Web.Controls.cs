@@ -1,17 +1,28 @@
 // Stand-in for DevExpress ASP.NET controls (base classes, containers, buttons, labels, hidden field, navigation, upload): only the members Mohaseb calls; see README.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
 using System.Web;
+using System.Web.Script.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace DevExpress.Web
 {
+    // Base of every control. Renders a div with the control's content and, after it, the client object
+    // (dx.init: ClientInstanceName, callback id, JSProperties, ClientSideEvents). Callbacks are ASP.NET client
+    // callbacks: the client posts the form with __CALLBACKID = UniqueID and __CALLBACKPARAM; the result is JSON
+    // {"html": the control rendered again, "cp": JSProperties, "redirect": RedirectOnCallback's url, "error": message}.
     [ParseChildren(true), PersistChildren(false)]
-    public class ASPxWebControl : WebControl
+    public class ASPxWebControl : WebControl, ICallbackEventHandler
     {
         internal const string RedirectUrlItemKey = "DevExpress.Web.RedirectOnCallback";
+        private static string clientScript;
+        private Exception callbackError;
 
         public ASPxWebControl() : base(HtmlTextWriterTag.Div) { }
 
@@ -34,6 +45,73 @@ namespace DevExpress.Web
             else
                 context.Response.Redirect(url);
         }
+
+        internal static readonly JavaScriptSerializer Json = new JavaScriptSerializer();
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (clientScript == null)
+                using (StreamReader r = new StreamReader(typeof(ASPxWebControl).Assembly.GetManifestResourceStream("DevExpress.dx.js")))
+                    clientScript = r.ReadToEnd();
+            Page.ClientScript.RegisterClientScriptBlock(typeof(ASPxWebControl), "dx", clientScript, true);
+            Page.ClientScript.GetPostBackEventReference(this, "");
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!ClientVisible) Style[HtmlTextWriterStyle.Display] = "none";
+            writer.AddAttribute("data-dx", GetType().Name);
+            base.AddAttributesToRender(writer);
+        }
+
+        public override void RenderEndTag(HtmlTextWriter writer)
+        {
+            base.RenderEndTag(writer);
+            writer.Write("<script>dx.init(\"" + ClientID + "\", \"" + ClientInstanceName + "\", \"" + UniqueID + "\", " + Json.Serialize(JSProperties) + ", {");
+            PropertyInfo events = GetType().GetProperty("ClientSideEvents");
+            object handlers = events?.GetValue(this);
+            if (handlers != null)
+                foreach (PropertyInfo h in handlers.GetType().GetProperties())
+                    if (h.GetValue(handlers) is string code && code.Length > 0)
+                        writer.Write(h.Name + ": " + code + ",");
+            writer.Write("});</script>");
+        }
+
+        internal string RenderToString()
+        {
+            using (StringWriter s = new StringWriter())
+            {
+                RenderControl(new HtmlTextWriter(s));
+                return s.ToString();
+            }
+        }
+
+        // a callback addressed to this control: the parameter as the client sent it
+        protected virtual void OnCallback(string parameter) { }
+
+        void ICallbackEventHandler.RaiseCallbackEvent(string eventArgument)
+        {
+            try
+            {
+                OnCallback(eventArgument ?? string.Empty);
+            }
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
+            {
+                callbackError = ex;
+                RaiseCallbackError(this, EventArgs.Empty);
+            }
+        }
+
+        string ICallbackEventHandler.GetCallbackResult()
+        {
+            Dictionary<string, object> result = new Dictionary<string, object>();
+            if (callbackError != null) result["error"] = callbackError.Message;
+            else result["html"] = RenderToString();
+            result["cp"] = JSProperties;
+            result["redirect"] = Context.Items[RedirectUrlItemKey];
+            return Json.Serialize(result);
+        }
     }
 
     public class ASPxDataWebControlBase : ASPxWebControl
@@ -41,6 +119,41 @@ namespace DevExpress.Web
         public virtual object DataSource { get; set; }
         public virtual string DataSourceID { get; set; }
         public event EventHandler DataBound;
+
+        public override void DataBind()
+        {
+            base.DataBind();
+            OnDataBound();
+        }
+
+        protected virtual void OnDataBound() => DataBound?.Invoke(this, EventArgs.Empty);
+
+        // the data source control named by DataSourceID, looked for from this control's naming container outwards
+        internal Control FindDataSourceControl()
+        {
+            if (string.IsNullOrEmpty(DataSourceID)) return null;
+            for (Control c = NamingContainer; c != null; c = c.NamingContainer)
+            {
+                Control found = c.FindControl(DataSourceID);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        // the rows of DataSource or DataSourceID as a DataView (DataTable, DataView or a data source control's select)
+        internal DataView SelectData() => ToDataView(DataSource ?? FindDataSourceControl());
+
+        internal static DataView ToDataView(object source)
+        {
+            if (source is IDataSource ds)
+            {
+                IEnumerable rows = null;
+                ds.GetView(string.Empty).Select(DataSourceSelectArguments.Empty, r => rows = r);
+                source = rows;
+            }
+            if (source is DataTable table) return table.DefaultView;
+            return source as DataView;
+        }
     }
 
     // Content of containers (callback panel, panel, popup, splitter pane, tab page, layout item): its children are
@@ -118,11 +231,21 @@ namespace DevExpress.Web
         public PopupControlClientSideEvents ClientSideEvents { get; } = new PopupControlClientSideEvents();
     }
 
+    // shown by the client script while a callback runs
     public class ASPxLoadingPanel : ASPxWebControl
     {
         public string Text { get; set; }
         public bool Modal { get; set; }
         public string ContainerElementID { get; set; }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            CssClass = "dx-loading";
+            Style[HtmlTextWriterStyle.Display] = "none";
+            base.AddAttributesToRender(writer);
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer) => writer.WriteEncodedText(Text ?? "جار التحميل…");
     }
 
     [ParseChildren(true)]
@@ -455,6 +578,9 @@ namespace DevExpress.Web
         public string CloseUp { get; set; }
     }
 
+    // A horizontal menu: its items come from the markup or, with DataSourceID, from a site map data source or an
+    // XmlDataSource (attributes Text, Name, NavigateUrl), bound when the control is initialised (ItemDataBound per item).
+    // An item holding a template shows it as its drop-down.
     public class ASPxMenu : ASPxDataWebControlBase
     {
         public ASPxMenu() { Items = new MenuItemCollection(); }
@@ -462,18 +588,102 @@ namespace DevExpress.Web
         public Orientation Orientation { get; set; } = Orientation.Horizontal;
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public MenuItemCollection Items { get; }
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(MenuItemTemplateContainer))]
+        public ITemplate ItemTemplate { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public MenuClientSideEvents ClientSideEvents { get; } = new MenuClientSideEvents();
         public event MenuItemEventHandler ItemClick;
         public event MenuItemEventHandler ItemDataBound;
+
+        private readonly Dictionary<MenuItem, MenuItemTemplateContainer> templates = new Dictionary<MenuItem, MenuItemTemplateContainer>();
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            Control source = FindDataSourceControl();
+            if (source is ASPxSiteMapDataSource siteMap)
+                foreach (SiteMapNode node in siteMap.GetNodes()) BindItem(new MenuItem(node.Title, node.Url) { NavigateUrl = node.Url });
+            else if (source is XmlDataSource xml)
+                foreach (System.Xml.XmlElement node in xml.GetXmlDocument().SelectNodes(string.IsNullOrEmpty(xml.XPath) ? "/*/*" : xml.XPath))
+                    BindItem(new MenuItem(node.GetAttribute("Text"), node.GetAttribute("Name")) { NavigateUrl = node.GetAttribute("NavigateUrl") });
+            foreach (MenuItem item in Items)
+            {
+                ITemplate template = item.Template ?? ItemTemplate;
+                if (template == null) continue;
+                MenuItemTemplateContainer container = new MenuItemTemplateContainer(item);
+                template.InstantiateIn(container);
+                Controls.Add(container);
+                container.DataBind();
+                templates[item] = container;
+            }
+        }
+
+        private void BindItem(MenuItem item)
+        {
+            Items.Add(item);
+            ItemDataBound?.Invoke(this, new MenuItemEventArgs(item));
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write("<ul class=\"nav\">");
+            foreach (MenuItem item in Items)
+            {
+                if (!item.Visible) continue;
+                templates.TryGetValue(item, out MenuItemTemplateContainer container);
+                writer.Write("<li class=\"nav-item dx-menu-item" + (item.Enabled ? "" : " disabled") + "\"" + (item.ClientVisible ? "" : " style=\"display:none\"") + ">");
+                writer.Write("<a class=\"nav-link" + (item.Enabled ? "" : " disabled") + "\" href=\"" + HttpUtility.HtmlAttributeEncode(item.Enabled && !string.IsNullOrEmpty(item.NavigateUrl) ? ResolveUrl(item.NavigateUrl) : "#") + "\">");
+                writer.WriteEncodedText(item.Text ?? string.Empty);
+                writer.Write("</a>");
+                if (item.Enabled && container != null)
+                {
+                    writer.Write("<div class=\"dx-menu-drop\">");
+                    container.RenderControl(writer);
+                    writer.Write("</div>");
+                }
+                writer.Write("</li>");
+            }
+            writer.Write("</ul>");
+        }
     }
 
-    public class ASPxSiteMapDataSource : SiteMapDataSource { }
+    // the nodes under StartingNodeUrl (the root when empty) of the site map
+    public class ASPxSiteMapDataSource : SiteMapDataSource
+    {
+        internal SiteMapNodeCollection GetNodes()
+        {
+            SiteMapProvider provider = string.IsNullOrEmpty(SiteMapProvider) ? SiteMap.Provider : SiteMap.Providers[SiteMapProvider];
+            SiteMapNode start = string.IsNullOrEmpty(StartingNodeUrl) ? provider.RootNode : provider.FindSiteMapNode(StartingNodeUrl);
+            if (start == null) return new SiteMapNodeCollection();
+            return ShowStartingNode ? new SiteMapNodeCollection(start) : start.ChildNodes;
+        }
+    }
 
+    // the site map data source's nodes as nested lists of links
     public class ASPxSiteMapControl : ASPxDataWebControlBase
     {
         public int MaximumDisplayLevels { get; set; }
         public int ColumnCount { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            ASPxSiteMapDataSource source = (DataSource ?? FindDataSourceControl()) as ASPxSiteMapDataSource;
+            if (source != null) RenderNodes(writer, source.GetNodes(), 1);
+        }
+
+        private void RenderNodes(HtmlTextWriter writer, SiteMapNodeCollection nodes, int level)
+        {
+            writer.Write("<ul class=\"dx-sitemap\">");
+            foreach (SiteMapNode node in nodes)
+            {
+                writer.Write("<li><a href=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(node.Url)) + "\">");
+                writer.WriteEncodedText(node.Title);
+                writer.Write("</a>");
+                if (node.HasChildNodes && (MaximumDisplayLevels <= 0 || level < MaximumDisplayLevels)) RenderNodes(writer, node.ChildNodes, level + 1);
+                writer.Write("</li>");
+            }
+            writer.Write("</ul>");
+        }
     }
 
     [ParseChildren(true)]

@@ -76,6 +76,13 @@ namespace DevExpress.Web
     public class ASPxEditBase : ASPxDataWebControlBase
     {
         public virtual object Value { get; set; }
+        internal bool FocusRequested { get; private set; }
+
+        public override void Focus()
+        {
+            FocusRequested = true;
+            if (Page != null) base.Focus();
+        }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public EditClientSideEvents ClientSideEvents { get; } = new EditClientSideEvents();
     }

@@ -496,8 +496,10 @@ namespace DevExpress.Web
         public int PageIndex { get; set; }
         public bool EnableRowsCache { get; set; } = true;
 
-        public int PageCount =>
-            throw new NotImplementedException("stand-in: ASPxGridBase.PageCount, comes with grid data binding");
+        public int PageCount => GetPageCount();
+        protected virtual int GetPageCount() => 1;
+        protected void OnCustomCallback(string parameters) => CustomCallback?.Invoke(this, new ASPxGridViewCustomCallbackEventArgs(parameters));
+        protected void OnBatchUpdate(ASPxDataBatchUpdateEventArgs e) => BatchUpdate?.Invoke(this, e);
 
         // True when the current request is an ASP.NET client callback addressed to this grid (DESIGN: __CALLBACKID).
         public bool IsCallback =>
@@ -508,7 +510,7 @@ namespace DevExpress.Web
         public event ASPxDataBatchUpdateEventHandler BatchUpdate;
     }
 
-    public class ASPxGridView : ASPxGridBase, IBasePrintable
+    public partial class ASPxGridView : ASPxGridBase, IBasePrintable
     {
         public ASPxGridView() { Columns = new GridViewColumnCollection(); }
 
@@ -545,30 +547,6 @@ namespace DevExpress.Web
         public bool AutoGenerateColumns { get; set; } = true;
         public string Caption { get; set; }
         public AutoBoolean EnablePagingGestures { get; set; }
-        public int FocusedRowIndex { get; set; } = -1;
-        public bool IsEditing { get; internal set; }
-        public bool IsNewRowEditing { get; internal set; }
-
-        public int VisibleRowCount =>
-            throw new NotImplementedException("stand-in: ASPxGridView.VisibleRowCount, comes with grid data binding");
-
-        public object GetRowValues(int visibleIndex, params string[] fieldNames) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.GetRowValues, comes with grid data binding");
-
-        public object GetRowValuesByKeyValue(object keyValue, params string[] fieldNames) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.GetRowValuesByKeyValue, comes with grid data binding");
-
-        public int FindVisibleIndexByKeyValue(object keyValue) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.FindVisibleIndexByKeyValue, comes with grid data binding");
-
-        public object GetTotalSummaryValue(ASPxSummaryItem item) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.GetTotalSummaryValue, comes with grid data binding");
-
-        public void CancelEdit()
-        {
-            IsEditing = false;
-            IsNewRowEditing = false;
-        }
 
         public void UpdateEdit() =>
             throw new NotImplementedException("stand-in: ASPxGridView.UpdateEdit, comes with the row editing pipeline");

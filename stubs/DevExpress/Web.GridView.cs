@@ -1,0 +1,584 @@
+// Stand-in for DevExpress ASP.NET controls (the grid view's data, rendering, postbacks and callbacks): see README.
+// The rows come from DataSource or DataSourceID on each request. The client posts the grid's state (focused row and
+// page, "f|p") under its UniqueID. Callback parameters: custom:<p>, focus:<i>, page:<n>, addnew, edit:<i>, cancel,
+// insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]}.
+// Toolbar items post back with the argument toolbar:<name>.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using DevExpress.Data;
+using DevExpress.Web.Data;
+
+namespace DevExpress.Web
+{
+    public partial class ASPxGridView : IPostBackDataHandler, IPostBackEventHandler
+    {
+        private DataView data;
+        private int focusedRowIndex = -1;
+        private bool focusedRowSet;
+        private int editingRowVisibleIndex = -1;
+        private OrderedDictionary editValues;
+        private ASPxDataValidationEventArgs editErrors;
+
+        public bool IsEditing { get; private set; }
+        public bool IsNewRowEditing { get; private set; }
+
+        private DataView Data
+        {
+            get
+            {
+                if (data == null)
+                {
+                    data = SelectData() ?? new DataView(new DataTable());
+                    if (Columns.Count == 0 && AutoGenerateColumns)
+                        foreach (DataColumn c in data.Table.Columns) Columns.Add(new GridViewDataTextColumn { FieldName = c.ColumnName, Caption = c.ColumnName });
+                }
+                return data;
+            }
+        }
+
+        public override void DataBind()
+        {
+            data = null;
+            base.DataBind();
+        }
+
+        public int FocusedRowIndex
+        {
+            get => !focusedRowSet && SettingsBehavior.AllowFocusedRow && VisibleRowCount > 0 ? 0 : focusedRowIndex;
+            set { focusedRowIndex = value; focusedRowSet = true; }
+        }
+
+        public int VisibleRowCount => Data.Count;
+
+        protected override int GetPageCount() =>
+            SettingsPager.Mode == GridViewPagerMode.ShowAllRecords || SettingsPager.PageSize <= 0 ? 1 : Math.Max(1, (VisibleRowCount + SettingsPager.PageSize - 1) / SettingsPager.PageSize);
+
+        private object RowValue(DataRowView row, string field) =>
+            row != null && field != null && row.DataView.Table.Columns.Contains(field) ? row[field] : null;
+
+        private DataRowView Row(int visibleIndex) => visibleIndex >= 0 && visibleIndex < Data.Count ? Data[visibleIndex] : null;
+
+        public object GetRowValues(int visibleIndex, params string[] fieldNames)
+        {
+            DataRowView row = Row(visibleIndex);
+            if (row == null) return null;
+            if (fieldNames.Length == 1 && fieldNames[0].IndexOf(';') < 0) return RowValue(row, fieldNames[0]);
+            return fieldNames.SelectMany(f => f.Split(';')).Select(f => RowValue(row, f)).ToArray();
+        }
+
+        private string[] KeyFields => (KeyFieldName ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+
+        // the key of a row: the key field's value, or the values of a composite key joined with '|'
+        private object RowKey(DataRowView row)
+        {
+            object[] values = KeyFields.Select(f => RowValue(row, f)).ToArray();
+            return values.Length == 1 ? values[0] : string.Join("|", values);
+        }
+
+        public int FindVisibleIndexByKeyValue(object keyValue)
+        {
+            for (int i = 0; i < Data.Count; i++)
+                if (Convert.ToString(RowKey(Data[i]), CultureInfo.InvariantCulture) == Convert.ToString(keyValue, CultureInfo.InvariantCulture)) return i;
+            return -1;
+        }
+
+        public object GetRowValuesByKeyValue(object keyValue, params string[] fieldNames)
+        {
+            int index = FindVisibleIndexByKeyValue(keyValue);
+            return index < 0 ? null : GetRowValues(index, fieldNames);
+        }
+
+        // ---- summaries ----
+
+        public object GetTotalSummaryValue(ASPxSummaryItem item)
+        {
+            List<object> values = new List<object>();
+            for (int i = 0; i < Data.Count; i++) values.Add(RowValue(Data[i], item.FieldName));
+            List<decimal> numbers = values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
+            switch (item.SummaryType)
+            {
+                case SummaryItemType.Count: return Data.Count;
+                case SummaryItemType.Sum: return numbers.Sum();
+                case SummaryItemType.Min: return numbers.Count == 0 ? (object)null : numbers.Min();
+                case SummaryItemType.Max: return numbers.Count == 0 ? (object)null : numbers.Max();
+                case SummaryItemType.Average: return numbers.Count == 0 ? (object)null : numbers.Average();
+                case SummaryItemType.Custom:
+                    object total = null;
+                    for (int i = -1; i <= Data.Count; i++)
+                    {
+                        DataRowView row = Row(i);
+                        CustomSummaryEventArgs e = new CustomSummaryEventArgs(i < 0 ? CustomSummaryProcess.Start : i == Data.Count ? CustomSummaryProcess.Finalize : CustomSummaryProcess.Calculate,
+                            item, false, i, RowValue(row, item.FieldName), f => RowValue(row, f)) { TotalValue = total };
+                        CustomSummaryCalculate?.Invoke(this, e);
+                        total = e.TotalValue;
+                    }
+                    return total;
+                default: return null;
+            }
+        }
+
+        // ---- posted state and postbacks ----
+
+        // what the code sets on the first request and later requests keep: the data security settings
+        protected override object SaveViewState() =>
+            new Pair(base.SaveViewState(), new[] { SettingsDataSecurity.AllowInsert, SettingsDataSecurity.AllowEdit, SettingsDataSecurity.AllowDelete });
+
+        protected override void LoadViewState(object savedState)
+        {
+            Pair state = (Pair)savedState;
+            base.LoadViewState(state.First);
+            bool[] security = (bool[])state.Second;
+            SettingsDataSecurity.AllowInsert = security[0];
+            SettingsDataSecurity.AllowEdit = security[1];
+            SettingsDataSecurity.AllowDelete = security[2];
+        }
+
+        bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string[] state = (postCollection[postDataKey] ?? string.Empty).Split('|');
+            if (state.Length == 2 && int.TryParse(state[0], out int focused) && int.TryParse(state[1], out int page))
+            {
+                FocusedRowIndex = focused;
+                PageIndex = page;
+            }
+            return false;
+        }
+
+        void IPostBackDataHandler.RaisePostDataChangedEvent() { }
+
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            if (eventArgument != null && eventArgument.StartsWith("toolbar:"))
+            {
+                string name = eventArgument.Substring(8);
+                GridToolbarItem item = Toolbars.SelectMany(t => t.Items).FirstOrDefault(i => i.Name == name);
+                if (item != null) OnToolbarItemClick(item);
+            }
+        }
+
+        protected virtual void OnToolbarItemClick(GridToolbarItem item) => ToolbarItemClick?.Invoke(this, new ASPxGridViewToolbarItemClickEventArgs(item));
+
+        // ---- callbacks and editing ----
+
+        protected override void OnCallback(string parameter)
+        {
+            int colon = parameter.IndexOf(':');
+            string command = colon < 0 ? parameter : parameter.Substring(0, colon);
+            string argument = colon < 0 ? string.Empty : parameter.Substring(colon + 1);
+            switch (command)
+            {
+                case "custom": OnCustomCallback(argument); break;
+                case "focus": FocusedRowIndex = int.Parse(argument); FocusedRowChanged?.Invoke(this, EventArgs.Empty); break;
+                case "page": PageIndex = int.Parse(argument); PageIndexChanged?.Invoke(this, EventArgs.Empty); break;
+                case "addnew": AddNewRow(); break;
+                case "edit": StartEdit(int.Parse(argument)); break;
+                case "cancel": CancelEdit(); break;
+                case "insert": InsertRow(Json.Deserialize<Dictionary<string, object>>(argument)); break;
+                case "update": UpdateRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
+                case "delete": DeleteRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
+                case "batch": BatchEdit(Json.Deserialize<Dictionary<string, List<Dictionary<string, object>>>>(argument)); break;
+            }
+        }
+
+        public void AddNewRow()
+        {
+            IsEditing = IsNewRowEditing = true;
+            editingRowVisibleIndex = -1;
+            editValues = NewRowValues(null);
+            editErrors = null;
+        }
+
+        public void StartEdit(int visibleIndex)
+        {
+            ASPxStartRowEditingEventArgs e = new ASPxStartRowEditingEventArgs(RowKey(Row(visibleIndex)));
+            StartRowEditing?.Invoke(this, e);
+            if (e.Cancel) return;
+            IsEditing = true;
+            IsNewRowEditing = false;
+            editingRowVisibleIndex = visibleIndex;
+            editValues = null;
+            editErrors = null;
+        }
+
+        public void CancelEdit()
+        {
+            IsEditing = IsNewRowEditing = false;
+            editingRowVisibleIndex = -1;
+            editValues = null;
+            editErrors = null;
+        }
+
+        private IEnumerable<GridViewDataColumn> DataColumns() =>
+            AllColumns(Columns).OfType<GridViewDataColumn>().Where(c => !string.IsNullOrEmpty(c.FieldName));
+
+        private IEnumerable<GridViewColumn> VisibleLeafColumns() =>
+            AllColumns(Columns).Where(c => c.Visible && c.Columns.Count == 0).Select((c, i) => new { c, i })
+                .OrderBy(x => x.c.VisibleIndex < 0 ? int.MaxValue : x.c.VisibleIndex).ThenBy(x => x.i).Select(x => x.c);
+
+        // InitNewRow's values, with the values the client posted over them
+        private OrderedDictionary NewRowValues(IDictionary<string, object> posted)
+        {
+            ASPxDataInitNewRowEventArgs init = new ASPxDataInitNewRowEventArgs();
+            InitNewRow?.Invoke(this, init);
+            OrderedDictionary values = init.NewValues;
+            if (posted != null)
+                foreach (GridViewDataColumn c in DataColumns())
+                    if (posted.TryGetValue(c.FieldName, out object v)) values[c.FieldName] = ParsePosted(c, v);
+            return values;
+        }
+
+        private object ParsePosted(GridViewDataColumn column, object posted)
+        {
+            object value = posted is string s && s.Length == 0 ? null : posted;
+            Type type = (column as GridViewDataComboBoxColumn)?.PropertiesComboBox.ValueType
+                ?? (column is GridViewDataSpinEditColumn ? typeof(decimal) : column is GridViewDataDateColumn ? typeof(DateTime) : null);
+            if (value != null && type != null && type != typeof(string))
+                value = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            ASPxParseValueEventArgs e = new ASPxParseValueEventArgs(column.FieldName, value);
+            ParseValue?.Invoke(this, e);
+            return e.Value;
+        }
+
+        // RowValidating, after the columns' required fields are checked (EditorPropertiesErrors)
+        private ASPxDataValidationEventArgs Validate(bool isNewRow, OrderedDictionary keys, OrderedDictionary oldValues, OrderedDictionary newValues)
+        {
+            ASPxDataValidationEventArgs e = new ASPxDataValidationEventArgs(isNewRow);
+            Copy(keys, e.Keys);
+            Copy(oldValues, e.OldValues);
+            Copy(newValues, e.NewValues);
+            foreach (GridViewDataColumn c in DataColumns())
+            {
+                RequiredFieldValidationPattern required = EditProperties(c)?.ValidationSettings.RequiredField;
+                if (required != null && required.IsRequired && newValues.Contains(c.FieldName) && (newValues[c.FieldName] == null || newValues[c.FieldName].ToString().Length == 0))
+                    e.EditorPropertiesErrors[c] = required.ErrorText ?? "مطلوب";
+            }
+            RowValidating?.Invoke(this, e);
+            return e;
+        }
+
+        private static EditPropertiesBase EditProperties(GridViewDataColumn c) =>
+            (EditPropertiesBase)(c as GridViewDataTextColumn)?.PropertiesTextEdit ?? (c as GridViewDataComboBoxColumn)?.PropertiesComboBox
+            ?? (EditPropertiesBase)(c as GridViewDataSpinEditColumn)?.PropertiesSpinEdit ?? (c as GridViewDataDateColumn)?.PropertiesDateEdit;
+
+        private static void Copy(IDictionary from, IDictionary to)
+        {
+            if (from != null) foreach (DictionaryEntry e in from) to[e.Key] = e.Value;
+        }
+
+        // the row the client names by its key fields: its visible index, keys and values
+        private int FindRow(IDictionary<string, object> keys, OrderedDictionary keyValues, OrderedDictionary values)
+        {
+            for (int i = 0; i < Data.Count; i++)
+            {
+                DataRowView row = Data[i];
+                if (!KeyFields.All(f => keys != null && keys.TryGetValue(f, out object k) && Convert.ToString(RowValue(row, f), CultureInfo.InvariantCulture) == Convert.ToString(k, CultureInfo.InvariantCulture))) continue;
+                foreach (string f in KeyFields) keyValues[f] = RowValue(row, f);
+                foreach (DataColumn c in Data.Table.Columns) values[c.ColumnName] = row[c.ColumnName];
+                return i;
+            }
+            throw new InvalidOperationException("السجل غير موجود");
+        }
+
+        private void InsertRow(Dictionary<string, object> posted)
+        {
+            OrderedDictionary values = NewRowValues(posted);
+            ASPxDataValidationEventArgs v = Validate(true, null, null, values);
+            if (KeepEditing(v, true, -1, v.NewValues)) return;
+            ASPxDataInsertingEventArgs e = new ASPxDataInsertingEventArgs();
+            Copy(v.NewValues, e.NewValues);
+            RowInserting?.Invoke(this, e);
+            ExecuteCommand(e.Cancel, view => view.Insert(e.NewValues, Done), (n, ex) =>
+            {
+                ASPxDataInsertedEventArgs done = new ASPxDataInsertedEventArgs(n, ex);
+                Copy(e.NewValues, done.NewValues);
+                RowInserted?.Invoke(this, done);
+            }, true, -1, e.NewValues);
+        }
+
+        private void UpdateRow(Dictionary<string, Dictionary<string, object>> posted)
+        {
+            OrderedDictionary keys = new OrderedDictionary(), oldValues = new OrderedDictionary(), newValues = new OrderedDictionary();
+            int index = FindRow(posted["keys"], keys, oldValues);
+            foreach (GridViewDataColumn c in DataColumns())
+                if (posted["values"].TryGetValue(c.FieldName, out object value)) newValues[c.FieldName] = ParsePosted(c, value);
+            ASPxDataValidationEventArgs v = Validate(false, keys, oldValues, newValues);
+            if (KeepEditing(v, false, index, v.NewValues)) return;
+            ASPxDataUpdatingEventArgs e = new ASPxDataUpdatingEventArgs();
+            Copy(keys, e.Keys);
+            Copy(oldValues, e.OldValues);
+            Copy(v.NewValues, e.NewValues);
+            RowUpdating?.Invoke(this, e);
+            ExecuteCommand(e.Cancel, view => view.Update(e.Keys, e.NewValues, e.OldValues, Done), (n, ex) =>
+            {
+                ASPxDataUpdatedEventArgs done = new ASPxDataUpdatedEventArgs(n, ex);
+                Copy(e.Keys, done.Keys);
+                Copy(e.OldValues, done.OldValues);
+                Copy(e.NewValues, done.NewValues);
+                RowUpdated?.Invoke(this, done);
+            }, false, index, e.NewValues);
+        }
+
+        private void DeleteRow(Dictionary<string, Dictionary<string, object>> posted)
+        {
+            ASPxDataDeletingEventArgs e = new ASPxDataDeletingEventArgs();
+            FindRow(posted["keys"], e.Keys, e.Values);
+            RowDeleting?.Invoke(this, e);
+            ExecuteCommand(e.Cancel, view => view.Delete(e.Keys, e.Values, Done), (n, ex) =>
+            {
+                ASPxDataDeletedEventArgs done = new ASPxDataDeletedEventArgs(n, ex);
+                Copy(e.Keys, done.Keys);
+                Copy(e.Values, done.Values);
+                RowDeleted?.Invoke(this, done);
+            }, false, -1, null);
+        }
+
+        private void BatchEdit(Dictionary<string, List<Dictionary<string, object>>> posted)
+        {
+            ASPxDataBatchUpdateEventArgs e = new ASPxDataBatchUpdateEventArgs();
+            List<Dictionary<string, object>> none = new List<Dictionary<string, object>>();
+            foreach (Dictionary<string, object> row in posted.TryGetValue("insert", out var inserted) ? inserted : none)
+            {
+                ASPxDataInsertValues values = new ASPxDataInsertValues();
+                Copy(NewRowValues(row), values.NewValues);
+                if (Validate(true, null, null, values.NewValues).HasErrors) return;
+                e.InsertValues.Add(values);
+            }
+            foreach (Dictionary<string, object> row in posted.TryGetValue("update", out var updated) ? updated : none)
+            {
+                ASPxDataUpdateValues values = new ASPxDataUpdateValues();
+                FindRow((Dictionary<string, object>)row["keys"], values.Keys, values.OldValues);
+                foreach (GridViewDataColumn c in DataColumns())
+                    if (((Dictionary<string, object>)row["values"]).TryGetValue(c.FieldName, out object value)) values.NewValues[c.FieldName] = ParsePosted(c, value);
+                if (Validate(false, values.Keys, values.OldValues, values.NewValues).HasErrors) return;
+                e.UpdateValues.Add(values);
+            }
+            foreach (Dictionary<string, object> row in posted.TryGetValue("delete", out var deleted) ? deleted : none)
+            {
+                ASPxDataDeleteValues values = new ASPxDataDeleteValues();
+                FindRow((Dictionary<string, object>)row["keys"], values.Keys, values.Values);
+                e.DeleteValues.Add(values);
+            }
+            OnBatchUpdate(e);
+            if (!e.Handled)
+            {
+                foreach (ASPxDataInsertValues v in e.InsertValues) ExecuteCommand(false, view => view.Insert(v.NewValues, Done), null, true, -1, v.NewValues);
+                foreach (ASPxDataUpdateValues v in e.UpdateValues) ExecuteCommand(false, view => view.Update(v.Keys, v.NewValues, v.OldValues, Done), null, false, -1, v.NewValues);
+                foreach (ASPxDataDeleteValues v in e.DeleteValues) ExecuteCommand(false, view => view.Delete(v.Keys, v.Values, Done), null, false, -1, null);
+            }
+            data = null;
+        }
+
+        private int affectedRows;
+        private Exception commandError;
+
+        private bool Done(int affected, Exception ex)
+        {
+            affectedRows = affected;
+            commandError = ex;
+            return true;
+        }
+
+        // the data source's command unless cancelled, then the "after" event; an error keeps the row in editing
+        private void ExecuteCommand(bool cancel, Action<DataSourceView> command, Action<int, Exception> after, bool isNew, int index, OrderedDictionary values)
+        {
+            affectedRows = 0;
+            commandError = null;
+            if (!cancel)
+            {
+                IDataSource source = FindDataSourceControl() as IDataSource;
+                if (source == null) commandError = new NotSupportedException("مصدر البيانات لا يدعم التعديل");
+                else command(source.GetView(string.Empty));
+            }
+            after?.Invoke(affectedRows, commandError);
+            data = null;
+            if (commandError == null) CancelEdit();
+            else
+            {
+                RaiseCallbackError(this, EventArgs.Empty);
+                ASPxDataValidationEventArgs error = new ASPxDataValidationEventArgs(isNew) { RowError = (commandError.InnerException ?? commandError).Message };
+                if (values == null) editErrors = error;
+                else KeepEditing(error, isNew, index, values);
+            }
+        }
+
+        private bool KeepEditing(ASPxDataValidationEventArgs errors, bool isNew, int index, OrderedDictionary values)
+        {
+            if (!errors.HasErrors) return false;
+            IsEditing = true;
+            IsNewRowEditing = isNew;
+            editingRowVisibleIndex = index;
+            editValues = values;
+            editErrors = errors;
+            return true;
+        }
+    
+        // ---- rendering ----
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "\" />");
+            if (!string.IsNullOrEmpty(Caption)) Tag(w, "div", "dx-caption", Caption);
+            foreach (GridViewToolbar toolbar in Toolbars.Where(t => t.Visible))
+            {
+                w.Write("<div class=\"dx-toolbar\">");
+                foreach (GridToolbarItem item in toolbar.Items.Where(i => i.Visible))
+                    w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-cmd=\"toolbar:" + Attr(item.Name) + "\"" + (item.Enabled ? "" : " disabled")
+                        + (item.ClientVisible ? "" : " style=\"display:none\"") + ">" + HttpUtility.HtmlEncode(item.Text ?? item.Name) + "</button>");
+                w.Write("</div>");
+            }
+            if (editErrors != null && !IsEditing && editErrors.RowError != null) Tag(w, "div", "dx-error", editErrors.RowError);
+            List<GridViewColumn> columns = VisibleLeafColumns().ToList();
+            w.Write("<table class=\"table table-sm table-bordered table-hover\"><thead><tr>");
+            foreach (GridViewColumn c in columns)
+            {
+                w.Write("<th>");
+                if (c is GridViewCommandColumn command && (command.ShowNewButtonInHeader || command.ShowNewButton) && SettingsDataSecurity.AllowInsert)
+                    Button(w, "addnew", "جديد");
+                else w.WriteEncodedText(c.Caption ?? (c as GridViewDataColumn)?.FieldName ?? string.Empty);
+                w.Write("</th>");
+            }
+            w.Write("</tr></thead><tbody>");
+            if (IsNewRowEditing) RenderEditRow(w, columns, -1, null);
+            int first = GetPageCount() == 1 ? 0 : Math.Min(PageIndex, GetPageCount() - 1) * SettingsPager.PageSize;
+            int last = GetPageCount() == 1 ? Data.Count : Math.Min(Data.Count, first + SettingsPager.PageSize);
+            for (int i = first; i < last; i++)
+            {
+                DataRowView row = Data[i];
+                if (IsEditing && !IsNewRowEditing && i == editingRowVisibleIndex) { RenderEditRow(w, columns, i, row); continue; }
+                w.Write("<tr data-vi=\"" + i + "\" data-keys=\"" + Attr(Json.Serialize(KeyFields.ToDictionary(f => f, f => RowValue(row, f)))) + "\""
+                    + (i == FocusedRowIndex && SettingsBehavior.AllowFocusedRow ? " class=\"dx-focused\"" : "") + ">");
+                foreach (GridViewColumn c in columns)
+                {
+                    w.Write("<td>");
+                    if (c is GridViewCommandColumn command)
+                    {
+                        if (command.ShowEditButton && SettingsDataSecurity.AllowEdit) Button(w, "edit:" + i, "تعديل");
+                        if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete) Button(w, "delete", "حذف");
+                    }
+                    else if (c is GridViewDataColumn d) w.Write(DisplayText(d, i, RowValue(row, d.FieldName), row));
+                    w.Write("</td>");
+                }
+                w.Write("</tr>");
+            }
+            if (Data.Count == 0 && !IsNewRowEditing)
+                w.Write("<tr><td colspan=\"" + columns.Count + "\">" + HttpUtility.HtmlEncode(SettingsText.EmptyDataRow ?? "لا توجد بيانات") + "</td></tr>");
+            w.Write("</tbody>");
+            if (Settings.ShowFooter && TotalSummary.Count > 0)
+            {
+                w.Write("<tfoot><tr>");
+                foreach (GridViewColumn c in columns)
+                {
+                    w.Write("<td>");
+                    foreach (ASPxSummaryItem item in TotalSummary.Where(t => t.Visible && (t.ShowInColumn ?? t.FieldName) == ((c as GridViewDataColumn)?.FieldName ?? c.Name)))
+                    {
+                        object value = GetTotalSummaryValue(item);
+                        ASPxGridViewSummaryDisplayTextEventArgs e = new ASPxGridViewSummaryDisplayTextEventArgs(item, value,
+                            string.Format(CultureInfo.InvariantCulture, item.DisplayFormat ?? "{0}", value), -1, false);
+                        SummaryDisplayText?.Invoke(this, e);
+                        Tag(w, "div", "dx-summary", e.Text);
+                    }
+                    w.Write("</td>");
+                }
+                w.Write("</tr></tfoot>");
+            }
+            w.Write("</table>");
+            if (GetPageCount() > 1)
+            {
+                w.Write("<div class=\"dx-pager\">");
+                for (int p = 0; p < GetPageCount(); p++) Button(w, "page:" + p, (p + 1).ToString(CultureInfo.InvariantCulture), p == PageIndex ? "btn-primary" : "btn-light");
+                w.Write("</div>");
+            }
+        }
+
+        // a row of editors (new row when row is null), CellEditorInitialize per editor, the errors of the last try
+        private void RenderEditRow(HtmlTextWriter w, List<GridViewColumn> columns, int visibleIndex, DataRowView row)
+        {
+            w.Write("<tr class=\"dx-edit\"" + (row == null ? " data-new=\"1\"" : " data-keys=\"" + Attr(Json.Serialize(KeyFields.ToDictionary(f => f, f => RowValue(row, f)))) + "\"") + ">");
+            foreach (GridViewColumn c in columns)
+            {
+                w.Write("<td>");
+                if (c is GridViewCommandColumn)
+                {
+                    Button(w, "save", "حفظ", "btn-primary");
+                    Button(w, "cancel", "إلغاء");
+                }
+                else if (c is GridViewDataColumn d && d.ReadOnly)
+                    w.Write(DisplayText(d, visibleIndex, row == null ? editValues?[d.FieldName] : RowValue(row, d.FieldName), row));
+                else if (c is GridViewDataColumn column)
+                {
+                    object value = editValues != null ? editValues[column.FieldName] : RowValue(row, column.FieldName);
+                    ASPxEditBase editor = column is GridViewDataComboBoxColumn combo ? new ASPxComboBox { ValueType = combo.PropertiesComboBox.ValueType }
+                        : column is GridViewDataCheckColumn ? new ASPxCheckBox() : (ASPxEditBase)new ASPxTextBox();
+                    if (editor is ASPxComboBox box) foreach (ListEditItem item in ComboItems((GridViewDataComboBoxColumn)column)) box.Items.Add(item);
+                    editor.Value = value is DBNull ? null : value;
+                    CellEditorInitialize?.Invoke(this, new ASPxGridViewEditorEventArgs(column, visibleIndex, editor, row == null ? null : RowKey(row), value));
+                    RenderEditor(w, column.FieldName, editor);
+                    if (editErrors != null && (editErrors.Errors.TryGetValue(column, out string error) || editErrors.EditorPropertiesErrors.TryGetValue(column, out error)))
+                        Tag(w, "div", "dx-error", error);
+                }
+                w.Write("</td>");
+            }
+            w.Write("</tr>");
+            if (editErrors?.RowError != null) w.Write("<tr><td colspan=\"" + columns.Count + "\" class=\"dx-error\">" + HttpUtility.HtmlEncode(editErrors.RowError) + "</td></tr>");
+        }
+
+        private static void RenderEditor(HtmlTextWriter w, string field, ASPxEditBase editor)
+        {
+            string focus = editor.FocusRequested ? " autofocus" : "";
+            if (editor is ASPxComboBox combo)
+            {
+                w.Write("<select class=\"form-control form-control-sm\" data-field=\"" + Attr(field) + "\"" + focus + "><option value=\"\"></option>");
+                foreach (ListEditItem item in combo.Items)
+                    w.Write("<option value=\"" + Attr(Convert.ToString(item.Value, CultureInfo.InvariantCulture)) + "\"" + (combo.SelectedItem == item ? " selected" : "") + ">" + HttpUtility.HtmlEncode(item.Text) + "</option>");
+                w.Write("</select>");
+            }
+            else if (editor is ASPxCheckBox check)
+                w.Write("<input type=\"checkbox\" data-field=\"" + Attr(field) + "\"" + (check.Checked ? " checked" : "") + focus + " />");
+            else
+                w.Write("<input type=\"text\" class=\"form-control form-control-sm\" data-field=\"" + Attr(field) + "\" value=\"" + Attr(Convert.ToString(editor.Value, CultureInfo.InvariantCulture)) + "\"" + focus + " />");
+        }
+
+        // the items of a combo box column: its Items, or TextField/ValueField of its data source
+        private IEnumerable<ListEditItem> ComboItems(GridViewDataComboBoxColumn column)
+        {
+            ComboBoxProperties p = column.PropertiesComboBox;
+            if (p.Items.Count > 0) return p.Items;
+            object source = p.DataSource;
+            if (source == null && !string.IsNullOrEmpty(p.DataSourceID))
+                for (Control c = NamingContainer; c != null && source == null; c = c.NamingContainer) source = c.FindControl(p.DataSourceID);
+            DataView view = ToDataView(source);
+            if (view == null) return p.Items;
+            return view.Cast<DataRowView>().Select(r => new ListEditItem(Convert.ToString(r[p.TextField ?? p.ValueField], CultureInfo.CurrentCulture), r[p.ValueField ?? p.TextField])).ToList();
+        }
+
+        private string DisplayText(GridViewDataColumn column, int visibleIndex, object value, DataRowView row)
+        {
+            string text;
+            if (column is GridViewDataComboBoxColumn combo)
+                text = ComboItems(combo).FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == Convert.ToString(value, CultureInfo.InvariantCulture))?.Text ?? Convert.ToString(value, CultureInfo.CurrentCulture);
+            else
+            {
+                string format = EditProperties(column)?.DisplayFormatString;
+                text = value == null || value is DBNull ? string.Empty : string.IsNullOrEmpty(format) ? Convert.ToString(value, CultureInfo.CurrentCulture) : string.Format(CultureInfo.CurrentCulture, format.Contains("{") ? format : "{0:" + format + "}", value);
+            }
+            ASPxGridViewColumnDisplayTextEventArgs e = new ASPxGridViewColumnDisplayTextEventArgs(column, visibleIndex, value, f => RowValue(row, f)) { DisplayText = text };
+            CustomColumnDisplayText?.Invoke(this, e);
+            return e.EncodeHtml ? HttpUtility.HtmlEncode(e.DisplayText) : e.DisplayText;
+        }
+
+        private static void Button(HtmlTextWriter w, string command, string text, string css = "btn-light") =>
+            w.Write("<button type=\"button\" class=\"btn btn-sm " + css + "\" data-cmd=\"" + command + "\">" + HttpUtility.HtmlEncode(text) + "</button>");
+
+        private static void Tag(HtmlTextWriter w, string tag, string css, string text) =>
+            w.Write("<" + tag + " class=\"" + css + "\">" + HttpUtility.HtmlEncode(text) + "</" + tag + ">");
+
+        private static string Attr(string value) => HttpUtility.HtmlAttributeEncode(value ?? string.Empty);
+    }
+}

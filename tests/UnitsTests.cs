@@ -56,4 +56,23 @@ public class UnitsTests
         string html = (string)site.Callback(Grid, "addnew")["html"];
         Assert.Contains("data-field=\"name\" value=\"\" autofocus", html);
     }
+
+    [Fact]
+    public void A_user_who_may_only_view_units_gets_no_new_row_and_no_other_menu_group()
+    {
+        DB.fun db = Site.Db();
+        db.excute_query_update_del("insert into roles(id,name,comp_id) values (100,'عرض الوحدات',1) on conflict do nothing");
+        db.excute_query_update_del("insert into users(name,pwd,role_id,br_id,comp_id) values ('viewer',crypt('viewer',gen_salt('bf')),100,1,1) on conflict do nothing");
+        db.excute_query_update_del("insert into role_privilege(role_id,page_priv_id) select 100,id from page_privilege where page_id=11 and priv_id=1 on conflict do nothing");
+        Site viewer = new Site();
+        viewer.Login("viewer", "viewer", "/pages/units.aspx");
+
+        Assert.Equal("/pages/units.aspx", viewer.Path);
+        Assert.DoesNotContain("data-cmd=\"addnew\"", viewer.Html);
+        Assert.Contains("dx-menu-item disabled\"><a class=\"nav-link disabled\" href=\"#\">الحسابات", viewer.Html);
+        Assert.Contains("dx-menu-item\"><a class=\"nav-link\" href=\"#\">المخزون", viewer.Html);
+        Dictionary<string, object> result = viewer.Callback(Grid, "insert:{\"name\":\"ممنوعة\"}");
+        Assert.True(result.ContainsKey("error"));
+        Assert.Null(Site.Db().excute_query("select id from units where name='ممنوعة'"));
+    }
 }

@@ -177,14 +177,19 @@ namespace DevExpress.Web
                 case "custom": OnCustomCallback(argument); break;
                 case "focus": FocusedRowIndex = int.Parse(argument); FocusedRowChanged?.Invoke(this, EventArgs.Empty); break;
                 case "page": PageIndex = int.Parse(argument); PageIndexChanged?.Invoke(this, EventArgs.Empty); break;
-                case "addnew": AddNewRow(); break;
-                case "edit": StartEdit(int.Parse(argument)); break;
+                case "addnew": Allowed(SettingsDataSecurity.AllowInsert); AddNewRow(); break;
+                case "edit": Allowed(SettingsDataSecurity.AllowEdit); StartEdit(int.Parse(argument)); break;
                 case "cancel": CancelEdit(); break;
-                case "insert": InsertRow(Json.Deserialize<Dictionary<string, object>>(argument)); break;
-                case "update": UpdateRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
-                case "delete": DeleteRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
+                case "insert": Allowed(SettingsDataSecurity.AllowInsert); InsertRow(Json.Deserialize<Dictionary<string, object>>(argument)); break;
+                case "update": Allowed(SettingsDataSecurity.AllowEdit); UpdateRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
+                case "delete": Allowed(SettingsDataSecurity.AllowDelete); DeleteRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
                 case "batch": BatchEdit(Json.Deserialize<Dictionary<string, List<Dictionary<string, object>>>>(argument)); break;
             }
+        }
+
+        private static void Allowed(bool allowed)
+        {
+            if (!allowed) throw new InvalidOperationException("لا تملك صلاحية هذا التعديل");
         }
 
         public void AddNewRow()

@@ -54,7 +54,7 @@ public class UnitsTests
     public void A_new_row_opens_with_the_name_editor_focused()
     {
         string html = (string)site.Callback(Grid, "addnew")["html"];
-        Assert.Contains("data-field=\"name\" value=\"\" autofocus", html);
+        Assert.Matches("data-field=\"name\"[^>]* autofocus value=\"\"", html);
     }
 
     [Fact]

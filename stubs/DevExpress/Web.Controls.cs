@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Web;
 using System.Web.Script.Serialization;
@@ -68,15 +69,37 @@ namespace DevExpress.Web
         public override void RenderEndTag(HtmlTextWriter writer)
         {
             base.RenderEndTag(writer);
-            writer.Write("<script>dx.init(\"" + ClientID + "\", \"" + ClientInstanceName + "\", \"" + UniqueID + "\", " + Json.Serialize(JSProperties) + ", {");
+            writer.Write("<script>dx.init(\"" + ClientID + "\", \"" + ClientInstanceName + "\", \"" + CallbackTarget + "\", " + Json.Serialize(JSProperties) + ", {");
             PropertyInfo events = GetType().GetProperty("ClientSideEvents");
             object handlers = events?.GetValue(this);
             if (handlers != null)
                 foreach (PropertyInfo h in handlers.GetType().GetProperties())
                     if (h.GetValue(handlers) is string code && code.Length > 0)
                         writer.Write(h.Name + ": " + code + ",");
-            writer.Write("});</script>");
+            writer.Write("}" + (GridField == null ? "" : ", \"" + GridField + "\"") + ");</script>");
         }
+
+        // an editor that a grid renders in one of its rows: its input carries data-field, its callbacks go through the grid
+        internal string GridField { get; set; }
+        internal string CallbackTarget { get => callbackTarget ?? UniqueID; set => callbackTarget = value; }
+        private string callbackTarget;
+        internal string PostName => GridField != null ? " data-field=\"" + Attr(GridField) + "\"" : " name=\"" + Attr(UniqueID) + "\"";
+        internal static string Attr(string value) => HttpUtility.HtmlAttributeEncode(value ?? string.Empty);
+
+        // controls that changed during another control's callback and go back with its result ({"also": {id: html}})
+        internal void RenderAgainOnCallback()
+        {
+            if (Page == null || !Page.IsCallback) return;
+            List<ASPxWebControl> list = Context.Items["dx.also"] as List<ASPxWebControl> ?? new List<ASPxWebControl>();
+            if (!list.Contains(this)) list.Add(this);
+            Context.Items["dx.also"] = list;
+        }
+
+        // what a callback's result holds besides html, cp and redirect
+        internal virtual void AddCallbackResult(Dictionary<string, object> result) { }
+
+        // the control whose html and cp answer the callback (an editor inside a grid row answers for the grid)
+        internal ASPxWebControl CallbackAnswer { get; set; }
 
         internal string RenderToString()
         {
@@ -106,10 +129,18 @@ namespace DevExpress.Web
         string ICallbackEventHandler.GetCallbackResult()
         {
             Dictionary<string, object> result = new Dictionary<string, object>();
+            ASPxWebControl answer = CallbackAnswer ?? this;
             if (callbackError != null) result["error"] = callbackError.Message;
-            else result["html"] = RenderToString();
-            result["cp"] = JSProperties;
+            else result["html"] = answer.RenderToString();
+            result["cp"] = answer.JSProperties;
             result["redirect"] = Context.Items[RedirectUrlItemKey];
+            if (Context.Items["dx.also"] is List<ASPxWebControl> also)
+            {
+                Dictionary<string, string> html = new Dictionary<string, string>();
+                foreach (ASPxWebControl c in also) if (c != this && c.Visible) html[c.ClientID] = c.RenderToString();
+                result["also"] = html;
+            }
+            AddCallbackResult(result);
             return Json.Serialize(result);
         }
     }
@@ -202,6 +233,8 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public CallbackClientSideEvents ClientSideEvents { get; } = new CallbackClientSideEvents();
         public event CallbackEventHandlerBase Callback;
+
+        protected override void OnCallback(string parameter) => Callback?.Invoke(this, new CallbackEventArgsBase(parameter));
     }
 
     public class PopupControlClientSideEvents
@@ -229,6 +262,25 @@ namespace DevExpress.Web
         public ContentControlCollection ContentCollection { get; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public PopupControlClientSideEvents ClientSideEvents { get; } = new PopupControlClientSideEvents();
+
+        // a dialog over the page, shown when ShowOnPageLoad or by the client's Show()
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            CssClass = "dx-popup";
+            if (!ShowOnPageLoad) Style[HtmlTextWriterStyle.Display] = "none";
+            base.AddAttributesToRender(writer);
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write("<div class=\"dx-popup-box\">");
+            if (ShowHeader)
+                writer.Write("<div class=\"dx-popup-header\"><span>" + HttpUtility.HtmlEncode(HeaderText ?? "") + "</span>"
+                    + (ShowCloseButton ? "<button type=\"button\" class=\"close\" data-close=\"1\">&times;</button>" : "") + "</div>");
+            writer.Write("<div class=\"dx-popup-body\">");
+            base.RenderContents(writer);
+            writer.Write("</div></div>");
+        }
     }
 
     // shown by the client script while a callback runs
@@ -301,7 +353,7 @@ namespace DevExpress.Web
         public string Position { get; set; }
     }
 
-    public class ASPxHiddenField : ASPxWebControl
+    public class ASPxHiddenField : ASPxWebControl, IPostBackDataHandler
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
@@ -310,6 +362,30 @@ namespace DevExpress.Web
         public CallbackClientSideEvents ClientSideEvents { get; } = new CallbackClientSideEvents();
 
         public void Set(string key, object value) => values[key] = value;
+        public void Remove(string key) => values.Remove(key);
+        public void Clear() => values.Clear();
+        public object this[string key] { get => Get(key); set => Set(key, value); }
+
+        // the values as JSON in one hidden input under UniqueID; the client's Set writes them back there
+        bool IPostBackDataHandler.LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (!SyncWithServer || string.IsNullOrEmpty(posted)) return false;
+            values.Clear();
+            foreach (KeyValuePair<string, object> v in Json.Deserialize<Dictionary<string, object>>(posted)) values[v.Key] = v.Value;
+            return false;
+        }
+
+        void IPostBackDataHandler.RaisePostDataChangedEvent() { }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            Style[HtmlTextWriterStyle.Display] = "none";
+            base.AddAttributesToRender(writer);
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer) =>
+            writer.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + Attr(Json.Serialize(values)) + "\" />");
         public object Get(string key) => values.TryGetValue(key, out object v) ? v : null;
         public bool Contains(string key) => values.ContainsKey(key);
         public bool TryGet(string key, out object value) => values.TryGetValue(key, out value);
@@ -322,6 +398,14 @@ namespace DevExpress.Web
         public string AssociatedControlID { get; set; }
         public bool EncodeHtml { get; set; } = true;
         public override object Value { get => Text; set => Text = value?.ToString(); }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Display, ClientVisible ? "inline-block" : "none");
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer) => writer.Write(EncodeHtml ? HttpUtility.HtmlEncode(Text) : Text);
     }
 
     public class ASPxHyperLink : ASPxEditBase
@@ -331,6 +415,10 @@ namespace DevExpress.Web
         public string Target { get; set; }
         public string ImageUrl { get; set; }
         public override object Value { get => NavigateUrl; set => NavigateUrl = value?.ToString(); }
+
+        protected override void RenderContents(HtmlTextWriter writer) =>
+            writer.Write("<a href=\"" + Attr(string.IsNullOrEmpty(NavigateUrl) ? "#" : ResolveUrl(NavigateUrl)) + "\"" + (string.IsNullOrEmpty(Target) ? "" : " target=\"" + Attr(Target) + "\"")
+                + ">" + HttpUtility.HtmlEncode(Text ?? "") + "</a>");
     }
 
     public class ButtonClientSideEvents
@@ -339,7 +427,7 @@ namespace DevExpress.Web
         public string Click { get; set; }
     }
 
-    public class ASPxButton : ASPxWebControl
+    public class ASPxButton : ASPxWebControl, IPostBackEventHandler
     {
         public string Text { get; set; }
         public bool AutoPostBack { get; set; } = true;
@@ -352,6 +440,23 @@ namespace DevExpress.Web
         public ButtonClientSideEvents ClientSideEvents { get; } = new ButtonClientSideEvents();
         public event EventHandler Click;
         public event CommandEventHandler Command;
+
+        // a click runs the client Click handler, then (AutoPostBack, e.processOnServer) posts back to Click and Command
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            Click?.Invoke(this, EventArgs.Empty);
+            Command?.Invoke(this, new CommandEventArgs(CommandName, CommandArgument));
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Display, ClientVisible ? "inline-block" : "none");
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer) =>
+            writer.Write("<button type=\"button\" class=\"btn btn-primary\" data-postback=\"" + (AutoPostBack ? "1" : "") + "\"" + (IsEnabled ? "" : " disabled") + ">"
+                + HttpUtility.HtmlEncode(Text ?? "") + "</button>");
     }
 
     [ParseChildren(true)]
@@ -463,6 +568,56 @@ namespace DevExpress.Web
                 if (item is LayoutGroupBase g) Attach(g.Items);
             }
         }
+
+        // the first row of the data source into the items' editors by FieldName, LayoutItemDataBound per item
+        public override void DataBind()
+        {
+            OnDataBinding(EventArgs.Empty);
+            DataView view = SelectData();
+            DataRowView row = view != null && view.Count > 0 ? view[0] : null;
+            BindItems(root.Items, row);
+            EnsureChildControls();
+            foreach (Control c in Controls) c.DataBind();
+            OnDataBound();
+        }
+
+        private void BindItems(LayoutItemCollection items, DataRowView row)
+        {
+            foreach (LayoutItemBase item in items)
+            {
+                if (item is LayoutGroupBase g) BindItems(g.Items, row);
+                if (!(item is LayoutItem li) || string.IsNullOrEmpty(li.FieldName) || row == null || !row.DataView.Table.Columns.Contains(li.FieldName)) continue;
+                object value = row[li.FieldName] is DBNull ? null : row[li.FieldName];
+                if (li.GetNestedControl() is ASPxEditBase editor && !(editor is ASPxHyperLink)) editor.Value = value;
+                LayoutItemDataBound?.Invoke(this, new LayoutItemDataBoundEventArgs(li, value));
+            }
+        }
+
+        // the items in rows of ColCount columns: caption, then the nested controls
+        protected override void RenderContents(HtmlTextWriter writer) => RenderItems(writer, root.Items, ColCount);
+
+        private static void RenderItems(HtmlTextWriter writer, LayoutItemCollection items, int colCount)
+        {
+            writer.Write("<div class=\"form-row\">");
+            foreach (LayoutItemBase item in items)
+            {
+                if (!item.Visible) continue;
+                int width = Math.Max(1, Math.Min(12, 12 * Math.Max(1, item.ColSpan) / Math.Max(1, colCount)));
+                writer.Write("<div class=\"form-group col-md-" + width + "\" data-name=\"" + Attr(item.Name) + "\"" + (item.ClientVisible ? "" : " style=\"display:none\"") + ">");
+                if (item is LayoutGroupBase group)
+                {
+                    if (!(group is LayoutGroup lg) || lg.ShowCaption && !string.IsNullOrEmpty(group.Caption)) writer.Write("<h6 class=\"dx-group\">" + HttpUtility.HtmlEncode(group.Caption) + "</h6>");
+                    RenderItems(writer, group.Items, group.ColCount);
+                }
+                else if (item is LayoutItem li)
+                {
+                    if (li.ShowCaption && !string.IsNullOrEmpty(li.Caption)) writer.Write("<label>" + HttpUtility.HtmlEncode(li.Caption) + "</label>");
+                    foreach (ContentControl content in li.LayoutItemNestedControlCollection) content.RenderControl(writer);
+                }
+                writer.Write("</div>");
+            }
+            writer.Write("</div>");
+        }
     }
 
     public class TabPageBadge
@@ -517,7 +672,7 @@ namespace DevExpress.Web
         public string EndCallback { get; set; }
     }
 
-    public class ASPxPageControl : ASPxWebControl
+    public class ASPxPageControl : ASPxWebControl, IPostBackDataHandler
     {
         public ASPxPageControl() { TabPages = new TabPageCollection(this); }
         public int ActiveTabIndex { get; set; }
@@ -528,6 +683,55 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public TabControlClientSideEvents ClientSideEvents { get; } = new TabControlClientSideEvents();
         public event TabControlCancelEventHandler ActiveTabChanging;
+
+        // the tabs switch on the client; the active one posts under UniqueID. What the code sets on the first
+        // request (visible tabs, badges) is kept for the later ones.
+        protected override object SaveViewState() =>
+            new Pair(base.SaveViewState(), TabPages.Select(t => t.Visible + "|" + t.Badge.Text).ToArray());
+
+        protected override void LoadViewState(object savedState)
+        {
+            Pair state = (Pair)savedState;
+            base.LoadViewState(state.First);
+            string[] tabs = (string[])state.Second;
+            for (int i = 0; i < tabs.Length && i < TabPages.Count; i++)
+            {
+                TabPages[i].Visible = tabs[i].StartsWith("True");
+                TabPages[i].Badge.Text = tabs[i].Substring(tabs[i].IndexOf('|') + 1);
+            }
+        }
+
+        bool IPostBackDataHandler.LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            if (!int.TryParse(postCollection[postDataKey], out int index) || index == ActiveTabIndex || index < 0 || index >= TabPages.Count) return false;
+            TabControlCancelEventArgs e = new TabControlCancelEventArgs(TabPages[index]);
+            ActiveTabChanging?.Invoke(this, e);
+            if (!e.Cancel) ActiveTabIndex = index;
+            return false;
+        }
+
+        void IPostBackDataHandler.RaisePostDataChangedEvent() { }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + ActiveTabIndex + "\" /><ul class=\"nav nav-tabs\">");
+            for (int i = 0; i < TabPages.Count; i++)
+            {
+                TabPage tab = TabPages[i];
+                if (!tab.Visible) continue;
+                writer.Write("<li class=\"nav-item\"" + (tab.ClientVisible ? "" : " style=\"display:none\"") + "><a href=\"#\" class=\"nav-link" + (i == ActiveTabIndex ? " active" : "")
+                    + (tab.Enabled ? "" : " disabled") + "\" data-tab=\"" + i + "\">" + HttpUtility.HtmlEncode(tab.Text ?? tab.Name)
+                    + (string.IsNullOrEmpty(tab.Badge.Text) ? "" : " <span class=\"badge badge-secondary\">" + HttpUtility.HtmlEncode(tab.Badge.Text) + "</span>") + "</a></li>");
+            }
+            writer.Write("</ul>");
+            for (int i = 0; i < TabPages.Count; i++)
+            {
+                if (!TabPages[i].Visible) continue;
+                writer.Write("<div class=\"dx-tab\" data-tab=\"" + i + "\"" + (i == ActiveTabIndex ? "" : " style=\"display:none\"") + ">");
+                foreach (ContentControl content in TabPages[i].ContentCollection) content.RenderControl(writer);
+                writer.Write("</div>");
+            }
+        }
     }
 
     [ParseChildren(true)]
@@ -791,6 +995,55 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public UploadControlClientSideEvents ClientSideEvents { get; } = new UploadControlClientSideEvents();
         public event FileUploadCompleteEventHandler FileUploadComplete;
+
+        private FileUploadCompleteEventArgs uploaded;
+
+        // The file input posts under UniqueID: as the callback "upload" (the client sends the form as multipart data) or
+        // with a full postback of the form; either raises FileUploadComplete after the checks of ValidationSettings.
+        protected override void OnCallback(string parameter)
+        {
+            if (parameter == "upload") Upload();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Page.IsPostBack && !Page.IsCallback && Page.Request.Files[UniqueID] != null && Page.Request.Files[UniqueID].ContentLength > 0) Upload();
+        }
+
+        private void Upload()
+        {
+            UploadedFile file = new UploadedFile(Page.Request.Files[UniqueID]);
+            string allowed = ValidationSettings.AllowedFileExtensions;
+            string error = !file.HasFile ? "لم يتم اختيار ملف"
+                : !string.IsNullOrEmpty(allowed) && !allowed.Split(',').Any(x => file.FileName.EndsWith(x.Trim(), StringComparison.OrdinalIgnoreCase)) ? "نوع الملف غير مسموح به"
+                : ValidationSettings.MaxFileSize > 0 && file.ContentLength > ValidationSettings.MaxFileSize ? "حجم الملف أكبر من المسموح" : null;
+            file.IsValid = error == null;
+            uploaded = new FileUploadCompleteEventArgs(file) { ErrorText = error };
+            if (file.IsValid) FileUploadComplete?.Invoke(this, uploaded);
+        }
+
+        internal override void AddCallbackResult(Dictionary<string, object> result)
+        {
+            if (uploaded == null) return;
+            result["callbackData"] = uploaded.CallbackData;
+            result["isValid"] = uploaded.IsValid;
+            result["errorText"] = uploaded.ErrorText;
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page.Form != null) Page.Form.Enctype = "multipart/form-data";
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            string extensions = ValidationSettings.AllowedFileExtensions;
+            writer.Write("<input type=\"file\" class=\"form-control-file\" name=\"" + UniqueID + "\"" + (string.IsNullOrEmpty(extensions) ? "" : " accept=\"" + Attr(extensions) + "\"") + " />");
+            if (ShowUploadButton) writer.Write("<button type=\"button\" class=\"btn btn-secondary\" data-upload=\"1\">رفع</button>");
+            if (uploaded != null && !uploaded.IsValid) writer.Write("<div class=\"dx-error\">" + HttpUtility.HtmlEncode(uploaded.ErrorText) + "</div>");
+        }
     }
 
     public class ASPxPager : ASPxWebControl

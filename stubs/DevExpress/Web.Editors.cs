@@ -1,7 +1,11 @@
 // Stand-in for DevExpress ASP.NET controls (editors: text, combo, spin, date, check, radio list, calendar): only the members Mohaseb calls; see README.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Web;
 using System.ComponentModel.Design.Serialization;
 using System.Globalization;
 using System.Web.UI;
@@ -73,7 +77,10 @@ namespace DevExpress.Web
 
     public enum ErrorDisplayMode { None, Text, ImageWithText, ImageWithTooltip }
 
-    public class ASPxEditBase : ASPxDataWebControlBase
+    // Editors render their input(s) under their UniqueID and read them back from the posted form (a postback or a
+    // callback posts the whole form). A change raises the value events; AutoPostBack posts back on change. Inside a grid
+    // row the input carries data-field instead of a name (GridField) and the grid reads it.
+    public class ASPxEditBase : ASPxDataWebControlBase, IPostBackDataHandler, IPostBackEventHandler
     {
         public virtual object Value { get; set; }
         internal bool FocusRequested { get; private set; }
@@ -85,6 +92,28 @@ namespace DevExpress.Web
         }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public EditClientSideEvents ClientSideEvents { get; } = new EditClientSideEvents();
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (GridField == null) Page.RegisterRequiresPostBack(this);
+        }
+
+        // the posted text of this editor (null: not posted); true when the value changed
+        internal virtual bool LoadPosted(string posted, NameValueCollection form) => false;
+        internal virtual void RaiseChanged() { }
+        internal virtual void RaisePostBack(string argument) { }
+
+        bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection) =>
+            LoadPosted(postCollection[postDataKey], postCollection);
+        void IPostBackDataHandler.RaisePostDataChangedEvent() => RaiseChanged();
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument) => RaisePostBack(eventArgument);
+
+        internal string InputAttributes(string css = "form-control")
+        {
+            return PostName + " id=\"" + ClientID + "_I\"" + (css == null ? "" : " class=\"" + css + "\"") + (IsEnabled ? "" : " disabled")
+                + (this is ASPxEdit edit && edit.ReadOnly ? " readonly" : "") + (FocusRequested ? " autofocus" : "");
+        }
     }
 
     public class ASPxEdit : ASPxEditBase
@@ -111,6 +140,35 @@ namespace DevExpress.Web
             IsValid = e.IsValid;
             ErrorText = e.ErrorText;
         }
+
+        internal override bool LoadPosted(string posted, NameValueCollection form)
+        {
+            if (posted == null || ReadOnly) return false;
+            string before = Convert.ToString(Value, CultureInfo.InvariantCulture);
+            SetPosted(posted);
+            return before != Convert.ToString(Value, CultureInfo.InvariantCulture);
+        }
+
+        internal virtual void SetPosted(string posted) => Value = posted;
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            if (AutoPostBack) writer.AddAttribute("data-apb", "1");
+        }
+
+        internal override void RaiseChanged() => ValueChanged?.Invoke(this, EventArgs.Empty);
+
+        // the editor's own input; then the error text of the last validation
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            RenderInput(w);
+            if (!IsValid && !string.IsNullOrEmpty(ErrorText)) w.Write("<div class=\"dx-error\">" + HttpUtility.HtmlEncode(ErrorText) + "</div>");
+        }
+
+        internal virtual void RenderInput(HtmlTextWriter w) { }
+
+        internal string PlaceHolder => string.IsNullOrEmpty(NullText) ? "" : " placeholder=\"" + Attr(NullText) + "\"";
     }
 
     public class ASPxTextEdit : ASPxEdit
@@ -119,11 +177,30 @@ namespace DevExpress.Web
         public override object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
         public string DisplayFormatString { get; set; }
         public int MaxLength { get; set; }
+        public event EventHandler TextChanged;
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            TextChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal virtual string InputType => "text";
+
+        internal override void RenderInput(HtmlTextWriter w) =>
+            w.Write("<input type=\"" + InputType + "\"" + InputAttributes() + " value=\"" + Attr(Text) + "\"" + PlaceHolder + (MaxLength > 0 ? " maxlength=\"" + MaxLength + "\"" : "") + " />");
     }
 
     public class ASPxTextBox : ASPxTextEdit
     {
         public bool Password { get; set; }
+        internal override string InputType => Password ? "password" : "text";
+
+        internal override void RenderInput(HtmlTextWriter w)
+        {
+            if (!Password) base.RenderInput(w);
+            else w.Write("<input type=\"password\"" + InputAttributes() + " value=\"\"" + PlaceHolder + " />");
+        }
     }
 
     public enum ButtonsPosition { Right, Left }
@@ -146,11 +223,32 @@ namespace DevExpress.Web
         public EditButton Add(string text) { EditButton b = new EditButton(text); Add(b); return b; }
     }
 
+    // its buttons (data-btn = index) raise the client ButtonClick; without one they post back "btn:<index>"
     public class ASPxButtonEditBase : ASPxTextEdit
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public EditButtonCollection Buttons { get; } = new EditButtonCollection();
         public event ButtonEditClickEventHandler ButtonClick;
+
+        internal override void RaisePostBack(string argument)
+        {
+            if (argument != null && argument.StartsWith("btn:")) ButtonClick?.Invoke(this, new ButtonEditClickEventArgs(int.Parse(argument.Substring(4))));
+        }
+
+        internal override void RenderInput(HtmlTextWriter w)
+        {
+            if (Buttons.Count == 0) { RenderEditor(w); return; }
+            w.Write("<div class=\"input-group\">");
+            RenderEditor(w);
+            w.Write("<div class=\"input-group-append\">");
+            for (int i = 0; i < Buttons.Count; i++)
+                if (Buttons[i].Visible)
+                    w.Write("<button type=\"button\" class=\"btn btn-outline-secondary\" data-btn=\"" + i + "\"" + (Buttons[i].ClientVisible ? "" : " style=\"display:none\"")
+                        + (Buttons[i].Enabled && IsEnabled ? "" : " disabled") + ">" + HttpUtility.HtmlEncode(Buttons[i].Text ?? "…") + "</button>");
+            w.Write("</div></div>");
+        }
+
+        internal virtual void RenderEditor(HtmlTextWriter w) => base.RenderInput(w);
     }
 
     public class ASPxButtonEdit : ASPxButtonEditBase { }
@@ -204,10 +302,15 @@ namespace DevExpress.Web
     public enum IncrementalFilteringMode { None, StartsWith, Contains }
     public enum DropDownStyle { DropDownList, DropDown }
 
+    // A select of its items; with a filter handler (ItemsRequestedByFilterCondition) or DropDownStyle.DropDown also a text
+    // input, posted as <UniqueID>$T, whose typing asks the server for the matching items. Items come from the markup or,
+    // with DataSource/DataSourceID, from TextField/ValueField (or Columns with TextFormatString) when bound; a combo with
+    // DataSourceID binds itself on load. Callbacks: filter:<text>, value:<value>, else the Callback event.
     public class ASPxComboBox : ASPxButtonEditBase
     {
-        private int selectedIndex = -1;
         private object value;
+        private string text = string.Empty;
+        private bool bound;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ListEditItemCollection Items { get; } = new ListEditItemCollection();
@@ -226,18 +329,13 @@ namespace DevExpress.Web
 
         public int SelectedIndex
         {
-            get => selectedIndex;
-            set
-            {
-                selectedIndex = value;
-                if (value >= 0 && value < Items.Count) { this.value = Items[value].Value; base.Text = Items[value].Text; }
-                else if (value < 0) { this.value = null; base.Text = string.Empty; }
-            }
+            get => value == null ? -1 : Items.IndexOfValue(value);
+            set => Value = value >= 0 && value < Items.Count ? Items[value].Value : null;
         }
 
         public ListEditItem SelectedItem
         {
-            get => selectedIndex >= 0 && selectedIndex < Items.Count ? Items[selectedIndex] : null;
+            get => SelectedIndex >= 0 ? Items[SelectedIndex] : null;
             set => SelectedIndex = value == null ? -1 : Items.IndexOf(value);
         }
 
@@ -246,21 +344,20 @@ namespace DevExpress.Web
             get => value;
             set
             {
-                this.value = value;
-                selectedIndex = value == null ? -1 : Items.IndexOfValue(value);
-                base.Text = selectedIndex >= 0 ? Items[selectedIndex].Text : value?.ToString() ?? string.Empty;
+                this.value = value is DBNull ? null : value;
+                text = SelectedItem?.Text ?? this.value?.ToString() ?? string.Empty;
             }
         }
 
         public override string Text
         {
-            get => base.Text;
+            get => SelectedItem?.Text ?? text;
             set
             {
-                base.Text = value ?? string.Empty;
-                ListEditItem item = Items.FindByText(base.Text);
-                selectedIndex = item == null ? -1 : Items.IndexOf(item);
+                text = value ?? string.Empty;
+                ListEditItem item = Items.FindByText(text);
                 if (item != null) this.value = item.Value;
+                else if (DropDownStyle == DropDownStyle.DropDown) this.value = text.Length == 0 ? null : text;
             }
         }
 
@@ -270,8 +367,109 @@ namespace DevExpress.Web
         public event ListEditCustomFilteringEventHandler CustomFiltering;
         public event CallbackEventHandlerBase Callback;
 
-        public void DataBindItems() =>
-            throw new NotImplementedException("stand-in: ASPxComboBox.DataBindItems, comes with data binding");
+        internal string FilterText { get; set; }
+        private bool HasFilter => ItemsRequestedByFilterCondition != null || DropDownStyle == DropDownStyle.DropDown;
+
+        public override void DataBind()
+        {
+            DataBindItems();
+            base.DataBind();
+        }
+
+        // the items from DataSource / DataSourceID, the value kept
+        public void DataBindItems()
+        {
+            DataView view = SelectData();
+            bound = true;
+            if (view == null) return;
+            Items.Clear();
+            foreach (DataRowView row in view)
+            {
+                object itemValue = ValueField != null && view.Table.Columns.Contains(ValueField) ? row[ValueField] : null;
+                string itemText;
+                if (Columns.Count > 0 && !string.IsNullOrEmpty(TextFormatString))
+                    itemText = string.Format(CultureInfo.CurrentCulture, TextFormatString, Columns.Cast<ListBoxColumn>().Select(c => view.Table.Columns.Contains(c.FieldName) ? row[c.FieldName] : null).ToArray());
+                else if (TextField != null && view.Table.Columns.Contains(TextField)) itemText = Convert.ToString(row[TextField], CultureInfo.CurrentCulture);
+                else itemText = Convert.ToString(itemValue ?? row[0], CultureInfo.CurrentCulture);
+                Items.Add(itemText, itemValue is DBNull ? null : itemValue ?? itemText);
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!bound && !string.IsNullOrEmpty(DataSourceID)) DataBindItems();
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            if (!bound && !string.IsNullOrEmpty(DataSourceID)) DataBindItems();
+            base.OnPreRender(e);
+        }
+
+        internal object Convert2(string posted)
+        {
+            if (string.IsNullOrEmpty(posted)) return null;
+            if (ValueType == null || ValueType == typeof(string) || ValueType == typeof(object)) return posted;
+            try { return Convert.ChangeType(posted, ValueType, CultureInfo.InvariantCulture); }
+            catch (FormatException) { return posted; }
+        }
+
+        internal override bool LoadPosted(string posted, NameValueCollection form)
+        {
+            if (ReadOnly) return false;
+            string typed = form[(GridField ?? UniqueID) + "$T"];
+            if (posted == null && typed == null) return false;
+            object before = value;
+            FilterText = typed;
+            value = Convert2(posted);
+            if (value != null && SelectedIndex < 0)
+            {
+                ItemRequestedByValue?.Invoke(this, new ListEditItemRequestedByValueEventArgs(value));
+                text = value.ToString();
+            }
+            else text = SelectedItem?.Text ?? string.Empty;
+            if (value == null && !string.IsNullOrEmpty(typed) && DropDownStyle == DropDownStyle.DropDown) Text = typed;
+            return Convert.ToString(before, CultureInfo.InvariantCulture) != Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnCallback(string parameter)
+        {
+            if (parameter.StartsWith("filter:"))
+            {
+                FilterText = parameter.Substring(7);
+                if (FilterText.Length >= FilterMinLength)
+                    ItemsRequestedByFilterCondition?.Invoke(this, new ListEditItemsRequestedByFilterConditionEventArgs(0, CallbackPageSize - 1, FilterText));
+            }
+            else if (parameter.StartsWith("value:"))
+                ItemRequestedByValue?.Invoke(this, new ListEditItemRequestedByValueEventArgs(Convert2(parameter.Substring(6))));
+            else Callback?.Invoke(this, new CallbackEventArgsBase(parameter));
+        }
+
+        internal void RaiseCallback(string parameter) => OnCallback(parameter);
+
+        internal override void RenderEditor(HtmlTextWriter w)
+        {
+            if (value != null && SelectedIndex < 0 && ItemRequestedByValue != null)
+                ItemRequestedByValue(this, new ListEditItemRequestedByValueEventArgs(value));
+            if (HasFilter)
+                w.Write("<input type=\"search\" class=\"form-control dx-combo-filter\" autocomplete=\"off\""
+                    + (GridField != null ? " data-filter=\"" + Attr(GridField) + "$T\"" : " name=\"" + Attr(UniqueID) + "$T\"")
+                    + " value=\"" + Attr(FilterText ?? (SelectedIndex < 0 ? text : "")) + "\"" + PlaceHolder + (IsEnabled && !ReadOnly ? "" : " disabled") + " />");
+            w.Write("<select" + InputAttributes() + ">");
+            if (SelectedIndex < 0 || !ValidationSettings.RequiredField.IsRequired) w.Write("<option value=\"\"></option>");
+            if (value != null && SelectedIndex < 0 && DropDownStyle == DropDownStyle.DropDownList)
+                w.Write("<option value=\"" + Attr(Convert.ToString(value, CultureInfo.InvariantCulture)) + "\" selected>" + HttpUtility.HtmlEncode(text) + "</option>");
+            foreach (ListEditItem item in Items)
+                w.Write("<option value=\"" + Attr(Convert.ToString(item.Value, CultureInfo.InvariantCulture)) + "\"" + (item == SelectedItem ? " selected" : "") + ">" + HttpUtility.HtmlEncode(item.Text) + "</option>");
+            w.Write("</select>");
+        }
     }
 
     public class ASPxSpinEdit : ASPxButtonEditBase
@@ -292,6 +490,15 @@ namespace DevExpress.Web
         public SpinEditNumberType NumberType { get; set; }
         public bool AllowNull { get; set; } = true;
         public event EventHandler NumberChanged;
+
+        internal override void SetPosted(string posted) => Text = posted;
+        internal override string InputType => "number\" step=\"any";
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            NumberChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public enum SpinEditNumberType { Float, Integer }
@@ -316,6 +523,21 @@ namespace DevExpress.Web
             EditFormat == EditFormat.Custom && !string.IsNullOrEmpty(EditFormatString) ? EditFormatString
             : EditFormat == EditFormat.DateTime ? "yyyy-MM-dd HH:mm"
             : EditFormat == EditFormat.Time ? "HH:mm" : "yyyy-MM-dd";
+
+        // a date input (datetime-local with a time) posting ISO text
+        internal override void SetPosted(string posted) =>
+            date = DateTime.TryParse(posted, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d) ? d : (DateTime?)null;
+        private bool WithTime => EditFormat == EditFormat.DateTime || (EditFormat == EditFormat.Custom && (EditFormatString ?? "").Contains("H"));
+        internal override string InputType => WithTime ? "datetime-local" : "date";
+
+        internal override void RenderEditor(HtmlTextWriter w) =>
+            w.Write("<input type=\"" + InputType + "\"" + InputAttributes() + " value=\"" + (date?.ToString(WithTime ? "yyyy-MM-ddTHH:mm" : "yyyy-MM-dd", CultureInfo.InvariantCulture) ?? "") + "\" />");
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            DateChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class ASPxCheckBox : ASPxEdit
@@ -330,6 +552,24 @@ namespace DevExpress.Web
         public object ValueUnchecked { get; set; } = false;
         public override object Value { get => Checked ? ValueChecked : ValueUnchecked; set => Checked = Equals(value, ValueChecked) || (value != null && ValueChecked != null && value.ToString() == ValueChecked.ToString()); }
         public event EventHandler CheckedChanged;
+
+        // not posted when unchecked: the page asks for its post data on every postback
+        internal override bool LoadPosted(string posted, NameValueCollection form)
+        {
+            if (ReadOnly) return false;
+            bool before = Checked;
+            Checked = posted != null;
+            return before != Checked;
+        }
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            CheckedChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal override void RenderInput(HtmlTextWriter w) =>
+            w.Write("<label class=\"dx-check\"><input type=\"checkbox\" value=\"on\"" + InputAttributes(null) + (Checked ? " checked" : "") + " /> " + HttpUtility.HtmlEncode(Text ?? "") + "</label>");
     }
 
     public class ASPxCalendar : ASPxEdit
@@ -337,11 +577,19 @@ namespace DevExpress.Web
         public DateTime SelectedDate { get; set; }
         public override object Value { get => SelectedDate == DateTime.MinValue ? (object)null : SelectedDate; set => SelectedDate = value == null ? DateTime.MinValue : Convert.ToDateTime(value, CultureInfo.InvariantCulture); }
         public event EventHandler SelectionChanged;
+
+        internal override void SetPosted(string posted) => Value = DateTime.TryParse(posted, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d) ? d : (object)null;
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+        internal override void RenderInput(HtmlTextWriter w) =>
+            w.Write("<input type=\"date\"" + InputAttributes() + " value=\"" + (SelectedDate == DateTime.MinValue ? "" : SelectedDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)) + "\" />");
     }
 
     public class ASPxListEdit : ASPxEdit
     {
-        private int selectedIndex = -1;
         private object value;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
@@ -353,23 +601,49 @@ namespace DevExpress.Web
 
         public int SelectedIndex
         {
-            get => selectedIndex;
-            set { selectedIndex = value; this.value = value >= 0 && value < Items.Count ? Items[value].Value : null; }
+            get => value == null ? -1 : Items.IndexOfValue(value);
+            set => this.value = value >= 0 && value < Items.Count ? Items[value].Value : null;
         }
 
         public ListEditItem SelectedItem
         {
-            get => selectedIndex >= 0 && selectedIndex < Items.Count ? Items[selectedIndex] : null;
+            get => SelectedIndex >= 0 ? Items[SelectedIndex] : null;
             set => SelectedIndex = value == null ? -1 : Items.IndexOf(value);
         }
 
         public override object Value
         {
             get => value;
-            set { this.value = value; selectedIndex = value == null ? -1 : Items.IndexOfValue(value); }
+            set => this.value = value is DBNull ? null : value;
         }
 
         public event EventHandler SelectedIndexChanged;
+
+        // the items from DataSource / DataSourceID (TextField, ValueField)
+        public override void DataBind()
+        {
+            DataView view = SelectData();
+            if (view != null)
+            {
+                Items.Clear();
+                foreach (DataRowView row in view)
+                    Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
+            }
+            base.DataBind();
+        }
+
+        internal override void SetPosted(string posted)
+        {
+            value = string.IsNullOrEmpty(posted) ? null : posted;
+            if (value != null && ValueType != null && ValueType != typeof(string) && ValueType != typeof(object))
+                try { value = Convert.ChangeType(posted, ValueType, CultureInfo.InvariantCulture); } catch (FormatException) { }
+        }
+
+        internal override void RaiseChanged()
+        {
+            base.RaiseChanged();
+            SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class ASPxRadioButtonList : ASPxListEdit
@@ -377,5 +651,14 @@ namespace DevExpress.Web
         public RepeatDirection RepeatDirection { get; set; } = RepeatDirection.Vertical;
         public int RepeatColumns { get; set; }
         public RepeatLayout RepeatLayout { get; set; } = RepeatLayout.Table;
+
+        internal override void RenderInput(HtmlTextWriter w)
+        {
+            w.Write("<div class=\"dx-radio" + (RepeatDirection == RepeatDirection.Horizontal ? " dx-horizontal" : "") + "\">");
+            for (int i = 0; i < Items.Count; i++)
+                w.Write("<label><input type=\"radio\"" + PostName + " value=\"" + Attr(Convert.ToString(Items[i].Value, CultureInfo.InvariantCulture)) + "\""
+                    + (i == SelectedIndex ? " checked" : "") + (IsEnabled && !ReadOnly ? "" : " disabled") + " /> " + HttpUtility.HtmlEncode(Items[i].Text) + "</label>");
+            w.Write("</div>");
+        }
     }
 }

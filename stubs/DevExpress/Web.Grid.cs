@@ -409,9 +409,10 @@ namespace DevExpress.Web
 
     public class GridViewDetailRows
     {
-        internal List<object> ExpandedKeys { get; } = new List<object>();
-        public void ExpandRowByKey(object keyValue) { if (!ExpandedKeys.Contains(keyValue)) ExpandedKeys.Add(keyValue); }
-        public void CollapseRowByKey(object keyValue) => ExpandedKeys.Remove(keyValue);
+        // the keys as invariant text, as the grid's view state keeps them
+        internal List<string> ExpandedKeys { get; } = new List<string>();
+        public void ExpandRowByKey(object keyValue) { string key = System.Convert.ToString(keyValue, System.Globalization.CultureInfo.InvariantCulture); if (!ExpandedKeys.Contains(key)) ExpandedKeys.Add(key); }
+        public void CollapseRowByKey(object keyValue) => ExpandedKeys.Remove(System.Convert.ToString(keyValue, System.Globalization.CultureInfo.InvariantCulture));
         public void CollapseAllRows() => ExpandedKeys.Clear();
     }
 
@@ -548,9 +549,6 @@ namespace DevExpress.Web
         public string Caption { get; set; }
         public AutoBoolean EnablePagingGestures { get; set; }
 
-        public void UpdateEdit() =>
-            throw new NotImplementedException("stand-in: ASPxGridView.UpdateEdit, comes with the row editing pipeline");
-
         public void BeginUpdate() { }
         public void EndUpdate() { }
         public void ExpandAll() { }
@@ -574,18 +572,6 @@ namespace DevExpress.Web
             }
             return d.GroupIndex;
         }
-
-        public Control FindDetailRowTemplateControl(int visibleIndex, string id) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.FindDetailRowTemplateControl, comes with grid rendering");
-
-        public Control FindRowCellTemplateControl(int visibleIndex, GridViewDataColumn column, string id) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.FindRowCellTemplateControl, comes with grid rendering");
-
-        public Control FindRowCellTemplateControlByKey(object keyValue, GridViewDataColumn column, string id) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.FindRowCellTemplateControlByKey, comes with grid rendering");
-
-        public Control FindFooterCellTemplateControl(GridViewColumn column, string id) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.FindFooterCellTemplateControl, comes with grid rendering");
 
         // Key of the master row whose detail row holds this grid (the grid sits inside a DetailRow template).
         public object GetMasterRowKeyValue() => GetDetailRowKeyValue(this);

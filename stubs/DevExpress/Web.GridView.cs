@@ -1,8 +1,11 @@
 // Stand-in for DevExpress ASP.NET controls (the grid view's data, rendering, postbacks and callbacks): see README.
 // The rows come from DataSource or DataSourceID on each request. The client posts the grid's state (focused row and
 // page, "f|p") under its UniqueID. Callback parameters: custom:<p>, focus:<i>, page:<n>, addnew, edit:<i>, cancel,
-// insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]}.
-// Toolbar items post back with the argument toolbar:<name>.
+// insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]},
+// detail:<i> (expand or collapse a detail row), editor:{"field","keys","param"} (a callback of a row's editor).
+// Toolbar items post back with the argument toolbar:<name>. In batch mode every row shows its editors and the client
+// keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits.
+// Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,9 +20,11 @@ using DevExpress.Web.Data;
 
 namespace DevExpress.Web
 {
-    public partial class ASPxGridView : IPostBackDataHandler, IPostBackEventHandler
+    public partial class ASPxGridView : IPostBackDataHandler, IPostBackEventHandler, INamingContainer
     {
         private DataView data;
+        private bool loaded;
+        private readonly Dictionary<string, Control> templates = new Dictionary<string, Control>();
         private int focusedRowIndex = -1;
         private bool focusedRowSet;
         private int editingRowVisibleIndex = -1;
@@ -29,7 +34,7 @@ namespace DevExpress.Web
         public bool IsEditing { get; private set; }
         public bool IsNewRowEditing { get; private set; }
 
-        private DataView Data
+        internal DataView Data
         {
             get
             {
@@ -43,9 +48,12 @@ namespace DevExpress.Web
             }
         }
 
+        // selects the rows now (the data source's parameters may change before rendering)
         public override void DataBind()
         {
             data = null;
+            DataView rows = Data;
+            ChildControlsCreated = false;
             base.DataBind();
         }
 
@@ -99,6 +107,7 @@ namespace DevExpress.Web
 
         public object GetTotalSummaryValue(ASPxSummaryItem item)
         {
+            if (item.SummaryType == SummaryItemType.Count) return Data.Count;
             List<object> values = new List<object>();
             for (int i = 0; i < Data.Count; i++) values.Add(RowValue(Data[i], item.FieldName));
             List<decimal> numbers = values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
@@ -128,12 +137,14 @@ namespace DevExpress.Web
 
         // what the code sets on the first request and later requests keep: the data security settings
         protected override object SaveViewState() =>
-            new Pair(base.SaveViewState(), new[] { SettingsDataSecurity.AllowInsert, SettingsDataSecurity.AllowEdit, SettingsDataSecurity.AllowDelete });
+            new Triplet(base.SaveViewState(), new[] { SettingsDataSecurity.AllowInsert, SettingsDataSecurity.AllowEdit, SettingsDataSecurity.AllowDelete },
+                DetailRows.ExpandedKeys.Select(k => Convert.ToString(k, CultureInfo.InvariantCulture)).ToArray());
 
         protected override void LoadViewState(object savedState)
         {
-            Pair state = (Pair)savedState;
+            Triplet state = (Triplet)savedState;
             base.LoadViewState(state.First);
+            DetailRows.ExpandedKeys.AddRange((string[])state.Third);
             bool[] security = (bool[])state.Second;
             SettingsDataSecurity.AllowInsert = security[0];
             SettingsDataSecurity.AllowEdit = security[1];
@@ -184,7 +195,41 @@ namespace DevExpress.Web
                 case "update": Allowed(SettingsDataSecurity.AllowEdit); UpdateRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
                 case "delete": Allowed(SettingsDataSecurity.AllowDelete); DeleteRow(Json.Deserialize<Dictionary<string, Dictionary<string, object>>>(argument)); break;
                 case "batch": BatchEdit(Json.Deserialize<Dictionary<string, List<Dictionary<string, object>>>>(argument)); break;
+                case "detail": ToggleDetailRow(int.Parse(argument)); break;
+                case "editor": EditorCallback(Json.Deserialize<Dictionary<string, object>>(argument)); break;
             }
+        }
+
+        // commits the pending edit: the client's batch changes posted with this request, or nothing
+        public void UpdateEdit()
+        {
+            string batch = Page?.Request.Form[UniqueID + "$batch"];
+            if (SettingsEditing.Mode != GridViewEditingMode.Batch || string.IsNullOrEmpty(batch)) return;
+            BatchEdit(Json.Deserialize<Dictionary<string, List<Dictionary<string, object>>>>(batch));
+            RenderAgainOnCallback();
+        }
+
+        private void ToggleDetailRow(int visibleIndex)
+        {
+            object key = RowKey(Row(visibleIndex));
+            bool expand = !IsExpanded(key);
+            if (SettingsDetail.AllowOnlyOneMasterRowExpanded) DetailRows.CollapseAllRows();
+            if (expand) DetailRows.ExpandRowByKey(key); else DetailRows.CollapseRowByKey(key);
+            ChildControlsCreated = false;
+            DetailRowExpandedChanged?.Invoke(this, new ASPxGridViewDetailRowEventArgs(visibleIndex, expand));
+        }
+
+        // a row editor's callback (combo filter, value or Callback): the editor made as for rendering, then its callback
+        private void EditorCallback(Dictionary<string, object> posted)
+        {
+            GridViewDataColumn column = DataColumns().First(c => c.FieldName == (string)posted["field"]);
+            Dictionary<string, object> keys = posted.TryGetValue("keys", out object k) ? k as Dictionary<string, object> : null;
+            int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
+            DataRowView row = Row(index);
+            posted.TryGetValue("value", out object value);
+            ASPxEditBase editor = CreateEditor(column, index, row, value is string text && text.Length == 0 ? null : value, index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture));
+            if (editor is ASPxComboBox combo) combo.RaiseCallback(Convert.ToString(posted["param"], CultureInfo.InvariantCulture));
+            CallbackAnswer = editor;
         }
 
         private static void Allowed(bool allowed)
@@ -223,7 +268,7 @@ namespace DevExpress.Web
         private IEnumerable<GridViewDataColumn> DataColumns() =>
             AllColumns(Columns).OfType<GridViewDataColumn>().Where(c => !string.IsNullOrEmpty(c.FieldName));
 
-        private IEnumerable<GridViewColumn> VisibleLeafColumns() =>
+        internal IEnumerable<GridViewColumn> VisibleLeafColumns() =>
             AllColumns(Columns).Where(c => c.Visible && c.Columns.Count == 0).Select((c, i) => new { c, i })
                 .OrderBy(x => x.c.VisibleIndex < 0 ? int.MaxValue : x.c.VisibleIndex).ThenBy(x => x.i).Select(x => x.c);
 
@@ -242,7 +287,12 @@ namespace DevExpress.Web
         private object ParsePosted(GridViewDataColumn column, object posted)
         {
             object value = posted is string s && s.Length == 0 ? null : posted;
-            Type type = (column as GridViewDataComboBoxColumn)?.PropertiesComboBox.ValueType
+            if (column is GridViewDataCheckColumn check)
+            {
+                CheckBoxProperties p = check.PropertiesCheckEdit;
+                value = Convert.ChangeType(posted is bool b && b || "true".Equals(posted as string, StringComparison.OrdinalIgnoreCase) ? p.ValueChecked : p.ValueUnchecked, p.ValueType, CultureInfo.InvariantCulture);
+            }
+            Type type = column is GridViewDataCheckColumn ? null : (column as GridViewDataComboBoxColumn)?.PropertiesComboBox.ValueType
                 ?? (column is GridViewDataSpinEditColumn ? typeof(decimal) : column is GridViewDataDateColumn ? typeof(DateTime) : null);
             if (value != null && type != null && type != typeof(string))
                 value = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
@@ -288,7 +338,9 @@ namespace DevExpress.Web
                 foreach (DataColumn c in Data.Table.Columns) values[c.ColumnName] = row[c.ColumnName];
                 return i;
             }
-            throw new InvalidOperationException("السجل غير موجود");
+            // a row that this request's data does not hold (e.g. a nested grid not bound yet): the keys as posted
+            if (keys != null) foreach (string f in KeyFields) keyValues[f] = keys.TryGetValue(f, out object k) ? k : null;
+            return -1;
         }
 
         private void InsertRow(Dictionary<string, object> posted)
@@ -352,7 +404,7 @@ namespace DevExpress.Web
             {
                 ASPxDataInsertValues values = new ASPxDataInsertValues();
                 Copy(NewRowValues(row), values.NewValues);
-                if (Validate(true, null, null, values.NewValues).HasErrors) return;
+                if (BatchErrors(Validate(true, null, null, values.NewValues))) return;
                 e.InsertValues.Add(values);
             }
             foreach (Dictionary<string, object> row in posted.TryGetValue("update", out var updated) ? updated : none)
@@ -361,7 +413,7 @@ namespace DevExpress.Web
                 FindRow((Dictionary<string, object>)row["keys"], values.Keys, values.OldValues);
                 foreach (GridViewDataColumn c in DataColumns())
                     if (((Dictionary<string, object>)row["values"]).TryGetValue(c.FieldName, out object value)) values.NewValues[c.FieldName] = ParsePosted(c, value);
-                if (Validate(false, values.Keys, values.OldValues, values.NewValues).HasErrors) return;
+                if (BatchErrors(Validate(false, values.Keys, values.OldValues, values.NewValues))) return;
                 e.UpdateValues.Add(values);
             }
             foreach (Dictionary<string, object> row in posted.TryGetValue("delete", out var deleted) ? deleted : none)
@@ -378,6 +430,14 @@ namespace DevExpress.Web
                 foreach (ASPxDataDeleteValues v in e.DeleteValues) ExecuteCommand(false, view => view.Delete(v.Keys, v.Values, Done), null, false, -1, null);
             }
             data = null;
+        }
+
+        // a batch row's errors stop the batch; the first is shown above the rows
+        private bool BatchErrors(ASPxDataValidationEventArgs v)
+        {
+            if (!v.HasErrors) return false;
+            editErrors = new ASPxDataValidationEventArgs(v.IsNewRow) { RowError = v.RowError ?? v.Errors.Values.Concat(v.EditorPropertiesErrors.Values).First() };
+            return true;
         }
 
         private int affectedRows;
@@ -424,11 +484,78 @@ namespace DevExpress.Web
             return true;
         }
     
+        // ---- templates ----
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            loaded = true;
+            ChildControlsCreated = false;
+        }
+
+        private (int first, int last) PageRows()
+        {
+            int first = GetPageCount() == 1 ? 0 : Math.Min(PageIndex, GetPageCount() - 1) * SettingsPager.PageSize;
+            int last = GetPageCount() == 1 ? Data.Count : Math.Min(Data.Count, first + SettingsPager.PageSize);
+            return (first, last);
+        }
+
+        // the templates of the page's rows (HtmlRowCreated per row first), once the page has loaded its parameters
+        protected override void CreateChildControls()
+        {
+            Controls.Clear();
+            templates.Clear();
+            if (!loaded) return;
+            List<GridViewColumn> all = AllColumns(Columns).ToList();
+            (int first, int last) = PageRows();
+            for (int i = first; i < last; i++)
+            {
+                DataRowView row = Data[i];
+                object key = RowKey(row);
+                HtmlRowCreated?.Invoke(this, new ASPxGridViewTableRowEventArgs(new System.Web.UI.WebControls.TableRow(), GridViewRowType.Data, i, key, f => RowValue(row, f)));
+                for (int c = 0; c < all.Count; c++)
+                    if (all[c] is GridViewDataColumn d && d.DataItemTemplate != null)
+                        AddTemplate("cell|" + i + "|" + c, d.DataItemTemplate, new GridViewDataItemTemplateContainer(this, i, key, row, d, DisplayText(d, i, RowValue(row, d.FieldName), row)) { ID = "cell" + i + "_" + c });
+                if (Templates.DetailRow != null && IsExpanded(key))
+                    AddTemplate("detail|" + i, Templates.DetailRow, new GridViewDetailRowTemplateContainer(this, i, key, row) { ID = "dxdt" + i });
+            }
+            for (int c = 0; c < all.Count; c++)
+                if (all[c].FooterTemplate != null) AddTemplate("footer|" + c, all[c].FooterTemplate, new GridViewFooterCellTemplateContainer(this, all[c]) { ID = "footer" + c });
+        }
+
+        private void AddTemplate(string key, ITemplate template, Control container)
+        {
+            template.InstantiateIn(container);
+            Controls.Add(container);
+            container.DataBind();
+            templates[key] = container;
+        }
+
+        private bool IsExpanded(object key) => DetailRows.ExpandedKeys.Contains(Convert.ToString(key, CultureInfo.InvariantCulture));
+
+        private Control FindTemplate(string key, string id)
+        {
+            EnsureChildControls();
+            return templates.TryGetValue(key, out Control container) ? container.FindControl(id) : null;
+        }
+
+        public Control FindDetailRowTemplateControl(int visibleIndex, string id) => FindTemplate("detail|" + visibleIndex, id);
+        public Control FindRowCellTemplateControl(int visibleIndex, GridViewDataColumn column, string id) =>
+            FindTemplate("cell|" + visibleIndex + "|" + AllColumns(Columns).ToList().IndexOf(column), id);
+        public Control FindRowCellTemplateControlByKey(object keyValue, GridViewDataColumn column, string id) =>
+            FindRowCellTemplateControl(FindVisibleIndexByKeyValue(keyValue), column, id);
+        public Control FindFooterCellTemplateControl(GridViewColumn column, string id) =>
+            FindTemplate("footer|" + AllColumns(Columns).ToList().IndexOf(column), id);
+
         // ---- rendering ----
+
+        private bool Batch => SettingsEditing.Mode == GridViewEditingMode.Batch;
 
         protected override void RenderContents(HtmlTextWriter w)
         {
+            EnsureChildControls();
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "\" />");
+            if (Batch) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$batch\" value=\"\" />");
             if (!string.IsNullOrEmpty(Caption)) Tag(w, "div", "dx-caption", Caption);
             foreach (GridViewToolbar toolbar in Toolbars.Where(t => t.Visible))
             {
@@ -439,48 +566,80 @@ namespace DevExpress.Web
                 w.Write("</div>");
             }
             if (editErrors != null && !IsEditing && editErrors.RowError != null) Tag(w, "div", "dx-error", editErrors.RowError);
+            List<GridViewColumn> all = AllColumns(Columns).ToList();
             List<GridViewColumn> columns = VisibleLeafColumns().ToList();
-            w.Write("<table class=\"table table-sm table-bordered table-hover\"><thead><tr>");
-            foreach (GridViewColumn c in columns)
+            bool details = Templates.DetailRow != null && SettingsDetail.ShowDetailRow;
+            int span = columns.Count + (details ? 1 : 0);
+            w.Write("<table class=\"table table-sm table-bordered table-hover\">");
+            if (Settings.ShowColumnHeaders)
             {
-                w.Write("<th>");
-                if (c is GridViewCommandColumn command && (command.ShowNewButtonInHeader || command.ShowNewButton) && SettingsDataSecurity.AllowInsert)
-                    Button(w, "addnew", "جديد");
-                else w.WriteEncodedText(c.Caption ?? (c as GridViewDataColumn)?.FieldName ?? string.Empty);
-                w.Write("</th>");
+                w.Write("<thead><tr>" + (details ? "<th></th>" : ""));
+                foreach (GridViewColumn c in columns)
+                {
+                    w.Write("<th>");
+                    if (c is GridViewCommandColumn command && (command.ShowNewButtonInHeader || command.ShowNewButton) && SettingsDataSecurity.AllowInsert)
+                        Button(w, "addnew", "جديد");
+                    else w.WriteEncodedText(c.Caption ?? (c as GridViewDataColumn)?.FieldName ?? string.Empty);
+                    w.Write("</th>");
+                }
+                w.Write("</tr></thead>");
             }
-            w.Write("</tr></thead><tbody>");
+            w.Write("<tbody>");
             if (IsNewRowEditing) RenderEditRow(w, columns, -1, null);
-            int first = GetPageCount() == 1 ? 0 : Math.Min(PageIndex, GetPageCount() - 1) * SettingsPager.PageSize;
-            int last = GetPageCount() == 1 ? Data.Count : Math.Min(Data.Count, first + SettingsPager.PageSize);
+            if (Batch && SettingsDataSecurity.AllowInsert) RenderBatchRow(w, columns, -1, null, details);
+            (int first, int last) = PageRows();
             for (int i = first; i < last; i++)
             {
                 DataRowView row = Data[i];
+                object key = RowKey(row);
                 if (IsEditing && !IsNewRowEditing && i == editingRowVisibleIndex) { RenderEditRow(w, columns, i, row); continue; }
+                if (Batch) { RenderBatchRow(w, columns, i, row, details); continue; }
+                System.Web.UI.WebControls.TableRow tr = new System.Web.UI.WebControls.TableRow();
+                HtmlRowPrepared?.Invoke(this, new ASPxGridViewTableRowEventArgs(tr, GridViewRowType.Data, i, key, f => RowValue(row, f)));
                 w.Write("<tr data-vi=\"" + i + "\" data-keys=\"" + Attr(Json.Serialize(KeyFields.ToDictionary(f => f, f => RowValue(row, f)))) + "\""
-                    + (i == FocusedRowIndex && SettingsBehavior.AllowFocusedRow ? " class=\"dx-focused\"" : "") + ">");
-                foreach (GridViewColumn c in columns)
+                    + " class=\"" + Attr(((i == FocusedRowIndex && SettingsBehavior.AllowFocusedRow ? "dx-focused " : "") + tr.CssClass).Trim()) + "\">");
+                if (details) RenderDetailButton(w, i, key);
+                for (int c = 0; c < columns.Count; c++)
                 {
-                    w.Write("<td>");
-                    if (c is GridViewCommandColumn command)
+                    GridViewColumn column = columns[c];
+                    if (column is GridViewCommandColumn command)
                     {
-                        if (command.ShowEditButton && SettingsDataSecurity.AllowEdit) Button(w, "edit:" + i, "تعديل");
-                        if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete) Button(w, "delete", "حذف");
+                        w.Write("<td>");
+                        if (command.ShowEditButton && SettingsDataSecurity.AllowEdit && CommandButton(command, ColumnCommandButtonType.Edit, i)) Button(w, "edit:" + i, "تعديل");
+                        if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete && CommandButton(command, ColumnCommandButtonType.Delete, i)) Button(w, "delete", "حذف");
+                        RenderCustomButtons(w, command, i);
+                        w.Write("</td>");
                     }
-                    else if (c is GridViewDataColumn d) w.Write(DisplayText(d, i, RowValue(row, d.FieldName), row));
-                    w.Write("</td>");
+                    else if (column is GridViewDataColumn d)
+                    {
+                        object value = RowValue(row, d.FieldName);
+                        System.Web.UI.WebControls.TableCell cell = Cell(d, i, key, value, row);
+                        w.Write("<td" + (string.IsNullOrEmpty(cell.CssClass) ? "" : " class=\"" + Attr(cell.CssClass) + "\"") + ">");
+                        if (!cell.Visible) { }
+                        else if (templates.TryGetValue("cell|" + i + "|" + all.IndexOf(d), out Control container)) container.RenderControl(w);
+                        else w.Write(cell.Text.Length > 0 ? cell.Text : DisplayText(d, i, value, row));
+                        w.Write("</td>");
+                    }
+                    else w.Write("<td></td>");
                 }
                 w.Write("</tr>");
+                if (templates.TryGetValue("detail|" + i, out Control detail))
+                {
+                    w.Write("<tr class=\"dx-detail\"><td colspan=\"" + span + "\">");
+                    detail.RenderControl(w);
+                    w.Write("</td></tr>");
+                }
             }
             if (Data.Count == 0 && !IsNewRowEditing)
-                w.Write("<tr><td colspan=\"" + columns.Count + "\">" + HttpUtility.HtmlEncode(SettingsText.EmptyDataRow ?? "لا توجد بيانات") + "</td></tr>");
+                w.Write("<tr><td colspan=\"" + span + "\">" + HttpUtility.HtmlEncode(SettingsText.EmptyDataRow ?? "لا توجد بيانات") + "</td></tr>");
             w.Write("</tbody>");
-            if (Settings.ShowFooter && TotalSummary.Count > 0)
+            if (Settings.ShowFooter)
             {
-                w.Write("<tfoot><tr>");
+                w.Write("<tfoot><tr>" + (details ? "<td></td>" : ""));
                 foreach (GridViewColumn c in columns)
                 {
                     w.Write("<td>");
+                    if (templates.TryGetValue("footer|" + all.IndexOf(c), out Control footer)) footer.RenderControl(w);
                     foreach (ASPxSummaryItem item in TotalSummary.Where(t => t.Visible && (t.ShowInColumn ?? t.FieldName) == ((c as GridViewDataColumn)?.FieldName ?? c.Name)))
                     {
                         object value = GetTotalSummaryValue(item);
@@ -502,10 +661,47 @@ namespace DevExpress.Web
             }
         }
 
+        // the cell as HtmlDataCellPrepared leaves it (Text, CssClass, Visible, Enabled)
+        private System.Web.UI.WebControls.TableCell Cell(GridViewDataColumn column, int visibleIndex, object key, object value, DataRowView row)
+        {
+            System.Web.UI.WebControls.TableCell cell = new System.Web.UI.WebControls.TableCell();
+            HtmlDataCellPrepared?.Invoke(this, new ASPxGridViewTableDataCellEventArgs(cell, column, visibleIndex, key, value, f => RowValue(row, f)));
+            return cell;
+        }
+
+        private void RenderDetailButton(HtmlTextWriter w, int visibleIndex, object key)
+        {
+            ASPxGridViewDetailRowButtonEventArgs e = new ASPxGridViewDetailRowButtonEventArgs(visibleIndex, key, IsExpanded(key));
+            DetailRowGetButtonVisibility?.Invoke(this, e);
+            w.Write("<td>");
+            if (e.ButtonState != GridViewDetailRowButtonState.Hidden && SettingsDetail.ShowDetailButtons) Button(w, "detail:" + visibleIndex, e.IsExpanded ? "−" : "+");
+            w.Write("</td>");
+        }
+
+        private bool CommandButton(GridViewCommandColumn command, ColumnCommandButtonType type, int visibleIndex)
+        {
+            ASPxGridViewCommandButtonEventArgs e = new ASPxGridViewCommandButtonEventArgs(command, type, visibleIndex, false);
+            CommandButtonInitialize?.Invoke(this, e);
+            return e.Visible;
+        }
+
+        // custom buttons raise the client CustomButtonClick (e.buttonID, e.visibleIndex)
+        private void RenderCustomButtons(HtmlTextWriter w, GridViewCommandColumn command, int visibleIndex)
+        {
+            foreach (GridViewCommandColumnCustomButton b in command.CustomButtons)
+            {
+                ASPxGridViewCustomButtonEventArgs e = new ASPxGridViewCustomButtonEventArgs(command, b.ID, visibleIndex, false);
+                CustomButtonInitialize?.Invoke(this, e);
+                if (b.Visible && e.Visible != DevExpress.Utils.DefaultBoolean.False)
+                    w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-custom=\"" + Attr(b.ID) + "\">" + HttpUtility.HtmlEncode(e.Text ?? b.Text ?? b.ID) + "</button>");
+            }
+        }
+
         // a row of editors (new row when row is null), CellEditorInitialize per editor, the errors of the last try
         private void RenderEditRow(HtmlTextWriter w, List<GridViewColumn> columns, int visibleIndex, DataRowView row)
         {
             w.Write("<tr class=\"dx-edit\"" + (row == null ? " data-new=\"1\"" : " data-keys=\"" + Attr(Json.Serialize(KeyFields.ToDictionary(f => f, f => RowValue(row, f)))) + "\"") + ">");
+            if (Templates.DetailRow != null && SettingsDetail.ShowDetailRow) w.Write("<td></td>");
             foreach (GridViewColumn c in columns)
             {
                 w.Write("<td>");
@@ -519,12 +715,7 @@ namespace DevExpress.Web
                 else if (c is GridViewDataColumn column)
                 {
                     object value = editValues != null ? editValues[column.FieldName] : RowValue(row, column.FieldName);
-                    ASPxEditBase editor = column is GridViewDataComboBoxColumn combo ? new ASPxComboBox { ValueType = combo.PropertiesComboBox.ValueType }
-                        : column is GridViewDataCheckColumn ? new ASPxCheckBox() : (ASPxEditBase)new ASPxTextBox();
-                    if (editor is ASPxComboBox box) foreach (ListEditItem item in ComboItems((GridViewDataComboBoxColumn)column)) box.Items.Add(item);
-                    editor.Value = value is DBNull ? null : value;
-                    CellEditorInitialize?.Invoke(this, new ASPxGridViewEditorEventArgs(column, visibleIndex, editor, row == null ? null : RowKey(row), value));
-                    RenderEditor(w, column.FieldName, editor);
+                    CreateEditor(column, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);
                     if (editErrors != null && (editErrors.Errors.TryGetValue(column, out string error) || editErrors.EditorPropertiesErrors.TryGetValue(column, out error)))
                         Tag(w, "div", "dx-error", error);
                 }
@@ -534,20 +725,73 @@ namespace DevExpress.Web
             if (editErrors?.RowError != null) w.Write("<tr><td colspan=\"" + columns.Count + "\" class=\"dx-error\">" + HttpUtility.HtmlEncode(editErrors.RowError) + "</td></tr>");
         }
 
-        private static void RenderEditor(HtmlTextWriter w, string field, ASPxEditBase editor)
+        // batch mode: every row with its editors (the new-row template is the hidden row with visible index -1)
+        private void RenderBatchRow(HtmlTextWriter w, List<GridViewColumn> columns, int visibleIndex, DataRowView row, bool details)
         {
-            string focus = editor.FocusRequested ? " autofocus" : "";
-            if (editor is ASPxComboBox combo)
+            object key = row == null ? null : RowKey(row);
+            OrderedDictionary values = row == null ? NewRowValues(null) : null;
+            w.Write("<tr data-vi=\"" + visibleIndex + "\"" + (row == null ? " class=\"dx-batch-new\" style=\"display:none\"" : " class=\"dx-batch\" data-keys=\"" + Attr(Json.Serialize(KeyFields.ToDictionary(f => f, f => RowValue(row, f)))) + "\"") + ">");
+            if (details) w.Write("<td></td>");
+            foreach (GridViewColumn c in columns)
             {
-                w.Write("<select class=\"form-control form-control-sm\" data-field=\"" + Attr(field) + "\"" + focus + "><option value=\"\"></option>");
-                foreach (ListEditItem item in combo.Items)
-                    w.Write("<option value=\"" + Attr(Convert.ToString(item.Value, CultureInfo.InvariantCulture)) + "\"" + (combo.SelectedItem == item ? " selected" : "") + ">" + HttpUtility.HtmlEncode(item.Text) + "</option>");
-                w.Write("</select>");
+                w.Write("<td>");
+                if (c is GridViewCommandColumn command)
+                {
+                    if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete) Button(w, "batchdelete", "حذف");
+                    if (row != null) RenderCustomButtons(w, command, visibleIndex);
+                }
+                else if (c is GridViewDataColumn d)
+                {
+                    object value = row == null ? values[d.FieldName] : RowValue(row, d.FieldName);
+                    System.Web.UI.WebControls.TableCell cell = row == null ? new System.Web.UI.WebControls.TableCell() : Cell(d, visibleIndex, key, value, row);
+                    if (!cell.Visible) w.Write("<span class=\"" + Attr(cell.CssClass) + "\"></span>");
+                    else if (d.ReadOnly || !cell.Enabled || !SettingsDataSecurity.AllowEdit && row != null)
+                        w.Write("<span data-field=\"" + Attr(d.FieldName) + "\" data-value=\"" + Attr(Convert.ToString(value, CultureInfo.InvariantCulture)) + "\">" + DisplayText(d, visibleIndex, value, row) + "</span>");
+                    else CreateEditor(d, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);
+                }
+                w.Write("</td>");
             }
-            else if (editor is ASPxCheckBox check)
-                w.Write("<input type=\"checkbox\" data-field=\"" + Attr(field) + "\"" + (check.Checked ? " checked" : "") + focus + " />");
-            else
-                w.Write("<input type=\"text\" class=\"form-control form-control-sm\" data-field=\"" + Attr(field) + "\" value=\"" + Attr(Convert.ToString(editor.Value, CultureInfo.InvariantCulture)) + "\"" + focus + " />");
+            w.Write("</tr>");
+        }
+
+        // the editor of a column for one row, as the column's properties describe it, after CellEditorInitialize
+        private ASPxEditBase CreateEditor(GridViewDataColumn column, int visibleIndex, DataRowView row, object value, string rowId)
+        {
+            ASPxEditBase editor;
+            if (column is GridViewDataComboBoxColumn combo)
+            {
+                ComboBoxProperties p = combo.PropertiesComboBox;
+                ASPxComboBox box = new ASPxComboBox { ValueType = p.ValueType, DropDownStyle = p.DropDownStyle, TextField = p.TextField, ValueField = p.ValueField, TextFormatString = p.TextFormatString,
+                    DataSource = p.DataSource ?? (string.IsNullOrEmpty(p.DataSourceID) ? null : FindDataSource(p.DataSourceID)) };
+                foreach (ListBoxColumn c in p.Columns) box.Columns.Add(c);
+                foreach (ListEditItem item in ComboItems(combo)) box.Items.Add(item);
+                editor = box;
+            }
+            else if (column is GridViewDataCheckColumn check)
+                editor = new ASPxCheckBox { ValueType = check.PropertiesCheckEdit.ValueType, ValueChecked = check.PropertiesCheckEdit.ValueChecked, ValueUnchecked = check.PropertiesCheckEdit.ValueUnchecked };
+            else if (column is GridViewDataSpinEditColumn) editor = new ASPxSpinEdit();
+            else if (column is GridViewDataDateColumn date) editor = new ASPxDateEdit { EditFormat = date.PropertiesDateEdit.EditFormat, EditFormatString = date.PropertiesDateEdit.EditFormatString };
+            else editor = new ASPxTextBox();
+            EditPropertiesBase properties = EditProperties(column) ?? (column as GridViewDataCheckColumn)?.PropertiesCheckEdit;
+            editor.ID = ClientID + "_DXEditor" + rowId + "_" + column.FieldName;
+            editor.GridField = column.FieldName;
+            editor.CallbackTarget = UniqueID;
+            editor.ClientInstanceName = properties?.ClientInstanceName;
+            if (properties != null)
+                foreach (System.Reflection.PropertyInfo h in typeof(EditClientSideEvents).GetProperties()) h.SetValue(editor.ClientSideEvents, h.GetValue(properties.ClientSideEvents));
+            editor.Value = value is DBNull ? null : value;
+            CellEditorInitialize?.Invoke(this, new ASPxGridViewEditorEventArgs(column, visibleIndex, editor, row == null ? null : RowKey(row), value));
+            return editor;
+        }
+
+        private Control FindDataSource(string id)
+        {
+            for (Control c = NamingContainer; c != null; c = c.NamingContainer)
+            {
+                Control found = c.FindControl(id);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         // the items of a combo box column: its Items, or TextField/ValueField of its data source
@@ -563,7 +807,7 @@ namespace DevExpress.Web
             return view.Cast<DataRowView>().Select(r => new ListEditItem(Convert.ToString(r[p.TextField ?? p.ValueField], CultureInfo.CurrentCulture), r[p.ValueField ?? p.TextField])).ToList();
         }
 
-        private string DisplayText(GridViewDataColumn column, int visibleIndex, object value, DataRowView row)
+        internal string DisplayText(GridViewDataColumn column, int visibleIndex, object value, DataRowView row)
         {
             string text;
             if (column is GridViewDataComboBoxColumn combo)

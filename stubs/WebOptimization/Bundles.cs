@@ -28,3 +28,20 @@ namespace System.Web.Optimization
         public static BundleCollection Bundles { get; } = new BundleCollection();
     }
 }
+
+namespace System.Web.Optimization
+{
+    // the script tags of a bundle's files, as the debug mode of System.Web.Optimization renders them
+    public static class Scripts
+    {
+        public static IHtmlString Render(params string[] paths)
+        {
+            Text.StringBuilder tags = new Text.StringBuilder();
+            foreach (string path in paths)
+                foreach (Bundle bundle in BundleTable.Bundles)
+                    if (bundle.Path == path)
+                        foreach (string file in bundle.Files) tags.AppendLine("<script src=\"" + VirtualPathUtility.ToAbsolute(file) + "\"></script>");
+            return new HtmlString(tags.ToString());
+        }
+    }
+}

@@ -597,15 +597,6 @@ namespace DevExpress.Web
             return null;
         }
 
-        public void ExportXlsToResponse(string fileName) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.ExportXlsToResponse, comes with exports");
-        public void ExportXlsToResponse(string fileName, XlsExportOptions options) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.ExportXlsToResponse, comes with exports");
-        public void ExportXlsxToResponse(string fileName) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.ExportXlsxToResponse, comes with exports");
-        public void ExportXlsxToResponse(string fileName, XlsxExportOptions options) =>
-            throw new NotImplementedException("stand-in: ASPxGridView.ExportXlsxToResponse, comes with exports");
-
         internal static IEnumerable<GridViewColumn> AllColumns(GridViewColumnCollection columns)
         {
             foreach (GridViewColumn c in columns)

@@ -116,7 +116,7 @@ namespace MohasebWA.wsrv
             float border_w = .1f;
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
 
 
@@ -347,10 +347,10 @@ and br_id={1}", sql_name(get_param(ext_params, "p_table")), sql_num(get_param(ex
                 return null;
 
 
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
 
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, true);
 
             Chunk c = new Chunk();
@@ -680,9 +680,9 @@ and a.item_id=b.id and a.unit_id=c.id
 
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, false);
 
 
@@ -1200,10 +1200,10 @@ desc,a.p_id desc ", sql_num(comp_id), sql_num(user_id), sql_num(p_tr_id), sql_nu
             if (dt == null)
                 return null;
 
-             string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+             string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
 
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, true);
             Chunk c = new Chunk();
             Font header_f = new Font(bf, 11, c.Font.Style, c.Font.Color);
@@ -1386,9 +1386,9 @@ and a.p_id={2}
             float pads_ = 5;
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, false);
 
             Chunk c = new Chunk();
@@ -1487,9 +1487,9 @@ and a.p_id={2}
 
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, false);
 
             Chunk c = new Chunk();
@@ -1594,9 +1594,9 @@ get_cc_account_det({0}, {1}, '{2}', '{3}') a;", sql_num(p_cus_id), sql_num(comp_
 
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, false);
 
             Chunk c = new Chunk();
@@ -1810,9 +1810,9 @@ and a.p_id={2}
             float pads_ = 5;
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, true);
-            string arabic1 = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\arialbd.ttf";
+            string arabic1 = ConfigurationManager.AppSettings["pdf_font_bold"];
             BaseFont bf1 = BaseFont.CreateFont(arabic1, BaseFont.IDENTITY_H, false);
 
             Chunk c = new Chunk();
@@ -1998,7 +1998,7 @@ and a.p_id={2}
             PdfContentByte cb = new PdfContentByte(writer1);
 
 
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, false);
             Chunk c = new Chunk();
             Font header_f = new Font(bf, 8, c.Font.Style, c.Font.Color);
@@ -2062,7 +2062,7 @@ and a.p_id={2}
                               doc.Add(temp_cell_bill_details);
 
             PdfContentByte cb = new PdfContentByte(writer1);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, false);
             Chunk c = new Chunk();
             Font header_f = new Font(bf, 10, c.Font.Style, c.Font.Color);
@@ -2173,7 +2173,7 @@ and a.p_id={2}
             doc.Add(temp_cell_bill_details);
 
             PdfContentByte cb = new PdfContentByte(writer1);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, false);
             Chunk c = new Chunk();
             Font header_f = new Font(bf, 10, c.Font.Style, c.Font.Color);
@@ -2238,7 +2238,7 @@ and a.p_id={2}
             doc.Add(temp_cell_bill_details);
 
             PdfContentByte cb = new PdfContentByte(writer1);
-            string arabic = System.Environment.GetEnvironmentVariable("SystemRoot") + "\\fonts\\Arial.ttf";
+            string arabic = ConfigurationManager.AppSettings["pdf_font"];
             BaseFont bf = BaseFont.CreateFont(arabic, BaseFont.IDENTITY_H, false);
             Chunk c = new Chunk();
             Font header_f = new Font(bf, 8, c.Font.Style, c.Font.Color);

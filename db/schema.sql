@@ -117,3 +117,374 @@ create table items_cost_calc (rowid bigserial primary key, item_id int, br_id in
   i_u numeric default 0, o_u numeric default 0, n_q numeric default 0, n_u numeric default 0, n_t numeric default 0,
   r_u numeric default 0, name text, line_id int);
 create index items_cost_calc_item on items_cost_calc (item_id, br_id);
+
+-- views the code reads: documents and lines as stored, c_val = 1 (no further unit conversion)
+create view bills_v as select * from bills;
+create view bill_transactions_v as select a.*, 1::numeric c_val from bill_transactions a;
+create view bill_transactions2_v as select a.*, 1::numeric c_val from bill_transactions2 a;
+create view bill_transactions3_v as select a.*, 1::numeric c_val from bill_transactions3 a;
+create view items_v as select * from items;
+-- ledger rows with out_ = the amount in local currency
+create view transactions_v as
+select a.*, a.out * (case when coalesce(a.curr_price, 0) = 0 then 1 else a.curr_price end) out_ from transactions a;
+-- one row per account and ledger row it takes part in (a_id null: an account without rows); f_ its main account, d_ the currency
+create view cus_tr_curr_view as
+select a.id a_id, b.id b_id, b.name b_name, b.acc_p_id f_id, f.name f_name, a.curr_id d_id, d.name d_name, a.curr_id, b.comp_id,
+  a.date_, a.cus_id, a.t_cus_id, a.out, a.out * (case when coalesce(a.curr_price, 0) = 0 then 1 else a.curr_price end) out_, a."in",
+  a.bill_id, a.p_id, a.tr_type, a.remarks, a.cc_cus_id
+from customers b left join transactions a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
+  left join account_tree f on f.id = b.acc_p_id left join currency d on d.id = a.curr_id;
+-- stock movements of the stored bills, one row per line and branch: q signed quantity in base units, u net unit value in local
+-- currency (price less included tax and discount, plus the share of other costs on the buying side); a transfer gives two rows
+create view items_moves_v as
+select a.id bill_id, b.id line_id, a.tr_type, a.is_back, a.adj_id, a.date_, a.bill_no2, a.bill_no, a.comp_id, m.br_id, b.item_id, b.e_date,
+  m.dir * coalesce(b.qty_pr, 0) * coalesce(b.u_val, 1) q,
+  ((coalesce(b.cost_price, 0) + coalesce(b.sls_u_price, 0)) * coalesce(b.qty_pr, 0) * coalesce(b.u_val, 1)
+    - (case when b.tax_type_id = -1 then coalesce(b.t_val, 0) else 0 end) - coalesce(b.d_val, 0)
+    + (case when a.tr_type in (2, 21) then coalesce(b.u_cost2, 0) else 0 end))
+    / nullif(coalesce(b.qty_pr, 0) * coalesce(b.u_val, 1), 0) * (case when coalesce(a.curr_price, 0) = 0 then 1 else a.curr_price end) u,
+  m.sub, m.name
+from bills a join bill_transactions b on b.bill_id = a.id
+  cross join lateral (values
+    (a.br_id, (case when a.tr_type = 4 then (case when a.adj_id in (2, 4) then 1 else -1 end) when a.tr_type in (2, 21) then 1 else -1 end)
+      * (case when a.is_back = 1 and a.tr_type <> 4 then -1 else 1 end), 0,
+      (case when a.tr_type = 3 then (select name from branches where id = a.to_br_id)
+        else coalesce((select name from customers where id = a.cus_id and comp_id = a.comp_id), a.param2, '') end)),
+    (a.to_br_id, 1, 1, (select name from branches where id = a.br_id))) m (br_id, dir, sub, name)
+where a.tr_type in (1, 2, 3, 4, 11, 21) and (m.sub = 0 or a.tr_type = 3);
+
+-- report date parameters: '%' (or empty) means open
+create function rep_date(p text) returns date language plpgsql immutable as $$
+begin
+  if p is null or trim(p) in ('%', '') then return null; end if;
+  return trim(p)::date;
+end $$;
+-- the local value of one unit of a currency on a date (1 for the local currency, null when no price is set)
+create function curr_rate(p_curr int, p_date date) returns numeric language sql stable as $$
+  select case when coalesce(p_curr, 0) = 0 then 1::numeric else
+    (select price from currency_price where curr_id = p_curr and coalesce(p_date, current_date) between f_date and coalesce(t_date, coalesce(p_date, current_date))
+     order by f_date desc limit 1) end $$;
+
+-- may the user act on a row owned by another user: own or unowned rows, and the administrator (user 0 or role 0) on all
+create function check_user(p_owner bigint, p_user bigint) returns boolean language sql stable as $$
+  select p_owner is null or p_owner = p_user or p_user = 0 or exists (select 1 from users where id = p_user and role_id = 0) $$;
+-- next account number under a main account (parent * 1000 + n)
+create function get_acc_no(p_parent int, p_comp int) returns bigint language sql stable as $$
+  select coalesce(max(acc_no), p_parent::bigint * 1000) + 1 from customers where acc_p_id = p_parent and comp_id = p_comp $$;
+create function get_acc_no_cc(p_parent int, p_comp int) returns bigint language sql stable as $$
+  select coalesce(max(acc_no), p_parent::bigint * 1000) + 1 from cc_customers where acc_p_id = p_parent and comp_id = p_comp $$;
+
+-- line prices: per base unit, tax of a line amount (added on top or included), discount (0 percent of the base, 1 the amount itself)
+create function get_item_base_price(p_item int, p_unit text, p_price numeric) returns numeric language sql stable as $$
+  select p_price / coalesce((select nullif(a.u_val, 0) from unit_item a join units b on b.id = a.unit_id
+    where a.item_id = p_item and b.name = p_unit limit 1), 1) $$;
+create function get_tax_value(p_tax int, p_amount numeric) returns numeric language sql stable as $$
+  select coalesce((select round(case when tax_type_id = -1 then p_amount * per / (100 + per) else p_amount * per / 100 end, 6)
+    from tax where id = p_tax), 0) $$;
+create function get_disc_value(p_type int, p_value numeric, p_base numeric) returns numeric language sql immutable as $$
+  select case when p_type = 0 then (case when p_value <= 100 then round(p_base * p_value / 100, 6) else 0 end) else coalesce(p_value, 0) end $$;
+-- remember a sale price (per base unit) as the item's price in that unit
+create function update_item_price(p_item int, p_unit text, p_curr int, p_price numeric) returns void language sql as $$
+  delete from item_price where item_id = p_item and unit_id is not distinct from (select id from units where name = p_unit);
+  insert into item_price (item_id, unit_id, sls_u_price, date_, curr_id)
+    values (p_item, (select id from units where name = p_unit), get_item_base_price(p_item, p_unit, p_price), current_date, coalesce(p_curr, 0)) $$;
+-- the default price of a line in the chosen unit and currency: a return takes the original bill's price, the selling side (1, 8)
+-- the item's sale price, purchases and receipts (2, 9, 21) the last purchase price, the other documents the average cost
+create function get_item_price(p_item int, p_curr int, p_tr_type int, p_is_back boolean, p_r_tr_id int, p_org_tr_type int, p_unit text)
+returns numeric language plpgsql stable as $$
+declare u numeric; p numeric; c int; d date := current_date;
+begin
+  u := coalesce((select nullif(a.u_val, 0) from unit_item a join units b on b.id = a.unit_id where a.item_id = p_item and b.name = p_unit limit 1), 1);
+  if p_is_back and coalesce(p_r_tr_id, 0) > 0 then
+    select b.cost_price + b.sls_u_price, a.curr_id, a.date_ into p, c, d from bills a join bill_transactions b on b.bill_id = a.id
+      where a.id = p_r_tr_id and b.item_id = p_item order by b.id limit 1;
+  elsif p_tr_type in (1, 8) then
+    select sls_u_price, curr_id into p, c from item_price where item_id = p_item
+      order by (unit_id = (select id from units where name = p_unit)) desc nulls last, unit_id is null desc, date_ desc, id desc limit 1;
+  end if;
+  if p is null and p_tr_type not in (1, 8) then
+    if p_tr_type not in (2, 9, 21) then
+      select n_u, 0 into p, c from items_cost_calc where item_id = p_item order by rowid desc limit 1;
+    end if;
+    if p is null then
+      select b.cost_price, a.curr_id, a.date_ into p, c, d from bills a join bill_transactions b on b.bill_id = a.id
+        where a.tr_type in (2, 21) and a.is_back = 0 and b.item_id = p_item order by a.date_ desc, a.id desc limit 1;
+    end if;
+    if p is null then select o_cost, curr_id, o_date into p, c, d from items where id = p_item; end if;
+  end if;
+  return coalesce(round(p * u * coalesce(curr_rate(c, d), 1) / coalesce(nullif(curr_rate(p_curr, current_date), 0), 1), 4), 0);
+end $$;
+
+-- available quantity per branch and item (item_name holds the item id), in base units, leaving out the bill being edited;
+-- for a return against a bill (p_bill_edit) what that bill moved and its other returns have not yet brought back
+create function get_item_qty(p_tr_id int, p_item int, p_br int, p_tr_type int, p_is_back boolean, p_bill_edit boolean, p_user int, p_session text)
+returns table (br_id int, item_name int, item_qty numeric) language sql stable as $$
+  select m.br_id, m.item_id, sum(m.q) from (
+    select br_id, item_id, q from items_moves_v where not p_bill_edit and bill_id <> coalesce(p_tr_id, 0)
+    union all select coalesce(o_br_id, (select min(id) from branches where comp_id = items.comp_id)), id, o_qty from items
+      where not p_bill_edit and coalesce(o_qty, 0) <> 0
+    union all select br_id, item_id, (case when p_tr_type = 1 then -q else q end) from items_moves_v
+      where p_bill_edit and (bill_id = p_tr_id or (bill_no = p_tr_id and is_back = 1 and tr_type = p_tr_type))) m
+  where p_item = 0 or m.item_id = p_item group by m.br_id, m.item_id $$;
+create function get_item_qty_e_date(p_tr_id int, p_item int, p_br int, p_tr_type int, p_is_back boolean, p_bill_edit boolean, p_user int, p_session text)
+returns table (br_id int, item_name int, item_qty numeric, item_date date) language sql stable as $$
+  select m.br_id, m.item_id, sum(m.q), m.e_date from (
+    select br_id, item_id, q, e_date from items_moves_v where not p_bill_edit and bill_id <> coalesce(p_tr_id, 0)
+    union all select coalesce(o_br_id, (select min(id) from branches where comp_id = items.comp_id)), id, o_qty, e_date from items
+      where not p_bill_edit and coalesce(o_qty, 0) <> 0
+    union all select br_id, item_id, (case when p_tr_type = 1 then -q else q end), e_date from items_moves_v
+      where p_bill_edit and (bill_id = p_tr_id or (bill_no = p_tr_id and is_back = 1 and tr_type = p_tr_type))) m
+  where p_item = 0 or m.item_id = p_item group by m.br_id, m.item_id, m.e_date $$;
+
+-- stock ledger: _2 rebuilds items_cost_calc from the items' opening stock and the stored bills in time order and runs the moving
+-- average per branch; _1 runs it again over all branches of an item (sys_conf 11 = 0 runs both). A transfer moves goods at the
+-- sending side's cost, a sales return brings them back at the cost of the original sale, a purchase return takes them out at its price.
+create function items_cost_run(p_by_branch boolean) returns void language plpgsql as $$
+declare r record; qm jsonb := '{}'; am jsonb := '{}'; tm jsonb := '{}'; cm jsonb := '{}';
+  kq text; ka text; q numeric; a numeric; t numeric; c numeric; iu numeric; ou numeric; ru numeric;
+begin
+  for r in select * from items_cost_calc order by rowid loop
+    kq := r.item_id || ':' || r.br_id;
+    ka := case when p_by_branch then kq else r.item_id::text end;
+    q := coalesce((qm ->> kq)::numeric, 0); a := coalesce((am ->> ka)::numeric, 0); t := coalesce((tm ->> ka)::numeric, 0);
+    iu := r.i_u; ou := r.o_u; ru := 0;
+    if r.tr_type = 3 then
+      if r.o_q <> 0 then
+        ou := a; cm := cm || jsonb_build_object(r.line_id::text, a);
+        if p_by_branch then t := t - r.o_q; end if;
+        q := q - r.o_q;
+      else
+        iu := coalesce((cm ->> r.line_id::text)::numeric, a);
+        if p_by_branch then
+          a := case when t > 0 and t + r.i_q > 0 then round((t * a + r.i_q * iu) / (t + r.i_q), 6) else iu end;
+          t := t + r.i_q;
+        end if;
+        q := q + r.i_q;
+      end if;
+    elsif r.i_q <> 0 then
+      c := r.i_u;
+      if r.tr_type = 1 then
+        c := coalesce((select d.n_u from items_cost_calc d where d.item_id = r.item_id and d.tr_type = 1 and d.is_back = 0 and d.rowid < r.rowid
+          and d.bill_id = (select bill_no from bills where id = r.bill_id) order by d.rowid desc limit 1), a);
+        ru := c;
+      end if;
+      a := case when t > 0 and t + r.i_q > 0 then round((t * a + r.i_q * c) / (t + r.i_q), 6) else c end;
+      t := t + r.i_q; q := q + r.i_q;
+    else
+      if r.tr_type = 2 and t - r.o_q > 0 then a := round((t * a - r.o_q * r.o_u) / (t - r.o_q), 6); end if;
+      t := t - r.o_q; q := q - r.o_q;
+    end if;
+    update items_cost_calc set n_q = q, n_u = a, n_t = q * a, r_u = ru, i_u = iu, o_u = ou where rowid = r.rowid;
+    qm := qm || jsonb_build_object(kq, q); am := am || jsonb_build_object(ka, a); tm := tm || jsonb_build_object(ka, t);
+  end loop;
+end $$;
+create function recreate_items_cost_calc_2() returns void language plpgsql as $$
+begin
+  lock table items_cost_calc in exclusive mode;
+  delete from items_cost_calc;
+  insert into items_cost_calc (item_id, br_id, bill_id, bill_no2, tr_type, is_back, adj_id, date_, e_date, i_q, o_q, i_u, o_u, name, line_id)
+  select item_id, br_id, bill_id, bill_no2, tr_type, is_back, adj_id, date_, e_date, greatest(q, 0), greatest(-q, 0),
+    (case when q > 0 then coalesce(u, 0) else 0 end), (case when q < 0 then coalesce(u, 0) else 0 end), name, line_id
+  from (select item_id, br_id, bill_id, bill_no2, tr_type, is_back, adj_id, date_, e_date, q, u, name, line_id, sub from items_moves_v
+    union all select id, coalesce(o_br_id, (select min(id) from branches where comp_id = items.comp_id)), 0, 0, 0, 0, 0,
+      coalesce(o_date, date '1900-01-01'), e_date, o_qty, o_cost * coalesce(curr_rate(curr_id, o_date), 1), '', 0, 0
+    from items where coalesce(o_qty, 0) <> 0) m
+  where q <> 0 and br_id is not null
+  order by date_, tr_type <> 0, bill_id, line_id, sub;
+  perform items_cost_run(true);
+end $$;
+create function recreate_items_cost_calc_1() returns void language plpgsql as $$
+begin
+  lock table items_cost_calc in exclusive mode;
+  perform items_cost_run(false);
+end $$;
+
+-- stock value on a date ('%' = now): per branch, or at the item's average over all branches when sys_conf 11 = 0
+create function get_items_cost_total(p_t text, p_comp int) returns numeric language sql stable as $$
+  with last_ as (select c.* from items_cost_calc c join items i on i.id = c.item_id and i.comp_id = p_comp
+    where c.rowid in (select max(rowid) from items_cost_calc where rep_date(p_t) is null or date_ <= rep_date(p_t) group by item_id, br_id))
+  select coalesce(case when (select value_ from sys_conf where id = 11) = '0' then
+      (select sum(q.n_q * (select n_u from last_ l where l.item_id = q.item_id order by l.rowid desc limit 1)) from last_ q)
+    else (select sum(n_t) from last_) end, 0) $$;
+-- stock per branch and item over a period: f3 before it, f2 in, f4 out, f5 at its end, f6 average cost, f8 value; f10 base unit
+create function get_items_det(p_comp int, p_f text, p_t text)
+returns table (_id text, f1 text, f2 numeric, f3 numeric, f4 numeric, f5 numeric, f6 numeric, f7 text, f8 numeric, f9 text, f10 text, br_id int, id int)
+language sql stable as $$
+  select b.name, i.name, sum(case when rep_date(p_f) is null or c.date_ >= rep_date(p_f) then c.i_q else 0 end),
+    sum(case when c.date_ < rep_date(p_f) then c.i_q - c.o_q else 0 end),
+    sum(case when rep_date(p_f) is null or c.date_ >= rep_date(p_f) then c.o_q else 0 end), sum(c.i_q - c.o_q),
+    (select d.n_u from items_cost_calc d where d.item_id = i.id and (d.br_id = b.id or (select value_ from sys_conf where id = 11) = '0')
+      and (rep_date(p_t) is null or d.date_ <= rep_date(p_t)) order by d.rowid desc limit 1),
+    (select code from units where id = i.unit_id),
+    sum(c.i_q - c.o_q) * (select d.n_u from items_cost_calc d where d.item_id = i.id and (d.br_id = b.id or (select value_ from sys_conf where id = 11) = '0')
+      and (rep_date(p_t) is null or d.date_ <= rep_date(p_t)) order by d.rowid desc limit 1),
+    (select name from item_type where id = i.item_type_id), (select name from units where id = i.unit_id), b.id, i.id
+  from items_cost_calc c join items i on i.id = c.item_id join branches b on b.id = c.br_id
+  where i.comp_id = p_comp and (rep_date(p_t) is null or c.date_ <= rep_date(p_t))
+  group by b.id, b.name, i.id, i.name, i.unit_id, i.item_type_id order by b.id, i.name $$;
+-- the same per expiry date (f11, '' when none)
+create function get_items_det_e_date(p_comp int, p_f text, p_t text)
+returns table (_id text, f1 text, f2 numeric, f3 numeric, f4 numeric, f5 numeric, f6 numeric, f7 text, f8 numeric, f9 text, f10 text, f11 text, br_id int, id int)
+language sql stable as $$
+  select b.name, i.name, sum(case when rep_date(p_f) is null or c.date_ >= rep_date(p_f) then c.i_q else 0 end),
+    sum(case when c.date_ < rep_date(p_f) then c.i_q - c.o_q else 0 end),
+    sum(case when rep_date(p_f) is null or c.date_ >= rep_date(p_f) then c.o_q else 0 end), sum(c.i_q - c.o_q),
+    (select d.n_u from items_cost_calc d where d.item_id = i.id and (d.br_id = b.id or (select value_ from sys_conf where id = 11) = '0')
+      and (rep_date(p_t) is null or d.date_ <= rep_date(p_t)) order by d.rowid desc limit 1),
+    (select code from units where id = i.unit_id),
+    sum(c.i_q - c.o_q) * (select d.n_u from items_cost_calc d where d.item_id = i.id and (d.br_id = b.id or (select value_ from sys_conf where id = 11) = '0')
+      and (rep_date(p_t) is null or d.date_ <= rep_date(p_t)) order by d.rowid desc limit 1),
+    (select name from item_type where id = i.item_type_id), (select name from units where id = i.unit_id), coalesce(c.e_date::text, ''), b.id, i.id
+  from items_cost_calc c join items i on i.id = c.item_id join branches b on b.id = c.br_id
+  where i.comp_id = p_comp and (rep_date(p_t) is null or c.date_ <= rep_date(p_t))
+  group by b.id, b.name, i.id, i.name, i.unit_id, i.item_type_id, coalesce(c.e_date::text, '') order by b.id, i.name, 11 $$;
+
+-- the label of a ledger row in statements (as report 10 builds it) and its document number
+create function tr_doc_type(a transactions) returns text language sql stable as $$
+  select case when a.bill_id > 0 then (select (case when aa.is_back = 1 then 'مرتجع ' else '' end) || cc.name || ' ' || bb.name
+      from bills aa, bill_type bb, tran_type cc where aa.id = a.bill_id and aa.bill_type = bb.id and aa.tr_type = cc.id)
+      || (case when length(a.remarks) > 0 then '#' || a.remarks else (select '#' || bill_no2 from bills where id = a.bill_id) end)
+    when a.bill_id in (-1, -2) then (select name from tran_type where id = a.bill_id)
+      || (case when length(a.remarks) > 0 then '#' || a.remarks else '#' || coalesce(a.p_ref_no, a.id) end)
+    when a.bill_id = -3 then (select dd.name || ' ' || cc.name from tran_type cc, tran_type dd where cc.id = a.tr_type and dd.id = a.bill_id)
+      || (case when length(a.remarks) > 0 then '#' || a.remarks else '#' || a.p_ref_no end)
+    else '' end $$;
+create function tr_doc_no(a transactions) returns text language sql immutable as $$
+  select case when a.bill_id > 0 then a.p_ref_no::text when a.p_id = 0 then '0' || a.id::text
+    when a.p_ref_no is null then coalesce(a.p_id, a.id)::text else a.p_ref_no::text end $$;
+-- account statement: per currency a 'رصيد سابق' row when the period has a start, then the rows in date order;
+-- cr debit, db credit (line currency), bal the running balance (debit positive)
+create function get_account_det(p_cus bigint, p_comp int, p_f text, p_t text)
+returns table (id bigint, date_ date, p_id text, doc_type text, org_remarks text, cr numeric, db numeric, bal numeric, curr_name text,
+  curr_id int, bill_id int, tr_type int, bill_tr_type int, org_p_id numeric, cc_name text)
+language sql stable as $$
+  with legs as (select a, case when a.t_cus_id = p_cus then -a.out else a."in" * a.out end v from transactions a
+      where (a.cus_id = p_cus or a.t_cus_id = p_cus) and a.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))),
+    r as (select 0 ord, null::bigint id, rep_date(p_f) date_, ''::text p_id, 'رصيد سابق'::text doc_type, 'رصيد سابق'::text org_remarks,
+        sum(v) v, (l.a).curr_id, null::int bill_id, null::int tr_type, null::numeric org_p_id, null::int cc_id
+      from legs l where (l.a).date_ < rep_date(p_f) group by (l.a).curr_id
+      union all select 1, (l.a).id, (l.a).date_, tr_doc_no(l.a), tr_doc_type(l.a), (l.a).remarks, l.v, (l.a).curr_id, (l.a).bill_id,
+        (l.a).tr_type, (l.a).p_id, (l.a).cc_cus_id
+      from legs l where rep_date(p_f) is null or (l.a).date_ >= rep_date(p_f))
+  select r.id, r.date_, r.p_id, r.doc_type, r.org_remarks, greatest(r.v, 0), greatest(-r.v, 0),
+    sum(r.v) over (partition by r.curr_id order by r.ord, r.date_, r.id), c.name, r.curr_id, r.bill_id, r.tr_type,
+    (select tr_type from bills where bills.id = r.bill_id), r.org_p_id, (select name from cc_customers where cc_customers.id = r.cc_id and comp_id = p_comp)
+  from r left join currency c on c.id = r.curr_id order by r.curr_id, r.ord, r.date_, r.id $$;
+-- cost-centre statement: the ledger rows carrying the cost centre (cr when "in" = 1); p_id of an opening row is its cc_transactions id
+create function get_cc_account_det(p_cc bigint, p_comp int, p_f text, p_t text)
+returns table (id bigint, date_ date, p_id text, doc_type text, org_remarks text, cr numeric, db numeric, bal numeric, curr_name text,
+  curr_id int, bill_id int, tr_type int, bill_tr_type int, org_p_id numeric, cc_name text)
+language sql stable as $$
+  with legs as (select a, a."in" * a.out v, t.id cc_tr_id from transactions a join cc_transactions t on t.tr_id = a.id
+      where t.cc_cus_id = p_cc and a.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))),
+    r as (select 0 ord, null::bigint id, rep_date(p_f) date_, ''::text p_id, 'رصيد سابق'::text doc_type, 'رصيد سابق'::text org_remarks,
+        sum(v) v, (l.a).curr_id, null::int bill_id, null::int tr_type, null::numeric org_p_id
+      from legs l where (l.a).date_ < rep_date(p_f) group by (l.a).curr_id
+      union all select 1, (l.a).id, (l.a).date_, (case when (l.a).bill_id = -1 then l.cc_tr_id::text else tr_doc_no(l.a) end),
+        tr_doc_type(l.a), (l.a).remarks, l.v, (l.a).curr_id, (l.a).bill_id, (l.a).tr_type, (l.a).p_id
+      from legs l where rep_date(p_f) is null or (l.a).date_ >= rep_date(p_f))
+  select r.id, r.date_, r.p_id, r.doc_type, r.org_remarks, greatest(r.v, 0), greatest(-r.v, 0),
+    sum(r.v) over (partition by r.curr_id order by r.ord, r.date_, r.id), c.name, r.curr_id, r.bill_id, r.tr_type,
+    (select tr_type from bills where bills.id = r.bill_id), r.org_p_id, (select name from cc_customers where cc_customers.id = p_cc and comp_id = p_comp)
+  from r left join currency c on c.id = r.curr_id order by r.curr_id, r.ord, r.date_, r.id $$;
+-- account summary per account and currency: cr1/db1 the balance before the period (debit/credit), cr/db the period's debits and
+-- credits, balance = cr - db
+create function get_total_accounts_report2(p_comp int, p_f text, p_t text)
+returns table (id_no int, id bigint, name text, curr text, balance numeric, cr1 numeric, db1 numeric, cr numeric, db numeric)
+language sql stable as $$
+  select b.id_no, b.id, b.name, d.name, sum(case when rep_date(p_f) is null or a.date_ >= rep_date(p_f) then l.v else 0 end),
+    greatest(sum(case when a.date_ < rep_date(p_f) then l.v else 0 end), 0), greatest(-sum(case when a.date_ < rep_date(p_f) then l.v else 0 end), 0),
+    sum(case when (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and l.v > 0 then l.v else 0 end),
+    sum(case when (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and l.v < 0 then -l.v else 0 end)
+  from customers b join transactions a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
+    cross join lateral (select case when a.t_cus_id = b.id then -a.out else a."in" * a.out end v) l
+    left join currency d on d.id = a.curr_id
+  where b.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
+  group by b.id_no, b.id, b.name, d.id, d.name order by b.id_no, d.id $$;
+-- profit or loss of a period (credit positive, local currency): the balances of the accounts outside the balance sheet (not under
+-- 1 or 2) and of the stock account -14, plus the change of the stock value (the balance sheet shows the stock value instead)
+create function get_accounts_total_report(p_comp int, p_f text, p_t text) returns numeric language sql stable as $$
+  select coalesce((select sum(case when a.t_cus_id = b.id then a.out_ else -a."in" * a.out_ end)
+      from customers b join transactions_v a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
+      where b.comp_id = p_comp and (b.id = -14 or not (coalesce(b.acc_p_id::text, '') like '1%' or coalesce(b.acc_p_id::text, '') like '2%'))
+        and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))), 0)
+    + get_items_cost_total(p_t, p_comp) - (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) $$;
+
+-- after currency prices change: close each period the day before the next one starts; ledger rows without a rate take it now
+-- (posted rates stay: a voucher's cash leg was computed from them), lines being edited and bills (all legs in one rate) take it again
+create function update_curr_trs() returns void language plpgsql as $$
+begin
+  update currency_price p set t_date = n.next_f - 1 from (select id, lead(f_date) over (partition by curr_id order by f_date) next_f from currency_price) n
+    where p.id = n.id and n.next_f is not null and (p.t_date is null or p.t_date >= n.next_f);
+  update transactions set curr_price = coalesce(curr_rate(curr_id, date_), 0) where curr_id <> 0 and coalesce(curr_price, 0) = 0;
+  update transactions set p_curr_price = coalesce(curr_rate(p_curr_id, coalesce(p_date, date_)), 0) where p_curr_id <> 0 and coalesce(p_curr_price, 0) = 0;
+  update tr_p_temps set curr_price = coalesce(curr_rate(curr_id, date_), 0) where coalesce(curr_mod, 0) = 0 and curr_id <> 0;
+  update tr_p_temps set p_curr_price = coalesce(curr_rate(p_curr_id, coalesce(p_date, date_)), 0) where coalesce(curr_mod, 0) = 0 and p_curr_id <> 0;
+  update bills set curr_price = coalesce(curr_rate(curr_id, date_), 1) where curr_id <> 0;
+end $$;
+
+-- Excel import of items (excel_log of the user: f1 name, f2 base unit, f3 opening quantity, f4 opening cost, f5 item type,
+-- f6 barcode, f7 sale price, f8 remarks): '0' when every row was valid and is imported, else the number of rows with an error
+create function validate_excel(p_comp int, p_user int) returns text language plpgsql as $$
+declare r record; n int; it int; un int; new_id int;
+begin
+  update excel_log set error = null where user_id = p_user;
+  update excel_log set error = 'اسم الصنف مطلوب' where user_id = p_user and coalesce(trim(f1), '') = '';
+  update excel_log set error = 'الوحدة مطلوبة' where user_id = p_user and error is null and coalesce(trim(f2), '') = '';
+  update excel_log set error = 'الكمية والتكلفة والسعر أرقام' where user_id = p_user and error is null
+    and not (coalesce(nullif(trim(f3), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$' and coalesce(nullif(trim(f4), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$'
+      and coalesce(nullif(trim(f7), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$');
+  update excel_log e set error = 'الصنف موجود' where user_id = p_user and error is null
+    and exists (select 1 from items i where i.name = trim(e.f1) and i.comp_id = p_comp);
+  update excel_log e set error = 'الصنف مكرر في الملف' where user_id = p_user and error is null
+    and exists (select 1 from excel_log d where d.user_id = p_user and trim(d.f1) = trim(e.f1) and d.id < e.id);
+  select count(*) into n from excel_log where user_id = p_user and error is not null;
+  if n > 0 then return n::text; end if;
+  for r in select * from excel_log where user_id = p_user order by id loop
+    insert into units (name, code) select trim(r.f2), trim(r.f2) where not exists (select 1 from units where name = trim(r.f2));
+    select id into un from units where name = trim(r.f2);
+    it := null;
+    if coalesce(trim(r.f5), '') <> '' then
+      insert into item_type (name, comp_id) select trim(r.f5), p_comp where not exists (select 1 from item_type where name = trim(r.f5) and comp_id = p_comp);
+      select id into it from item_type where name = trim(r.f5) and comp_id = p_comp order by id limit 1;
+    end if;
+    insert into items (name, item_type_id, is_active, unit_id, o_qty, o_cost, o_date, o_br_id, remarks, barcode, comp_id)
+      values (trim(r.f1), coalesce(it, (select min(id) from item_type where comp_id = p_comp)), 1, un,
+        coalesce(nullif(trim(r.f3), ''), '0')::numeric, coalesce(nullif(trim(r.f4), ''), '0')::numeric, current_date,
+        (select min(id) from branches where comp_id = p_comp and id >= 0), r.f8, nullif(trim(r.f6), ''), p_comp)
+      returning id into new_id;
+    if coalesce(nullif(trim(r.f7), ''), '0')::numeric <> 0 then
+      insert into item_price (item_id, unit_id, sls_u_price, date_, curr_id) values (new_id, un, abs(trim(r.f7)::numeric), current_date, 0);
+    end if;
+  end loop;
+  return '0';
+end $$;
+-- Excel import of accounts (f1 name, f2 main account id or name, f3 phone, f4 opening debit, f5 opening credit, f6 VAT number):
+-- the accounts and their opening balances against -13
+create function validate_excel_account(p_comp int, p_user int) returns text language plpgsql as $$
+declare r record; n int; par int; new_id bigint;
+begin
+  update excel_log set error = null where user_id = p_user;
+  update excel_log set error = 'اسم الحساب مطلوب' where user_id = p_user and coalesce(trim(f1), '') = '';
+  update excel_log e set error = 'الحساب الرئيسي غير موجود' where user_id = p_user and error is null
+    and not exists (select 1 from account_tree t where t.id::text = trim(e.f2) or t.name = trim(e.f2));
+  update excel_log set error = 'الرصيد رقم' where user_id = p_user and error is null
+    and not (coalesce(nullif(trim(f4), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$' and coalesce(nullif(trim(f5), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$');
+  update excel_log e set error = 'الحساب موجود' where user_id = p_user and error is null
+    and exists (select 1 from customers c where c.name = trim(e.f1) and c.comp_id = p_comp);
+  update excel_log e set error = 'الحساب مكرر في الملف' where user_id = p_user and error is null
+    and exists (select 1 from excel_log d where d.user_id = p_user and trim(d.f1) = trim(e.f1) and d.id < e.id);
+  select count(*) into n from excel_log where user_id = p_user and error is not null;
+  if n > 0 then return n::text; end if;
+  for r in select * from excel_log where user_id = p_user order by id loop
+    select id into par from account_tree where id::text = trim(r.f2) or name = trim(r.f2) order by (id::text = trim(r.f2)) desc limit 1;
+    insert into customers (name, acc_p_id, comp_id, acc_no, gsm, vat_no) values (trim(r.f1), par, p_comp, get_acc_no(par, p_comp), r.f3, r.f6)
+      returning id into new_id;
+    insert into transactions (cus_id, date_, "in", out, remarks, bill_id, fund_id, curr_id, r_user_id, user_id, comp_id)
+      select new_id, current_date, v.d, abs(v.amount), 'رصيد افتتاحي', -1, -13, 0, p_user, p_user, p_comp
+      from (values (1, coalesce(nullif(trim(r.f4), ''), '0')::numeric), (-1, coalesce(nullif(trim(r.f5), ''), '0')::numeric)) v (d, amount)
+      where v.amount <> 0;
+  end loop;
+  return '0';
+end $$;
+

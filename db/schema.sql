@@ -50,8 +50,7 @@ create table cc_customers (id bigserial, id_no serial primary key, acc_no bigint
   gsm text, email text, address text, acc_type_tax int, unique (id, comp_id));
 create table cc_transactions (id serial primary key, tr_id bigint not null, comp_id int, cc_cus_id int, cc_t_cus_id int);
 
--- the general ledger: one row is one leg ("in" 1 debit, -1 credit, of out) or, with t_cus_id, a debit of cus_id and a credit of t_cus_id;
--- bill_id: -1 opening, -2 journal, -3 voucher, >0 the legs a stored bill posts
+-- general ledger: a row is a leg of cus_id ("in" 1 debit, -1 credit) or, with t_cus_id, cus_id debit / t_cus_id credit; bill_id -1 opening, -2 journal, -3 voucher, >0 a bill's legs
 create table transactions (id bigserial primary key, p_id numeric, p_amount numeric, p_remarks text, p_ref_no numeric, p_date date,
   p_curr_id int default 0, p_curr_price numeric default 0, p_cc_cus_id int, date_ date, cus_id bigint, t_cus_id bigint, fund_id bigint,
   cash_id bigint, out numeric not null default 0, "in" int not null default 1, curr_id int default 0, curr_price numeric default 0,
@@ -109,9 +108,7 @@ create table items_temp (no_ serial primary key, item_id int, item_type_id int, 
   t_val numeric default 0, tax_type_id int default 1, discount_id int default 0, d_val numeric default 0, e_date date,
   u_cost2 numeric default 0, session_id text, user_id int);
 
--- stock ledger rebuilt by recreate_items_cost_calc_*: one row per movement and branch in time order (rowid);
--- i_/o_ quantity and unit value in/out (base units, local currency), n_q running quantity in the branch, n_u average cost, n_t value,
--- r_u cost of goods coming back on a sales return, name the customer (or other branch)
+-- stock ledger (rebuilt, rowid in time order): i_/o_ quantity and unit value in/out, n_q branch quantity, n_u average cost, n_t value, r_u cost of a sales return
 create table items_cost_calc (rowid bigserial primary key, item_id int, br_id int, bill_id int, bill_no2 numeric, tr_type int,
   is_back int default 0, adj_id int default 0, date_ date, e_date date, i_q numeric default 0, o_q numeric default 0,
   i_u numeric default 0, o_u numeric default 0, n_q numeric default 0, n_u numeric default 0, n_t numeric default 0,
@@ -134,8 +131,7 @@ select a.id a_id, b.id b_id, b.name b_name, b.acc_p_id f_id, f.name f_name, a.cu
   a.bill_id, a.p_id, a.tr_type, a.remarks, a.cc_cus_id
 from customers b left join transactions a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
   left join account_tree f on f.id = b.acc_p_id left join currency d on d.id = a.curr_id;
--- stock movements of the stored bills, one row per line and branch: q signed quantity in base units, u net unit value in local
--- currency (price less included tax and discount, plus the share of other costs on the buying side); a transfer gives two rows
+-- stock movements of the bills per line and branch: q signed base quantity, u net local unit value (less included tax and discount, plus other costs when buying)
 create view items_moves_v as
 select a.id bill_id, b.id line_id, a.tr_type, a.is_back, a.adj_id, a.date_, a.bill_no2, a.bill_no, a.comp_id, m.br_id, b.item_id, b.e_date,
   m.dir * coalesce(b.qty_pr, 0) * coalesce(b.u_val, 1) q,
@@ -188,8 +184,7 @@ create function update_item_price(p_item int, p_unit text, p_curr int, p_price n
   delete from item_price where item_id = p_item and unit_id is not distinct from (select id from units where name = p_unit);
   insert into item_price (item_id, unit_id, sls_u_price, date_, curr_id)
     values (p_item, (select id from units where name = p_unit), get_item_base_price(p_item, p_unit, p_price), current_date, coalesce(p_curr, 0)) $$;
--- the default price of a line in the chosen unit and currency: a return takes the original bill's price, the selling side (1, 8)
--- the item's sale price, purchases and receipts (2, 9, 21) the last purchase price, the other documents the average cost
+-- default line price in the unit and currency: a return the original bill's, selling (1, 8) the sale price, buying (2, 9, 21) the last purchase, else the average cost
 create function get_item_price(p_item int, p_curr int, p_tr_type int, p_is_back boolean, p_r_tr_id int, p_org_tr_type int, p_unit text)
 returns numeric language plpgsql stable as $$
 declare u numeric; p numeric; c int; d date := current_date;
@@ -215,8 +210,7 @@ begin
   return coalesce(round(p * u * coalesce(curr_rate(c, d), 1) / coalesce(nullif(curr_rate(p_curr, current_date), 0), 1), 4), 0);
 end $$;
 
--- available quantity per branch and item (item_name holds the item id), in base units, leaving out the bill being edited;
--- for a return against a bill (p_bill_edit) what that bill moved and its other returns have not yet brought back
+-- available base quantity per branch and item (item_name = item id) without the bill being edited; for a return against bill p_tr_id (p_bill_edit) what may still come back
 create function get_item_qty(p_tr_id int, p_item int, p_br int, p_tr_type int, p_is_back boolean, p_bill_edit boolean, p_user int, p_session text)
 returns table (br_id int, item_name int, item_qty numeric) language sql stable as $$
   select m.br_id, m.item_id, sum(m.q) from (
@@ -236,9 +230,7 @@ returns table (br_id int, item_name int, item_qty numeric, item_date date) langu
       where p_bill_edit and (bill_id = p_tr_id or (bill_no = p_tr_id and is_back = 1 and tr_type = p_tr_type))) m
   where p_item = 0 or m.item_id = p_item group by m.br_id, m.item_id, m.e_date $$;
 
--- stock ledger: _2 rebuilds items_cost_calc from the items' opening stock and the stored bills in time order and runs the moving
--- average per branch; _1 runs it again over all branches of an item (sys_conf 11 = 0 runs both). A transfer moves goods at the
--- sending side's cost, a sales return brings them back at the cost of the original sale, a purchase return takes them out at its price.
+-- stock ledger: _2 rebuilds items_cost_calc and runs the moving average per branch, _1 per item over all branches (sys_conf 11 = 0 runs both)
 create function items_cost_run(p_by_branch boolean) returns void language plpgsql as $$
 declare r record; qm jsonb := '{}'; am jsonb := '{}'; tm jsonb := '{}'; cm jsonb := '{}';
   kq text; ka text; q numeric; a numeric; t numeric; c numeric; iu numeric; ou numeric; ru numeric;
@@ -352,8 +344,7 @@ create function tr_doc_type(a transactions) returns text language sql stable as 
 create function tr_doc_no(a transactions) returns text language sql immutable as $$
   select case when a.bill_id > 0 then a.p_ref_no::text when a.p_id = 0 then '0' || a.id::text
     when a.p_ref_no is null then coalesce(a.p_id, a.id)::text else a.p_ref_no::text end $$;
--- account statement: per currency a 'رصيد سابق' row when the period has a start, then the rows in date order;
--- cr debit, db credit (line currency), bal the running balance (debit positive)
+-- account statement per currency: the balance before the period, then its rows; cr debit, db credit, bal running balance (debit positive)
 create function get_account_det(p_cus bigint, p_comp int, p_f text, p_t text)
 returns table (id bigint, date_ date, p_id text, doc_type text, org_remarks text, cr numeric, db numeric, bal numeric, curr_name text,
   curr_id int, bill_id int, tr_type int, bill_tr_type int, org_p_id numeric, cc_name text)
@@ -387,8 +378,7 @@ language sql stable as $$
     sum(r.v) over (partition by r.curr_id order by r.ord, r.date_, r.id), c.name, r.curr_id, r.bill_id, r.tr_type,
     (select tr_type from bills where bills.id = r.bill_id), r.org_p_id, (select name from cc_customers where cc_customers.id = p_cc and comp_id = p_comp)
   from r left join currency c on c.id = r.curr_id order by r.curr_id, r.ord, r.date_, r.id $$;
--- account summary per account and currency: cr1/db1 the balance before the period (debit/credit), cr/db the period's debits and
--- credits, balance = cr - db
+-- account summary per account and currency: cr1/db1 balance before the period, cr/db its debits and credits, balance = cr - db
 create function get_total_accounts_report2(p_comp int, p_f text, p_t text)
 returns table (id_no int, id bigint, name text, curr text, balance numeric, cr1 numeric, db1 numeric, cr numeric, db numeric)
 language sql stable as $$
@@ -401,8 +391,7 @@ language sql stable as $$
     left join currency d on d.id = a.curr_id
   where b.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
   group by b.id_no, b.id, b.name, d.id, d.name order by b.id_no, d.id $$;
--- profit or loss of a period (credit positive, local currency): the balances of the accounts outside the balance sheet (not under
--- 1 or 2) and of the stock account -14, plus the change of the stock value (the balance sheet shows the stock value instead)
+-- profit of a period (local currency): credit balance of the accounts outside 1 and 2 and of stock account -14, plus the change of the stock value
 create function get_accounts_total_report(p_comp int, p_f text, p_t text) returns numeric language sql stable as $$
   select coalesce((select sum(case when a.t_cus_id = b.id then a.out_ else -a."in" * a.out_ end)
       from customers b join transactions_v a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
@@ -410,8 +399,7 @@ create function get_accounts_total_report(p_comp int, p_f text, p_t text) return
         and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))), 0)
     + get_items_cost_total(p_t, p_comp) - (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) $$;
 
--- after currency prices change: close each period the day before the next one starts; ledger rows without a rate take it now
--- (posted rates stay: a voucher's cash leg was computed from them), lines being edited and bills (all legs in one rate) take it again
+-- after price changes: close each price period where the next starts; rates again for ledger rows without one, lines being edited and bills
 create function update_curr_trs() returns void language plpgsql as $$
 begin
   update currency_price p set t_date = n.next_f - 1 from (select id, lead(f_date) over (partition by curr_id order by f_date) next_f from currency_price) n
@@ -423,8 +411,7 @@ begin
   update bills set curr_price = coalesce(curr_rate(curr_id, date_), 1) where curr_id <> 0;
 end $$;
 
--- Excel import of items (excel_log of the user: f1 name, f2 base unit, f3 opening quantity, f4 opening cost, f5 item type,
--- f6 barcode, f7 sale price, f8 remarks): '0' when every row was valid and is imported, else the number of rows with an error
+-- Excel import of items (f1 name, f2 unit, f3 opening qty, f4 opening cost, f5 type, f6 barcode, f7 sale price, f8 remarks): '0' = imported, else rows in error
 create function validate_excel(p_comp int, p_user int) returns text language plpgsql as $$
 declare r record; n int; it int; un int; new_id int;
 begin
@@ -459,8 +446,7 @@ begin
   end loop;
   return '0';
 end $$;
--- Excel import of accounts (f1 name, f2 main account id or name, f3 phone, f4 opening debit, f5 opening credit, f6 VAT number):
--- the accounts and their opening balances against -13
+-- Excel import of accounts (f1 name, f2 main account, f3 phone, f4 opening debit, f5 opening credit, f6 VAT no.), opening balances against -13
 create function validate_excel_account(p_comp int, p_user int) returns text language plpgsql as $$
 declare r record; n int; par int; new_id bigint;
 begin
@@ -488,3 +474,122 @@ begin
   return '0';
 end $$;
 
+-- triggers: what the code leaves to the database
+-- an item's base unit has a unit_item row with u_val 1 (the lines read u_val from unit_item by unit name)
+create function items_unit_trg() returns trigger language plpgsql as $$
+begin
+  if tg_op = 'UPDATE' and old.unit_id is distinct from new.unit_id then
+    delete from unit_item where item_id = new.id and unit_id = old.unit_id and u_val = 1;
+  end if;
+  if coalesce(new.unit_id, 0) > 0 and not exists (select 1 from unit_item where item_id = new.id and unit_id = new.unit_id) then
+    insert into unit_item (item_id, unit_id, u_val, barcode) values (new.id, new.unit_id, 1, new.barcode);
+  end if;
+  return null;
+end $$;
+create trigger items_unit after insert or update on items for each row execute function items_unit_trg();
+
+-- a currency price without an end runs until the next one starts; a new price closes the open one before it
+create function currency_price_trg() returns trigger language plpgsql as $$
+begin
+  if tg_when = 'BEFORE' then
+    if new.t_date is null then
+      new.t_date := (select min(f_date) - 1 from currency_price where curr_id = new.curr_id and f_date > new.f_date and id <> new.id);
+    end if;
+    return new;
+  end if;
+  update currency_price set t_date = new.f_date - 1
+    where curr_id = new.curr_id and id <> new.id and f_date < new.f_date and (t_date is null or t_date >= new.f_date);
+  return null;
+end $$;
+create trigger currency_price_dates before insert or update on currency_price for each row execute function currency_price_trg();
+create trigger currency_price_close after insert or update of f_date on currency_price for each row execute function currency_price_trg();
+
+-- lines in a foreign currency take the rate of their date when none is set (the editors set 0 to ask for it again)
+create function tr_rate_trg() returns trigger language plpgsql as $$
+begin
+  if coalesce(new.curr_id, 0) <> 0 and coalesce(new.curr_price, 0) = 0 then
+    new.curr_price := coalesce(curr_rate(new.curr_id, coalesce(new.date_, new.p_date)), 0);
+  end if;
+  if coalesce(new.p_curr_id, 0) <> 0 and coalesce(new.p_curr_price, 0) = 0 then
+    new.p_curr_price := coalesce(curr_rate(new.p_curr_id, coalesce(new.p_date, new.date_)), 0);
+  end if;
+  return new;
+end $$;
+create trigger tr_p_temps_rate before insert or update on tr_p_temps for each row execute function tr_rate_trg();
+-- an opening leg against fund_id becomes cus_id debit / t_cus_id credit, as the opening editor's update writes it; rates as above
+create function transactions_trg() returns trigger language plpgsql as $$
+begin
+  if tg_op = 'INSERT' and new.bill_id = -1 and new.t_cus_id is null and new.fund_id is not null and new.cus_id is distinct from new.fund_id then
+    if new."in" = -1 then
+      new.t_cus_id := new.cus_id; new.cus_id := new.fund_id;
+    else
+      new.t_cus_id := new.fund_id;
+    end if;
+    new."in" := 1;
+  end if;
+  if coalesce(new.curr_id, 0) <> 0 and coalesce(new.curr_price, 0) = 0 then
+    new.curr_price := coalesce(curr_rate(new.curr_id, coalesce(new.date_, new.p_date)), 0);
+  end if;
+  if coalesce(new.p_curr_id, 0) <> 0 and coalesce(new.p_curr_price, 0) = 0 then
+    new.p_curr_price := coalesce(curr_rate(new.p_curr_id, coalesce(new.p_date, new.date_)), 0);
+  end if;
+  return new;
+end $$;
+create trigger transactions_before before insert or update on transactions for each row execute function transactions_trg();
+-- every ledger row with a cost centre (its own, or the document's on a voucher's cash leg) has a cc_transactions row
+create function transactions_cc_trg() returns trigger language plpgsql as $$
+begin
+  if tg_op <> 'INSERT' then delete from cc_transactions where tr_id = old.id; end if;
+  if tg_op <> 'DELETE' and coalesce(new.cc_cus_id, new.p_cc_cus_id) is not null then
+    insert into cc_transactions (tr_id, comp_id, cc_cus_id, cc_t_cus_id)
+      values (new.id, new.comp_id, coalesce(new.cc_cus_id, new.p_cc_cus_id), coalesce(new.p_cc_cus_id, new.cc_cus_id));
+  end if;
+  return null;
+end $$;
+create trigger transactions_cc after insert or update or delete on transactions for each row execute function transactions_cc_trg();
+
+-- a bill line keeps its discount per base unit (d_amount) and the type of its tax
+create function bill_line_trg() returns trigger language plpgsql as $$
+begin
+  new.d_amount := coalesce(coalesce(new.d_val, 0) / nullif(coalesce(new.qty_pr, 0) * coalesce(new.u_val, 1), 0), 0);
+  if new.tax_type_id is null then new.tax_type_id := coalesce((select tax_type_id from tax where id = new.tax_id), 1); end if;
+  return new;
+end $$;
+create trigger bill_transactions_line before insert or update on bill_transactions for each row execute function bill_line_trg();
+create trigger bill_transactions2_line before insert or update on bill_transactions2 for each row execute function bill_line_trg();
+-- a bill keeps the rate of its currency on its date
+create function bills_rate_trg() returns trigger language plpgsql as $$
+begin
+  new.curr_price := case when coalesce(new.curr_id, 0) = 0 then 1 else coalesce(curr_rate(new.curr_id, new.date_), 1) end;
+  return new;
+end $$;
+create trigger bills_rate before insert or update on bills for each row execute function bills_rate_trg();
+-- ledger legs of a bill (1, 2, 11, 21), reposted on change: selling debits the party (cash fund or customer) and discount -7, credits goods (-4, -14), tax -6, cost_id;
+-- buying (goods -5, -14; discount -8) the other way round, a return reverses; a credit bill's paid part moves cash <- customer
+create function bills_post_trg() returns trigger language plpgsql as $$
+declare b bills; s int; party bigint; cash bigint; g numeric;
+begin
+  if tg_op <> 'INSERT' then delete from transactions where bill_id = old.id; end if;
+  if tg_op = 'DELETE' then return null; end if;
+  b := new;
+  if b.tr_type not in (1, 2, 11, 21) then return null; end if;
+  s := (case when b.tr_type in (1, 11) then 1 else -1 end) * (case when b.is_back = 1 then -1 else 1 end);
+  cash := coalesce(b.cash_id, (select id from customers where comp_id = b.comp_id
+    and id = (select nullif(value_, '')::bigint from sys_conf where id = 1)), -3);
+  party := case when b.bill_type = 1 then cash else coalesce(b.cus_id, cash) end;
+  g := coalesce(b.amount, 0) - coalesce(b.tax_amount, 0) + coalesce(b.d_amount, 0) - coalesce(b.cost2, 0);
+  insert into transactions (p_amount, p_remarks, p_ref_no, p_date, p_curr_id, p_curr_price, date_, cus_id, cash_id, out, "in",
+    curr_id, curr_price, curr_mod, bill_id, tr_type, remarks, user_id, r_user_id, comp_id, cc_cus_id)
+  select b.amount, b.remarks, b.bill_no2, b.date_, b.curr_id, b.curr_price, b.date_, l.acc, b.cash_id, abs(l.v), sign(l.v),
+    b.curr_id, b.curr_price, 1, b.id, b.tr_type, b.remarks, b.user_id, b.r_user_id, b.comp_id, l.cc
+  from (values (party, s * coalesce(b.amount, 0), null::int),
+      ((case b.tr_type when 1 then -4 when 2 then -5 else -14 end)::bigint, -s * g, b.cc_cus_id),
+      (-6::bigint, -s * coalesce(b.tax_amount, 0), null),
+      ((case when b.tr_type in (1, 11) then -7 else -8 end)::bigint, s * coalesce(b.d_amount, 0), null),
+      (coalesce(b.cost_id, -24), -s * coalesce(b.cost2, 0), null),
+      (cash, (case when b.bill_type = 2 and b.cus_id is not null then s * coalesce(b.paid_amount, 0) else 0 end), null),
+      (b.cus_id, (case when b.bill_type = 2 then -s * coalesce(b.paid_amount, 0) else 0 end), null)) l (acc, v, cc)
+  where l.v <> 0 and l.acc is not null;
+  return null;
+end $$;
+create trigger bills_post after insert or update or delete on bills for each row execute function bills_post_trg();

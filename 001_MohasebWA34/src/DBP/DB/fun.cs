@@ -1062,7 +1062,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
                 {
                     return;
                 }
-                var client = new RestSharp.RestClient("http://203.0.113.4");
+                var client = new RestSharp.RestClient(get_web_conf("http://203.0.113.4"));
                 var request = new RestRequest(@"abd3/v1/imei/{_ID_}/check", Method.GET);
                 request.AddParameter("code", code);
                 request.AddUrlSegment("_ID_", mac);
@@ -1099,7 +1099,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
             try
             {
                 var ping = new Ping();
-                var pingadress = "google.com";
+                var pingadress = get_web_conf("google.com");
                 var buffer = new byte[32];
                 var timeout = 1000;
                 var pingOptions = new PingOptions();
@@ -1133,7 +1133,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
                 {
                     return;
                 }
-                var client = new RestSharp.RestClient("http://licensing.example");
+                var client = new RestSharp.RestClient(get_web_conf("http://licensing.example"));
                 var request = new RestRequest(@"inv/v1/black_list/{_ID_}/{_AID_}/check", Method.GET);
                 request.AddUrlSegment("_ID_", mac);
                 request.AddUrlSegment("_AID_", mac);
@@ -1184,7 +1184,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
                 {
                     return;
                 }
-                var client = new RestSharp.RestClient("http://licensing.example");
+                var client = new RestSharp.RestClient(get_web_conf("http://licensing.example"));
                 var request = new RestRequest(@"inv/v1/imei/notify/{_ID_}", Method.GET);
                 request.AddUrlSegment("_ID_", "3");
 
@@ -1237,7 +1237,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
                 {
                     return false;
                 }
-                var client = new RestSharp.RestClient("http://licensing.example");
+                var client = new RestSharp.RestClient(get_web_conf("http://licensing.example"));
                 var request = new RestRequest(@"inv/v1/imei/request", Method.POST);
                 request.AddParameter("name", cus_name);
                 request.AddParameter("phone", cus_gsm);
@@ -1289,7 +1289,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
                 {
                     return "-1";
                 }
-                var client = new RestSharp.RestClient("http://licensing.example");
+                var client = new RestSharp.RestClient(get_web_conf("http://licensing.example"));
                 var request = new RestRequest(@"inv/v1/imei/{_ID_}/check2", Method.GET);
                 request.AddUrlSegment("_ID_", mac);
                 request.AddParameter("imei", mac);

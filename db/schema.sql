@@ -399,11 +399,11 @@ create function get_accounts_total_report(p_comp int, p_f text, p_t text) return
         and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))), 0)
     + get_items_cost_total(p_t, p_comp) - (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) $$;
 
--- after price changes: close each price period where the next starts; rates again for ledger rows without one, lines being edited and bills
+-- after price changes: each price period runs until the next starts (the last stays open); rates again for ledger rows without one, lines being edited and bills
 create function update_curr_trs() returns void language plpgsql as $$
 begin
   update currency_price p set t_date = n.next_f - 1 from (select id, lead(f_date) over (partition by curr_id order by f_date) next_f from currency_price) n
-    where p.id = n.id and n.next_f is not null and (p.t_date is null or p.t_date >= n.next_f);
+    where p.id = n.id and p.t_date is distinct from n.next_f - 1;
   update transactions set curr_price = coalesce(curr_rate(curr_id, date_), 0) where curr_id <> 0 and coalesce(curr_price, 0) = 0;
   update transactions set p_curr_price = coalesce(curr_rate(p_curr_id, coalesce(p_date, date_)), 0) where p_curr_id <> 0 and coalesce(p_curr_price, 0) = 0;
   update tr_p_temps set curr_price = coalesce(curr_rate(curr_id, date_), 0) where coalesce(curr_mod, 0) = 0 and curr_id <> 0;
@@ -411,13 +411,15 @@ begin
   update bills set curr_price = coalesce(curr_rate(curr_id, date_), 1) where curr_id <> 0;
 end $$;
 
--- Excel import of items (f1 name, f2 unit, f3 opening qty, f4 opening cost, f5 type, f6 barcode, f7 sale price, f8 remarks): '0' = imported, else rows in error
+-- Excel import of items (f1 name, f2 unit (one of units), f3 opening qty, f4 opening cost, f5 type, f6 barcode, f7 sale price, f8 remarks): '0' = imported, else rows in error
 create function validate_excel(p_comp int, p_user int) returns text language plpgsql as $$
 declare r record; n int; it int; un int; new_id int;
 begin
   update excel_log set error = null where user_id = p_user;
   update excel_log set error = 'اسم الصنف مطلوب' where user_id = p_user and coalesce(trim(f1), '') = '';
   update excel_log set error = 'الوحدة مطلوبة' where user_id = p_user and error is null and coalesce(trim(f2), '') = '';
+  update excel_log e set error = 'الوحدة غير معرفة' where user_id = p_user and error is null
+    and not exists (select 1 from units u where u.name = trim(e.f2));
   update excel_log set error = 'الكمية والتكلفة والسعر أرقام' where user_id = p_user and error is null
     and not (coalesce(nullif(trim(f3), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$' and coalesce(nullif(trim(f4), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$'
       and coalesce(nullif(trim(f7), ''), '0') ~ '^-?[0-9]+(\.[0-9]+)?$');
@@ -428,7 +430,6 @@ begin
   select count(*) into n from excel_log where user_id = p_user and error is not null;
   if n > 0 then return n::text; end if;
   for r in select * from excel_log where user_id = p_user order by id loop
-    insert into units (name, code) select trim(r.f2), trim(r.f2) where not exists (select 1 from units where name = trim(r.f2));
     select id into un from units where name = trim(r.f2);
     it := null;
     if coalesce(trim(r.f5), '') <> '' then

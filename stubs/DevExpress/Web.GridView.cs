@@ -227,6 +227,7 @@ namespace DevExpress.Web
             int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
             DataRowView row = Row(index);
             posted.TryGetValue("value", out object value);
+            if (!Batch) { IsEditing = true; IsNewRowEditing = index < 0; }   // the row is in editing, as for rendering
             ASPxEditBase editor = CreateEditor(column, index, row, value is string text && text.Length == 0 ? null : value, index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture));
             if (editor is ASPxComboBox combo) combo.RaiseCallback(Convert.ToString(posted["param"], CultureInfo.InvariantCulture));
             CallbackAnswer = editor;

@@ -330,7 +330,11 @@ var dx = (function () {
         o.GetVisibleRowsOnPage = function () { return o.el.querySelectorAll('tr[data-vi]:not(.dx-batch-new)').length; };
         o.AddNewRow = function () { return gridCommand(o, 'addnew'); };
         o.StartEditRow = function (i) { return callback(o, 'edit:' + i); };
-        o.DeleteRow = function (i) { var tr = batchRow(o, i); if (tr) { tr.classList.add('dx-deleted'); tr.style.display = 'none'; } };
+        o.DeleteRow = function (i) {
+            var tr = batchRow(o, i), row = o.el.querySelector('tr[data-vi="' + i + '"]');
+            if (tr) { tr.classList.add('dx-deleted'); tr.style.display = 'none'; }
+            else if (row && row.dataset.keys) return callback(o, 'delete:' + JSON.stringify({ keys: JSON.parse(row.dataset.keys) }));
+        };
         o.UpdateEdit = function () { return gridCommand(o, 'save'); };
         o.CancelEdit = function () { return callback(o, 'cancel'); };
         o.Refresh = function () { return callback(o, 'refresh'); };

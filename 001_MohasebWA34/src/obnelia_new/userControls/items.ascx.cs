@@ -633,9 +633,9 @@ where id='{14}'", nv);
         object[] nv = new object[] { e.Keys["id"], ASPxComboBox1.Value };
 
         DB.fun d = define_db();
-        string q1 = string.Format("delete from item_price where item_id={0}  ", nv);
+        string q1 = string.Format("delete from item_price where item_id={0} and not exists(select * from bill_transactions where bill_transactions.item_id={0}) ", nv);
         string q2 = string.Format("update items set unit_id=null where id={0} and not exists(select * from bill_transactions where bill_transactions.item_id=items.id) ", nv);
-        string q3 = string.Format("delete from unit_item  where item_id={0} ", nv);
+        string q3 = string.Format("delete from unit_item  where item_id={0} and not exists(select * from bill_transactions where bill_transactions.item_id={0}) ", nv);
         string q4 = string.Format("delete from items  where id={0} and comp_id={1}  and not exists(select * from bill_transactions where bill_transactions.item_id=items.id) ",  nv);
         
 

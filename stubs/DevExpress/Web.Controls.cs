@@ -410,7 +410,7 @@ namespace DevExpress.Web
 
     public class ASPxHyperLink : ASPxEditBase
     {
-        public string Text { get; set; }
+        public string Text { get; set; } = string.Empty;
         public string NavigateUrl { get; set; }
         public string Target { get; set; }
         public string ImageUrl { get; set; }

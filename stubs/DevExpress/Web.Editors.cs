@@ -480,7 +480,7 @@ namespace DevExpress.Web
         public override object Value { get => number; set => number = value == null || value is DBNull || value.ToString().Length == 0 ? (decimal?)null : Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
         public override string Text
         {
-            get => number?.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
+            get => number?.ToString("0.##########", CultureInfo.InvariantCulture) ?? string.Empty;
             set => number = decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal d) ? d : (decimal?)null;
         }
         public decimal MinValue { get; set; }
@@ -619,9 +619,12 @@ namespace DevExpress.Web
 
         public event EventHandler SelectedIndexChanged;
 
-        // the items from DataSource / DataSourceID (TextField, ValueField)
+        private bool bound;
+
+        // the items from DataSource / DataSourceID (TextField, ValueField); with DataSourceID bound on load when the code did not
         public override void DataBind()
         {
+            bound = true;
             DataView view = SelectData();
             if (view != null)
             {
@@ -630,6 +633,12 @@ namespace DevExpress.Web
                     Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
             }
             base.DataBind();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!bound && !string.IsNullOrEmpty(DataSourceID)) DataBind();
         }
 
         internal override void SetPosted(string posted)

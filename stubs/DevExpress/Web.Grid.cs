@@ -112,6 +112,9 @@ namespace DevExpress.Web
         public ColumnSortOrder SortOrder { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridViewDataItemTemplateContainer))]
         public ITemplate DataItemTemplate { get; set; }
+        // the editor of the column in edited rows: the first editor of the template (with its own server and client events)
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridViewEditItemTemplateContainer))]
+        public ITemplate EditItemTemplate { get; set; }
         public override string ToString() => Caption ?? FieldName ?? Name ?? string.Empty;
     }
 
@@ -459,6 +462,13 @@ namespace DevExpress.Web
             : base(grid, visibleIndex, keyValue, dataItem) { Column = column; Text = text; }
         public GridViewDataColumn Column { get; }
         public string Text { get; }
+    }
+
+    public class GridViewEditItemTemplateContainer : GridViewBaseTemplateContainer
+    {
+        public GridViewEditItemTemplateContainer(ASPxGridView grid, int visibleIndex, object keyValue, object dataItem, GridViewDataColumn column)
+            : base(grid, visibleIndex, keyValue, dataItem) { Column = column; }
+        public GridViewDataColumn Column { get; }
     }
 
     public class GridViewDetailRowTemplateContainer : GridViewBaseTemplateContainer

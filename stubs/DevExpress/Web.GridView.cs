@@ -295,7 +295,8 @@ namespace DevExpress.Web
             Type type = column is GridViewDataCheckColumn ? null : (column as GridViewDataComboBoxColumn)?.PropertiesComboBox.ValueType
                 ?? (column is GridViewDataSpinEditColumn ? typeof(decimal) : column is GridViewDataDateColumn ? typeof(DateTime) : null);
             if (value != null && type != null && type != typeof(string))
-                value = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+                try { value = Convert.ChangeType(value, type, CultureInfo.InvariantCulture); }
+                catch (FormatException) { }   // a text typed into a combo that allows it stays text
             ASPxParseValueEventArgs e = new ASPxParseValueEventArgs(column.FieldName, value);
             ParseValue?.Invoke(this, e);
             return e.Value;
@@ -758,7 +759,9 @@ namespace DevExpress.Web
         private ASPxEditBase CreateEditor(GridViewDataColumn column, int visibleIndex, DataRowView row, object value, string rowId)
         {
             ASPxEditBase editor;
-            if (column is GridViewDataComboBoxColumn combo)
+            ASPxEditBase templated = column.EditItemTemplate == null ? null : TemplateEditor(column, visibleIndex, row);
+            if (templated != null) editor = templated;
+            else if (column is GridViewDataComboBoxColumn combo)
             {
                 ComboBoxProperties p = combo.PropertiesComboBox;
                 ASPxComboBox box = new ASPxComboBox { ValueType = p.ValueType, DropDownStyle = p.DropDownStyle, TextField = p.TextField, ValueField = p.ValueField, TextFormatString = p.TextFormatString,
@@ -776,12 +779,26 @@ namespace DevExpress.Web
             editor.ID = ClientID + "_DXEditor" + rowId + "_" + column.FieldName;
             editor.GridField = column.FieldName;
             editor.CallbackTarget = UniqueID;
-            editor.ClientInstanceName = properties?.ClientInstanceName;
-            if (properties != null)
+            if (templated == null) editor.ClientInstanceName = properties?.ClientInstanceName;
+            if (properties != null && templated == null)
                 foreach (System.Reflection.PropertyInfo h in typeof(EditClientSideEvents).GetProperties()) h.SetValue(editor.ClientSideEvents, h.GetValue(properties.ClientSideEvents));
             editor.Value = value is DBNull ? null : value;
             CellEditorInitialize?.Invoke(this, new ASPxGridViewEditorEventArgs(column, visibleIndex, editor, row == null ? null : RowKey(row), value));
             return editor;
+        }
+
+        private ASPxEditBase TemplateEditor(GridViewDataColumn column, int visibleIndex, DataRowView row)
+        {
+            GridViewEditItemTemplateContainer container = new GridViewEditItemTemplateContainer(this, visibleIndex, row == null ? null : RowKey(row), row, column);
+            column.EditItemTemplate.InstantiateIn(container);
+            return FirstEditor(container);
+        }
+
+        private static ASPxEditBase FirstEditor(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+                if ((c as ASPxEditBase ?? FirstEditor(c)) is ASPxEditBase found) return found;
+            return null;
         }
 
         private Control FindDataSource(string id)

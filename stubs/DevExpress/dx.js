@@ -39,10 +39,14 @@ var dx = (function () {
                 if (r.error) {
                     if (o.events.CallbackError) o.events.CallbackError(o, { message: r.error }); else alert(r.error);
                 } else if (r.html !== undefined) {
-                    replace(o.el, r.html);
+                    // an editor of a row added on the client comes back under the new-row template's ids: give it its row's
+                    var row = o.field && /_DXEditor(n\d+)_/.exec(o.id);
+                    replace(o.el, row ? r.html.replace(/_DXEditornew_/g, '_DXEditor' + row[1] + '_') : r.html);
                 }
                 Object.keys(r.also || {}).forEach(function (id) { var el = document.getElementById(id); if (el) replace(el, r.also[id]); });
-                if (o.events.EndCallback) o.events.EndCallback(o, {});
+                // EndCallback gets the control as it was rendered again (its cp values, its element in the page)
+                var now = objects[o.id] && document.body.contains(objects[o.id].el) ? objects[o.id] : o;
+                if (now.events.EndCallback) now.events.EndCallback(now, {});
                 return r;
             });
     }
@@ -238,9 +242,16 @@ var dx = (function () {
         var values = {};
         row.querySelectorAll('[data-field]').forEach(function (x) {
             if (x.closest('tr') !== row) return;
-            values[x.dataset.field] = x.type === 'checkbox' ? x.checked : x.type === 'radio' ? (x.checked ? x.value : values[x.dataset.field]) : x.dataset.value !== undefined ? x.dataset.value : x.value;
+            values[x.dataset.field] = x.type === 'checkbox' ? x.checked : x.type === 'radio' ? (x.checked ? x.value : values[x.dataset.field]) : x.dataset.value !== undefined ? x.dataset.value
+                : x.tagName === 'SELECT' && x.value === '' ? typed(x) : x.value;
         });
         return values;
+    }
+
+    // a combo of a row with no item chosen sends the text typed into it
+    function typed(select) {
+        var f = select.parentNode.querySelector('.dx-combo-filter');
+        return f ? f.value : '';
     }
 
     function batchRows(o) {

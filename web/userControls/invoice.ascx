@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="MohasebWA.userControls_invoice" %>
+<dx:ASPxFormLayout ID="ASPxFormLayout1" runat="server" />

@@ -53,9 +53,10 @@ public class Site
     }
 
     // an ASP.NET client callback to a control of the current page; its JSON result {html, cp, redirect, error}
-    public Dictionary<string, object> Callback(string controlUniqueId, string parameter)
+    public Dictionary<string, object> Callback(string controlUniqueId, string parameter, params string[] fields)
     {
         Dictionary<string, string> form = HiddenFields(Html);
+        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
         form["__CALLBACKID"] = controlUniqueId;
         form["__CALLBACKPARAM"] = parameter;
         string text = client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;

@@ -259,7 +259,7 @@ public partial class userControls_bills_list : ControlBase
                     decimal p_qty = Convert.ToDecimal(master.Rows[i]["f7"].ToString());
                     decimal p_price = Convert.ToDecimal(master.Rows[i]["f14"].ToString());
                     decimal p_amount = Convert.ToDecimal(master.Rows[i]["f6"].ToString());
-                    jb.items.Add(new invoice_item("", p_name, "", p_qty, p_price, p_amount, 0, 0));
+                    jb.items.Add(new invoice_item("", p_name, "", p_amount, p_price, p_qty, 0, 0));
                 }
 
                 if (dt_info.Rows.Count > 0)

@@ -1552,7 +1552,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
 
             string query = string.Format(@"select a.id bill_id,a.date_::text||' '|| 
 a.time_ date_time
-,b.name comp_name,b.tax_no tax_no,a.amount-a.d_amount tot_amount,a.tax_amount tax_amount
+,b.name comp_name,b.tax_no tax_no,a.amount tot_amount,a.tax_amount tax_amount
 from bills a,companies b
 where a.comp_id=b.id and a.id={0} and a.tr_type={1} and b.id={2}", bill_id_,tr_type_,comp_id_);
             DataTable dt = Get_Data(query);
@@ -1602,7 +1602,7 @@ a.time_||'Z' date_time
 ,b.name comp_name,b.tax_no tax_no,round(a.amount::numeric,2) tot_amount,a.tax_amount tax_amount
 ,a.time_,a.d_amount,
 (select per from tax where id=(select tax_id 
-from bill_transactions b where b.bill_id=a.id ) order by id limit 1) tax_per
+from bill_transactions b where b.bill_id=a.id order by t_val desc limit 1) order by id limit 1) tax_per
 ,COALESCE((select c.vat_no from customers c where c.id=a.cus_id),'') cus_vat_no
 from bills a,companies b
 where a.comp_id=b.id and a.id={0} and a.tr_type={1} and b.id={2}", bill_id_, tr_type_, comp_id_);

@@ -156,6 +156,7 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
         if (Session["bill_tr_id"] != null && Session["bill_tr_id"].ToString() != "" && Session["tr_type"] != null && Session["bill_tr_id"].ToString().Length > 0)
         {
             tr_id.Text = Session["bill_tr_id"].ToString();
+            Session["bill_gv_info"] = tr_id.Text;
 
             get_temp_TRS(Session["session_id"].ToString(), comp_id, user_id, tr_id.Text);
             ASPxFormLayout1.DataBind();
@@ -1018,6 +1019,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
             else
             {
                 Session["bill_tr_id"] = arr[21];
+                Session["bill_gv_info"] = arr[21];
                 tr_id.Text = Session["bill_tr_id"].ToString();
                 ASPxFormLayout1.DataBind();
                 reset_fields(false);
@@ -1262,7 +1264,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                     decimal price = Convert.ToDecimal(dt2.Rows[i]["f7"].ToString());
                     decimal qty2 = Convert.ToDecimal(dt2.Rows[i]["f14"].ToString());
                     decimal item_total = Convert.ToDecimal(dt2.Rows[i]["f6"].ToString());
-                    json.items.Add(new invoice_item("", item_name, "", price, qty2, item_total,0,0));
+                    json.items.Add(new invoice_item("", item_name, "", item_total, qty2, price,0,0));
                     
                 }
                 if (dt1.Rows.Count > 0)
@@ -1538,7 +1540,6 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
             if (split[0] == "-1" && split.Length>2)
             {
                 DB.fun f = define_db();
-                Session["b_tr_id"] = "0";
                 double p = f.get_item_price(split[1], curr.Value.ToString(), int.Parse(Session["tr_type"].ToString()), chk_is_back.Checked, Session["b_tr_id"].ToString(), int.Parse(Session["tr_type"].ToString()), split[2]);
                 double qty = 10;
                 comboBox.JSProperties["cpPrice"] = p;

@@ -221,4 +221,35 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
         }
         Assert.Equal(new[] { "شركة محاسب", "300000000000003", "2025-03-01 10:00:00", "158", "18" }, values);
     }
+
+    [Fact]
+    public void A_saved_sale_gets_its_e_invoice_xml_which_the_list_links_for_download()
+    {
+        string pen = Item(Name("قلم"), 5);
+        string sale = StoreBill(1, 1, 0, null, 138, 0, 18, 0, 0, pen + ",كرتون,2,12,5,1,18,0", pen + ",حبة,1,1,5,-1,0,0");
+        // what bill_edit runs after a save with sys_conf 18 = 1 (20: the previous invoice's hash)
+        DB.fun f = Site.Db();
+        Sql("update sys_conf set value_='' where id=20");
+        string root = System.IO.Path.GetFullPath(System.IO.Path.GetDirectoryName(typeof(BillsTests).Assembly.Location) + "/../../../../web/");
+        List<string> conf = System.IO.File.ReadAllLines(root + "conf/vat_config.txt").ToList();
+        System.Data.DataTable dt = f.get_bill_info_qr("1", sale, "1");
+        invoice_item[] items = f.get_bill_info_items("1", sale, "1");
+        new ubl_xml().Create_ubl_simple(dt, "", "شركة محاسب", "300000000000003", "2025-03-01", "10:00:00", Guid.NewGuid().ToString(), "SAR", "1", conf, "1", "cus1",
+            0, 18, decimal.Parse(dt.Rows[0]["tax_per"].ToString()), 120, items, root + "UploadFiles/", null, f);
+        string file = Sql("select xml_file from bills where id=" + sale);
+        Assert.EndsWith("_signed.xml", file);
+        string xml = System.IO.File.ReadAllText(root + "UploadFiles/" + file);
+        Assert.Contains("<cbc:ID>" + sale + "</cbc:ID>", xml);
+        Assert.Contains("<cbc:TaxAmount currencyID=\"SAR\">18</cbc:TaxAmount>", xml);
+        Assert.NotEqual("", Sql("select value_ from sys_conf where id=20"));
+
+        Sql("update sys_conf set value_='1' where id=18");
+        try
+        {
+            site.Get("/pages/report_bills.aspx?t=1");
+            Assert.Contains("download_.aspx?name=XML&amp;fid=" + file, site.Html);
+            Assert.Equal(xml, site.Get("/pages/download_.aspx?name=XML&fid=" + file + "&&id=" + sale).Content.ReadAsStringAsync().Result);
+        }
+        finally { Sql("update sys_conf set value_='0' where id=18"); }
+    }
 }

@@ -920,10 +920,6 @@ public class ubl_xml
 
             X509Certificate2 cert2 = new X509Certificate2(X509Certificate.CreateFromCertFile(get_config(vat_conf, "cert")));            
             byte[] blob = Convert.FromBase64String(System.IO.File.ReadAllText(get_config(vat_conf, "pem")));
-            ECDsaCng ex = new ECDsaCng();
-            ex.HashAlgorithm = CngAlgorithm.Sha256;
-            ex.KeySize = 256;
-            var blob2 = ex.Key;          
             inv.Signature = new SignatureType[] {
                   new SignatureType()
                    {
@@ -1120,10 +1116,11 @@ public class ubl_xml
             Environment.SetEnvironmentVariable("SDK_CONFIG", app_path.Replace("\\Apps\\", "\\Configuration/config.json"));
             using (Process cmd = new Process())
             {
-                cmd.StartInfo.FileName = "cmd.exe";
                 var sdk_path = "fatoora";
+                cmd.StartInfo.FileName = Path.Combine(app_path, sdk_path);
+                cmd.StartInfo.UseShellExecute = false;
                 cmd.StartInfo.WorkingDirectory = app_path;
-                cmd.StartInfo.Arguments = string.Format("/c "+ sdk_path + " -sign -invoice \"{0}\" -signedinvoice \"{1}\"", file_path, out_path);
+                cmd.StartInfo.Arguments = string.Format("-sign -invoice \"{0}\" -signedinvoice \"{1}\"", file_path, out_path);
                 cmd.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;                
                 cmd.Start();
                 cmd.WaitForExit();
@@ -1163,9 +1160,10 @@ public class ubl_xml
             Environment.SetEnvironmentVariable("SDK_CONFIG", app_path.Replace("\\Apps\\", "\\Configuration/config.json"));
             using (Process cmd = new Process())
             {
-                   cmd.StartInfo.FileName = "cmd.exe";
                    var sdk_path = "fatoora";
-                   cmd.StartInfo.Arguments = string.Format("/c " + sdk_path + " -invoiceRequest -invoice \"{0}\" -apiRequest \"{1}\"", file_path, out_path);
+                   cmd.StartInfo.FileName = Path.Combine(app_path, sdk_path);
+                   cmd.StartInfo.UseShellExecute = false;
+                   cmd.StartInfo.Arguments = string.Format("-invoiceRequest -invoice \"{0}\" -apiRequest \"{1}\"", file_path, out_path);
                    cmd.StartInfo.WorkingDirectory = app_path;
                    cmd.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
@@ -1370,7 +1368,7 @@ public class ubl_xml
             var newEcParams = Org.BouncyCastle.Asn1.Sec.SecNamedCurves.GetByName("secp256k1");
             var newDomainParams = new Org.BouncyCastle.Crypto.Parameters.ECDomainParameters(newEcParams.Curve, newEcParams.G, newEcParams.N, newEcParams.H);
 
-            var newPrivParams = new Org.BouncyCastle.Crypto.Parameters.ECPrivateKeyParameters(new BigInteger(privateKey2.toString()), newDomainParams);
+            var newPrivParams = new Org.BouncyCastle.Crypto.Parameters.ECPrivateKeyParameters(new BigInteger(1, privateKey2.toString()), newDomainParams);
             var signer = Org.BouncyCastle.Security.SignerUtilities.GetSigner("SHA-256withECDSA");
 
             signer.Init(true, newPrivParams);

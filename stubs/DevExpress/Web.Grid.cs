@@ -74,6 +74,7 @@ namespace DevExpress.Web
         public ListEditItemCollection Items { get; } = new ListEditItemCollection();
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ListBoxColumnCollection Columns { get; } = new ListBoxColumnCollection();
+        internal bool ItemsBound { get; set; }   // Items hold the data source's items
     }
 
     // ---- columns ----

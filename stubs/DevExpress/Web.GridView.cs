@@ -1,6 +1,6 @@
 // Stand-in for DevExpress ASP.NET controls (the grid view's data, rendering, postbacks and callbacks): see README.
-// The rows come from DataSource or DataSourceID on each request. The client posts the grid's state (focused row and
-// page, "f|p") under its UniqueID. Callback parameters: custom:<p>, focus:<i>, page:<n>, addnew, edit:<i>, cancel,
+// The rows come from DataSource or DataSourceID on each request. The client posts the grid's state (focused row,
+// page and the columns' visibility, "f|p|v") under its UniqueID. Callback parameters: custom:<p>, focus:<i>, page:<n>, addnew, edit:<i>, cancel,
 // insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]},
 // detail:<i> (expand or collapse a detail row), editor:{"field","keys","param"} (a callback of a row's editor).
 // Toolbar items post back with the argument toolbar:<name>. In batch mode every row shows its editors and the client
@@ -154,11 +154,14 @@ namespace DevExpress.Web
         bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string[] state = (postCollection[postDataKey] ?? string.Empty).Split('|');
-            if (state.Length == 2 && int.TryParse(state[0], out int focused) && int.TryParse(state[1], out int page))
+            if (state.Length >= 2 && int.TryParse(state[0], out int focused) && int.TryParse(state[1], out int page))
             {
                 FocusedRowIndex = focused;
                 PageIndex = page;
             }
+            List<GridViewColumn> all = AllColumns(Columns).ToList();   // the columns shown or hidden by the code, as last rendered
+            if (state.Length == 3 && state[2].Length == all.Count)
+                for (int i = 0; i < all.Count; i++) all[i].Visible = state[2][i] == '1';
             return false;
         }
 
@@ -493,6 +496,7 @@ namespace DevExpress.Web
             base.OnLoad(e);
             loaded = true;
             ChildControlsCreated = false;
+            foreach (GridViewDataComboBoxColumn combo in DataColumns().OfType<GridViewDataComboBoxColumn>()) ComboItems(combo);
         }
 
         private (int first, int last) PageRows()
@@ -556,7 +560,7 @@ namespace DevExpress.Web
         protected override void RenderContents(HtmlTextWriter w)
         {
             EnsureChildControls();
-            w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "\" />");
+            w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "|" + string.Concat(AllColumns(Columns).Select(c => c.Visible ? "1" : "0")) + "\" />");
             if (Batch) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$batch\" value=\"\" />");
             if (!string.IsNullOrEmpty(Caption)) Tag(w, "div", "dx-caption", Caption);
             foreach (GridViewToolbar toolbar in Toolbars.Where(t => t.Visible))
@@ -812,17 +816,21 @@ namespace DevExpress.Web
             return null;
         }
 
-        // the items of a combo box column: its Items, or TextField/ValueField of its data source
+        // the items of a combo box column: its Items, or TextField/ValueField of its data source, bound into its Items
+        // (the grid binds them on load, so the code reads a value's text from the column's Items during callbacks)
         private IEnumerable<ListEditItem> ComboItems(GridViewDataComboBoxColumn column)
         {
             ComboBoxProperties p = column.PropertiesComboBox;
-            if (p.Items.Count > 0) return p.Items;
+            if (p.Items.Count > 0 && !p.ItemsBound) return p.Items;
             object source = p.DataSource;
             if (source == null && !string.IsNullOrEmpty(p.DataSourceID))
                 for (Control c = NamingContainer; c != null && source == null; c = c.NamingContainer) source = c.FindControl(p.DataSourceID);
             DataView view = ToDataView(source);
             if (view == null) return p.Items;
-            return view.Cast<DataRowView>().Select(r => new ListEditItem(Convert.ToString(r[p.TextField ?? p.ValueField], CultureInfo.CurrentCulture), r[p.ValueField ?? p.TextField])).ToList();
+            p.Items.Clear();
+            foreach (DataRowView r in view) p.Items.Add(Convert.ToString(r[p.TextField ?? p.ValueField], CultureInfo.CurrentCulture), r[p.ValueField ?? p.TextField]);
+            p.ItemsBound = true;
+            return p.Items;
         }
 
         internal string DisplayText(GridViewDataColumn column, int visibleIndex, object value, DataRowView row)

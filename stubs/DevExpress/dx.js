@@ -233,7 +233,8 @@ var dx = (function () {
 
     function focusRow(o, index) {
         var state = gridState(o), parts = state.value.split('|');
-        state.value = index + '|' + parts[1];
+        parts[0] = index;
+        state.value = parts.join('|');
         o.el.querySelectorAll('tr[data-vi]').forEach(function (tr) { if (tr.closest('[data-dx]') === o.el) tr.classList.toggle('dx-focused', Number(tr.dataset.vi) === index); });
         if (o.events.FocusedRowChanged) o.events.FocusedRowChanged(o, { visibleIndex: index });
     }

@@ -7,7 +7,7 @@ public partial class userControls_transactions_opening
     protected global::DevExpress.Web.Bootstrap.BootstrapPopupControl ASPxPopupControl1;
     protected global::DevExpress.Web.Bootstrap.BootstrapRadioButtonList ASPxRadioButtonList1;
     protected global::DevExpress.Web.Bootstrap.BootstrapComboBox acc_name;
-    protected global::DevExpress.Web.Bootstrap.BootstrapTextBox account_money;
+    protected global::DevExpress.Web.Bootstrap.BootstrapButtonEdit account_money;
     protected global::DevExpress.Web.Bootstrap.BootstrapSpinEdit amount;
     protected global::DevExpress.Web.Bootstrap.BootstrapComboBox cc_cus_id;
     protected global::DevExpress.Web.Bootstrap.BootstrapComboBox curr;

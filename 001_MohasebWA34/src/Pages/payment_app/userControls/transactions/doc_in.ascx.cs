@@ -77,6 +77,7 @@ public partial class userControls_transactions_doc_in : ControlBase
             if (Session["doc_tr_id"] !=null && Session["tr_type"] != null && Session["doc_tr_id"].ToString().Length > 0)
             {
                 tr_id.Text = Session["doc_tr_id"].ToString();
+                Session["bill_gv_info"] = tr_id.Text;
                 get_temp_TRS(Session["session_id"].ToString(),comp_id,user_id,tr_id.Text,Session["tr_type"].ToString());
                 ASPxFormLayout1.DataBind();
                 reset_fields(false);
@@ -844,6 +845,7 @@ order by p_id desc limit 1 ", v);
             else
             {
                 Session["doc_tr_id"] = v[0];
+                Session["bill_gv_info"] = v[0];
                 tr_id.Text = Session["doc_tr_id"].ToString();
 
                 ASPxFormLayout1.DataBind();
@@ -902,7 +904,7 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
     {
         if (hf.Contains("cbVal"))
         {
-            string fund_name_ = hf.Get("cbVal").ToString();
+            fund_name.Text = hf.Get("cbVal").ToString();
 
         }
     }
@@ -1036,7 +1038,7 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
             // unknown account name: open the add-account screen
             if ( !(is_number(e.Parameter.ToString())) && check_cus_exist(e.Parameter.ToString(), comp_id) == 0)
             {
-                if (ASPxRadioButtonList2.Value != Request.QueryString["t"])
+                if (Convert.ToString(ASPxRadioButtonList2.Value) != Request.QueryString["t"])
                 {
                     ASPxFormLayout1.DataBind();
                     reset_fields(true);

@@ -221,6 +221,12 @@ select p_id,75,p_remarks,p_ref_no,cus_id,out,in_,curr_id,p_curr_id,-2,remarks,da
         string fund = "{\"cbVal\":\"الأرصدة الافتتاحية\"}";
         Assert.Equal("/pages/contact_us.aspx", Call(Panel, "1", P + "acc_name", customer, P + "amount", "300", P + "hf", fund)["redirect"]);
         Assert.Equal("Nobody", Cp(Call(Panel, "1", P + "acc_name", "", P + "acc_name$T", "Nobody", P + "amount", "5", P + "hf", fund), "cp_add_account"));
+        // a new counter account from the fund popup's button (a postback) becomes the fund; the chosen account stays
+        string partner = "Partner " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        site.Post("/pages/add_open_tr.aspx", Form("__EVENTTARGET", P + "account_money", "__EVENTARGUMENT", "btn:0", P + "account_money", partner, P + "acc_name", customer));
+        Assert.Equal("211", Sql("select acc_p_id from customers where name='" + partner + "'"));
+        Assert.Contains(">" + partner + "</a>", site.Html);
+        Assert.Contains("<option value=\"" + customer + "\" selected>", site.Html);
 
         string debit = StoreOpening(customer, "1", 300), credit = StoreOpening(customer, "-1", 120);
         string rows = Html(Call(Grid, "custom:" + customer, P + "acc_name", customer));

@@ -110,8 +110,8 @@ namespace DevExpress.XtraPrintingLinks
             if (count == 0) document.Add(new Paragraph(" "));
             else
             {
-                // the widths go from the left, the cells of a right-to-left table from the right
-                PdfPTable pdf = new PdfPTable(settings.RightToLeftLayout ? widths.Reverse().ToArray() : widths) { WidthPercentage = 100, HeaderRows = 1 };
+                // the widths go from the left, the cells of a right-to-left table from the right; a header alone (no rows) is a plain row
+                PdfPTable pdf = new PdfPTable(settings.RightToLeftLayout ? widths.Reverse().ToArray() : widths) { WidthPercentage = 100, HeaderRows = table.Rows.Count > 0 ? 1 : 0 };
                 pdf.RunDirection = settings.RightToLeftLayout ? PdfWriter.RUN_DIRECTION_RTL : PdfWriter.RUN_DIRECTION_LTR;
                 void Add(string text, BaseFont font, BaseColor background)
                 {

@@ -407,6 +407,18 @@ namespace DevExpress.Web
             base.OnPreRender(e);
         }
 
+        // items the code bound from a DataSource stay in view state for the next postback or callback (DataSourceID binds again)
+        protected override object SaveViewState() =>
+            new Pair(base.SaveViewState(), bound && string.IsNullOrEmpty(DataSourceID) ? Items.SelectMany(i => new[] { i.Text, i.Value }).ToArray() : null);
+
+        protected override void LoadViewState(object savedState)
+        {
+            Pair state = (Pair)savedState;
+            base.LoadViewState(state.First);
+            if (state.Second is object[] items && Items.Count == 0)
+                for (int i = 0; i < items.Length; i += 2) Items.Add((string)items[i], items[i + 1]);
+        }
+
         internal object Convert2(string posted)
         {
             if (string.IsNullOrEmpty(posted)) return null;

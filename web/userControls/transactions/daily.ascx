@@ -7,16 +7,23 @@
     // account's name); the lines go to the grid as a batch
     function daily_cb(p) { daily_panel.PerformCallback(p); }
 
+    // the grid's pending lines go to the server once at a time (the grid comes back with them stored)
+    var daily_busy = null;
+    function daily_update() {
+        var done = function (r) { daily_busy = null; return r; };
+        return daily_busy || (daily_busy = daily_grid.UpdateEdit().then(done, done));
+    }
+
     // the lines still on the client go first (a line the server refuses stops the callback)
     function daily_send(p) {
         if (!daily_grid.batchEditApi.HasChanges()) return daily_cb(p);
-        daily_grid.UpdateEdit().then(function (r) { if (r && !/dx-error/.test(r.html)) daily_cb(p); });
+        daily_update().then(function (r) { if (r && !/dx-error/.test(r.html)) daily_cb(p); });
     }
 
     // a line with an account and a debit or a credit is stored in the entry's working copy
     function daily_line_changed(s) {
         var vi = Number(s.GetMainElement().closest('tr').dataset.vi), api = daily_grid.batchEditApi;
-        if (api.GetCellValue(vi, 'cus_name') && (Number(api.GetCellValue(vi, 'cr_amount')) || Number(api.GetCellValue(vi, 'db_amount')))) daily_grid.UpdateEdit();
+        if (api.GetCellValue(vi, 'cus_name') && (Number(api.GetCellValue(vi, 'cr_amount')) || Number(api.GetCellValue(vi, 'db_amount')))) daily_update();
     }
 
     function daily_grid_end(s) {
@@ -74,7 +81,7 @@
                             <SettingsEditing Mode="Batch" />
                             <SettingsPager Mode="ShowAllRecords" />
                             <Settings ShowFooter="true" />
-                            <ClientSideEvents EndCallback="daily_grid_end" BatchEditRowDeleting="function () { setTimeout(function () { daily_grid.UpdateEdit(); }); }" />
+                            <ClientSideEvents EndCallback="daily_grid_end" BatchEditRowDeleting="function () { setTimeout(daily_update); }" />
                             <Columns>
                                 <dx:BootstrapGridViewCommandColumn ShowNewButtonInHeader="true" ShowDeleteButton="true" />
                                 <dx:BootstrapGridViewComboBoxColumn FieldName="cus_name" Caption="الحساب">

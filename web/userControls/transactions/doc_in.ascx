@@ -9,16 +9,23 @@
     // save and print 5, journal 20, cash/cheque 14, an unknown account's name); the lines go to the grid as a batch
     function doc_cb(p) { doc_panel.PerformCallback(p); }
 
+    // the grid's pending lines go to the server once at a time (the grid comes back with them stored)
+    var doc_busy = null;
+    function doc_update() {
+        var done = function (r) { doc_busy = null; return r; };
+        return doc_busy || (doc_busy = doc_grid.UpdateEdit().then(done, done));
+    }
+
     // the lines still on the client go first (a line the server refuses stops the callback)
     function doc_send(p) {
         if (!doc_grid.batchEditApi.HasChanges()) return doc_cb(p);
-        doc_grid.UpdateEdit().then(function (r) { if (r && !/dx-error/.test(r.html)) doc_cb(p); });
+        doc_update().then(function (r) { if (r && !/dx-error/.test(r.html)) doc_cb(p); });
     }
 
     // a line with an account and an amount is stored in the voucher's working copy
     function doc_line_changed(s) {
         var vi = Number(s.GetMainElement().closest('tr').dataset.vi), api = doc_grid.batchEditApi;
-        if (api.GetCellValue(vi, 'cus_name') && api.GetCellValue(vi, 'amount')) doc_grid.UpdateEdit();
+        if (api.GetCellValue(vi, 'cus_name') && api.GetCellValue(vi, 'amount')) doc_update();
     }
 
     function doc_grid_end(s) {
@@ -121,7 +128,7 @@
                                     <SettingsEditing Mode="Batch" />
                                     <SettingsPager Mode="ShowAllRecords" />
                                     <Settings ShowFooter="true" />
-                                    <ClientSideEvents EndCallback="doc_grid_end" BatchEditRowDeleting="function () { setTimeout(function () { doc_grid.UpdateEdit(); }); }" />
+                                    <ClientSideEvents EndCallback="doc_grid_end" BatchEditRowDeleting="function () { setTimeout(doc_update); }" />
                                     <Columns>
                                         <dx:BootstrapGridViewCommandColumn ShowNewButtonInHeader="true" ShowDeleteButton="true" />
                                         <dx:BootstrapGridViewComboBoxColumn FieldName="cus_name" Caption="الحساب">

@@ -927,6 +927,10 @@ namespace DevExpress.Web
         public string ExpandedChanging { get; set; }
     }
 
+    // A tree of nodes as nested lists. In virtual mode (a VirtualModeCreateChildren handler) the nodes come from that
+    // event: the root's children (NodeName null) on DataBind and RefreshVirtualTree, a node's children when it is expanded,
+    // by ExpandAll on the server or on the client, whose toggle asks the callback "expand:<name>" for the children the
+    // first time (result "nodes", the children's list). The client's NodeClick gets e.node {name, GetText()}.
     public class ASPxTreeView : ASPxDataWebControlBase
     {
         public bool AllowSelectNode { get; set; }
@@ -938,15 +942,74 @@ namespace DevExpress.Web
         public event TreeViewVirtualModeCreateChildrenEventHandler VirtualModeCreateChildren;
         public event TreeViewNodeCancelEventHandler ExpandedChanging;
 
+        private TreeViewNodeCollection expanded;
+
+        public override void DataBind()
+        {
+            base.DataBind();
+            if (VirtualModeCreateChildren != null && Nodes.Count == 0) CreateChildren(null, Nodes);
+        }
+
         public void ExpandAll() => SetExpanded(Nodes, true);
         public void CollapseAll() => SetExpanded(Nodes, false);
 
-        public void RefreshVirtualTree() =>
-            throw new NotImplementedException("stand-in: ASPxTreeView.RefreshVirtualTree, comes with tree virtual mode");
-
-        private static void SetExpanded(TreeViewNodeCollection nodes, bool expanded)
+        public void RefreshVirtualTree()
         {
-            foreach (TreeViewNode n in nodes) { n.Expanded = expanded; SetExpanded(n.Nodes, expanded); }
+            Nodes.Clear();
+            DataBind();
+        }
+
+        private void SetExpanded(TreeViewNodeCollection nodes, bool expand)
+        {
+            foreach (TreeViewNode n in nodes)
+            {
+                n.Expanded = expand;
+                if (expand && VirtualModeCreateChildren != null && n.Nodes.Count == 0 && !(n is TreeViewVirtualNode v && v.IsLeaf)) CreateChildren(n.Name, n.Nodes);
+                SetExpanded(n.Nodes, expand);
+            }
+        }
+
+        private void CreateChildren(string name, TreeViewNodeCollection into)
+        {
+            TreeViewVirtualModeCreateChildrenEventArgs e = new TreeViewVirtualModeCreateChildrenEventArgs(name);
+            VirtualModeCreateChildren(this, e);
+            if (e.Children != null) foreach (TreeViewVirtualNode n in e.Children) into.Add(n);
+        }
+
+        protected override void OnCallback(string parameter)
+        {
+            if (!parameter.StartsWith("expand:") || VirtualModeCreateChildren == null) return;
+            TreeViewNodeCancelEventArgs e = new TreeViewNodeCancelEventArgs(new TreeViewVirtualNode(parameter.Substring(7), null));
+            ExpandedChanging?.Invoke(this, e);
+            expanded = new TreeViewNodeCollection();
+            if (!e.Cancel) CreateChildren(e.Node.Name, expanded);
+        }
+
+        internal override void AddCallbackResult(Dictionary<string, object> result)
+        {
+            if (expanded == null) return;
+            result.Remove("html");
+            using (StringWriter s = new StringWriter())
+            {
+                RenderNodes(new HtmlTextWriter(s), expanded, true);
+                result["nodes"] = s.ToString();
+            }
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer) => RenderNodes(writer, Nodes, true);
+
+        private void RenderNodes(HtmlTextWriter writer, TreeViewNodeCollection nodes, bool shown)
+        {
+            writer.Write("<ul class=\"dx-tree\"" + (shown ? "" : " style=\"display:none\"") + ">");
+            foreach (TreeViewNode n in nodes)
+            {
+                bool leaf = n is TreeViewVirtualNode v ? v.IsLeaf : n.Nodes.Count == 0;
+                writer.Write("<li data-name=\"" + Attr(n.Name) + "\">" + (leaf ? "<span class=\"dx-tree-toggle\"></span>" : "<a href=\"#\" class=\"dx-tree-toggle\">" + (n.Expanded ? "−" : "+") + "</a>")
+                    + "<a href=\"" + Attr(string.IsNullOrEmpty(n.NavigateUrl) ? "#" : ResolveUrl(n.NavigateUrl)) + "\" class=\"dx-tree-node\">" + HttpUtility.HtmlEncode(n.Text ?? "") + "</a>");
+                if (n.Nodes.Count > 0) RenderNodes(writer, n.Nodes, n.Expanded);
+                writer.Write("</li>");
+            }
+            writer.Write("</ul>");
         }
     }
 

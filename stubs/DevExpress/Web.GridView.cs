@@ -4,7 +4,8 @@
 // insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]},
 // detail:<i> (expand or collapse a detail row), editor:{"field","keys","param"} (a callback of a row's editor).
 // Toolbar items post back with the argument toolbar:<name>. In batch mode every row shows its editors and the client
-// keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits.
+// keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits. The expanded detail rows
+// post as <UniqueID>$detail; a custom callback while a row is edited sends that row as <UniqueID>$edit.
 // Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page.
 using System;
 using System.Collections;
@@ -159,6 +160,14 @@ namespace DevExpress.Web
                 FocusedRowIndex = focused;
                 PageIndex = page;
             }
+            // the detail rows the client shows now (expanded by callbacks, which keep no view state)
+            string detail = postCollection[postDataKey + "$detail"];
+            if (detail != null)
+            {
+                DetailRows.ExpandedKeys.Clear();
+                DetailRows.ExpandedKeys.AddRange(Json.Deserialize<string[]>(detail));
+                ChildControlsCreated = false;
+            }
             return false;
         }
 
@@ -185,7 +194,7 @@ namespace DevExpress.Web
             string argument = colon < 0 ? string.Empty : parameter.Substring(colon + 1);
             switch (command)
             {
-                case "custom": OnCustomCallback(argument); break;
+                case "custom": KeepEditRow(); OnCustomCallback(argument); break;
                 case "focus": FocusedRowIndex = int.Parse(argument); FocusedRowChanged?.Invoke(this, EventArgs.Empty); break;
                 case "page": PageIndex = int.Parse(argument); PageIndexChanged?.Invoke(this, EventArgs.Empty); break;
                 case "addnew": Allowed(SettingsDataSecurity.AllowInsert); AddNewRow(); break;
@@ -257,8 +266,30 @@ namespace DevExpress.Web
             editErrors = null;
         }
 
+        // a custom callback while a row is edited: the client sends the row's keys and values (<UniqueID>$edit); the row
+        // stays in editing and its editors are made now (CellEditorInitialize), so that the callback's handler can set them
+        private Dictionary<GridViewDataColumn, ASPxEditBase> editors;
+
+        private void KeepEditRow()
+        {
+            string posted = Page?.Request.Form[UniqueID + "$edit"];
+            if (string.IsNullOrEmpty(posted)) return;
+            Dictionary<string, object> edit = Json.Deserialize<Dictionary<string, object>>(posted);
+            Dictionary<string, object> keys = edit["keys"] as Dictionary<string, object>, values = (Dictionary<string, object>)edit["values"];
+            int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
+            IsEditing = true;
+            IsNewRowEditing = index < 0;
+            editingRowVisibleIndex = index;
+            editValues = new OrderedDictionary();
+            foreach (GridViewDataColumn c in DataColumns())
+                if (values.TryGetValue(c.FieldName, out object v)) editValues[c.FieldName] = ParsePosted(c, v);
+            editors = VisibleLeafColumns().OfType<GridViewDataColumn>().Where(c => !c.ReadOnly).ToDictionary(c => c,
+                c => CreateEditor(c, index, Row(index), editValues[c.FieldName], index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture)));
+        }
+
         public void CancelEdit()
         {
+            editors = null;
             IsEditing = IsNewRowEditing = false;
             editingRowVisibleIndex = -1;
             editValues = null;
@@ -556,6 +587,7 @@ namespace DevExpress.Web
             EnsureChildControls();
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "\" />");
             if (Batch) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$batch\" value=\"\" />");
+            if (Templates.DetailRow != null) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$detail\" value=\"" + Attr(Json.Serialize(DetailRows.ExpandedKeys)) + "\" />");
             if (!string.IsNullOrEmpty(Caption)) Tag(w, "div", "dx-caption", Caption);
             foreach (GridViewToolbar toolbar in Toolbars.Where(t => t.Visible))
             {
@@ -715,7 +747,7 @@ namespace DevExpress.Web
                 else if (c is GridViewDataColumn column)
                 {
                     object value = editValues != null ? editValues[column.FieldName] : RowValue(row, column.FieldName);
-                    CreateEditor(column, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);
+                    (editors != null && editors.TryGetValue(column, out ASPxEditBase made) ? made : CreateEditor(column, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture))).RenderControl(w);
                     if (editErrors != null && (editErrors.Errors.TryGetValue(column, out string error) || editErrors.EditorPropertiesErrors.TryGetValue(column, out error)))
                         Tag(w, "div", "dx-error", error);
                 }

@@ -20,6 +20,8 @@ var dx = (function () {
         data.set('__CALLBACKPARAM', o.field ? 'editor:' + JSON.stringify({ field: o.field, keys: rowKeys(o.el), value: o.GetValue(), param: parameter }) : parameter);
         data.delete('__EVENTTARGET');
         data.delete('__EVENTARGUMENT');
+        var edit = /^custom:/.test(parameter) && /GridView$/.test(o.el.dataset.dx) && o.el.querySelector('tr.dx-edit');
+        if (edit && edit.closest('[data-dx]') === o.el) data.set(o.cb + '$edit', JSON.stringify({ keys: edit.dataset.new ? null : JSON.parse(edit.dataset.keys), values: editValues(edit) }));
         if (!files) document.querySelectorAll('input[type=file]').forEach(function (f) { data.delete(f.name); });
         if (o.events.BeginCallback) o.events.BeginCallback(o, {});
         loading(true);
@@ -221,6 +223,24 @@ var dx = (function () {
         o.el.addEventListener('change', function () { fire(o, 'TextChanged'); });
     }
 
+    // a node's toggle shows or hides its children, which the callback expand:<name> loads the first time
+    function wireTree(o) {
+        o.el.addEventListener('click', function (e) {
+            var li = e.target.closest('li[data-name]'), toggle = e.target.closest('a.dx-tree-toggle'), node = e.target.closest('a.dx-tree-node');
+            if (!li || li.closest('[data-dx]') !== o.el || !(toggle || node)) return;
+            if (node) {
+                if (node.getAttribute('href') === '#') e.preventDefault();
+                var text = node.textContent;
+                return fire(o, 'NodeClick', { node: { name: li.dataset.name, text: text, GetText: function () { return text; } }, htmlEvent: e });
+            }
+            e.preventDefault();
+            var list = li.querySelector(':scope > ul');
+            toggle.textContent = toggle.textContent === '+' ? '−' : '+';
+            if (list) list.style.display = list.style.display === 'none' ? '' : 'none';
+            else callback(o, 'expand:' + li.dataset.name).then(function (r) { if (r && r.nodes) li.insertAdjacentHTML('beforeend', r.nodes); });
+        });
+    }
+
     // ---- grid ----
 
     function gridState(o) {
@@ -373,6 +393,7 @@ var dx = (function () {
         else if (/PopupControl$/.test(kind)) wirePopup(o);
         else if (/PageControl$/.test(kind)) wirePageControl(o);
         else if (/UploadControl$/.test(kind)) wireUpload(o);
+        else if (/TreeView$/.test(kind)) wireTree(o);
         else if (/(TextBox|ComboBox|SpinEdit|DateEdit|CheckBox|RadioButtonList|ButtonEdit|Label|HyperLink|Calendar)$/.test(kind)) wireEditor(o);
         o.GetVisible = function () { return o.el.style.display !== 'none'; };
         o.SetVisible = function (v) { o.el.style.display = v ? '' : 'none'; };

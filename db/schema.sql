@@ -42,12 +42,15 @@ create table currency_price (id serial primary key, curr_id int not null, f_date
 create table account_tree (id int primary key, name text not null, parent_id int not null default 0, p int default 1, admin int not null default 0);
 create table customers (id bigserial, id_no serial primary key, acc_no bigint, name text not null, acc_p_id int, comp_id int not null,
   gsm text, email text, address text, vat_no text, acc_type_tax int, unique (id, comp_id));
+-- the accounts screens key main accounts by account_tree.id and sub-accounts by id_no in one grid: numbered apart
+alter sequence customers_id_no_seq restart with 1000001;
 
 -- cost centres: tree per company, leaves, and one row per ledger line that carries a cost centre
 create table cc_account_tree (id int not null, name text not null, parent_id int not null default 0, p int default 1, admin int not null default 0,
   comp_id int not null, primary key (id, comp_id));
 create table cc_customers (id bigserial, id_no serial primary key, acc_no bigint, name text not null, acc_p_id int, comp_id int not null,
   gsm text, email text, address text, acc_type_tax int, unique (id, comp_id));
+alter sequence cc_customers_id_no_seq restart with 1000001;
 create table cc_transactions (id serial primary key, tr_id bigint not null, comp_id int, cc_cus_id int, cc_t_cus_id int);
 
 -- general ledger: a row is a leg of cus_id ("in" 1 debit, -1 credit) or, with t_cus_id, cus_id debit / t_cus_id credit; bill_id -1 opening, -2 journal, -3 voucher, >0 a bill's legs

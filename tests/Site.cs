@@ -52,13 +52,30 @@ public class Site
         Post(Path, "user_name", user, "password", password, "btn_login", "دخول");
     }
 
-    // an ASP.NET client callback to a control of the current page; its JSON result {html, cp, redirect, error}
-    public Dictionary<string, object> Callback(string controlUniqueId, string parameter)
+    // an ASP.NET client callback to a control of the current page (the editors' values given as fields); its JSON result {html, cp, redirect, error}
+    public Dictionary<string, object> Callback(string controlUniqueId, string parameter, params string[] fields)
     {
         Dictionary<string, string> form = HiddenFields(Html);
+        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
         form["__CALLBACKID"] = controlUniqueId;
         form["__CALLBACKPARAM"] = parameter;
-        string text = client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        return Result(client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result);
+    }
+
+    // an upload control's callback: the form as multipart data with the file under the control's name
+    public Dictionary<string, object> Upload(string controlUniqueId, string fileName, byte[] content)
+    {
+        MultipartFormDataContent form = new MultipartFormDataContent();
+        foreach (KeyValuePair<string, string> f in HiddenFields(Html)) form.Add(new StringContent(f.Value), f.Key);
+        form.Add(new StringContent(controlUniqueId), "__CALLBACKID");
+        form.Add(new StringContent("upload"), "__CALLBACKPARAM");
+        form.Add(new ByteArrayContent(content), controlUniqueId, fileName);
+        return Result(client.PostAsync(Url + Path, form).Result);
+    }
+
+    static Dictionary<string, object> Result(HttpResponseMessage response)
+    {
+        string text = response.Content.ReadAsStringAsync().Result;
         Match prefix = Regex.Match(text, @"^(\d+)\|");
         Assert.True(prefix.Success, text);
         return new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(text.Substring(prefix.Length + int.Parse(prefix.Groups[1].Value)));

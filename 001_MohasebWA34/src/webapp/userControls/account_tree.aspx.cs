@@ -81,6 +81,7 @@ id as acc_id, name as acc_name, parent_id::text,
     protected void Page_Init(object sender, EventArgs e)
     {
         GridViewFeaturesHelper.SetupGlobalGridViewBehavior(ASPxGridView1, String.Empty, false);
+        ASPxGridView1.Templates.DetailRow = new MyDetailTemplate(Session["comp_id"]);
     }
    
 

@@ -65,7 +65,7 @@ public partial class userControls_excel_import_account : mohaseb.ControlBase
 
         Excel.Application oXL;
 
-        oXL = (Excel.Application)Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+        oXL = new Excel.Application();
         if (oXL != null)
         {
             Excel._Workbook oWB;

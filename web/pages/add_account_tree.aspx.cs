@@ -1,0 +1,16 @@
+using System;
+
+public class pages_add_account_tree : PageBase
+{
+    protected userControls_account_tree uc_test;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            VerifyPermission(1);
+            if (pageView == false)
+                Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
+        }
+    }
+}

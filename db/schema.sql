@@ -4,7 +4,7 @@ create extension if not exists pgcrypto;
 
 -- organisation and security
 create table companies (id serial primary key, name text not null, gsm text, address text, tax_no text, logo bytea, param1 text, param2 text);
-create table branches (id serial primary key, name text not null, comp_id int not null references companies);
+create table branches (id serial primary key, name text not null, comp_id int not null references companies, is_active int not null default 1);
 create table roles (id serial primary key, name text not null, comp_id int);
 -- users.id is the user id of the session (0 = the administrator); pwd holds a crypt() hash
 create table users (id bigserial primary key, name text not null unique, pwd text not null, role_id int references roles,

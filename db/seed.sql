@@ -15,7 +15,8 @@ insert into pages (id, name, p_g_id) values
  (13, 'عروض الأسعار وطلبات الشراء', 3), (14, 'العملات', 1), (15, 'المبيعات', 3), (16, 'المشتريات', 3), (17, 'حركة الصندوق', 4),
  (18, 'حركة الصنف', 4), (19, 'ميزان المراجعة', 4), (20, 'قائمة الدخل', 4), (21, 'الميزانية العمومية', 4), (22, 'المستخدمون', 5),
  (23, 'إعدادات أخرى', 5), (25, 'تقارير أخرى', 4), (27, 'مراكز التكلفة', 1), (28, 'توريد مخزني', 2), (29, 'صرف مخزني', 2);
-insert into page_privilege (page_id, priv_id) select p.id, v.id from pages p, privileges v;
+-- the reports (17-21, 25) are only viewed: they have no add, edit or delete privilege
+insert into page_privilege (page_id, priv_id) select p.id, v.id from pages p, privileges v where v.id = 1 or p.id not in (17, 18, 19, 20, 21, 25);
 insert into role_privilege (role_id, page_priv_id) select 0, id from page_privilege;
 
 insert into sys_conf (id, name, value_) values
@@ -24,7 +25,8 @@ insert into sys_conf (id, name, value_) values
  (14, 'منع الرصيد السالب', '1'), (15, 'منع تعديل السعر', '1'), (16, 'إظهار المدفوع', '0'), (17, 'نوع الفاتورة', '1'),
  (18, 'الفاتورة الضريبية المبسطة', '0'), (19, 'الطباعة التلقائية', '0'), (20, 'آخر بصمة فاتورة', ''), (21, 'مراكز التكلفة', '0'),
  (22, 'آخر نسخة احتياطية', ''), (23, 'المظهر', 'Default'), (24, 'البنك الافتراضي', '-20'), (25, 'تاريخ الصلاحية', '0');
-insert into app_notif (id, app_id, ver, action_type, remarks) values (1, 1, '1.0001', 1, 'الإصدار الحالي');
+insert into app_notif (id, app_id, ver, url, action_type, action_det, remarks) values
+ (1, 1, '1.0001', '/pages/under.aspx', 1, 'الإصدار 1.0001 متاح', 'الإصدار الحالي: تحسينات في التقارير والطباعة');
 
 -- reference types (the names complete titles such as 'فاتورة ' || name and 'سند' || ' ' || name)
 insert into tran_type (id, name) values (0, 'رصيد أول المدة'), (1, 'مبيعات'), (2, 'مشتريات'), (3, 'تحويل مخزني'), (4, 'تسوية مخزنية'),

@@ -619,17 +619,29 @@ namespace DevExpress.Web
 
         public event EventHandler SelectedIndexChanged;
 
-        // the items from DataSource / DataSourceID (TextField, ValueField)
+        // the items from DataSource / DataSourceID (TextField, ValueField); a list with DataSourceID binds itself on load
         public override void DataBind()
         {
-            DataView view = SelectData();
-            if (view != null)
-            {
-                Items.Clear();
-                foreach (DataRowView row in view)
-                    Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
-            }
+            BindItems();
             base.DataBind();
+        }
+
+        private bool bound;
+
+        private void BindItems()
+        {
+            DataView view = SelectData();
+            bound = true;
+            if (view == null) return;
+            Items.Clear();
+            foreach (DataRowView row in view)
+                Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!bound && !string.IsNullOrEmpty(DataSourceID)) BindItems();
         }
 
         internal override void SetPosted(string posted)

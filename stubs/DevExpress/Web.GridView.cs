@@ -227,6 +227,7 @@ namespace DevExpress.Web
             int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
             DataRowView row = Row(index);
             posted.TryGetValue("value", out object value);
+            if (!Batch) { IsEditing = true; IsNewRowEditing = index < 0; editingRowVisibleIndex = index; }
             ASPxEditBase editor = CreateEditor(column, index, row, value is string text && text.Length == 0 ? null : value, index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture));
             if (editor is ASPxComboBox combo) combo.RaiseCallback(Convert.ToString(posted["param"], CultureInfo.InvariantCulture));
             CallbackAnswer = editor;
@@ -413,6 +414,7 @@ namespace DevExpress.Web
                 FindRow((Dictionary<string, object>)row["keys"], values.Keys, values.OldValues);
                 foreach (GridViewDataColumn c in DataColumns())
                     if (((Dictionary<string, object>)row["values"]).TryGetValue(c.FieldName, out object value)) values.NewValues[c.FieldName] = ParsePosted(c, value);
+                    else if (values.OldValues.Contains(c.FieldName)) values.NewValues[c.FieldName] = values.OldValues[c.FieldName];
                 if (BatchErrors(Validate(false, values.Keys, values.OldValues, values.NewValues))) return;
                 e.UpdateValues.Add(values);
             }
@@ -653,6 +655,13 @@ namespace DevExpress.Web
                 w.Write("</tr></tfoot>");
             }
             w.Write("</table>");
+            if (Batch && Settings.ShowStatusBar != GridViewStatusBarMode.Hidden && (SettingsDataSecurity.AllowEdit || SettingsDataSecurity.AllowInsert || SettingsDataSecurity.AllowDelete))
+            {
+                w.Write("<div class=\"dx-statusbar\">");
+                Button(w, "save", "حفظ التغييرات", "btn-primary");
+                Button(w, "cancel", "إلغاء التغييرات");
+                w.Write("</div>");
+            }
             if (GetPageCount() > 1)
             {
                 w.Write("<div class=\"dx-pager\">");
@@ -734,7 +743,8 @@ namespace DevExpress.Web
             if (details) w.Write("<td></td>");
             foreach (GridViewColumn c in columns)
             {
-                w.Write("<td>");
+                System.Web.UI.WebControls.TableCell cell = c is GridViewDataColumn dc && row != null ? Cell(dc, visibleIndex, key, RowValue(row, dc.FieldName), row) : new System.Web.UI.WebControls.TableCell();
+                w.Write("<td" + (string.IsNullOrEmpty(cell.CssClass) ? "" : " class=\"" + Attr(cell.CssClass) + "\"") + ">");
                 if (c is GridViewCommandColumn command)
                 {
                     if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete) Button(w, "batchdelete", "حذف");
@@ -743,8 +753,7 @@ namespace DevExpress.Web
                 else if (c is GridViewDataColumn d)
                 {
                     object value = row == null ? values[d.FieldName] : RowValue(row, d.FieldName);
-                    System.Web.UI.WebControls.TableCell cell = row == null ? new System.Web.UI.WebControls.TableCell() : Cell(d, visibleIndex, key, value, row);
-                    if (!cell.Visible) w.Write("<span class=\"" + Attr(cell.CssClass) + "\"></span>");
+                    if (!cell.Visible) { }
                     else if (d.ReadOnly || !cell.Enabled || !SettingsDataSecurity.AllowEdit && row != null)
                         w.Write("<span data-field=\"" + Attr(d.FieldName) + "\" data-value=\"" + Attr(Convert.ToString(value, CultureInfo.InvariantCulture)) + "\">" + DisplayText(d, visibleIndex, value, row) + "</span>");
                     else CreateEditor(d, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);

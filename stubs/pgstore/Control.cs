@@ -19,7 +19,7 @@ namespace pgstore
         // writes <path><file_name>.backup in pg_dump's custom format
         public static void Backup(string path, string file_name, bool compress)
         {
-            string file = Path.Combine(path, file_name + ".backup");
+            string file = path + file_name + ".backup";   // as the caller names the file it looks for
             Run(CurrentConfig.PgDump, "--format=custom" + (compress ? "" : " --compress=0") + " --file=\"" + file + "\"");
         }
 

@@ -55,7 +55,7 @@ public partial class userControls_backup_db : mohaseb.ControlBase
             string dt_ = "";
             dt_ = "update sys_conf set value_=to_char(now(),'yyyy-mm-dd') where id=22";
             fun_.excute_query_update_del(dt_);
-            Response.AppendHeader("Content-Disposition", "attachment; filename=" + Path.GetFileName(path_));
+            Response.AppendHeader("Content-Disposition", "attachment; filename=" + back_file_ + @".backup");
             Response.WriteFile(path_);
             Response.End();
         }

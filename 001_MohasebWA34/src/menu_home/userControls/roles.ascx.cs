@@ -141,7 +141,7 @@ id as acc_id, name as acc_name, parent_id::text,
             DB.fun cls = new DB.fun();
             cls.conn_string = System.Configuration.ConfigurationManager.
                 ConnectionStrings["connectionString"].ConnectionString;
-            cls.excute_query_update_del("insert into roles(name) values('" + tbLogin.Text.Replace("'", "''") + "')");
+            cls.excute_query_update_del("insert into roles(name,comp_id) values('" + tbLogin.Text.Replace("'", "''") + "'," + Convert.ToInt64(Session["comp_id"]) + ")");
             this.ASPxComboBox1.DataBind();
             this.ASPxGridView1.DataBind();
 

@@ -168,7 +168,7 @@ id as acc_id, name as acc_name, parent_id::text,
         {
             DB.fun cls = define_db();
            
-            cls.excute_query_update_del("insert into roles(name) values('" + tbLogin.Text.Replace("'", "''") + "')");
+            cls.excute_query_update_del("insert into roles(name,comp_id) values('" + tbLogin.Text.Replace("'", "''") + "'," + Convert.ToInt64(Session["comp_id"]) + ")");
             this.ASPxComboBox1.DataBind();
             this.ASPxGridView1.DataBind();
 

@@ -55,6 +55,9 @@ public class AdminTests
         user = new Site();
         user.Login(name, "p4ss", "/pages/units.aspx");
         Assert.StartsWith("/Account/Login.aspx", user.Path);
+
+        site.Get("/Scripts/_Test.aspx");
+        Assert.Contains("<td>" + name + "</td>", site.Html);
     }
 
     [Fact]

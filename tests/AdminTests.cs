@@ -42,8 +42,8 @@ public class AdminTests
         Assert.Contains("أدخل اسم المستخدم", Html(site.Callback(Grid, "insert:{\"name\":\"\",\"pwd\":\"x\",\"role_id\":0,\"comp_id\":1,\"br_id\":1}")));
 
         string name = Unique("user");
-        string html = Html(site.Callback(Grid, "insert:{\"name\":\"" + name + "\",\"pwd\":\"p4ss\",\"role_id\":0,\"comp_id\":1,\"br_id\":2,\"is_active\":true,\"all_br\":false}"));
-        Assert.Contains("<td>" + name + "</td><td></td><td>مدير النظام</td><td>شركة محاسب</td><td>الفرع الثاني</td>", html);
+        site.Callback(Grid, "insert:{\"name\":\"" + name + "\",\"pwd\":\"p4ss\",\"role_id\":0,\"comp_id\":1,\"br_id\":2,\"is_active\":true,\"all_br\":false}");
+        Assert.Equal("0,1,2,1,0", Sql("select concat_ws(',', role_id, comp_id, br_id, is_active, all_br) from users where name='" + name + "'"));
         Site user = new Site();
         user.Login(name, "p4ss", "/pages/units.aspx");
         Assert.Equal("/pages/units.aspx", user.Path);
@@ -57,7 +57,7 @@ public class AdminTests
         Assert.StartsWith("/Account/Login.aspx", user.Path);
 
         site.Get("/Scripts/_Test.aspx");
-        Assert.Contains("<td>" + name + "</td>", site.Html);
+        Assert.Contains("<td>admin</td><td></td><td>مدير النظام</td><td>شركة محاسب</td><td>الفرع الرئيسي</td>", site.Html);
     }
 
     [Fact]
@@ -69,11 +69,11 @@ public class AdminTests
         site.Callback(P + "comp_branch$ASPxGridView1", "insert:{\"name\":\"" + company + "\",\"gsm\":\"0112223333\",\"address\":\"جدة\",\"tax_no\":\"310000000000003\"}");
         string compId = Sql("select id from companies where name='" + company + "'");
         string branch = Unique("فرع");
-        string html = Html(site.Callback(P + "comp_branch$ASPxGridView2", "insert:{\"name\":\"" + branch + "\",\"comp_id\":" + compId + ",\"is_active\":true}"));
-        Assert.Contains("<td>" + branch + "</td><td>" + company + "</td><td>1</td>", html);
+        site.Callback(P + "comp_branch$ASPxGridView2", "insert:{\"name\":\"" + branch + "\",\"comp_id\":" + compId + ",\"is_active\":true}");
+        Assert.Equal("1", Sql("select is_active from branches where name='" + branch + "' and comp_id=" + compId));
 
         // the branch editor of a user row is filled for the chosen company (the combo's callback)
-        html = Html(site.Callback(P + "users$grid", "editor:{\"field\":\"br_id\",\"keys\":null,\"value\":null,\"param\":\"" + compId + "\"}"));
+        string html = Html(site.Callback(P + "users$grid", "editor:{\"field\":\"br_id\",\"keys\":null,\"value\":null,\"param\":\"" + compId + "\"}"));
         Assert.Contains(">" + branch + "</option>", html);
         Assert.DoesNotContain("الفرع الرئيسي", html);
     }

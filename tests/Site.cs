@@ -53,19 +53,7 @@ public class Site
     }
 
     // an ASP.NET client callback to a control of the current page (with the editors' values given); its JSON result {html, cp, redirect, error}
-    public Dictionary<string, object> Callback(string controlUniqueId, string parameter, params string[] fields) =>
-        CallbackResult(new FormUrlEncodedContent(CallbackForm(controlUniqueId, parameter, fields)));
-
-    // the upload control's callback: the form as multipart data with the file under the control's UniqueID
-    public Dictionary<string, object> Upload(string controlUniqueId, string fileName, byte[] content)
-    {
-        MultipartFormDataContent data = new MultipartFormDataContent();
-        foreach (KeyValuePair<string, string> field in CallbackForm(controlUniqueId, "upload", new string[0])) data.Add(new StringContent(field.Value), field.Key);
-        data.Add(new ByteArrayContent(content), controlUniqueId, fileName);
-        return CallbackResult(data);
-    }
-
-    Dictionary<string, string> CallbackForm(string controlUniqueId, string parameter, string[] fields)
+    public Dictionary<string, object> Callback(string controlUniqueId, string parameter, params string[] fields)
     {
         Dictionary<string, string> form = HiddenFields(Html);
         for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];

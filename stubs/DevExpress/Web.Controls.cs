@@ -560,6 +560,27 @@ namespace DevExpress.Web
             base.OnInit(e);
         }
 
+        // what the code sets on the first request and later requests keep: the named items' captions and client visibility
+        protected override object SaveViewState() =>
+            new Pair(base.SaveViewState(), Named(root.Items).Select(i => i.Name + "|" + i.ClientVisible + "|" + i.Caption).ToArray());
+
+        protected override void LoadViewState(object savedState)
+        {
+            Pair state = (Pair)savedState;
+            base.LoadViewState(state.First);
+            foreach (string item in (string[])state.Second)
+            {
+                string[] v = item.Split(new[] { '|' }, 3);
+                LayoutItemBase found = FindItemOrGroupByName(v[0]);
+                if (found == null) continue;
+                found.ClientVisible = v[1] == "True";
+                found.Caption = v[2];
+            }
+        }
+
+        private static IEnumerable<LayoutItemBase> Named(LayoutItemCollection items) =>
+            items.SelectMany(i => (i is LayoutGroupBase g ? Named(g.Items) : Enumerable.Empty<LayoutItemBase>()).Prepend(i)).Where(i => !string.IsNullOrEmpty(i.Name));
+
         private void Attach(LayoutItemCollection items)
         {
             foreach (LayoutItemBase item in items)

@@ -40,7 +40,18 @@
         dx.callback(s, 'filter:');
     }
 
+    // a saved line's unit list is asked for when it is entered (its price stays)
+    var bill_units_only = false;
+    function bill_unit_focus(s) {
+        var item = bill_editor(s, 'item_id');
+        if (!item || !s.GetMainElement().closest('tr').dataset.keys || s.GetItemCount() > 1) return;
+        bill_units_only = true;
+        h_item_id.Set('cbVal', item.GetValue());
+        dx.callback(s, 'filter:');
+    }
+
     function bill_unit_end(s) {
+        if (bill_units_only) return bill_units_only = false;
         if (s.cpPrice === undefined) {
             if (s.GetSelectedIndex() < 0 && s.GetItemCount() > 0) s.SetSelectedIndex(0);
             return bill_unit_changed(s);
@@ -181,7 +192,7 @@
                                     <EditItemTemplate>
                                         <dx:BootstrapComboBox ID="unit_id" runat="server" ClientInstanceName="bill_unit" TextField="name" ValueField="name"
                                             OnItemsRequestedByFilterCondition="OnItemsRequestedByFilterConditionX" OnItemRequestedByValue="OnItemRequestedByValue">
-                                            <ClientSideEvents ValueChanged="bill_unit_changed" EndCallback="bill_unit_end" />
+                                            <ClientSideEvents ValueChanged="bill_unit_changed" EndCallback="bill_unit_end" GotFocus="bill_unit_focus" />
                                         </dx:BootstrapComboBox>
                                     </EditItemTemplate>
                                 </dx:BootstrapGridViewComboBoxColumn>

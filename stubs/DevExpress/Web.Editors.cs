@@ -480,7 +480,7 @@ namespace DevExpress.Web
         public override object Value { get => number; set => number = value == null || value is DBNull || value.ToString().Length == 0 ? (decimal?)null : Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
         public override string Text
         {
-            get => number?.ToString(CultureInfo.InvariantCulture) ?? string.Empty;
+            get => number?.ToString("0.##########", CultureInfo.InvariantCulture) ?? string.Empty;
             set => number = decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal d) ? d : (decimal?)null;
         }
         public decimal MinValue { get; set; }

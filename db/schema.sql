@@ -344,7 +344,8 @@ create function tr_doc_type(a transactions) returns text language sql stable as 
 create function tr_doc_no(a transactions) returns text language sql immutable as $$
   select case when a.bill_id > 0 then a.p_ref_no::text when a.p_id = 0 then '0' || a.id::text
     when a.p_ref_no is null then coalesce(a.p_id, a.id)::text else a.p_ref_no::text end $$;
--- account statement per currency: the balance before the period, then its rows; cr debit, db credit, bal running balance (debit positive)
+-- account statement per currency: the balance before the period (bill_id 0), then its rows; cr debit, db credit, bal running balance
+-- (debit positive); bill_tr_type the bill's type, else the row's (the voucher type that opens the voucher)
 create function get_account_det(p_cus bigint, p_comp int, p_f text, p_t text)
 returns table (id bigint, date_ date, p_id text, doc_type text, org_remarks text, cr numeric, db numeric, bal numeric, curr_name text,
   curr_id int, bill_id int, tr_type int, bill_tr_type int, org_p_id numeric, cc_name text)
@@ -352,14 +353,14 @@ language sql stable as $$
   with legs as (select a, case when a.t_cus_id = p_cus then -a.out else a."in" * a.out end v from transactions a
       where (a.cus_id = p_cus or a.t_cus_id = p_cus) and a.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))),
     r as (select 0 ord, null::bigint id, rep_date(p_f) date_, ''::text p_id, 'رصيد سابق'::text doc_type, 'رصيد سابق'::text org_remarks,
-        sum(v) v, (l.a).curr_id, null::int bill_id, null::int tr_type, null::numeric org_p_id, null::int cc_id
+        sum(v) v, (l.a).curr_id, 0 bill_id, 0 tr_type, null::numeric org_p_id, null::int cc_id
       from legs l where (l.a).date_ < rep_date(p_f) group by (l.a).curr_id
       union all select 1, (l.a).id, (l.a).date_, tr_doc_no(l.a), tr_doc_type(l.a), (l.a).remarks, l.v, (l.a).curr_id, (l.a).bill_id,
-        (l.a).tr_type, (l.a).p_id, (l.a).cc_cus_id
+        coalesce((l.a).tr_type, 0), (l.a).p_id, (l.a).cc_cus_id
       from legs l where rep_date(p_f) is null or (l.a).date_ >= rep_date(p_f))
   select r.id, r.date_, r.p_id, r.doc_type, r.org_remarks, greatest(r.v, 0), greatest(-r.v, 0),
     sum(r.v) over (partition by r.curr_id order by r.ord, r.date_, r.id), c.name, r.curr_id, r.bill_id, r.tr_type,
-    (select tr_type from bills where bills.id = r.bill_id), r.org_p_id, (select name from cc_customers where cc_customers.id = r.cc_id and comp_id = p_comp)
+    coalesce((select tr_type from bills where bills.id = r.bill_id), r.tr_type), r.org_p_id, (select name from cc_customers where cc_customers.id = r.cc_id and comp_id = p_comp)
   from r left join currency c on c.id = r.curr_id order by r.curr_id, r.ord, r.date_, r.id $$;
 -- cost-centre statement: the ledger rows carrying the cost centre (cr when "in" = 1); p_id of an opening row is its cc_transactions id
 create function get_cc_account_det(p_cc bigint, p_comp int, p_f text, p_t text)
@@ -369,14 +370,14 @@ language sql stable as $$
   with legs as (select a, a."in" * a.out v, t.id cc_tr_id from transactions a join cc_transactions t on t.tr_id = a.id
       where t.cc_cus_id = p_cc and a.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))),
     r as (select 0 ord, null::bigint id, rep_date(p_f) date_, ''::text p_id, 'رصيد سابق'::text doc_type, 'رصيد سابق'::text org_remarks,
-        sum(v) v, (l.a).curr_id, null::int bill_id, null::int tr_type, null::numeric org_p_id
+        sum(v) v, (l.a).curr_id, 0 bill_id, 0 tr_type, null::numeric org_p_id
       from legs l where (l.a).date_ < rep_date(p_f) group by (l.a).curr_id
       union all select 1, (l.a).id, (l.a).date_, (case when (l.a).bill_id = -1 then l.cc_tr_id::text else tr_doc_no(l.a) end),
-        tr_doc_type(l.a), (l.a).remarks, l.v, (l.a).curr_id, (l.a).bill_id, (l.a).tr_type, (l.a).p_id
+        tr_doc_type(l.a), (l.a).remarks, l.v, (l.a).curr_id, (l.a).bill_id, coalesce((l.a).tr_type, 0), (l.a).p_id
       from legs l where rep_date(p_f) is null or (l.a).date_ >= rep_date(p_f))
   select r.id, r.date_, r.p_id, r.doc_type, r.org_remarks, greatest(r.v, 0), greatest(-r.v, 0),
     sum(r.v) over (partition by r.curr_id order by r.ord, r.date_, r.id), c.name, r.curr_id, r.bill_id, r.tr_type,
-    (select tr_type from bills where bills.id = r.bill_id), r.org_p_id, (select name from cc_customers where cc_customers.id = p_cc and comp_id = p_comp)
+    coalesce((select tr_type from bills where bills.id = r.bill_id), r.tr_type), r.org_p_id, (select name from cc_customers where cc_customers.id = p_cc and comp_id = p_comp)
   from r left join currency c on c.id = r.curr_id order by r.curr_id, r.ord, r.date_, r.id $$;
 -- account summary per account and currency: cr1/db1 balance before the period, cr/db its debits and credits, balance = cr - db
 create function get_total_accounts_report2(p_comp int, p_f text, p_t text)
@@ -391,6 +392,53 @@ language sql stable as $$
     left join currency d on d.id = a.curr_id
   where b.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
   group by b.id_no, b.id, b.name, d.id, d.name order by b.id_no, d.id $$;
+-- the same per cost centre (cost_list), over the ledger rows carrying it (debit when "in" = 1)
+create function get_cc_total_accounts_report2(p_comp int, p_f text, p_t text)
+returns table (id_no int, id bigint, name text, curr text, balance numeric, cr1 numeric, db1 numeric, cr numeric, db numeric)
+language sql stable as $$
+  select b.id_no, b.id, b.name, d.name, sum(case when rep_date(p_f) is null or a.date_ >= rep_date(p_f) then l.v else 0 end),
+    greatest(sum(case when a.date_ < rep_date(p_f) then l.v else 0 end), 0), greatest(-sum(case when a.date_ < rep_date(p_f) then l.v else 0 end), 0),
+    sum(case when (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and l.v > 0 then l.v else 0 end),
+    sum(case when (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and l.v < 0 then -l.v else 0 end)
+  from cc_customers b join cc_transactions t on t.cc_cus_id = b.id and t.comp_id = b.comp_id join transactions a on a.id = t.tr_id
+    cross join lateral (select a."in" * a.out v) l
+    left join currency d on d.id = a.curr_id
+  where b.comp_id = p_comp and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
+  group by b.id_no, b.id, b.name, d.id, d.name order by b.id_no, d.id $$;
+-- trial balance of a period: each main account (f5 1) and its accounts (f5 2) with their net movement as debit cr_ or credit db_,
+-- in local currency (_l) and in the foreign currencies' own amounts (_f)
+create function get_trail_balance(p_comp int, p_f text, p_t text)
+returns table (id bigint, f1 text, f5 int, cr_l numeric, db_l numeric, cr_f numeric, db_f numeric, acc_no text)
+language sql stable as $$
+  with l as (select b.id, b.name, b.acc_no, coalesce(b.acc_p_id, 0) p,
+      sum(case when a.t_cus_id = b.id then -a.out_ else a."in" * a.out_ end) v,
+      sum(case when coalesce(a.curr_id, 0) = 0 then 0 when a.t_cus_id = b.id then -a.out else a."in" * a.out end) vf
+    from customers b join transactions_v a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
+    where b.comp_id = p_comp and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
+    group by b.id, b.name, b.acc_no, b.acc_p_id),
+  r as (select l.p::bigint id, coalesce(t.name, '-') f1, 1 f5, sum(l.v) v, sum(l.vf) vf, l.p, ''::text acc_no
+      from l left join account_tree t on t.id = l.p group by l.p, t.name
+    union all select l.id, l.name, 2, l.v, l.vf, l.p, l.acc_no::text from l)
+  select id, f1, f5, greatest(v, 0), greatest(-v, 0), greatest(vf, 0), greatest(-vf, 0), acc_no from r order by p::text, f5, acc_no $$;
+-- income statement of a period: main accounts (f5 1) and accounts (f5 2) outside groups 1 and 2 with their net credit as db_l (else cr_l),
+-- and the goods: stock account -14 with the change of the stock value (f5 3: opening and closing stock); net profit = sum over f5 1 of db_l - cr_l
+create function get_total_accounts(p_comp int, p_f text, p_t text)
+returns table (id bigint, f1 text, f5 int, cr_l numeric, db_l numeric)
+language sql stable as $$
+  with l as (select b.id, b.name, b.acc_no, coalesce(b.acc_p_id, 0) p, sum(case when a.t_cus_id = b.id then a.out_ else -a."in" * a.out_ end) v
+    from customers b join transactions_v a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
+    where b.comp_id = p_comp and (b.id = -14 or not (coalesce(b.acc_p_id::text, '') like '1%' or coalesce(b.acc_p_id::text, '') like '2%'))
+      and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
+    group by b.id, b.name, b.acc_no, b.acc_p_id),
+  s as (select get_items_cost_total(p_t, p_comp) closing, (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) opening),
+  r as (select l.p::bigint id, coalesce(t.name, '-') f1, 1 f5, sum(l.v) v, l.p::text k, ''::text acc_no
+      from l left join account_tree t on t.id = l.p where l.id <> -14 group by l.p, t.name
+    union all select l.id, l.name, 2, l.v, l.p::text, l.acc_no::text from l where l.id <> -14
+    union all select 123, 'حركة المخزون', 1, coalesce((select v from l where id = -14), 0) + s.closing - s.opening, '9', '' from s
+    union all select id, name, 2, v, '9', '1' from l where id = -14
+    union all select 0, 'بضاعة أول المدة', 3, -s.opening, '9', '0' from s
+    union all select 0, 'بضاعة آخر المدة', 3, s.closing, '9', '2' from s)
+  select id, f1, f5, round(greatest(-v, 0), 3), round(greatest(v, 0), 3) from r order by k, f5 <> 1, acc_no $$;
 -- profit of a period (local currency): credit balance of the accounts outside 1 and 2 and of stock account -14, plus the change of the stock value
 create function get_accounts_total_report(p_comp int, p_f text, p_t text) returns numeric language sql stable as $$
   select coalesce((select sum(case when a.t_cus_id = b.id then a.out_ else -a."in" * a.out_ end)

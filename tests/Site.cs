@@ -52,10 +52,11 @@ public class Site
         Post(Path, "user_name", user, "password", password, "btn_login", "دخول");
     }
 
-    // an ASP.NET client callback to a control of the current page; its JSON result {html, cp, redirect, error}
-    public Dictionary<string, object> Callback(string controlUniqueId, string parameter)
+    // an ASP.NET client callback to a control of the current page (with the given fields posted too); its JSON result {html, cp, redirect, error}
+    public Dictionary<string, object> Callback(string controlUniqueId, string parameter, params string[] fields)
     {
         Dictionary<string, string> form = HiddenFields(Html);
+        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
         form["__CALLBACKID"] = controlUniqueId;
         form["__CALLBACKPARAM"] = parameter;
         string text = client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;

@@ -174,5 +174,21 @@ namespace DevExpress.Web.Bootstrap
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public MenuClientSideEvents ClientSideEvents { get; } = new MenuClientSideEvents();
         public event BootstrapAccordionItemEventHandler ItemClick;
+
+        // each visible group: its caption, then its items as links
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            foreach (BootstrapAccordionGroup group in Groups)
+            {
+                if (!group.Visible) continue;
+                writer.Write("<div class=\"card\"><div class=\"card-header\">" + System.Web.HttpUtility.HtmlEncode(group.Text) + "</div><div class=\"list-group list-group-flush\">");
+                foreach (BootstrapAccordionItem item in group.Items)
+                    if (item.Visible)
+                        writer.Write("<a class=\"list-group-item list-group-item-action" + (item.Enabled ? "" : " disabled") + "\" href=\""
+                            + System.Web.HttpUtility.HtmlAttributeEncode(item.Enabled && item.NavigateUrl != null ? ResolveUrl(item.NavigateUrl) : "#") + "\">"
+                            + System.Web.HttpUtility.HtmlEncode(item.Text) + "</a>");
+                writer.Write("</div></div>");
+            }
+        }
     }
 }

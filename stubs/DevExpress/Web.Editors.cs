@@ -376,7 +376,7 @@ namespace DevExpress.Web
             base.DataBind();
         }
 
-        // the items from DataSource / DataSourceID, the value kept
+        // the items from DataSource / DataSourceID, the value kept (or found by a text set before the items came)
         public void DataBindItems()
         {
             DataView view = SelectData();
@@ -393,6 +393,7 @@ namespace DevExpress.Web
                 else itemText = Convert.ToString(itemValue ?? row[0], CultureInfo.CurrentCulture);
                 Items.Add(itemText, itemValue is DBNull ? null : itemValue ?? itemText);
             }
+            if (value == null && text.Length > 0) value = Items.FindByText(text)?.Value;
         }
 
         protected override void OnLoad(EventArgs e)

@@ -23,7 +23,7 @@ namespace DevExpress.Web
     public partial class ASPxGridView : IPostBackDataHandler, IPostBackEventHandler, INamingContainer
     {
         private DataView data;
-        private bool loaded;
+        private bool loaded, bound;
         private readonly Dictionary<string, Control> templates = new Dictionary<string, Control>();
         private int focusedRowIndex = -1;
         private bool focusedRowSet;
@@ -40,20 +40,55 @@ namespace DevExpress.Web
             {
                 if (data == null)
                 {
-                    data = SelectData() ?? new DataView(new DataTable());
+                    // a data source parameter may look for a control in this grid (its toolbar): no templates while selecting
+                    selecting = true;
+                    try { data = SelectData() ?? new DataView(new DataTable()); }
+                    finally { selecting = false; }
+                    if (createdWhileSelecting) { createdWhileSelecting = false; RecreateTemplates(); }
                     if (Columns.Count == 0 && AutoGenerateColumns)
                         foreach (DataColumn c in data.Table.Columns) Columns.Add(new GridViewDataTextColumn { FieldName = c.ColumnName, Caption = c.ColumnName });
+                    groupedBy = null;
                 }
-                return data;
+                string by = string.Join(";", GroupColumns().Select(c => c.FieldName));
+                if (by != groupedBy)
+                {
+                    groupedBy = by;
+                    grouped = by.Length == 0 ? data : Grouped(data);
+                }
+                return grouped;
             }
         }
+
+        private DataView grouped;
+        private string groupedBy;
+        private bool selecting, createdWhileSelecting;
+
+        // the grouped columns (GroupBy), outermost first
+        private List<GridViewDataColumn> GroupColumns() => DataColumns().Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList();
+
+        // the rows ordered by the grouped columns' values, in their own order within a group
+        private DataView Grouped(DataView view)
+        {
+            List<GridViewDataColumn> groups = GroupColumns();
+            DataTable table = view.Table.Clone();
+            IEnumerable<DataRowView> rows = view.Cast<DataRowView>();
+            IOrderedEnumerable<DataRowView> ordered = rows.OrderBy(r => 0);
+            foreach (GridViewDataColumn c in groups)
+                ordered = ordered.ThenBy(r => RowValue(r, c.FieldName) is DBNull ? null : RowValue(r, c.FieldName), Comparer<object>.Default);
+            foreach (DataRowView r in ordered) table.ImportRow(r.Row);
+            return table.DefaultView;
+        }
+
+        private string GroupKey(DataRowView row, List<GridViewDataColumn> groups) =>
+            string.Join("\u0001", groups.Select(c => Convert.ToString(RowValue(row, c.FieldName), CultureInfo.InvariantCulture)));
 
         // selects the rows now (the data source's parameters may change before rendering)
         public override void DataBind()
         {
             data = null;
             DataView rows = Data;
-            ChildControlsCreated = false;
+            RecreateTemplates();
+            bound = true;
             base.DataBind();
         }
 
@@ -105,26 +140,29 @@ namespace DevExpress.Web
 
         // ---- summaries ----
 
-        public object GetTotalSummaryValue(ASPxSummaryItem item)
+        public object GetTotalSummaryValue(ASPxSummaryItem item) => SummaryValue(item, Enumerable.Range(0, Data.Count).ToList(), false);
+
+        // a total summary over all rows, or a group summary over the rows of one group
+        private object SummaryValue(ASPxSummaryItem item, List<int> rows, bool group)
         {
-            if (item.SummaryType == SummaryItemType.Count) return Data.Count;
-            List<object> values = new List<object>();
-            for (int i = 0; i < Data.Count; i++) values.Add(RowValue(Data[i], item.FieldName));
-            List<decimal> numbers = values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
+            if (item.SummaryType == SummaryItemType.Count) return rows.Count;
+            List<object> values = rows.Select(i => RowValue(Data[i], item.FieldName)).ToList();
+            List<decimal> numbers = item.SummaryType == SummaryItemType.Custom ? null
+                : values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
             switch (item.SummaryType)
             {
-                case SummaryItemType.Count: return Data.Count;
                 case SummaryItemType.Sum: return numbers.Sum();
                 case SummaryItemType.Min: return numbers.Count == 0 ? (object)null : numbers.Min();
                 case SummaryItemType.Max: return numbers.Count == 0 ? (object)null : numbers.Max();
                 case SummaryItemType.Average: return numbers.Count == 0 ? (object)null : numbers.Average();
                 case SummaryItemType.Custom:
                     object total = null;
-                    for (int i = -1; i <= Data.Count; i++)
+                    for (int n = -1; n <= rows.Count; n++)
                     {
+                        int i = n < 0 || n == rows.Count ? -1 : rows[n];
                         DataRowView row = Row(i);
-                        CustomSummaryEventArgs e = new CustomSummaryEventArgs(i < 0 ? CustomSummaryProcess.Start : i == Data.Count ? CustomSummaryProcess.Finalize : CustomSummaryProcess.Calculate,
-                            item, false, i, RowValue(row, item.FieldName), f => RowValue(row, f)) { TotalValue = total };
+                        CustomSummaryEventArgs e = new CustomSummaryEventArgs(n < 0 ? CustomSummaryProcess.Start : n == rows.Count ? CustomSummaryProcess.Finalize : CustomSummaryProcess.Calculate,
+                            item, group, i, RowValue(row, item.FieldName), f => RowValue(row, f)) { TotalValue = total };
                         CustomSummaryCalculate?.Invoke(this, e);
                         total = e.TotalValue;
                     }
@@ -215,7 +253,7 @@ namespace DevExpress.Web
             bool expand = !IsExpanded(key);
             if (SettingsDetail.AllowOnlyOneMasterRowExpanded) DetailRows.CollapseAllRows();
             if (expand) DetailRows.ExpandRowByKey(key); else DetailRows.CollapseRowByKey(key);
-            ChildControlsCreated = false;
+            RecreateTemplates();
             DetailRowExpandedChanged?.Invoke(this, new ASPxGridViewDetailRowEventArgs(visibleIndex, expand));
         }
 
@@ -486,11 +524,29 @@ namespace DevExpress.Web
     
         // ---- templates ----
 
+        // toolbar item templates (editors in the toolbar) are children from the start, so they read their posted values
+        private readonly Dictionary<GridToolbarItem, Control> toolbarTemplates = new Dictionary<GridToolbarItem, Control>();
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            int n = 0;
+            foreach (GridToolbarItem item in Toolbars.SelectMany(t => t.Items))
+            {
+                n++;
+                if (item.Template == null) continue;
+                MenuItemTemplateContainer container = new MenuItemTemplateContainer(item) { ID = item.Name ?? "tb" + n };
+                item.Template.InstantiateIn(container);
+                Controls.Add(container);
+                toolbarTemplates[item] = container;
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             loaded = true;
-            ChildControlsCreated = false;
+            if (!bound) RecreateTemplates();
         }
 
         private (int first, int last) PageRows()
@@ -501,11 +557,26 @@ namespace DevExpress.Web
         }
 
         // the templates of the page's rows (HtmlRowCreated per row first), once the page has loaded its parameters
+        // binding the grid binds its rows, not the editors of its toolbar (they keep what was posted)
+        protected override void DataBindChildren()
+        {
+            foreach (Control c in Controls) if (!toolbarTemplates.ContainsValue(c)) c.DataBind();
+        }
+
+        // the row templates are made again when next needed (clearing the children); the toolbar's stay
+        private void RecreateTemplates()
+        {
+            ChildControlsCreated = false;
+            foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
+        }
+
         protected override void CreateChildControls()
         {
-            Controls.Clear();
+            foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
+            foreach (Control c in templates.Values) Controls.Remove(c);
             templates.Clear();
-            if (!loaded) return;
+            if (selecting) createdWhileSelecting = true;
+            if (!loaded && !bound || selecting) return;
             List<GridViewColumn> all = AllColumns(Columns).ToList();
             (int first, int last) = PageRows();
             for (int i = first; i < last; i++)
@@ -561,7 +632,13 @@ namespace DevExpress.Web
             {
                 w.Write("<div class=\"dx-toolbar\">");
                 foreach (GridToolbarItem item in toolbar.Items.Where(i => i.Visible))
-                    w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-cmd=\"toolbar:" + Attr(item.Name) + "\"" + (item.Enabled ? "" : " disabled")
+                    if (toolbarTemplates.TryGetValue(item, out Control template))
+                    {
+                        w.Write("<span class=\"dx-toolbar-template\"" + (item.ClientVisible ? "" : " style=\"display:none\"") + ">");
+                        template.RenderControl(w);
+                        w.Write("</span>");
+                    }
+                    else w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-cmd=\"toolbar:" + Attr(item.Name) + "\"" + (item.Enabled ? "" : " disabled")
                         + (item.ClientVisible ? "" : " style=\"display:none\"") + ">" + HttpUtility.HtmlEncode(item.Text ?? item.Name) + "</button>");
                 w.Write("</div>");
             }
@@ -573,7 +650,9 @@ namespace DevExpress.Web
             w.Write("<table class=\"table table-sm table-bordered table-hover\">");
             if (Settings.ShowColumnHeaders)
             {
-                w.Write("<thead><tr>" + (details ? "<th></th>" : ""));
+                w.Write("<thead>");
+                RenderBandHeaders(w, details);
+                w.Write("<tr>" + (details ? "<th></th>" : ""));
                 foreach (GridViewColumn c in columns)
                 {
                     w.Write("<th>");
@@ -588,10 +667,13 @@ namespace DevExpress.Web
             if (IsNewRowEditing) RenderEditRow(w, columns, -1, null);
             if (Batch && SettingsDataSecurity.AllowInsert) RenderBatchRow(w, columns, -1, null, details);
             (int first, int last) = PageRows();
+            List<GridViewDataColumn> groups = GroupColumns();
+            string group = null;
             for (int i = first; i < last; i++)
             {
                 DataRowView row = Data[i];
                 object key = RowKey(row);
+                if (groups.Count > 0 && GroupKey(row, groups) != group) RenderGroupRow(w, groups, group = GroupKey(row, groups), i, span);
                 if (IsEditing && !IsNewRowEditing && i == editingRowVisibleIndex) { RenderEditRow(w, columns, i, row); continue; }
                 if (Batch) { RenderBatchRow(w, columns, i, row, details); continue; }
                 System.Web.UI.WebControls.TableRow tr = new System.Web.UI.WebControls.TableRow();
@@ -659,6 +741,48 @@ namespace DevExpress.Web
                 for (int p = 0; p < GetPageCount(); p++) Button(w, "page:" + p, (p + 1).ToString(CultureInfo.InvariantCulture), p == PageIndex ? "btn-primary" : "btn-light");
                 w.Write("</div>");
             }
+        }
+
+        // the rows of band captions above the columns' captions: a band spans its visible columns
+        private void RenderBandHeaders(HtmlTextWriter w, bool details)
+        {
+            int depth = Columns.Where(c => c.Visible).Select(Depth).DefaultIfEmpty(1).Max();
+            for (int level = 0; level < depth - 1; level++)
+            {
+                w.Write("<tr class=\"dx-bands\">" + (details ? "<th></th>" : ""));
+                foreach (GridViewColumn c in Columns.Where(c => c.Visible)) RenderBandCells(w, c, 0, level);
+                w.Write("</tr>");
+            }
+        }
+
+        private static int Depth(GridViewColumn c) => c.Columns.Count == 0 ? 1 : 1 + c.Columns.Where(n => n.Visible).Select(Depth).DefaultIfEmpty(0).Max();
+
+        private static int Leaves(GridViewColumn c) => c.Columns.Count == 0 ? 1 : c.Columns.Where(n => n.Visible).Sum(Leaves);
+
+        private static void RenderBandCells(HtmlTextWriter w, GridViewColumn c, int level, int row)
+        {
+            if (Leaves(c) == 0) return;
+            if (c.Columns.Count == 0) w.Write("<th></th>");
+            else if (level == row) w.Write("<th colspan=\"" + Leaves(c) + "\">" + HttpUtility.HtmlEncode(c.Caption ?? string.Empty) + "</th>");
+            else foreach (GridViewColumn n in c.Columns.Where(n => n.Visible)) RenderBandCells(w, n, level + 1, row);
+        }
+
+        // a group's row: the grouped columns' values and the group summaries over the group's rows
+        private void RenderGroupRow(HtmlTextWriter w, List<GridViewDataColumn> groups, string group, int visibleIndex, int span)
+        {
+            List<int> rows = Enumerable.Range(0, Data.Count).Where(i => GroupKey(Data[i], groups) == group).ToList();
+            w.Write("<tr class=\"dx-group\"><td colspan=\"" + span + "\">");
+            w.WriteEncodedText(string.Join(" - ", groups.Select(c => (c.Caption ?? c.FieldName) + ": " + HttpUtility.HtmlDecode(DisplayText(c, visibleIndex, RowValue(Data[visibleIndex], c.FieldName), Data[visibleIndex])))));
+            foreach (ASPxSummaryItem item in GroupSummary.Where(t => t.Visible))
+            {
+                object value = SummaryValue(item, rows, true);
+                ASPxGridViewSummaryDisplayTextEventArgs e = new ASPxGridViewSummaryDisplayTextEventArgs(item, value,
+                    string.Format(CultureInfo.CurrentCulture, item.DisplayFormat ?? "{0}", value), visibleIndex, true);
+                SummaryDisplayText?.Invoke(this, e);
+                w.Write(" ");
+                Tag(w, "span", "dx-summary", e.Text);
+            }
+            w.Write("</td></tr>");
         }
 
         // the cell as HtmlDataCellPrepared leaves it (Text, CssClass, Visible, Enabled)

@@ -149,7 +149,8 @@ order by a.no_ limit 1", date_, user_id, bill_id, session_id, exists_));
         {
             string url = "";
             int bill_tr = int.Parse(grid.GetRowValues(grid.FocusedRowIndex, new string[] { "bill_id" }).ToString());
-            int bill_tr_type = int.Parse(grid.GetRowValues(grid.FocusedRowIndex, new string[] { "tr_type" }).ToString());
+            // the document's type: tr_type, or bill_tr_type in the item reports that name it so
+            int bill_tr_type = int.Parse((grid.GetRowValues(grid.FocusedRowIndex, new string[] { "tr_type" }) ?? grid.GetRowValues(grid.FocusedRowIndex, new string[] { "bill_tr_type" })).ToString());
             if (bill_tr > 0 && (bill_tr_type == 1 || bill_tr_type == 2))
             {
                 Session["tr_type"] = bill_tr_type;
@@ -173,6 +174,27 @@ order by a.no_ limit 1", date_, user_id, bill_id, session_id, exists_));
                 Session["tr_type"] = bill_tr_type;
                 Session["adj2_tr_id"] = bill_tr;
                 url = "add_adj2.aspx?t=" + Session["tr_type"];
+            }
+            else if (bill_tr == -3)
+            {
+                Session["tr_type"] = bill_tr_type;
+                Session["doc_tr_id"] = grid.GetRowValues(grid.FocusedRowIndex, "org_p_id").ToString();
+                url = "add_doc.aspx?t=" + Session["tr_type"];
+            }
+            else if (bill_tr == -2)
+            {
+                Session["daily_tr_id"] = grid.GetRowValues(grid.FocusedRowIndex, "org_p_id").ToString();
+                url = "add_daily.aspx";
+            }
+            else if (bill_tr == -1)
+            {
+                // an opening row: the row the opening editor edits (fun.get_open_tr by the ledger row's id)
+                System.Data.DataTable dt = define_db().get_open_tr(grid.GetRowValues(grid.FocusedRowIndex, "id").ToString(), Session["comp_id"].ToString());
+                if (dt != null && dt.Rows.Count > 0)
+                {
+                    Session["tr_row"] = dt.Rows[0].ItemArray;
+                    url = "add_open_tr.aspx";
+                }
             }
             return url;
         }

@@ -57,10 +57,11 @@ public partial class userControls_cost_list : ControlBase
     {
      
 
-        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_.Text.Length == 0 ? "%" : f_date_.Text;
-        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_.Text.Length == 0 ? "%" : t_date_.Text;
+        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_ == null || f_date_.Text.Length == 0 ? "%" : f_date_.Text;
+        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_ == null || t_date_.Text.Length == 0 ? "%" : t_date_.Text;
 
 
+        if (f_date_ != null && t_date_ != null)
         ASPxGridView1.Columns["title"].Caption = get_header("تقرير حركة مراكز التكلفة  : ", f_date_.Text, t_date_.Text);
 
 
@@ -179,11 +180,11 @@ public partial class userControls_cost_list : ControlBase
         fun f = define_db();
 
         string q = string.Format(@"delete from cc_customers where id>0 and id={0} and id_no={1}  
-and comp_id={2} and id not in (select cc_cus_id from cc_transactions)
-                and id not in (select cc_t_cus_id from cc_transactions) 
-                and id not in (select cus_id from bills)
+and comp_id={2} and id not in (select cc_cus_id from cc_transactions where cc_cus_id is not null)
+                and id not in (select cc_t_cus_id from cc_transactions where cc_t_cus_id is not null) 
+                and id not in (select cc_cus_id from bills where cc_cus_id is not null)
 ", e.Keys["id"], e.Keys["id_no"] ,Session["comp_id"]);
-        int insertResult = f.ExecuteTransaction(new string[] { q });
+        int insertResult = f.excute_query_update_del(q);
         if (insertResult > 0)
         {
             e.Cancel = true;

@@ -54,10 +54,11 @@ public partial class userControls_account_list : mohaseb.ControlBase
 
 
 
-        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_.Text.Length == 0 ? "%" : f_date_.Text;
-        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_.Text.Length == 0 ? "%" : t_date_.Text;
+        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_ == null || f_date_.Text.Length == 0 ? "%" : f_date_.Text;
+        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_ == null || t_date_.Text.Length == 0 ? "%" : t_date_.Text;
        
 
+        if (f_date_ != null && t_date_ != null)
         ASPxGridView1.Columns["title"].Caption =get_header("تقرير حركة الحسابات  : ", f_date_.Text,t_date_.Text);
 
         SqlDataSource1.DataBind();
@@ -174,12 +175,12 @@ public partial class userControls_account_list : mohaseb.ControlBase
         
 
         String sql = string.Format(@"delete from customers where id>0 and id={0} and id_no={1}  
-and comp_id={2} and id not in (select cus_id from transactions)
-                and id not in (select t_cus_id from transactions) 
-                and id not in (select cus_id from bills)
+and comp_id={2} and id not in (select cus_id from transactions where cus_id is not null)
+                and id not in (select t_cus_id from transactions where t_cus_id is not null) 
+                and id not in (select cus_id from bills where cus_id is not null)
 ",Convert.ToInt64(e.Keys["id"]),Convert.ToInt64(e.Keys["id_no"]), Session["comp_id"]);
 
-        int result = db.ExecuteTransaction(new string[] { sql });
+        int result = db.excute_query_update_del(sql);
         if (result > 0)
         {
           e.Cancel = true;

@@ -23,7 +23,7 @@ public partial class userControls_items_balance_details : mohaseb.ControlBase
         get_user_info();
  
 
-        if (!IsPostBack)
+        if (!IsPostBack && Session["item_details_name"] != null)
         {
             get_user_info();
             ASPxGridView1.Columns["title"].Caption=  "حركة الصنف :" + Session["item_details_name"].ToString() + "    (  "+Session["item_details_br_name"].ToString()+"   )";

@@ -64,8 +64,9 @@ public partial class userControls_items_balance_list : mohaseb.ControlBase
     {
         fun f = define_db();
         f.recreate_items_calc();
-        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_.Text .Length==0?"%": f_date_.Text;
-        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_.Text.Length == 0 ? "%" : t_date_.Text;
+        SqlDataSource1.SelectParameters["f_date"].DefaultValue = f_date_ == null || f_date_.Text .Length==0?"%": f_date_.Text;
+        SqlDataSource1.SelectParameters["t_date"].DefaultValue = t_date_ == null || t_date_.Text.Length == 0 ? "%" : t_date_.Text;
+        if (f_date_ != null && t_date_ != null)
         ASPxGridView1.Columns["title"].Caption =get_header("تقرير حركة الأصناف  : ", f_date_.Text, t_date_.Text);
         SqlDataSource1.DataBind();
         ASPxGridView1.DataBind();

@@ -5,7 +5,9 @@
 // detail:<i> (expand or collapse a detail row), editor:{"field","keys","param"} (a callback of a row's editor).
 // Toolbar items post back with the argument toolbar:<name>. In batch mode every row shows its editors and the client
 // keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits.
-// Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page.
+// Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page; toolbar
+// item templates (editors in the toolbar) from the start. Grouped columns (GroupBy) order the rows and show a row per
+// group with its group summaries; band columns show their captions above their columns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -556,7 +558,6 @@ namespace DevExpress.Web
             return (first, last);
         }
 
-        // the templates of the page's rows (HtmlRowCreated per row first), once the page has loaded its parameters
         // binding the grid binds its rows, not the editors of its toolbar (they keep what was posted)
         protected override void DataBindChildren()
         {
@@ -570,6 +571,8 @@ namespace DevExpress.Web
             foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
         }
 
+        // the templates of the page's rows (HtmlRowCreated per row first), once the page has loaded its parameters
+        // (or after the code bound the grid); the toolbar's templates stay
         protected override void CreateChildControls()
         {
             foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);

@@ -111,7 +111,7 @@ public class AccountsTests : IDisposable
         // a main account with a sub-account, a system account and a used one stay; an unused sub-account goes
         Run("insert into transactions(cus_id,date_,\"in\",out,bill_id,comp_id) select id,current_date,1,5,-2,1 from customers where id_no=" + sub);
         foreach (string id in new[] { parent.ToString(), cash, sub }) Callback(Grid, "delete:" + Json(new { keys = new { id } }));
-        Assert.Equal("1|1|1", Q("select (select count(*) from account_tree where id=" + parent + ")||'|'||(select count(*) from customers where id=-3)||'|'||(select count(*) from customers where id_no=" + sub + ")"));
+        Assert.Equal("1|1|1", Q("select (select count(*) from account_tree where id=" + parent + ")||'|'||(select count(*) from customers where id=-3 and comp_id=1)||'|'||(select count(*) from customers where id_no=" + sub + ")"));
         Run("delete from transactions where cus_id in (select id from customers where id_no=" + sub + ")");
         Callback(Grid, "delete:" + Json(new { keys = new { id = sub } }));
         Assert.Equal("0", Q("select count(*) from customers where id_no=" + sub));

@@ -609,8 +609,12 @@ namespace DevExpress.Web
         // (or after the code bound the grid); the toolbar's templates stay
         protected override void CreateChildControls()
         {
+            if (templates.Count > 0)
+            {
+                Controls.Clear();
+                foreach (Control c in toolbarTemplates.Values) Controls.Add(c);
+            }
             foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
-            foreach (Control c in templates.Values) if (Controls.Contains(c)) Controls.Remove(c);
             templates.Clear();
             if (selecting) createdWhileSelecting = true;
             if (!loaded && !bound || selecting) return;

@@ -662,7 +662,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", objs);
             objs[20] = "0";
             objs[22] = sql_text(cus_name.Text);
 
-            if (!is_number(objs[16].ToString()))
+            if (!is_number(Convert.ToString(objs[16])))
             {
                 objs[16] = System.Data.SqlTypes.SqlInt32.Null;
             }

@@ -227,7 +227,7 @@ user_id, Session["session_id"], NewValues["id"]);
         date_.Text = db.excute_query(@"select max(date_)::text from bills2 " +
              @" where tr_type=7 and br_id= " + br_name.Value?.ToString()
              + @" and id between  " + f_bill_no.Value?.ToString() + @" and " + t_bill_no.Value?.ToString());
-        date_.Value = Convert.ToDateTime(date_.Text);
+        date_.Value = Convert.ToDateTime(date_.Text.Length == 0 ? null : date_.Text);
 
 
         object[] vals = { br_name.Value,  date_.Text, f_bill_no.Value == null ? (object)(-1) : f_bill_no.Value,

@@ -1243,7 +1243,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                     return;
                 }
 
-                if (!is_number(cus_name.Value.ToString()))
+                if (!is_number(Convert.ToString(cus_name.Value)))
                 {
                     if (check_cus_exist(cus_name.Text, comp_id) == 0) {
                         add_account_screen(cus_name.Text);
@@ -1519,7 +1519,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 {
 
                     DB.fun db = define_db();
-                    Session["b_tr_id"] = "0";
+                    Session["r_tr_id"] = "0";
                     double price = db.get_item_price(param[1],
                         "0", int.Parse(Session["tr_type"].ToString()), false, Session["r_tr_id"].ToString(), int.Parse(Session["tr_type"].ToString()), param[2]);
                     double qty = 10;

@@ -1,0 +1,40 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+
+public class pages_add_adj2 : PageBase
+{
+    protected userControls_adj2_edit uc_test;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            if (Request.QueryString["t"] != null)
+            {
+                if (Request.QueryString["t"].ToString() == "21")
+                    VerifyPermission(28);
+                else
+                    VerifyPermission(29);
+            }
+            else
+                VerifyPermission(28);
+
+            if (pageView == false)
+                Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
+        }
+    }
+    protected void Page_PreInit(Object sender, EventArgs e)
+    {
+        Session["mobile"] = null;
+        if (Request.Browser.IsMobileDevice == true)
+        {
+            Session["mobile"] = "1";
+        }
+    }
+}

@@ -39,6 +39,8 @@ public class StockTests : IDisposable
             Run("delete from bill_transactions" + t + " where item_id = " + (item ?? "0"));
             Run("delete from bills" + t + " where id in (" + string.Join(",", docs.Concat(new[] { "0" })) + ") and not exists (select 1 from bill_transactions" + t + " where bill_id = bills" + t + ".id)");
         }
+        Run("delete from bill_transactions3 where item_id = " + (item ?? "0"));
+        Run("delete from bills3 where not exists (select 1 from bill_transactions3 where bill_id = bills3.id)");
         Run("delete from items where id = " + (item ?? "0"));
     }
 
@@ -163,6 +165,19 @@ public class StockTests : IDisposable
             Assert.Contains("<div class=\"dx-summary\">260.00</div>", Html(site.Callback(Panel, "10", With(Grid + "$batch", Batch(Line(65, 4))))));
         }
         finally { Run("update sys_conf set value_ = '" + allow + "' where id = 7"); }
+    }
+
+    [Fact]
+    public void A_receipt_opened_from_a_production_order_takes_its_branch_cost_and_lines()
+    {
+        Item(0);
+        string order = Q("insert into bills3 (id, tr_type, date_, bill_no2, comp_id, br_id1, curr_id, cost_t) select coalesce(max(id), 0) + 1, 42, '2024-04-01', 7, 1, 2, 0, 15 from bills3 returning id");
+        Run("insert into bill_transactions3 (bill_id, item_id, item_type_id, qty, qty_pr, cost_price, remark, unit_id, u_val, base_unit) values (" + order + ", " + item + ", 1, 8, 8, 2.5, 'مكون', 1, 1, 1)");
+        site.Get("/pages/add_adj2.aspx?t=21&id=0&r=" + order);
+        Assert.Contains("value=\"توريد لأمر إنتاج #7\"", site.Html);
+        Assert.Matches("name=\"" + Regex.Escape(Uc) + "cost2\"[^>]*value=\"15\"", site.Html);
+        Assert.Matches("<option value=\"2\" selected>", Regex.Match(site.Html, "<select name=\"" + Regex.Escape(Uc) + "br_name\".*?</select>").Value);
+        Assert.Equal("8|2.5|مكون", Q("select qty::float8 || '|' || price::float8 || '|' || remark from items_temp where item_id = " + item));
     }
 
     [Fact]

@@ -209,6 +209,31 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
     }
 
     [Fact]
+    public void The_bills_list_prints_a_stored_bill_on_the_server_printer()
+    {
+        // sys_conf 10 = 1: ReceiptPrint on the printer sys_conf 9 names, here CUPS's virtual PDF printer writing ~/PDF
+        string bill = StoreBill(1, 1, 0, null, 57.5m, 0, 7.5m, 0, 0, Item(Name("قلم"), 5) + ",حبة,10,1,5,1,7.5,0");
+        string dir = System.IO.Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+        Func<int> printed = () => System.IO.Directory.Exists(dir) ? System.IO.Directory.GetFiles(dir).Length : 0;
+        int before = printed();
+        Sql("update sys_conf set value_='1' where id=10");
+        Sql("update sys_conf set value_='PDF' where id=9");
+        try
+        {
+            site.Get("/pages/report_bills.aspx?t=1");
+            string row = Regex.Match(site.Html, "<tr data-vi=\"(\\d+)\" data-keys=\"{&quot;id&quot;:" + bill + "}\"").Groups[1].Value;
+            site.Post("/pages/report_bills.aspx?t=1", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Grid, row + "|0");
+            for (int i = 0; i < 150 && printed() == before; i++) System.Threading.Thread.Sleep(200);
+            Assert.Equal(before + 1, printed());
+        }
+        finally
+        {
+            Sql("update sys_conf set value_='0' where id=10");
+            Sql("update sys_conf set value_='' where id=9");
+        }
+    }
+
+    [Fact]
     public void The_QR_of_a_bill_holds_seller_vat_number_time_total_and_tax_as_TLV()
     {
         string sale = StoreBill(1, 1, 0, null, 158, 15, 18, 5, 0);

@@ -376,7 +376,7 @@ namespace DevExpress.Web
             base.DataBind();
         }
 
-        // the items from DataSource / DataSourceID, the value kept
+        // the items from DataSource / DataSourceID, the value kept (or found by a text set before the items came)
         public void DataBindItems()
         {
             DataView view = SelectData();
@@ -393,6 +393,7 @@ namespace DevExpress.Web
                 else itemText = Convert.ToString(itemValue ?? row[0], CultureInfo.CurrentCulture);
                 Items.Add(itemText, itemValue is DBNull ? null : itemValue ?? itemText);
             }
+            if (value == null && text.Length > 0) value = Items.FindByText(text)?.Value;
         }
 
         protected override void OnLoad(EventArgs e)
@@ -631,26 +632,29 @@ namespace DevExpress.Web
 
         public event EventHandler SelectedIndexChanged;
 
-        private bool bound;
-
-        // the items from DataSource / DataSourceID (TextField, ValueField); with DataSourceID bound on load when the code did not
+        // the items from DataSource / DataSourceID (TextField, ValueField); a list with DataSourceID binds itself on load
         public override void DataBind()
         {
-            bound = true;
-            DataView view = SelectData();
-            if (view != null)
-            {
-                Items.Clear();
-                foreach (DataRowView row in view)
-                    Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
-            }
+            BindItems();
             base.DataBind();
+        }
+
+        private bool bound;
+
+        private void BindItems()
+        {
+            DataView view = SelectData();
+            bound = true;
+            if (view == null) return;
+            Items.Clear();
+            foreach (DataRowView row in view)
+                Items.Add(Convert.ToString(row[TextField ?? ValueField], CultureInfo.CurrentCulture), row[ValueField ?? TextField]);
         }
 
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (!bound && !string.IsNullOrEmpty(DataSourceID)) DataBind();
+            if (!bound && !string.IsNullOrEmpty(DataSourceID)) BindItems();
         }
 
         internal override void SetPosted(string posted)

@@ -4,8 +4,11 @@
 // insert:<values>, update:{"keys":{},"values":{}}, delete:{"keys":{}}, batch:{"insert":[],"update":[],"delete":[]},
 // detail:<i> (expand or collapse a detail row), editor:{"field","keys","param"} (a callback of a row's editor).
 // Toolbar items post back with the argument toolbar:<name>. In batch mode every row shows its editors and the client
-// keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits.
-// Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page.
+// keeps the pending changes in <UniqueID>$batch, which UpdateEdit() on the server commits. The expanded detail rows
+// post as <UniqueID>$detail; a custom callback while a row is edited sends that row as <UniqueID>$edit.
+// Templates (cell, detail row, footer) are instantiated as child controls for the rows of the current page; toolbar
+// item templates (editors in the toolbar) from the start. Grouped columns (GroupBy) order the rows and show a row per
+// group with its group summaries; band columns show their captions above their columns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +26,7 @@ namespace DevExpress.Web
     public partial class ASPxGridView : IPostBackDataHandler, IPostBackEventHandler, INamingContainer
     {
         private DataView data;
-        private bool loaded;
+        private bool loaded, bound;
         private readonly Dictionary<string, Control> templates = new Dictionary<string, Control>();
         private int focusedRowIndex = -1;
         private bool focusedRowSet;
@@ -40,20 +43,55 @@ namespace DevExpress.Web
             {
                 if (data == null)
                 {
-                    data = SelectData() ?? new DataView(new DataTable());
+                    // a data source parameter may look for a control in this grid (its toolbar): no templates while selecting
+                    selecting = true;
+                    try { data = SelectData() ?? new DataView(new DataTable()); }
+                    finally { selecting = false; }
+                    if (createdWhileSelecting) { createdWhileSelecting = false; RecreateTemplates(); }
                     if (Columns.Count == 0 && AutoGenerateColumns)
                         foreach (DataColumn c in data.Table.Columns) Columns.Add(new GridViewDataTextColumn { FieldName = c.ColumnName, Caption = c.ColumnName });
+                    groupedBy = null;
                 }
-                return data;
+                string by = string.Join(";", GroupColumns().Select(c => c.FieldName));
+                if (by != groupedBy)
+                {
+                    groupedBy = by;
+                    grouped = by.Length == 0 ? data : Grouped(data);
+                }
+                return grouped;
             }
         }
+
+        private DataView grouped;
+        private string groupedBy;
+        private bool selecting, createdWhileSelecting;
+
+        // the grouped columns (GroupBy), outermost first
+        private List<GridViewDataColumn> GroupColumns() => DataColumns().Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList();
+
+        // the rows ordered by the grouped columns' values, in their own order within a group
+        private DataView Grouped(DataView view)
+        {
+            List<GridViewDataColumn> groups = GroupColumns();
+            DataTable table = view.Table.Clone();
+            IEnumerable<DataRowView> rows = view.Cast<DataRowView>();
+            IOrderedEnumerable<DataRowView> ordered = rows.OrderBy(r => 0);
+            foreach (GridViewDataColumn c in groups)
+                ordered = ordered.ThenBy(r => RowValue(r, c.FieldName) is DBNull ? null : RowValue(r, c.FieldName), Comparer<object>.Default);
+            foreach (DataRowView r in ordered) table.ImportRow(r.Row);
+            return table.DefaultView;
+        }
+
+        private string GroupKey(DataRowView row, List<GridViewDataColumn> groups) =>
+            string.Join("\u0001", groups.Select(c => Convert.ToString(RowValue(row, c.FieldName), CultureInfo.InvariantCulture)));
 
         // selects the rows now (the data source's parameters may change before rendering)
         public override void DataBind()
         {
             data = null;
             DataView rows = Data;
-            ChildControlsCreated = false;
+            RecreateTemplates();
+            bound = true;
             base.DataBind();
         }
 
@@ -105,26 +143,29 @@ namespace DevExpress.Web
 
         // ---- summaries ----
 
-        public object GetTotalSummaryValue(ASPxSummaryItem item)
+        public object GetTotalSummaryValue(ASPxSummaryItem item) => SummaryValue(item, Enumerable.Range(0, Data.Count).ToList(), false);
+
+        // a total summary over all rows, or a group summary over the rows of one group
+        private object SummaryValue(ASPxSummaryItem item, List<int> rows, bool group)
         {
-            if (item.SummaryType == SummaryItemType.Count) return Data.Count;
-            List<object> values = new List<object>();
-            for (int i = 0; i < Data.Count; i++) values.Add(RowValue(Data[i], item.FieldName));
-            List<decimal> numbers = values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
+            if (item.SummaryType == SummaryItemType.Count) return rows.Count;
+            List<object> values = rows.Select(i => RowValue(Data[i], item.FieldName)).ToList();
+            List<decimal> numbers = item.SummaryType == SummaryItemType.Custom ? null
+                : values.Where(v => v != null && !(v is DBNull) && !(v is string s && s.Length == 0)).Select(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture)).ToList();
             switch (item.SummaryType)
             {
-                case SummaryItemType.Count: return Data.Count;
                 case SummaryItemType.Sum: return numbers.Sum();
                 case SummaryItemType.Min: return numbers.Count == 0 ? (object)null : numbers.Min();
                 case SummaryItemType.Max: return numbers.Count == 0 ? (object)null : numbers.Max();
                 case SummaryItemType.Average: return numbers.Count == 0 ? (object)null : numbers.Average();
                 case SummaryItemType.Custom:
                     object total = null;
-                    for (int i = -1; i <= Data.Count; i++)
+                    for (int n = -1; n <= rows.Count; n++)
                     {
+                        int i = n < 0 || n == rows.Count ? -1 : rows[n];
                         DataRowView row = Row(i);
-                        CustomSummaryEventArgs e = new CustomSummaryEventArgs(i < 0 ? CustomSummaryProcess.Start : i == Data.Count ? CustomSummaryProcess.Finalize : CustomSummaryProcess.Calculate,
-                            item, false, i, RowValue(row, item.FieldName), f => RowValue(row, f)) { TotalValue = total };
+                        CustomSummaryEventArgs e = new CustomSummaryEventArgs(n < 0 ? CustomSummaryProcess.Start : n == rows.Count ? CustomSummaryProcess.Finalize : CustomSummaryProcess.Calculate,
+                            item, group, i, RowValue(row, item.FieldName), f => RowValue(row, f)) { TotalValue = total };
                         CustomSummaryCalculate?.Invoke(this, e);
                         total = e.TotalValue;
                     }
@@ -162,6 +203,14 @@ namespace DevExpress.Web
             List<GridViewColumn> all = AllColumns(Columns).ToList();   // the columns shown or hidden by the code, as last rendered
             if (state.Length == 3 && state[2].Length == all.Count)
                 for (int i = 0; i < all.Count; i++) all[i].Visible = state[2][i] == '1';
+            // the detail rows the client shows now (expanded by callbacks, which keep no view state)
+            string detail = postCollection[postDataKey + "$detail"];
+            if (detail != null)
+            {
+                DetailRows.ExpandedKeys.Clear();
+                DetailRows.ExpandedKeys.AddRange(Json.Deserialize<string[]>(detail));
+                ChildControlsCreated = false;
+            }
             return false;
         }
 
@@ -188,7 +237,7 @@ namespace DevExpress.Web
             string argument = colon < 0 ? string.Empty : parameter.Substring(colon + 1);
             switch (command)
             {
-                case "custom": OnCustomCallback(argument); break;
+                case "custom": KeepEditRow(); OnCustomCallback(argument); break;
                 case "focus": FocusedRowIndex = int.Parse(argument); FocusedRowChanged?.Invoke(this, EventArgs.Empty); break;
                 case "page": PageIndex = int.Parse(argument); PageIndexChanged?.Invoke(this, EventArgs.Empty); break;
                 case "addnew": Allowed(SettingsDataSecurity.AllowInsert); AddNewRow(); break;
@@ -218,7 +267,7 @@ namespace DevExpress.Web
             bool expand = !IsExpanded(key);
             if (SettingsDetail.AllowOnlyOneMasterRowExpanded) DetailRows.CollapseAllRows();
             if (expand) DetailRows.ExpandRowByKey(key); else DetailRows.CollapseRowByKey(key);
-            ChildControlsCreated = false;
+            RecreateTemplates();
             DetailRowExpandedChanged?.Invoke(this, new ASPxGridViewDetailRowEventArgs(visibleIndex, expand));
         }
 
@@ -230,7 +279,7 @@ namespace DevExpress.Web
             int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
             DataRowView row = Row(index);
             posted.TryGetValue("value", out object value);
-            if (!Batch) { IsEditing = true; IsNewRowEditing = index < 0; }   // the row is in editing, as for rendering
+            if (!Batch) { IsEditing = true; IsNewRowEditing = index < 0; editingRowVisibleIndex = index; }
             ASPxEditBase editor = CreateEditor(column, index, row, value is string text && text.Length == 0 ? null : value, index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture));
             if (editor is ASPxComboBox combo) combo.RaiseCallback(Convert.ToString(posted["param"], CultureInfo.InvariantCulture));
             CallbackAnswer = editor;
@@ -261,8 +310,30 @@ namespace DevExpress.Web
             editErrors = null;
         }
 
+        // a custom callback while a row is edited: the client sends the row's keys and values (<UniqueID>$edit); the row
+        // stays in editing and its editors are made now (CellEditorInitialize), so that the callback's handler can set them
+        private Dictionary<GridViewDataColumn, ASPxEditBase> editors;
+
+        private void KeepEditRow()
+        {
+            string posted = Page?.Request.Form[UniqueID + "$edit"];
+            if (string.IsNullOrEmpty(posted)) return;
+            Dictionary<string, object> edit = Json.Deserialize<Dictionary<string, object>>(posted);
+            Dictionary<string, object> keys = edit["keys"] as Dictionary<string, object>, values = (Dictionary<string, object>)edit["values"];
+            int index = keys == null ? -1 : FindRow(keys, new OrderedDictionary(), new OrderedDictionary());
+            IsEditing = true;
+            IsNewRowEditing = index < 0;
+            editingRowVisibleIndex = index;
+            editValues = new OrderedDictionary();
+            foreach (GridViewDataColumn c in DataColumns())
+                if (values.TryGetValue(c.FieldName, out object v)) editValues[c.FieldName] = ParsePosted(c, v);
+            editors = VisibleLeafColumns().OfType<GridViewDataColumn>().Where(c => !c.ReadOnly).ToDictionary(c => c,
+                c => CreateEditor(c, index, Row(index), editValues[c.FieldName], index < 0 ? "new" : index.ToString(CultureInfo.InvariantCulture)));
+        }
+
         public void CancelEdit()
         {
+            editors = null;
             IsEditing = IsNewRowEditing = false;
             editingRowVisibleIndex = -1;
             editValues = null;
@@ -418,6 +489,7 @@ namespace DevExpress.Web
                 FindRow((Dictionary<string, object>)row["keys"], values.Keys, values.OldValues);
                 foreach (GridViewDataColumn c in DataColumns())
                     if (((Dictionary<string, object>)row["values"]).TryGetValue(c.FieldName, out object value)) values.NewValues[c.FieldName] = ParsePosted(c, value);
+                    else if (values.OldValues.Contains(c.FieldName)) values.NewValues[c.FieldName] = values.OldValues[c.FieldName];
                 if (BatchErrors(Validate(false, values.Keys, values.OldValues, values.NewValues))) return;
                 e.UpdateValues.Add(values);
             }
@@ -491,11 +563,29 @@ namespace DevExpress.Web
     
         // ---- templates ----
 
+        // toolbar item templates (editors in the toolbar) are children from the start, so they read their posted values
+        private readonly Dictionary<GridToolbarItem, Control> toolbarTemplates = new Dictionary<GridToolbarItem, Control>();
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            int n = 0;
+            foreach (GridToolbarItem item in Toolbars.SelectMany(t => t.Items))
+            {
+                n++;
+                if (item.Template == null) continue;
+                MenuItemTemplateContainer container = new MenuItemTemplateContainer(item) { ID = item.Name ?? "tb" + n };
+                item.Template.InstantiateIn(container);
+                Controls.Add(container);
+                toolbarTemplates[item] = container;
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             loaded = true;
-            ChildControlsCreated = false;
+            if (!bound) RecreateTemplates();
             foreach (GridViewDataComboBoxColumn combo in DataColumns().OfType<GridViewDataComboBoxColumn>()) ComboItems(combo);
         }
 
@@ -506,12 +596,32 @@ namespace DevExpress.Web
             return (first, last);
         }
 
+        // binding the grid binds its rows, not the editors of its toolbar (they keep what was posted)
+        protected override void DataBindChildren()
+        {
+            foreach (Control c in Controls) if (!toolbarTemplates.ContainsValue(c)) c.DataBind();
+        }
+
+        // the row templates are made again when next needed (clearing the children); the toolbar's stay
+        private void RecreateTemplates()
+        {
+            ChildControlsCreated = false;
+            foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
+        }
+
         // the templates of the page's rows (HtmlRowCreated per row first), once the page has loaded its parameters
+        // (or after the code bound the grid); the toolbar's templates stay
         protected override void CreateChildControls()
         {
-            Controls.Clear();
+            if (templates.Count > 0)
+            {
+                Controls.Clear();
+                foreach (Control c in toolbarTemplates.Values) Controls.Add(c);
+            }
+            foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
             templates.Clear();
-            if (!loaded) return;
+            if (selecting) createdWhileSelecting = true;
+            if (!loaded && !bound || selecting) return;
             List<GridViewColumn> all = AllColumns(Columns).ToList();
             (int first, int last) = PageRows();
             for (int i = first; i < last; i++)
@@ -562,12 +672,19 @@ namespace DevExpress.Web
             EnsureChildControls();
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "\" value=\"" + FocusedRowIndex + "|" + PageIndex + "|" + string.Concat(AllColumns(Columns).Select(c => c.Visible ? "1" : "0")) + "\" />");
             if (Batch) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$batch\" value=\"\" />");
+            if (Templates.DetailRow != null) w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$detail\" value=\"" + Attr(Json.Serialize(DetailRows.ExpandedKeys)) + "\" />");
             if (!string.IsNullOrEmpty(Caption)) Tag(w, "div", "dx-caption", Caption);
             foreach (GridViewToolbar toolbar in Toolbars.Where(t => t.Visible))
             {
                 w.Write("<div class=\"dx-toolbar\">");
                 foreach (GridToolbarItem item in toolbar.Items.Where(i => i.Visible))
-                    w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-cmd=\"toolbar:" + Attr(item.Name) + "\"" + (item.Enabled ? "" : " disabled")
+                    if (toolbarTemplates.TryGetValue(item, out Control template))
+                    {
+                        w.Write("<span class=\"dx-toolbar-template\"" + (item.ClientVisible ? "" : " style=\"display:none\"") + ">");
+                        template.RenderControl(w);
+                        w.Write("</span>");
+                    }
+                    else w.Write("<button type=\"button\" class=\"btn btn-sm btn-light\" data-cmd=\"toolbar:" + Attr(item.Name) + "\"" + (item.Enabled ? "" : " disabled")
                         + (item.ClientVisible ? "" : " style=\"display:none\"") + ">" + HttpUtility.HtmlEncode(item.Text ?? item.Name) + "</button>");
                 w.Write("</div>");
             }
@@ -579,7 +696,9 @@ namespace DevExpress.Web
             w.Write("<table class=\"table table-sm table-bordered table-hover\">");
             if (Settings.ShowColumnHeaders)
             {
-                w.Write("<thead><tr>" + (details ? "<th></th>" : ""));
+                w.Write("<thead>");
+                RenderBandHeaders(w, details);
+                w.Write("<tr>" + (details ? "<th></th>" : ""));
                 foreach (GridViewColumn c in columns)
                 {
                     w.Write("<th>");
@@ -594,10 +713,13 @@ namespace DevExpress.Web
             if (IsNewRowEditing) RenderEditRow(w, columns, -1, null);
             if (Batch && SettingsDataSecurity.AllowInsert) RenderBatchRow(w, columns, -1, null, details);
             (int first, int last) = PageRows();
+            List<GridViewDataColumn> groups = GroupColumns();
+            string group = null;
             for (int i = first; i < last; i++)
             {
                 DataRowView row = Data[i];
                 object key = RowKey(row);
+                if (groups.Count > 0 && GroupKey(row, groups) != group) RenderGroupRow(w, groups, group = GroupKey(row, groups), i, span);
                 if (IsEditing && !IsNewRowEditing && i == editingRowVisibleIndex) { RenderEditRow(w, columns, i, row); continue; }
                 if (Batch) { RenderBatchRow(w, columns, i, row, details); continue; }
                 System.Web.UI.WebControls.TableRow tr = new System.Web.UI.WebControls.TableRow();
@@ -659,12 +781,61 @@ namespace DevExpress.Web
                 w.Write("</tr></tfoot>");
             }
             w.Write("</table>");
+            if (Batch && Settings.ShowStatusBar != GridViewStatusBarMode.Hidden && (SettingsDataSecurity.AllowEdit || SettingsDataSecurity.AllowInsert || SettingsDataSecurity.AllowDelete))
+            {
+                w.Write("<div class=\"dx-statusbar\">");
+                Button(w, "save", "حفظ التغييرات", "btn-primary");
+                Button(w, "cancel", "إلغاء التغييرات");
+                w.Write("</div>");
+            }
             if (GetPageCount() > 1)
             {
                 w.Write("<div class=\"dx-pager\">");
                 for (int p = 0; p < GetPageCount(); p++) Button(w, "page:" + p, (p + 1).ToString(CultureInfo.InvariantCulture), p == PageIndex ? "btn-primary" : "btn-light");
                 w.Write("</div>");
             }
+        }
+
+        // the rows of band captions above the columns' captions: a band spans its visible columns
+        private void RenderBandHeaders(HtmlTextWriter w, bool details)
+        {
+            int depth = Columns.Where(c => c.Visible).Select(Depth).DefaultIfEmpty(1).Max();
+            for (int level = 0; level < depth - 1; level++)
+            {
+                w.Write("<tr class=\"dx-bands\">" + (details ? "<th></th>" : ""));
+                foreach (GridViewColumn c in Columns.Where(c => c.Visible)) RenderBandCells(w, c, 0, level);
+                w.Write("</tr>");
+            }
+        }
+
+        private static int Depth(GridViewColumn c) => c.Columns.Count == 0 ? 1 : 1 + c.Columns.Where(n => n.Visible).Select(Depth).DefaultIfEmpty(0).Max();
+
+        private static int Leaves(GridViewColumn c) => c.Columns.Count == 0 ? 1 : c.Columns.Where(n => n.Visible).Sum(Leaves);
+
+        private static void RenderBandCells(HtmlTextWriter w, GridViewColumn c, int level, int row)
+        {
+            if (Leaves(c) == 0) return;
+            if (c.Columns.Count == 0) w.Write("<th></th>");
+            else if (level == row) w.Write("<th colspan=\"" + Leaves(c) + "\">" + HttpUtility.HtmlEncode(c.Caption ?? string.Empty) + "</th>");
+            else foreach (GridViewColumn n in c.Columns.Where(n => n.Visible)) RenderBandCells(w, n, level + 1, row);
+        }
+
+        // a group's row: the grouped columns' values and the group summaries over the group's rows
+        private void RenderGroupRow(HtmlTextWriter w, List<GridViewDataColumn> groups, string group, int visibleIndex, int span)
+        {
+            List<int> rows = Enumerable.Range(0, Data.Count).Where(i => GroupKey(Data[i], groups) == group).ToList();
+            w.Write("<tr class=\"dx-group\"><td colspan=\"" + span + "\">");
+            w.WriteEncodedText(string.Join(" - ", groups.Select(c => (c.Caption ?? c.FieldName) + ": " + HttpUtility.HtmlDecode(DisplayText(c, visibleIndex, RowValue(Data[visibleIndex], c.FieldName), Data[visibleIndex])))));
+            foreach (ASPxSummaryItem item in GroupSummary.Where(t => t.Visible))
+            {
+                object value = SummaryValue(item, rows, true);
+                ASPxGridViewSummaryDisplayTextEventArgs e = new ASPxGridViewSummaryDisplayTextEventArgs(item, value,
+                    string.Format(CultureInfo.CurrentCulture, item.DisplayFormat ?? "{0}", value), visibleIndex, true);
+                SummaryDisplayText?.Invoke(this, e);
+                w.Write(" ");
+                Tag(w, "span", "dx-summary", e.Text);
+            }
+            w.Write("</td></tr>");
         }
 
         // the cell as HtmlDataCellPrepared leaves it (Text, CssClass, Visible, Enabled)
@@ -721,7 +892,7 @@ namespace DevExpress.Web
                 else if (c is GridViewDataColumn column)
                 {
                     object value = editValues != null ? editValues[column.FieldName] : RowValue(row, column.FieldName);
-                    CreateEditor(column, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);
+                    (editors != null && editors.TryGetValue(column, out ASPxEditBase made) ? made : CreateEditor(column, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture))).RenderControl(w);
                     if (editErrors != null && (editErrors.Errors.TryGetValue(column, out string error) || editErrors.EditorPropertiesErrors.TryGetValue(column, out error)))
                         Tag(w, "div", "dx-error", error);
                 }
@@ -740,7 +911,8 @@ namespace DevExpress.Web
             if (details) w.Write("<td></td>");
             foreach (GridViewColumn c in columns)
             {
-                w.Write("<td>");
+                System.Web.UI.WebControls.TableCell cell = c is GridViewDataColumn dc && row != null ? Cell(dc, visibleIndex, key, RowValue(row, dc.FieldName), row) : new System.Web.UI.WebControls.TableCell();
+                w.Write("<td" + (string.IsNullOrEmpty(cell.CssClass) ? "" : " class=\"" + Attr(cell.CssClass) + "\"") + ">");
                 if (c is GridViewCommandColumn command)
                 {
                     if (command.ShowDeleteButton && SettingsDataSecurity.AllowDelete) Button(w, "batchdelete", "حذف");
@@ -749,8 +921,7 @@ namespace DevExpress.Web
                 else if (c is GridViewDataColumn d)
                 {
                     object value = row == null ? values[d.FieldName] : RowValue(row, d.FieldName);
-                    System.Web.UI.WebControls.TableCell cell = row == null ? new System.Web.UI.WebControls.TableCell() : Cell(d, visibleIndex, key, value, row);
-                    if (!cell.Visible) w.Write("<span class=\"" + Attr(cell.CssClass) + "\"></span>");
+                    if (!cell.Visible) { }
                     else if (d.ReadOnly || !cell.Enabled || !SettingsDataSecurity.AllowEdit && row != null)
                         w.Write("<span data-field=\"" + Attr(d.FieldName) + "\" data-value=\"" + Attr(Convert.ToString(value, CultureInfo.InvariantCulture)) + "\">" + DisplayText(d, visibleIndex, value, row) + "</span>");
                     else CreateEditor(d, visibleIndex, row, value, row == null ? "new" : visibleIndex.ToString(CultureInfo.InvariantCulture)).RenderControl(w);

@@ -7,33 +7,43 @@ using NPOI.XSSF.UserModel;
 using Xunit;
 
 // Master data: items and their units and labels, item units, item prices, currencies and rates, the Excel import of items.
+// Each test works in a company of its own (a branch, the item type 'عام', a user signed in to it), posted in the company
+// combo, so what other tests store does not shift its grids' pages.
 public class MasterDataTests
 {
     const string Uc = "ctl00$Content$uc_test$", Grid = Uc + "ASPxGridView1";
-    static readonly string[] Company = { Uc + "ASPxComboBox1", "1" };
+    readonly string[] Company;
+    readonly string comp, branch, type;
     readonly Site site = new Site();
     readonly DB.fun db = Site.Db();
 
     public MasterDataTests()
     {
-        site.Login("admin", "admin");
+        comp = Sql("insert into companies (name) values ('" + Unique("شركة الأصناف") + "') returning id");
+        branch = Sql("insert into branches (name, comp_id) values ('فرع الأصناف', " + comp + ") returning id");
+        type = Sql("insert into item_type (name, comp_id) values ('عام', " + comp + ") returning id");
+        string user = "md" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        db.excute_query_update_del("insert into users (name, pwd, role_id, br_id, comp_id) values ('" + user + "', crypt('pw', gen_salt('bf')), 0, " + branch + ", " + comp + ")");
+        Company = new[] { Uc + "ASPxComboBox1", comp };
+        site.Login(user, "pw");
     }
 
     static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
     string Sql(string query) => db.excute_query(query);
     static string Html(Dictionary<string, object> result) => (string)result["html"];
 
-    // an item of company 1 as the items grid stores it (the base unit's row comes from the trigger), with a second unit
+    // an item of the test's company as the items grid stores it (the base unit's row comes from the trigger), with a second unit
     string AddItem(string name, int unit, int secondUnit = 0, decimal factor = 0)
     {
-        string id = Sql(string.Format("insert into items (name, item_type_id, is_active, unit_id, o_qty, o_cost, o_date, comp_id, o_br_id) values ('{0}', 1, 1, {1}, 0, 0, '2024-01-01', 1, 1) returning id", name, unit));
+        string id = Sql(string.Format("insert into items (name, item_type_id, is_active, unit_id, o_qty, o_cost, o_date, comp_id, o_br_id) values ('{0}', {2}, 1, {1}, 0, 0, '2024-01-01', {3}, {4}) returning id", name, unit, type, comp, branch));
         if (secondUnit > 0) db.excute_query_update_del(string.Format("insert into unit_item (item_id, unit_id, u_val) values ({0}, {1}, {2})", id, secondUnit, factor));
         return id;
     }
 
     string Units(string item) => Sql("select string_agg(unit_id || '=' || u_val::float8 || coalesce(':' || barcode, ''), ',' order by unit_id) from unit_item where item_id = " + item);
 
-    static int RowOf(string html, string id) => int.Parse(Regex.Match(html, "data-vi=\"(\\d+)\" data-keys=\"\\{&quot;id&quot;:" + id + ",").Groups[1].Value);
+    // the items grid's row of an item once the test's company is chosen in the combo (its ValueChanged refreshes the grid)
+    int RowOf(string id) => int.Parse(Regex.Match(Html(site.Callback(Grid, "refresh", Company)), "data-vi=\"(\\d+)\" data-keys=\"\\{&quot;id&quot;:" + id + ",").Groups[1].Value);
 
     static byte[] Workbook(params string[][] rows)
     {
@@ -60,16 +70,16 @@ public class MasterDataTests
     {
         site.Get("/pages/items.aspx");
         foreach (string page in new[] { "items", "unit_item", "item_price", "excel_import", "currency" }) Assert.Contains("/pages/" + page + ".aspx", site.Html);
-        Assert.Contains("أدخل اسم الصنف", Html(site.Callback(Grid, "insert:{\"name\":\"\",\"item_type_id\":1,\"unit_id\":1}", Company)));
+        Assert.Contains("أدخل اسم الصنف", Html(site.Callback(Grid, "insert:{\"name\":\"\",\"item_type_id\":" + type + ",\"unit_id\":1}", Company)));
 
         string name = Unique("عصير");
-        string html = Html(site.Callback(Grid, "insert:{\"name\":\"" + name + "\",\"item_type_id\":1,\"unit_id\":1,\"unit_item_id\":2,\"unit_item_val\":-12,\"o_qty\":5,\"o_date\":\"2024-01-01\",\"is_active\":true}", Company));
+        string html = Html(site.Callback(Grid, "insert:{\"name\":\"" + name + "\",\"item_type_id\":" + type + ",\"unit_id\":1,\"unit_item_id\":2,\"unit_item_val\":-12,\"o_qty\":5,\"o_date\":\"2024-01-01\",\"is_active\":true}", Company));
         Assert.Contains("<td>" + name + "</td><td>عام</td><td>حبة</td><td></td><td>كرتون</td>", html);
         string id = Sql("select id from items where name = '" + name + "'");
         Assert.Equal("1=1,2=12", Units(id));
 
         site.Get("/pages/items.aspx");
-        string[] popup = { Uc + "hf", "{\"cbVal\":\"" + id + "\"}", Uc + "ASPxComboBox1", "1" };
+        string[] popup = { Uc + "hf", "{\"cbVal\":\"" + id + "\"}", Company[0], comp, Grid, RowOf(id) + "|0" };   // the units button focuses its row
         Assert.Contains("<td>كرتون</td><td>12</td>", Html(site.Callback(Uc + "callbackPanel", id, popup)));
         Dictionary<string, object> result = site.Callback(Uc + "ASPxGridView4", "insert:{\"unit_id\":3,\"u_val\":-0.5,\"barcode\":\"\"}", popup);
         Assert.Contains("<td>" + name + "</td><td>كيلو</td><td>0.5</td>", Html(result));
@@ -94,7 +104,7 @@ public class MasterDataTests
         string used = AddItem(Unique("أرز"), 3, 2, 10), unused = AddItem(Unique("أرز"), 3);
         db.excute_query_update_del("insert into item_price (item_id, unit_id, sls_u_price) values (" + used + ", 3, 4), (" + unused + ", 3, 4)");
         string bill = Sql("select coalesce(max(id), 0) + 1 from bills");
-        db.excute_query_update_del("insert into bills (id, tr_type, date_, amount, bill_type, cash_id, br_id, comp_id, user_id, r_user_id) values (" + bill + ", 1, '2024-06-01', 8, 1, -3, 1, 1, 0, 0)");
+        db.excute_query_update_del("insert into bills (id, tr_type, date_, amount, bill_type, cash_id, br_id, comp_id, user_id, r_user_id) values (" + bill + ", 1, '2024-06-01', 8, 1, -3, " + branch + ", " + comp + ", 0, 0)");
         db.excute_query_update_del("insert into bill_transactions (bill_id, item_id, qty, qty_pr, sls_u_price, unit_id, u_val) values (" + bill + ", " + used + ", 2, 2, 4, 3, 1)");
 
         site.Get("/pages/items.aspx");
@@ -115,7 +125,7 @@ public class MasterDataTests
         string id = AddItem(Unique("ماء"), 1);
         db.excute_query_update_del("insert into item_price (item_id, unit_id, sls_u_price) values (" + id + ", 1, 1.5)");
         site.Get("/pages/items.aspx");
-        string row = RowOf(site.Html, id) + "|0";
+        string row = RowOf(id) + "|0";
 
         Assert.Equal("application/pdf", site.Post("/pages/items.aspx", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:barcode_a4", Grid, row, Company[0], Company[1]).Content.Headers.ContentType.MediaType);
         Assert.StartsWith("%PDF", site.Html);
@@ -180,7 +190,7 @@ public class MasterDataTests
         site.Callback(Rates, "custom:" + curr);
         site.Callback(Rates, "insert:{\"f_date\":\"2024-01-01\",\"price\":0.08}");
         string bill = Sql("select coalesce(max(id), 0) + 1 from bills");
-        db.excute_query_update_del("insert into bills (id, tr_type, date_, amount, bill_type, cash_id, br_id, comp_id, user_id, r_user_id, curr_id) values (" + bill + ", 1, '2024-08-01', 100, 1, -3, 1, 1, 0, 0, " + curr + ")");
+        db.excute_query_update_del("insert into bills (id, tr_type, date_, amount, bill_type, cash_id, br_id, comp_id, user_id, r_user_id, curr_id) values (" + bill + ", 1, '2024-08-01', 100, 1, -3, " + branch + ", " + comp + ", 0, 0, " + curr + ")");
         string rate = "select curr_price::float8 from bills where id = " + bill;
         Assert.Equal("0.08", Sql(rate));
 

@@ -610,7 +610,7 @@ namespace DevExpress.Web
         protected override void CreateChildControls()
         {
             foreach (Control c in toolbarTemplates.Values) if (c.Parent != this) Controls.Add(c);
-            foreach (Control c in templates.Values) if (Controls.Contains(c)) Controls.Remove(c);
+            foreach (Control c in templates.Values) if (c.Parent == this) Controls.Remove(c);
             templates.Clear();
             if (selecting) createdWhileSelecting = true;
             if (!loaded && !bound || selecting) return;

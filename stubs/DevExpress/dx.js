@@ -120,8 +120,11 @@ var dx = (function () {
                 timer = setTimeout(function () {
                     var text = f.value;
                     callback(o, 'filter:' + text).then(function () {
-                        var again = objects[o.id].el.querySelector('.dx-combo-filter');
+                        var again = objects[o.id].el.querySelector('.dx-combo-filter'), list = objects[o.id].el.querySelector('select');
                         if (again) { again.focus(); again.setSelectionRange(text.length, text.length); }
+                        // the typed text that names an item selects it, as the incremental filtering does
+                        var same = list && Array.prototype.filter.call(list.options, function (x) { return x.value !== '' && x.text.trim() === text.trim(); })[0];
+                        if (same && list.value === '') { list.value = same.value; list.dispatchEvent(new Event('change', { bubbles: true })); }
                     });
                 }, 300);
             });

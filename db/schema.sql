@@ -568,7 +568,7 @@ begin
   return new;
 end $$;
 create trigger tr_p_temps_rate before insert or update on tr_p_temps for each row execute function tr_rate_trg();
--- an opening leg against fund_id becomes cus_id debit / t_cus_id credit, as the opening editor's update writes it; rates as above
+-- an opening leg against fund_id becomes cus_id debit / t_cus_id credit, as the opening editor's update writes it; rates as above (tr_rate_trg)
 create function transactions_trg() returns trigger language plpgsql as $$
 begin
   if tg_op = 'INSERT' and new.bill_id = -1 and new.t_cus_id is null and new.fund_id is not null and new.cus_id is distinct from new.fund_id then
@@ -579,15 +579,10 @@ begin
     end if;
     new."in" := 1;
   end if;
-  if coalesce(new.curr_id, 0) <> 0 and coalesce(new.curr_price, 0) = 0 then
-    new.curr_price := coalesce(curr_rate(new.curr_id, coalesce(new.date_, new.p_date)), 0);
-  end if;
-  if coalesce(new.p_curr_id, 0) <> 0 and coalesce(new.p_curr_price, 0) = 0 then
-    new.p_curr_price := coalesce(curr_rate(new.p_curr_id, coalesce(new.p_date, new.date_)), 0);
-  end if;
   return new;
 end $$;
 create trigger transactions_before before insert or update on transactions for each row execute function transactions_trg();
+create trigger transactions_rate before insert or update on transactions for each row execute function tr_rate_trg();
 -- every ledger row with a cost centre (its own, or the document's on a voucher's cash leg) has a cc_transactions row
 create function transactions_cc_trg() returns trigger language plpgsql as $$
 begin

@@ -160,18 +160,20 @@ namespace DevExpress.Web
         protected virtual void OnDataBound() => DataBound?.Invoke(this, EventArgs.Empty);
 
         // the data source control named by DataSourceID, looked for from this control's naming container outwards
-        internal Control FindDataSourceControl()
+        internal Control FindDataSourceControl() => FindOutwards(DataSourceID);
+
+        // a control of that ID, looked for from this control's naming container outwards
+        internal Control FindOutwards(string id)
         {
-            if (string.IsNullOrEmpty(DataSourceID)) return null;
+            if (string.IsNullOrEmpty(id)) return null;
             for (Control c = NamingContainer; c != null; c = c.NamingContainer)
             {
-                Control found = c.FindControl(DataSourceID);
+                Control found = c.FindControl(id);
                 if (found != null) return found;
             }
             return null;
         }
 
-        // the rows of DataSource or DataSourceID as a DataView (DataTable, DataView or a data source control's select)
         internal DataView SelectData() => ToDataView(DataSource ?? FindDataSourceControl());
 
         internal static DataView ToDataView(object source)

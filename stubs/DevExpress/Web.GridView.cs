@@ -937,7 +937,7 @@ namespace DevExpress.Web
             {
                 ComboBoxProperties p = combo.PropertiesComboBox;
                 ASPxComboBox box = new ASPxComboBox { ValueType = p.ValueType, DropDownStyle = p.DropDownStyle, TextField = p.TextField, ValueField = p.ValueField, TextFormatString = p.TextFormatString,
-                    DataSource = p.DataSource ?? (string.IsNullOrEmpty(p.DataSourceID) ? null : FindDataSource(p.DataSourceID)) };
+                    DataSource = p.DataSource ?? FindOutwards(p.DataSourceID) };
                 foreach (ListBoxColumn c in p.Columns) box.Columns.Add(c);
                 foreach (ListEditItem item in ComboItems(combo)) box.Items.Add(item);
                 editor = box;
@@ -973,26 +973,13 @@ namespace DevExpress.Web
             return null;
         }
 
-        private Control FindDataSource(string id)
-        {
-            for (Control c = NamingContainer; c != null; c = c.NamingContainer)
-            {
-                Control found = c.FindControl(id);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
         // the items of a combo box column: its Items, or TextField/ValueField of its data source, bound into its Items
         // (the grid binds them on load, so the code reads a value's text from the column's Items during callbacks)
         private IEnumerable<ListEditItem> ComboItems(GridViewDataComboBoxColumn column)
         {
             ComboBoxProperties p = column.PropertiesComboBox;
             if (p.Items.Count > 0 && !p.ItemsBound) return p.Items;
-            object source = p.DataSource;
-            if (source == null && !string.IsNullOrEmpty(p.DataSourceID))
-                for (Control c = NamingContainer; c != null && source == null; c = c.NamingContainer) source = c.FindControl(p.DataSourceID);
-            DataView view = ToDataView(source);
+            DataView view = ToDataView(p.DataSource ?? FindOutwards(p.DataSourceID));
             if (view == null) return p.Items;
             p.Items.Clear();
             foreach (DataRowView r in view) p.Items.Add(Convert.ToString(r[p.TextField ?? p.ValueField], CultureInfo.CurrentCulture), r[p.ValueField ?? p.TextField]);

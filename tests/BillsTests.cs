@@ -212,7 +212,7 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
     public void The_bills_list_prints_a_stored_bill_on_the_server_printer()
     {
         // sys_conf 10 = 1: ReceiptPrint on the printer sys_conf 9 names, here CUPS's virtual PDF printer writing ~/PDF
-        string bill = StoreBill(1, 1, 0, null, 57.5m, 0, 7.5m, 0, 0, Item(Name("قلم"), 5) + ",حبة,10,1,5,1,7.5,0");
+        string pen = Name("قلم"), bill = StoreBill(1, 1, 0, null, 57.5m, 0, 7.5m, 0, 0, Item(pen, 5) + ",حبة,10,1,5,1,7.5,0");
         string dir = System.IO.Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
         Func<int> printed = () => System.IO.Directory.Exists(dir) ? System.IO.Directory.GetFiles(dir).Length : 0;
         int before = printed();
@@ -225,6 +225,13 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
             site.Post("/pages/report_bills.aspx?t=1", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Grid, row + "|0");
             for (int i = 0; i < 150 && printed() == before; i++) System.Threading.Thread.Sleep(200);
             Assert.Equal(before + 1, printed());
+            // the receipt's text holds the line's item (its Latin part) and the net
+            string file = new System.IO.DirectoryInfo(dir).GetFiles().OrderBy(f => f.LastWriteTime).Last().FullName;
+            for (int i = 0; i < 50 && !System.IO.File.ReadAllText(file).TrimEnd().EndsWith("%%EOF"); i++) System.Threading.Thread.Sleep(200);
+            Process text = Process.Start(new ProcessStartInfo("pdftotext", file + " -") { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
+            string receipt = text.StandardOutput.ReadToEnd();
+            Assert.Contains(pen.Substring(pen.Length - 6), receipt);
+            Assert.Contains("57.5", receipt);
         }
         finally
         {

@@ -19,6 +19,7 @@ namespace Printer
             pd.PrintPage += PrintPage;
             width = pd.DefaultPageSettings.PrintableArea.Width * 2.539993f / 10;
             page_width = (int)pd.DefaultPageSettings.PrintableArea.Width;
+            if (page_width == 0) { page_width = pd.DefaultPageSettings.PaperSize.Width; width = page_width * 2.539993f / 10; }   // Mono leaves the printable area of a CUPS printer empty: the paper's width
 
             try
             {
@@ -50,7 +51,7 @@ namespace Printer
                         if (maxY < textSize.Height)
                             maxY = textSize.Height;
                     g.DrawString(column.Text, font, Brushes.Black, new RectangleF(startX, y, width * column.RelativeWidth, textSize.Height),
-                    new StringFormat { Alignment = column.Alignment });
+                    new StringFormat { Alignment = column.Alignment, FormatFlags = StringFormatFlags.NoClip });
                         startX += width * column.RelativeWidth;
                     }
                 }
@@ -64,7 +65,7 @@ namespace Printer
             using (System.Drawing.Image image = System.Drawing.Image.FromFile(bitmap_path))
             {
                 imgHeight = image.Height;
-                g.DrawImage(image, new Point((int)x, (int)y));
+                g.DrawImage(image, (int)x, (int)y, image.Width * 25.4f / image.HorizontalResolution, image.Height * 25.4f / image.VerticalResolution);   // its own size in millimetres, as GDI+ draws it at a point
                 image.Dispose();
             }
 
@@ -80,7 +81,7 @@ namespace Printer
             using (System.Drawing.Image image = System.Drawing.Image.FromFile(bitmap_path))
             {
                 imgHeight = image.Height;
-                g.DrawImage(image, new Point((int)x, (int)y));
+                g.DrawImage(image, (int)x, (int)y, image.Width * 25.4f / image.HorizontalResolution, image.Height * 25.4f / image.VerticalResolution);   // its own size in millimetres, as GDI+ draws it at a point
                 image.Dispose();
             }
 

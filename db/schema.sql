@@ -433,7 +433,7 @@ language sql stable as $$
     where b.comp_id = p_comp and (b.id = -14 or not (coalesce(b.acc_p_id::text, '') like '1%' or coalesce(b.acc_p_id::text, '') like '2%'))
       and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))
     group by b.id, b.name, b.acc_no, b.acc_p_id),
-  s as (select get_items_cost_total(p_t, p_comp) closing, (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) opening),
+  s as (select get_items_cost_total(p_t, p_comp) closing, (case when rep_date(p_f) is null then 0 else get_items_cost_total((rep_date(p_f) - 1)::text, p_comp) end) opening),
   r as (select l.p::bigint id, coalesce(t.name, '-') f1, 1 f5, sum(l.v) v, l.p::text k, ''::text acc_no
       from l left join account_tree t on t.id = l.p where l.id <> -14 group by l.p, t.name
     union all select l.id, l.name, 2, l.v, l.p::text, l.acc_no::text from l where l.id <> -14
@@ -448,7 +448,7 @@ create function get_accounts_total_report(p_comp int, p_f text, p_t text) return
       from customers b join transactions_v a on (a.cus_id = b.id or a.t_cus_id = b.id) and a.comp_id = b.comp_id
       where b.comp_id = p_comp and (b.id = -14 or not (coalesce(b.acc_p_id::text, '') like '1%' or coalesce(b.acc_p_id::text, '') like '2%'))
         and (rep_date(p_f) is null or a.date_ >= rep_date(p_f)) and (rep_date(p_t) is null or a.date_ <= rep_date(p_t))), 0)
-    + get_items_cost_total(p_t, p_comp) - (case when rep_date(p_f) is null then 0 else get_items_cost_total(p_f, p_comp) end) $$;
+    + get_items_cost_total(p_t, p_comp) - (case when rep_date(p_f) is null then 0 else get_items_cost_total((rep_date(p_f) - 1)::text, p_comp) end) $$;
 
 -- after price changes: each price period runs until the next starts (the last stays open); rates again for ledger rows without one, lines being edited and bills
 create function update_curr_trs() returns void language plpgsql as $$

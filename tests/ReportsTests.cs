@@ -220,6 +220,10 @@ public class ReportsTests : IClassFixture<Books>
         Assert.Equal(books.Db.excute_query("select round(get_accounts_total_report(" + books.Comp + ", '%', '%'), 3)"), "20.000");
         site.Post(site.Path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Refresh", Grid + "$dates$t_date", "2024-01-31");
         Assert.Contains("صافي الربح  : 40", site.Html);
+        // a period that starts on the cash sale's day opens with the stock before it (the 100 bought)
+        site.Post(site.Path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Refresh", Grid + "$dates$f_date", "2024-01-10");
+        Assert.Equal(new[] { "100", "0" }, Row(site.Html, "بضاعة أول المدة").Skip(1).ToArray());
+        Assert.Contains("صافي الربح  : 20", site.Html);
     }
 
     [Fact]
@@ -233,6 +237,9 @@ public class ReportsTests : IClassFixture<Books>
         Assert.Equal("60", Row(html, "مخزون البضاعة")[1]);
         Assert.Matches("مجموع الأصول: <div[^>]*>\\s*252 ", html);
         Assert.Matches("مجموع الخصوم وحقوق الملكية: <div[^>]*>\\s*252 ", html);
+        html = (string)site.Callback(Uc + "ASPxCallbackPanel1", "100", Grid + "$dates$f_date", "2024-01-10")["html"];
+        Assert.Matches("مجموع الأصول: <div[^>]*>\\s*38 ", html);
+        Assert.Matches("مجموع الخصوم وحقوق الملكية: <div[^>]*>\\s*38 ", html);
     }
 
     [Fact]

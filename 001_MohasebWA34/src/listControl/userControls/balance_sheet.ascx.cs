@@ -132,7 +132,7 @@ a._id id,a.cus_id,a.f1,sum(a.f2) f2,a.f5 f3
     					 ,2 f5,a.date_ ,0 f6,'' f7				    
                          FROM cus_tr_curr_view a   
                           where  a.a_id is not null    and a.comp_id=" + comp_id + date_query("a.date_",f_date_inp,t_date_inp) + @" and a.f_id::text like '" + acc_p_id + @"%'  and  (a.b_id not in (-14))                           group by a.f_name,a.f_id ,a.date_
-" + (acc_p_id.Equals("1") ? @" union all select '12999',-1000000,'مخزون البضاعة'," + (f_date_inp.Equals("%") ? " get_items_cost_total('" + t_date_inp + "'," + comp_id + ")" : " get_items_cost_total('" + t_date_inp + "'," + comp_id + ")-get_items_cost_total('" + f_date_inp + "'," + comp_id + ")") + " ,0,0,1,date('now'),0,'' " : @" union all select '21999',-1000000,'أرباح/خسائر (غير مرحلة)', get_accounts_total_report(" + comp_id + ",'" + f_date_inp + "','" + t_date_inp + "')  ,0,0,1,date('now'),0,'' ") + @"        				  order by 1 ,2) a 					 group by  a._id,a.cus_id,a.f1,a.f5,a.f6,a.f7
+" + (acc_p_id.Equals("1") ? @" union all select '12999',-1000000,'مخزون البضاعة'," + (f_date_inp.Equals("%") ? " get_items_cost_total('" + t_date_inp + "'," + comp_id + ")" : " get_items_cost_total('" + t_date_inp + "'," + comp_id + ")-get_items_cost_total((date '" + f_date_inp + "' - 1)::text," + comp_id + ")") + " ,0,0,1,date('now'),0,'' " : @" union all select '21999',-1000000,'أرباح/خسائر (غير مرحلة)', get_accounts_total_report(" + comp_id + ",'" + f_date_inp + "','" + t_date_inp + "')  ,0,0,1,date('now'),0,'' ") + @"        				  order by 1 ,2) a 					 group by  a._id,a.cus_id,a.f1,a.f5,a.f6,a.f7
  having (sum(a.f2) +sum(a.f3))!=0     				  order by a._id ,a.f6,a.cus_id ,a.f7 
 ";
 

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text;
 using Xunit;
 
-// Rules of DB.fun that need no database: SQL quoting and the e-invoice QR encoding.
+// Rules of DB.fun: SQL quoting, the e-invoice QR encoding, and reading a query's rows from the database.
 public class FunRulesTests
 {
     readonly DB.fun fun = new DB.fun();
@@ -36,5 +36,12 @@ public class FunRulesTests
     {
         byte[] qr = fun.append_bytes(fun.TLV(1, "A"), fun.TLV(2, "300"));
         Assert.Equal(new byte[] { 1, 1, (byte)'A', 2, 3, (byte)'3', (byte)'0', (byte)'0' }, qr);
+    }
+
+    [Fact]
+    public void excute_query_list_returns_every_row_of_a_query()
+    {
+        var rows = Site.Db().excute_query_list("select n, n * 2 from generate_series(1, 3) n");
+        Assert.Equal(new[] { "1:2", "2:4", "3:6" }, rows.Select(r => r[0] + ":" + r[1]));
     }
 }

@@ -42,7 +42,7 @@ namespace Mohaseb
             DB.fun fn = new DB.fun();
             fn.conn_string = ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString;
             String db = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-            fn.conn_string = "Dsn=" + db + ";uid=postgres;pwd=YOUR_DB_PASSWORD";
+            fn.conn_string = "Dsn=" + db + ";" + ConfigurationManager.AppSettings["db_login"];
             String devex = fn.get_sys_conf("23");
             if (devex == null)
                 devex = "DevEx";

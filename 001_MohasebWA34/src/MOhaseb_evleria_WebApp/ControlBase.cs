@@ -58,7 +58,7 @@ namespace mohaseb
         {
             fun Fun = new fun();
             string con2 = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-            Fun.conn_string = "Dsn=" + con2 + ";uid=postgres;pwd=<DB_PASSWORD>";
+            Fun.conn_string = "Dsn=" + con2 + ";" + System.Configuration.ConfigurationManager.AppSettings["db_login"];
             return Fun;
         }
 

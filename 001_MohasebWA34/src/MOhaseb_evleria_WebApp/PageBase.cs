@@ -74,7 +74,7 @@ public class PageBase : System.Web.UI.Page
         string con2 = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
 
         #region ver odbc
-        Fun.conn_string = "Dsn=" + con2 + ";uid=postgres;pwd=<DB_PASSWORD>";
+        Fun.conn_string = "Dsn=" + con2 + ";" + System.Configuration.ConfigurationManager.AppSettings["db_login"];
         #endregion
         return Fun;
     }

@@ -84,7 +84,7 @@ public class RootMaster : MasterBase
         DB.fun fn = new DB.fun();
         fn.conn_string = System.Configuration.ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString;
         string setup = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-        fn.conn_string = "Dsn=" + setup + ";uid=postgres;pwd=DB_PASSWORD_PLACEHOLDER";
+        fn.conn_string = "Dsn=" + setup + ";" + System.Configuration.ConfigurationManager.AppSettings["db_login"];
         string defaultthem = fn.get_sys_conf("23");
         if (defaultthem == null)
             defaultthem = "Default";

@@ -159,7 +159,7 @@ namespace DB
             {
                 con.Open();
                 OdbcDataReader dr = cmd.ExecuteReader();
-                if (dr.Read())
+                while (dr.Read())
                 {
                     ArrayList row_ = new ArrayList();
                     for (int i = 0; i < dr.FieldCount; i++)
@@ -295,7 +295,7 @@ namespace DB
                 }
                 else
                 {
-                     HttpContext.Current.Response.Write(exception + ":" + sql + "<br>");
+                     HttpContext.Current.Response.Write(HttpUtility.HtmlEncode(exception + ":" + sql) + "<br>");
                 }
                 return ret;
             }
@@ -445,8 +445,8 @@ namespace DB
             double _r = 0;
 
 
-            string query = "select COALESCE(abs (sum(case when (b.t_cus_id=a.id) then -1*b.out*\r\n(case when b.curr_price=0 then 1 else\r\nb.curr_price end )\r\n/(case when b.p_curr_price=0 then 1 else\r\nb.p_curr_price end ) else  (b.in_*b.out*(case when b.curr_price=0 then 1 else\r\nb.curr_price end )/(case when b.p_curr_price=0 then 1 else\r\nb.p_curr_price end )) end)),0) as _id from  tr_p_temps b, customers a where\r\n(b.cus_id=a.id or b.t_cus_id=a.id) and session_id='" + session_id
-                + "' and user_id='" + user_id + "' and p_id='" + tr_id + "' and a.comp_id='" + comp_id + "' ";
+            string query = "select COALESCE(abs (sum(case when (b.t_cus_id=a.id) then -1*b.out*\r\n(case when b.curr_price=0 then 1 else\r\nb.curr_price end )\r\n/(case when b.p_curr_price=0 then 1 else\r\nb.p_curr_price end ) else  (b.in_*b.out*(case when b.curr_price=0 then 1 else\r\nb.curr_price end )/(case when b.p_curr_price=0 then 1 else\r\nb.p_curr_price end )) end)),0) as _id from  tr_p_temps b, customers a where\r\n(b.cus_id=a.id or b.t_cus_id=a.id) and session_id='" + session_id.Replace("'", "''")
+                + "' and user_id='" + user_id.Replace("'", "''") + "' and p_id='" + tr_id.Replace("'", "''") + "' and a.comp_id='" + comp_id.Replace("'", "''") + "' ";
 
             string str = excute_query(query);
             if (str != null)
@@ -1004,7 +1004,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
 
         public System.Data.DataTable header_info(string comp_id)
         {
-            DataTable _ret_ = Get_Data("select name,gsm,address,tax_no,logo from companies where id='"+comp_id+"'");
+            DataTable _ret_ = Get_Data("select name,gsm,address,tax_no,logo from companies where id='"+comp_id.Replace("'", "''")+"'");
             
             return _ret_;
         }
@@ -1649,7 +1649,7 @@ where (a.cus_id=b.id or a.t_cus_id=b.id)
 and b.id!=a.fund_id
 and b.comp_id=d.id and a.comp_id=d.id
 and a.bill_id=-1 
-and a.curr_id=c.id  and b.comp_id=" + comp_id+ " and a.id in(select tr_id from cc_transactions bb where bb.comp_id=b.comp_id and bb.id=" + tr_id + ")";
+and a.curr_id=c.id  and b.comp_id=" + long.Parse(comp_id)+ " and a.id in(select tr_id from cc_transactions bb where bb.comp_id=b.comp_id and bb.id=" + long.Parse(tr_id) + ")";
 
 
             ret = Get_Data(query);
@@ -1672,7 +1672,7 @@ where (a.cus_id=b.id or a.t_cus_id=b.id)
 and b.id!=a.fund_id
 and b.comp_id=d.id and a.comp_id=d.id
 and a.bill_id=-1 
-and a.curr_id=c.id  and b.comp_id=" + comp_id + " and a.id =" + tr_id ;
+and a.curr_id=c.id  and b.comp_id=" + long.Parse(comp_id) + " and a.id =" + long.Parse(tr_id) ;
 
 
             ret = Get_Data(query);

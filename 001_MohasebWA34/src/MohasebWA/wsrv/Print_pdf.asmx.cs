@@ -84,7 +84,7 @@ namespace MohasebWA.wsrv
             fn.conn_string = ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString;
 
             String dsn = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-            fn.conn_string = "Dsn=" + dsn + ";uid=postgres;pwd=DB_PASSWORD";
+            fn.conn_string = "Dsn=" + dsn + ";" + ConfigurationManager.AppSettings["db_login"];
 
             return fn;
         }

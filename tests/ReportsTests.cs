@@ -127,6 +127,9 @@ public class ReportsTests : IClassFixture<Books>
         site.Post(site.Path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Refresh", Grid + "$dates$f_date", "2030-01-01", Grid + "$dates$t_date", "2030-12-31");
         Assert.Empty(Rows(site.Html));
         Assert.Contains("لا توجد بيانات", site.Html);
+        // the statement button with no row to open leaves the empty balance
+        site.Post(site.Path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Edit", Grid + "$dates$f_date", "2030-01-01", Grid + "$dates$t_date", "2030-12-31");
+        Assert.Contains("لا توجد بيانات", site.Html);
     }
 
     [Fact]
@@ -184,6 +187,8 @@ public class ReportsTests : IClassFixture<Books>
         site.Get("/pages/report_cost_details.aspx");
         Assert.Equal("80", Rows(site.Html).Single()[5]);
         Assert.Equal("add_bill.aspx?t=1", Open(0));
+        // a double-click after the period was changed to one before its movements opens nothing
+        Assert.Equal("", Open(0, Grid + "$dates$t_date", "2023-12-31"));
         site.Callback(Panel, "200");
         Assert.Contains("مركز التقارير", PdfText(site.Get("/pages/print_cost.aspx").Content.ReadAsByteArrayAsync().Result));
     }
@@ -206,6 +211,8 @@ public class ReportsTests : IClassFixture<Books>
         Assert.Equal(new[] { "0", "120" }, Row(site.Html, "المبيعات").Skip(2).Take(2).ToArray());
         Assert.Equal(rows.Where(r => r[0] != "").Sum(r => decimal.Parse(r[2])), rows.Where(r => r[0] != "").Sum(r => decimal.Parse(r[3])));
         Assert.Contains("الفارق 0", site.Html);
+        // a callback of the grid keeps the period in its title
+        Assert.Contains("من تاريخ 2024-02-01", (string)site.Callback(Grid, "custom:1", Grid, "0|0", Grid + "$dates$f_date", "2024-02-01")["html"]);
         Assert.Equal("report_customer_details.aspx", Open(rows.FindIndex(r => r.Contains("عميل التقارير"))));
         Assert.Null(Open(rows.FindIndex(r => r.Contains("العملاء"))));
     }
@@ -247,6 +254,7 @@ public class ReportsTests : IClassFixture<Books>
     {
         site.Get("/pages/report_items_balance.aspx");
         Assert.Equal(new[] { "10", "7", "3", "10", "30" }, Row(site.Html, "صنف التقارير").Skip(5).ToArray());
+        Assert.Contains("من تاريخ 2024-02-01", (string)site.Callback(Grid, "page:0", Grid + "$dates$f_date", "2024-02-01")["html"]);
         Assert.Equal("report_items_details.aspx", Open(Rows(site.Html).FindIndex(r => r.Contains("صنف التقارير"))));
 
         site.Get("/pages/report_items_details.aspx");
@@ -273,6 +281,8 @@ public class ReportsTests : IClassFixture<Books>
         Assert.Equal("add_daily.aspx", Open(Rows(site.Html).FindIndex(r => r.Contains("قيد يومي#إيجار"))));
         site.Get("/pages/report_other_template.aspx?id=15&name=x");
         Assert.Equal("add_adj2.aspx?t=11", Open(Rows(site.Html).FindIndex(r => r.Contains("صرف مخزني"))));
+        // the first row of January's movements, the sale of the 10th
+        Assert.Equal("add_bill.aspx?t=1", Open(0, Grid + "$dates$t_date", "2024-01-31"));
     }
 
     [Fact]

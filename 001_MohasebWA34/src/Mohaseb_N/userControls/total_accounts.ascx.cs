@@ -29,6 +29,8 @@ public partial class userControls_total_accounts : mohaseb.ControlBase {
          
             Page.Title = " قائمة الدخل" ;
         }
+        f_date_ = FindControl("ASPxGridView1$dates$f_date") as ASPxDateEdit;
+        t_date_ = FindControl("ASPxGridView1$dates$t_date") as ASPxDateEdit;
         bind_gv();
     }
     

@@ -26,6 +26,8 @@ public partial class userControls_trail_balance : mohaseb.ControlBase {
             get_user_info();
             Page.Title = "ميزان المراجعة";
         }
+        f_date_ = FindControl("ASPxGridView1$dates$f_date") as ASPxDateEdit;
+        t_date_ = FindControl("ASPxGridView1$dates$t_date") as ASPxDateEdit;
         bind_gv();
     }
     protected void Page_Init(object sender, EventArgs e)
@@ -88,9 +90,9 @@ public partial class userControls_trail_balance : mohaseb.ControlBase {
                 Response.Redirect("add_daily.aspx");
                 break;
             case "Edit":
-                Session["cus_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString();
-                Session["cus_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f1").ToString();
-                if (ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f5").ToString() == "2")
+                Session["cus_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id")?.ToString();
+                Session["cus_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f1")?.ToString();
+                if (ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f5")?.ToString() == "2")
                 {
                     Response.Redirect("report_customer_details.aspx");
                 }

@@ -215,8 +215,8 @@ public partial class userControls_cost_details_list : ControlBase
     string get_tr_url()
     {
         string tr_url = "";
-        int bill_id = int.Parse(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "bill_id").ToString());
-        int bill_type = int.Parse(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "bill_tr_type").ToString());
+        int bill_id = System.Convert.ToInt32(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "bill_id"));
+        int bill_type = System.Convert.ToInt32(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "bill_tr_type"));
 
         if ((bill_id > 0) && (bill_type == 1 || bill_type == 2))
         {

@@ -34,6 +34,8 @@ public partial class userControls_cost_list : ControlBase
             this.Page.Title = "تقرير حركة مراكز التكلفة";
         }
       
+        f_date_ = FindControl("ASPxGridView1$dates$f_date") as DevExpress.Web.ASPxDateEdit;
+        t_date_ = FindControl("ASPxGridView1$dates$t_date") as DevExpress.Web.ASPxDateEdit;
 
         bind_gv();
 
@@ -137,8 +139,8 @@ public partial class userControls_cost_list : ControlBase
             case "Edit":
                 {
 
-                    Session["cost_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString(); 
-                    Session["cost_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "name").ToString(); 
+                    Session["cost_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id")?.ToString(); 
+                    Session["cost_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "name")?.ToString(); 
 
                     Response.Redirect("report_cost_details.aspx");
                     break;
@@ -183,7 +185,7 @@ public partial class userControls_cost_list : ControlBase
 and comp_id={2} and id not in (select cc_cus_id from cc_transactions where cc_cus_id is not null)
                 and id not in (select cc_t_cus_id from cc_transactions where cc_t_cus_id is not null) 
                 and id not in (select cc_cus_id from bills where cc_cus_id is not null)
-", e.Keys["id"], e.Keys["id_no"] ,Session["comp_id"]);
+", System.Convert.ToInt64(e.Keys["id"]), System.Convert.ToInt64(e.Keys["id_no"]) ,Session["comp_id"]);
         int insertResult = f.excute_query_update_del(q);
         if (insertResult > 0)
         {

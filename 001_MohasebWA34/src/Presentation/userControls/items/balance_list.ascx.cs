@@ -31,6 +31,8 @@ public partial class userControls_items_balance_list : mohaseb.ControlBase
               }
             else
            {
+            f_date_ = FindControl("ASPxGridView1$dates$f_date") as ASPxDateEdit;
+            t_date_ = FindControl("ASPxGridView1$dates$t_date") as ASPxDateEdit;
             bind_gv();
            }
     }
@@ -118,10 +120,10 @@ public partial class userControls_items_balance_list : mohaseb.ControlBase
                 Response.Redirect("add_daily.aspx");
                 break;
             case "Edit":
-                Session["item_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString();
-                Session["item_details_br_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "br_id").ToString();
-                Session["item_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f1").ToString();
-                Session["item_details_br_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "_id").ToString();
+                Session["item_details_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id")?.ToString();
+                Session["item_details_br_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "br_id")?.ToString();
+                Session["item_details_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "f1")?.ToString();
+                Session["item_details_br_name"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "_id")?.ToString();
                 Response.Redirect("report_items_details.aspx");
                 break;
             case "Refresh":

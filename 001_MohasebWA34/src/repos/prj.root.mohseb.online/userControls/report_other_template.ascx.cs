@@ -18,6 +18,8 @@ public partial class userControls_report_other_template : mohaseb.ControlBase {
             get_user_info();
             
         }
+        f_date_ = (FindControl("ASPxGridView1$dates$f_date") as DevExpress.Web.ASPxDateEdit);
+        t_date_ = (FindControl("ASPxGridView1$dates$t_date") as DevExpress.Web.ASPxDateEdit);
         create_grid();
     }
     protected void Page_Init(object sender, EventArgs e) {

@@ -54,9 +54,9 @@ public class AccountsTests : IDisposable
         return text.Normalize(NormalizationForm.FormKC);
     }
 
-    byte[] Print(string path)
+    byte[] Print(string path, string comp = "1")
     {
-        HttpResponseMessage response = site.Post(path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Uc + "ASPxComboBox1", "1");
+        HttpResponseMessage response = site.Post(path, "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Uc + "ASPxComboBox1", comp);
         Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
         return response.Content.ReadAsByteArrayAsync().Result;
     }
@@ -136,16 +136,27 @@ public class AccountsTests : IDisposable
         Assert.Contains(node, (string)Callback(Uc + "treeView", "expand:" + parent)["nodes"]);
         Assert.Contains(">" + parent + "001 " + sub + "</option>", Html(Callback(Uc + "ASPxComboBox2", "filter:" + sub)));
 
+        // a main account under a parent whose first main account was deleted takes a number no account has
+        string main = Word();
+        Run("insert into account_tree(id,name,parent_id) values (" + parent + "2,'" + Word() + "'," + parent + ")");
+        Callback(Grid, "insert:" + Json(new { acc_name = main, acc_type = "0", parent_id = parent }));
+        Assert.Equal(parent + "1", Q("select id from account_tree where name='" + main + "' and parent_id=" + parent));
+
         string text = PdfText(Print("/pages/account_tree2.aspx"));
         Assert.Contains("دليل الحسابات", text);
         Assert.Contains(sub, text);
         Assert.Contains(parentName.Split(' ')[1], text);
+
+        // the print lists the company chosen on the screen
+        string comp = Q("insert into companies(name) values ('" + Word() + "') returning id"), other = Word();
+        Run("insert into customers(name,acc_p_id,comp_id,acc_no) values ('" + other + "'," + parent + "," + comp + "," + parent + "009)");
+        Assert.Contains(other, PdfText(Print("/pages/account_tree2.aspx", comp)));
     }
 
     [Fact]
     public void Cost_centres_add_a_main_and_a_numbered_sub_centre_to_their_tree_and_print_them()
     {
-        Run("insert into cc_account_tree(id,name,parent_id,comp_id) values (" + parent + ",'" + parentName + "',1,1)");
+        Run("insert into cc_account_tree(id,name,parent_id,comp_id) values (" + parent + ",'" + parentName + "',1,1), (" + parent + "2,'" + Word() + "'," + parent + ",1)");
         site.Login("admin", "admin", "/pages/tree2_cc.aspx");
         string main = Word(), sub = Word(), mainId = parent + "1";
 
@@ -163,6 +174,11 @@ public class AccountsTests : IDisposable
         Assert.Contains("دليل مراكز التكلفة", text);
         Assert.Contains(main, text);
         Assert.Contains(sub, text);
+
+        // the print lists the company chosen on the screen
+        string comp = Q("insert into companies(name) values ('" + Word() + "') returning id"), other = Word();
+        Run("insert into cc_account_tree(id,name,parent_id,comp_id) values (" + parent + ",'" + other + "',1," + comp + ")");
+        Assert.Contains(other, PdfText(Print("/pages/tree2_cc.aspx", comp)));
     }
 
     static byte[] Xlsx(params string[][] rows)
@@ -203,5 +219,9 @@ public class AccountsTests : IDisposable
             Q("select string_agg(name||'|'||acc_no||'|'||coalesce(gsm,'')||'|'||coalesce(vat_no,''),';' order by acc_no) from customers where acc_p_id=" + parent + " and comp_id=1"));
         Assert.Equal(parent + "001>211001:100;211001>" + parent + "002:50", Q("select string_agg(d.acc_no||'>'||c.acc_no||':'||t.out, ';' order by t.id) from transactions t"
             + " join customers d on d.id=t.cus_id and d.comp_id=1 join customers c on c.id=t.t_cus_id and c.comp_id=1 where t.bill_id=-1 and " + parent + " in (d.acc_p_id, c.acc_p_id)"));
+
+        // columns after the six the import reads are left out
+        site.Upload(Uc + "ASPxUploadControl2", "a.xlsx", Xlsx(header, new[] { Word(), parent.ToString(), "", "0", "0", "", "ملاحظة", "أخرى" }));
+        Assert.Equal("add_account_tree.aspx", site.Callback(Grid, "custom:1")["redirect"]);
     }
 }

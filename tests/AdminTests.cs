@@ -113,6 +113,9 @@ public class AdminTests
         // the grid shows the chosen role's privileges
         string html = Html(site.Callback(P + "roles$ASPxGridView1", "custom:", P + "roles$ASPxComboBox1", roleId));
         Assert.Equal(1, html.Split(new[] { " checked />" }, StringSplitOptions.None).Length - 1);
+
+        // a page made with its page id has the theme and reads the privileges once its request is there
+        Assert.Equal("MyDefault", new PageBase(11).Theme);
     }
 
     [Fact]
@@ -202,5 +205,13 @@ public class AdminTests
         result = site.Upload(P + "ASPxUploadControl2", "mohaseb.backup", backup);
         Assert.Equal("*OK", result["callbackData"]);
         Assert.Equal("1", Sql("select count(*) from logs where name='" + row + "'"));
+
+        // a user whose role has no privilege is sent to sign in instead
+        string nobody = "nb" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Site.Db().excute_query_update_del("insert into users(name,pwd,role_id,br_id,comp_id) values ('" + nobody + "',crypt('pw',gen_salt('bf')),"
+            + Sql("insert into roles(name,comp_id) values ('" + Unique("زائر") + "',1) returning id") + ",1,1)");
+        Site other = new Site();
+        other.Login(nobody, "pw", "/pages/backup_db.aspx");
+        Assert.StartsWith("/Account/Login.aspx", other.Path);
     }
 }

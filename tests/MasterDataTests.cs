@@ -176,6 +176,11 @@ public class MasterDataTests
         site.Callback(Grid, "update:{\"keys\":{\"id\":" + carton + ",\"item_id\":" + id + "},\"values\":{\"item_id\":" + id + ",\"unit_id\":2,\"sls_u_price\":72,\"curr_id\":0,\"date_\":\"2024-07-01\"}}", Company);
         Assert.Equal("1=6,2=6", Sql(prices));
         Assert.Equal("72.0000", Sql("select get_item_price(" + id + ", 0, 1, false, 0, 1, 'كرتون')"));
+
+        // the carton's row moved to the base unit takes the place of the base unit's price and leaves no carton price
+        carton = Sql("select id from item_price where item_id = " + id + " and unit_id = 2");
+        site.Callback(Grid, "update:{\"keys\":{\"id\":" + carton + ",\"item_id\":" + id + "},\"values\":{\"item_id\":" + id + ",\"unit_id\":1,\"sls_u_price\":5,\"curr_id\":0,\"date_\":\"2024-07-01\"}}", Company);
+        Assert.Equal("1=5", Sql(prices));
     }
 
     [Fact]
@@ -220,5 +225,10 @@ public class MasterDataTests
         site.Upload(Upload, "items.xlsx", Workbook(header, goodRow));
         Assert.Equal("items.aspx", site.Callback(Grid, "custom:1")["redirect"]);
         Assert.Equal("3|3|2.5|مستورد|7", Sql("select i.unit_id || '|' || i.o_qty::float8 || '|' || i.o_cost::float8 || '|' || i.remarks || '|' || p.sls_u_price::float8 from items i join item_price p on p.item_id = i.id where i.name = '" + good + "'"));
+
+        // columns after the ones the import reads are left out
+        string wide = Unique("بن");
+        site.Upload(Upload, "items.xlsx", Workbook(header, new[] { wide, "كيلو", "1", "1", "عام", "", "2", "", "", "أخرى", "ثالثة" }));
+        Assert.Equal("items.aspx", site.Callback(Grid, "custom:1")["redirect"]);
     }
 }

@@ -76,6 +76,11 @@ public class TransactionsTests
         Assert.Equal("150.00", Summaries(r));
         Assert.Equal("150|-1|-3|5", Sql("select out::float||'|'||in_||'|'||cash_id||'|'||tr_type from tr_p_temps where cus_id=" + zaid));
 
+        // a fund added in the fund popup belongs to the session's company, whatever company its callback names
+        string box = "Box " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        Call(P + "add_cash_account$ASPxCallbackPanel_add_cash", "2", P + "add_cash_account$account_money", box, P + "add_cash_account$acc_parent_add", "121");
+        Assert.Equal("1", Sql("select comp_id from customers where name='" + box + "'"));
+
         // a name that is no account: the grid refuses the line, the panel opens the add-account popup with it
         r = Call(Grid, Batch(Doc("Nobody", "5")), P + "hf", fund);
         Assert.Equal(true, Cp(r, "cpAddAccount"));

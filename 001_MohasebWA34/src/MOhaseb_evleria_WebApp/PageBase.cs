@@ -22,8 +22,8 @@ public class PageBase : System.Web.UI.Page
         Theme = "MyDefault";
     }
 
-    public PageBase(int page_id) {
-        VerifyPermission(page_id);
+    public PageBase(int page_id) : this() {
+        PreInit += (sender, e) => VerifyPermission(page_id);
     }
     public  void VerifyPermission(int page_id)
     {

@@ -127,7 +127,7 @@ select a.id::text,  a.id::text order_id
         {
             DB.fun db = define_db();
             int parent_id = int.Parse(e.NewValues["parent_id"].ToString());
-            String sql = "insert into account_tree(id,name,parent_id,p) values(('" + parent_id.ToString() + "'||(select count(*)+1 from account_tree where parent_id="+ parent_id.ToString() + "))::integer,'" + SqlText(e.NewValues["acc_name"]) + "'," + parent_id.ToString() + ",1)";
+            String sql = "insert into account_tree(id,name,parent_id,p) values(('" + parent_id.ToString() + "'||(select min(n) from generate_series(1,(select count(*)+1 from account_tree)) n where ('" + parent_id.ToString() + "'||n)::bigint not in (select id from account_tree)))::integer,'" + SqlText(e.NewValues["acc_name"]) + "'," + parent_id.ToString() + ",1)";
             db.excute_query_update_del(sql);
 
             Session["parent_id"] = e.NewValues["parent_id"];
@@ -376,7 +376,7 @@ select a.acc_no ,a.id_no as acc_id, acc_p_id::text order_id ,a.id order_id2,name
 (select b.name from account_tree b where b.id = a.acc_p_id ) acc_parent, 1 acc_type,gsm phone, a.email,a.address address
                 ,a.vat_no vat_no
 from customers a
-where a.comp_id={SqlNumber(Session["comp_id"])}
+where a.comp_id={SqlNumber(ASPxComboBox1.Value)}
 union
 select a.id,a.id,  a.id::text order_id
 ,id as acc_id, name as acc_name, parent_id::text,
@@ -388,7 +388,7 @@ select a.id,a.id,  a.id::text order_id
             DataTable dt = db.Get_Data(sql);
             Print_pdf pdf = new Print_pdf();
             
-            pdf.GenerateDataTable(dt, "دليل الحسابات", Session["comp_id"].ToString());
+            pdf.GenerateDataTable(dt, "دليل الحسابات", ASPxComboBox1.Value.ToString());
         }
 
 

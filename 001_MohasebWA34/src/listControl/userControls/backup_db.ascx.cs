@@ -13,7 +13,9 @@ public partial class userControls_backup_db : mohaseb.ControlBase
 
     protected void Page_Load(object sender, EventArgs e)
     {
-      
+        VerifyPermission(23);
+        if (pageAdd == false)
+            Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
         if (!IsPostBack)
         {
             reset_sessions_info();
@@ -73,7 +75,8 @@ public partial class userControls_backup_db : mohaseb.ControlBase
     }
     protected void ASPxUploadControl2_FileUploadComplete(object sender, FileUploadCompleteEventArgs e)
     {
-
+        if (!e.UploadedFile.IsValid)
+            return;
 
         string p1 = Path.GetFullPath(e.UploadedFile.FileName);
         string t = e.UploadedFile.FileName;

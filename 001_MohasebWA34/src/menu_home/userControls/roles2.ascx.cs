@@ -198,6 +198,6 @@ id as acc_id, name as acc_name, parent_id::text,
     }
     protected void ASPxGridView1_DetailRowExpandedChanged(object sender, DevExpress.Web.ASPxGridViewDetailRowEventArgs e)
     {
-        (ASPxGridView1.FindDetailRowTemplateControl(ASPxGridView1.FindVisibleIndexByKeyValue(ASPxGridView1.GetMasterRowKeyValue()), "ASPxGridView2") as DevExpress.Web.ASPxVerticalGrid).DataBind();
+        (ASPxGridView1.FindDetailRowTemplateControl(e.VisibleIndex, "ASPxGridView2") as DevExpress.Web.ASPxVerticalGrid)?.DataBind();
     }
 }

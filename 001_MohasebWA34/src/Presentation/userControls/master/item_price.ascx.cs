@@ -269,9 +269,10 @@ public partial class userControls_item_price : mohaseb.ControlBase
 
             Convert.ToDateTime(e.NewValues["date_"].ToString()).ToString("yyyy-MM-dd") ,
             sql_number(e.NewValues["unit_id"]),
+            sql_number(e.Keys["id"]),
         };
 
-       string sql_0= string.Format("delete from item_price where item_id={0} and unit_id={4}",values);
+       string sql_0= string.Format("delete from item_price where (item_id={0} and unit_id={4}) or id={5}",values);
         string sql_ = string.Format(@"insert into item_price(item_id,unit_id,sls_u_price,date_,curr_id
 ) values({0},{4},abs({1}/(select u_val from unit_item where item_id={0} and unit_id={4})),date('{3}'),{2})", values);
         

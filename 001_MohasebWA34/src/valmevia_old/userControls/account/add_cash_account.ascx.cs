@@ -27,13 +27,13 @@ public partial class userControls_add_cash_account : mohaseb.ControlBase
     {
         if (e.Parameter.Length > 0)
         {
-            comp_id = e.Parameter.ToString();
+            comp_id = Session["comp_id"].ToString();
             account_money.Validate();
             if (account_money.Text.Length > 0)
             {
                 DB.fun myDB = define_db();
                 int n = myDB.excute_query_update_del(string.Format(@"insert into customers(name,acc_p_id,comp_id,acc_no) 
-                values('{0}','" + acc_parent_add.Value.ToString() + "',{1},get_acc_no('" + acc_parent_add.Value.ToString() + "', {1}))", account_money.Text.Replace("'", "''"), comp_id));
+                values('{0}','" + long.Parse(acc_parent_add.Value.ToString()) + "',{1},get_acc_no('" + long.Parse(acc_parent_add.Value.ToString()) + "', {1}))", account_money.Text.Replace("'", "''"), comp_id));
                 if (n > 0)
                 {
                     ASPxRadioButtonList1.DataBind();

@@ -73,10 +73,10 @@ public partial class userControls_add_curr_price_tr : mohaseb.ControlBase
         DB.fun myDB = define_db();
         string Sql = string.Format(@"update tr_p_temps set curr_mod=1,
 curr_price={1} where curr_id={0} and curr_price={3} and bill_id={2}
- and user_id={4} and session_id='{5}'", e.Keys["id"], e.NewValues["price"], hf_bill_id.Get("cpVal"), e.Keys["price"], Session["user_id"], Session["session_id"]);
+ and user_id={4} and session_id='{5}'", Convert.ToInt64(e.Keys["id"]), Convert.ToDecimal(e.NewValues["price"]), Convert.ToInt64(hf_bill_id.Get("cpVal")), Convert.ToDecimal(e.Keys["price"]), Session["user_id"], Session["session_id"]);
         string Sql1 = string.Format(@"update tr_p_temps set curr_mod=1,
 p_curr_price={1} where p_curr_id={0} and p_curr_price={3} and bill_id={2}
- and user_id={4} and session_id='{5}'", e.Keys["id"], e.NewValues["price"], hf_bill_id.Get("cpVal"), e.Keys["price"], Session["user_id"], Session["session_id"]);
+ and user_id={4} and session_id='{5}'", Convert.ToInt64(e.Keys["id"]), Convert.ToDecimal(e.NewValues["price"]), Convert.ToInt64(hf_bill_id.Get("cpVal")), Convert.ToDecimal(e.Keys["price"]), Session["user_id"], Session["session_id"]);
 
         int n = myDB.ExecuteTransaction(new string[] { Sql, Sql1 });
         if (n > 0)

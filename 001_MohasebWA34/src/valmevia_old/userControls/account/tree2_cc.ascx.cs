@@ -111,7 +111,7 @@ select a.id::text,  a.id::text order_id
         {
             DB.fun myDB = define_db();
             int p_id = int.Parse(e.NewValues["parent_id"].ToString());
-            string Sql = "insert into cc_account_tree(id,name,parent_id,p,comp_id) values(('" + p_id.ToString() + "'||(select count(*)+1 from cc_account_tree where comp_id=" + ASPxComboBox1.Value?.ToString() + " and parent_id=" + p_id.ToString() + "))::integer,'" + e.NewValues["acc_name"]?.ToString().Replace("'", "''") + "'," + p_id.ToString() + ",1,'" + ASPxComboBox1.Value?.ToString() + "')";
+            string Sql = "insert into cc_account_tree(id,name,parent_id,p,comp_id) values(('" + p_id.ToString() + "'||(select min(n) from generate_series(1,(select count(*)+1 from cc_account_tree where comp_id=" + ASPxComboBox1.Value?.ToString() + ")) n where ('" + p_id.ToString() + "'||n)::bigint not in (select id from cc_account_tree where comp_id=" + ASPxComboBox1.Value?.ToString() + ")))::integer,'" + e.NewValues["acc_name"]?.ToString().Replace("'", "''") + "'," + p_id.ToString() + ",1,'" + ASPxComboBox1.Value?.ToString() + "')";
             myDB.excute_query_update_del(Sql);
             Session["cc_parent_id"] = e.NewValues["parent_id"];
             refresh_gv_datasource();
@@ -329,22 +329,22 @@ select a.acc_no ""رقم مركز التكلفة""
 
 from (
 select a.acc_no ,a.id_no as acc_id, acc_p_id::text order_id ,a.id order_id2,name acc_name,acc_p_id::text parent_id,
-(select b.name from cc_account_tree b where b.id = a.acc_p_id and b.comp_id={Session["comp_id"]} ) acc_parent, 1 acc_type,gsm phone, a.email,a.address address
+(select b.name from cc_account_tree b where b.id = a.acc_p_id and b.comp_id={Convert.ToInt64(ASPxComboBox1.Value)} ) acc_parent, 1 acc_type,gsm phone, a.email,a.address address
                 
 from cc_customers a
-where a.comp_id={Session["comp_id"]}
+where a.comp_id={Convert.ToInt64(ASPxComboBox1.Value)}
 union
 select a.id,a.id,  a.id::text order_id
 ,id as acc_id, name as acc_name, parent_id::text,
 (select b.name from cc_account_tree b where b.id = a.parent_id and b.comp_id=a.comp_id ) acc_parent,0 acc_type
                 ,'' phone,'' email,'' address
   from cc_account_tree a 
-where a.comp_id={Session["comp_id"]}
+where a.comp_id={Convert.ToInt64(ASPxComboBox1.Value)}
                
                 order by  order_id,acc_no,order_id2 desc) a";
             DataTable dt = myDB.Get_Data(query);
 
-           new Print_pdf().GenerateDataTable(dt, "دليل مراكز التكلفة", Session["comp_id"].ToString());
+           new Print_pdf().GenerateDataTable(dt, "دليل مراكز التكلفة", ASPxComboBox1.Value.ToString());
 
         }
     }

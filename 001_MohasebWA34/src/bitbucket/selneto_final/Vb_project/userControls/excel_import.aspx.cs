@@ -70,40 +70,46 @@ public partial class userControls_excel_import : mohaseb.ControlBase
         oXL = new Excel.Application();
         if (oXL != null)
         {
-            Excel._Workbook oWB;
+            Excel._Workbook oWB = null;
             Excel._Worksheet oSheet;
             Excel.Range oRng;
 
-            oWB = oXL.Workbooks.Open(file_name, 0, true, 5, "", "", true, Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
-            oSheet = (Excel.Worksheet)oWB.Sheets[1];
-            oRng = oSheet.UsedRange;
-
-            int rw = oRng.Rows.Count;
-            int cl = oRng.Columns.Count;
-            DB.fun new_fun = define_db();
-            new_fun.excute_query_update_del("delete from excel_log where user_id=" + user_id);
-            for (int i = 2; i <= rw; i++)
+            try
             {
-                string[] a = new string[10];
-                a[2] = "0";
-                a[3] = "0";
-                a[9] = user_id;
-                for (int j = 1; j <= cl; j++)
+                oWB = oXL.Workbooks.Open(file_name, 0, true, 5, "", "", true, Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+                oSheet = (Excel.Worksheet)oWB.Sheets[1];
+                oRng = oSheet.UsedRange;
+
+                int rw = oRng.Rows.Count;
+                int cl = Math.Min(oRng.Columns.Count, 9);
+                DB.fun new_fun = define_db();
+                new_fun.excute_query_update_del("delete from excel_log where user_id=" + user_id);
+                for (int i = 2; i <= rw; i++)
                 {
-                    Excel.Range cell1 = oSheet.Cells[i, j] as Excel.Range;
-                    String s = (Convert.ToString(cell1.Value) ?? "").Trim();
-                    a[j - 1] = s.Replace("'", "''");
+                    string[] a = new string[10];
+                    a[2] = "0";
+                    a[3] = "0";
+                    a[9] = user_id;
+                    for (int j = 1; j <= cl; j++)
+                    {
+                        Excel.Range cell1 = oSheet.Cells[i, j] as Excel.Range;
+                        String s = (Convert.ToString(cell1.Value) ?? "").Trim();
+                        a[j - 1] = s.Replace("'", "''");
+
+                    }
+                    string strQuery = @"insert into excel_log(f1,f2,f3,f4,f5,f6,f7,f8,f9,user_id) values('{0}',
+                '{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}')";
+                    strQuery = string.Format(strQuery, a);
+                    new_fun.excute_query_update_del(strQuery);
 
                 }
-                string strQuery = @"insert into excel_log(f1,f2,f3,f4,f5,f6,f7,f8,f9,user_id) values('{0}',
-            '{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}')";
-                strQuery = string.Format(strQuery, a);
-                new_fun.excute_query_update_del(strQuery);
-
             }
-
-            oWB.Close(Type.Missing, Type.Missing, Type.Missing);
-            oXL.Quit();
+            finally
+            {
+                if (oWB != null)
+                    oWB.Close(Type.Missing, Type.Missing, Type.Missing);
+                oXL.Quit();
+            }
         }
     }
 

@@ -151,6 +151,7 @@ public class AccountsTests : IDisposable
         string comp = Q("insert into companies(name) values ('" + Word() + "') returning id"), other = Word();
         Run("insert into customers(name,acc_p_id,comp_id,acc_no) values ('" + other + "'," + parent + "," + comp + "," + parent + "009)");
         Assert.Contains(other, PdfText(Print("/pages/account_tree2.aspx", comp)));
+        Run("delete from companies where id=" + comp);
     }
 
     [Fact]
@@ -179,6 +180,7 @@ public class AccountsTests : IDisposable
         string comp = Q("insert into companies(name) values ('" + Word() + "') returning id"), other = Word();
         Run("insert into cc_account_tree(id,name,parent_id,comp_id) values (" + parent + ",'" + other + "',1," + comp + ")");
         Assert.Contains(other, PdfText(Print("/pages/tree2_cc.aspx", comp)));
+        Run("delete from companies where id=" + comp);
     }
 
     static byte[] Xlsx(params string[][] rows)

@@ -195,12 +195,16 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
         site.Get("/pages/report_bills.aspx?t=1");
         site.Post("/pages/report_bills.aspx?t=1", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Grid, row + "|0");
         Assert.Contains("\"cp_redirect_url\":\"print_bill.aspx\"", site.Html);
+        Sql("update bill_transactions set sls_u_price=1000/3.0 where bill_id=" + sale + " and item_id=" + book);   // the books at a third of 1000
         string pdf = System.IO.Path.GetTempFileName();
-        System.IO.File.WriteAllBytes(pdf, site.Get("/pages/print_bill.aspx").Content.ReadAsByteArrayAsync().Result);
+        byte[] bytes = site.Get("/pages/print_bill.aspx").Content.ReadAsByteArrayAsync().Result;
+        System.IO.File.WriteAllBytes(pdf, bytes);
+        Assert.EndsWith("%%EOF", Encoding.ASCII.GetString(bytes).TrimEnd());   // nothing after the PDF's end
         Process text = Process.Start(new ProcessStartInfo("pdftotext", pdf + " -") { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
         string printed = text.StandardOutput.ReadToEnd();
         Assert.Contains(penName, printed);
         Assert.Contains("138", printed);   // 2 cartons at 60 with 15% VAT
+        Assert.Contains("1,000", printed);   // 3 books: rounded to the configured 2 decimals and grouped
 
         // Delete removes it with its lines and legs
         site.Get("/pages/report_bills.aspx?t=1");
@@ -218,6 +222,7 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
         int before = printed();
         Sql("update sys_conf set value_='1' where id=10");
         Sql("update sys_conf set value_='PDF' where id=9");
+        Sql("update companies set logo=decode('89504e470d0a1a0a0000000d4948445200000002000000010806000000f4227f8a0000000e49444154789c63f8cfc0f01f840111f703fde3c5f5ef0000000049454e44ae426082','hex') where id=1");   // a logo of 2 by 1 pixels
         try
         {
             site.Get("/pages/report_bills.aspx?t=1");
@@ -232,9 +237,13 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
             string receipt = text.StandardOutput.ReadToEnd();
             Assert.Contains(pen.Substring(pen.Length - 6), receipt);
             Assert.Contains("57.5", receipt);
+            // the logo, twice as wide as high, is centred whole in the square box the receipt leaves for it
+            byte[] logo = site.Get("/UploadFiles/logo.jpg").Content.ReadAsByteArrayAsync().Result;
+            Assert.Equal(BitConverter.ToString(logo, 16, 4), BitConverter.ToString(logo, 20, 4));
         }
         finally
         {
+            Sql("update companies set logo=null where id=1");
             Sql("update sys_conf set value_='0' where id=10");
             Sql("update sys_conf set value_='' where id=9");
         }
@@ -280,6 +289,11 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
         {
             site.Get("/pages/report_bills.aspx?t=1");
             Assert.Contains("download_.aspx?name=XML&amp;fid=" + file, site.Html);
+            // its print is titled a simplified tax invoice: the cash customer has no VAT number
+            site.Post("/pages/report_bills.aspx?t=1", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Print", Grid, Regex.Match(site.Html, "<tr data-vi=\"(\\d+)\" data-keys=\"{&quot;id&quot;:" + sale + "}\"").Groups[1].Value + "|0");
+            string pdf = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(pdf, site.Get("/pages/print_bill.aspx").Content.ReadAsByteArrayAsync().Result);
+            Assert.Contains("مبسطة", Process.Start(new ProcessStartInfo("pdftotext", pdf + " -") { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 }).StandardOutput.ReadToEnd().Normalize(NormalizationForm.FormKC));
             Assert.Equal(xml, site.Get("/pages/download_.aspx?name=XML&fid=" + file + "&&id=" + sale).Content.ReadAsStringAsync().Result);
         }
         finally { Sql("update sys_conf set value_='0' where id=18"); }

@@ -80,7 +80,7 @@ namespace Printer
 
             using (System.Drawing.Image image = System.Drawing.Image.FromFile(bitmap_path))
             {
-                imgHeight = image.Height;
+                imgHeight = image.Height * 25.4f / image.VerticalResolution;   // the height drawn, in millimetres
                 g.DrawImage(image, (int)x, (int)y, image.Width * 25.4f / image.HorizontalResolution, image.Height * 25.4f / image.VerticalResolution);   // its own size in millimetres, as GDI+ draws it at a point
                 image.Dispose();
             }
@@ -190,7 +190,7 @@ namespace Printer
 
                     System.Drawing.SolidBrush sb = new System.Drawing.SolidBrush(System.Drawing.Color.Transparent); /*for bk ground become transparent*/
 
-                    System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap(newWidth, newHeight);//same size
+                    System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap((int)maxWidth, (int)maxHeight);//the box the image is centred in
                     System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(resized_img);
                     graph.FillRectangle(sb, new RectangleF(0, 0, maxWidth, maxHeight));
                     graph.DrawImage(logoImage_, (((int)maxWidth - newWidth) / 2), (((int)maxHeight - newHeight) / 2), newWidth, newHeight);// draw image with specific attribute
@@ -227,7 +227,7 @@ namespace Printer
             //3rd row:invoice no&date   
             System.Data.DataTable dt_bill = f2.get_bill_info2(tr_id);
             System.Data.DataTable dt_bill2 = f2.get_bill_info(tr_id);
-            if (dt_bill2 == null || dt_bill2.Rows.Count == 0)
+            if (dt_bill2 == null || dt_bill2.Rows.Count == 0 || dt_bill == null || dt_bill.Rows.Count == 0)
                 return;
             if (dt_bill != null && dt_bill.Rows.Count > 0)
             {
@@ -326,7 +326,7 @@ namespace Printer
                 
                 System.Drawing.SolidBrush sb = new System.Drawing.SolidBrush(System.Drawing.Color.Transparent); /*for bk ground become transparent*/
 
-                System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap(newWidth, newHeight);//same size
+                System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap((int)maxWidth, (int)maxHeight);//the box the image is centred in
                 System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(resized_img);
                 graph.FillRectangle(sb, new RectangleF(0, 0, maxWidth, maxHeight));
                 graph.DrawImage(image, (((int)maxWidth - newWidth) / 2), (((int)maxHeight - newHeight) / 2), newWidth, newHeight);// draw image with specific attribute
@@ -385,7 +385,7 @@ namespace Printer
                 f.insert_log( "w=" + maxWidth.ToString() + ":" + newWidth.ToString() + ":" + ratio.ToString() + ":" + image.Width.ToString() + ":" + image.Height.ToString() + ",h=" + maxHeight.ToString() + ":" + newHeight.ToString()+ "#"+ PrintBase.page_width.ToString());   
                 //
 
-                System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap(newWidth, newHeight);//same size
+                System.Drawing.Bitmap resized_img = new System.Drawing.Bitmap((int)maxWidth, (int)maxHeight);//the box the image is centred in
 
                 // Create a Graphics object from the Bitmap
                 System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(resized_img);
@@ -403,22 +403,22 @@ namespace Printer
                 //
                 for (int i = 0; i < cells_cnt; i++)
                 {
-                    login_y= DrawQR_code_(g, login_x, login_y, qr_path.Replace(".png", "_.png"));
+                    float drawn_h = DrawQR_code_(g, login_x, login_y, qr_path.Replace(".png", "_.png"));   // the cell as drawn, in millimetres
                     f.insert_log("y=" + login_y.ToString());
                     //
-                    login_x = cell_w + cell_padding;
+                    login_x += drawn_h * cell_w / cell_h + cell_padding;
                     //
-                    if ((i >= cells_cnt) && (i % cells_cnt == 0))
+                    if ((i + 1) % x_each_row == 0)
                     {
                         login_x = cell_padding;
                         //
-                        login_y += cell_padding;
+                        login_y += drawn_h + cell_padding;
                     }
-                    if (login_x > page_width)//next line
+                    if (login_x > width)//next line
                     {
                         login_x = cell_padding;
                         //
-                        login_y += cell_padding;
+                        login_y += drawn_h + cell_padding;
                     }
                 }
             }

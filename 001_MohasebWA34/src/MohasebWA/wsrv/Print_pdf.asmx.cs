@@ -37,7 +37,8 @@ namespace MohasebWA.wsrv
         [WebMethod]
         public string num_format(string num)
         {
-            return format_number(num);
+            double d;   // the text of a number: rounded and grouped as configured, a negative one with its minus sign
+            return double.TryParse(num, out d) ? TrimEnd(string.Format("{0:N" + get_web_conf("round") + "}", d)) : format_number(num);
         }
         public string format_number(Object Value)
         {
@@ -476,7 +477,7 @@ and br_id={1}", sql_name(get_param(ext_params, "p_table")), sql_num(get_param(ex
             else
             if (dt.Rows[0]["tr_type"].ToString() == "1" || dt.Rows[0]["tr_type"].ToString() == "2")
             {
-                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "0" && dt.Rows[0]["vat_no"] == null)
+                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "0" && dt.Rows[0]["vat_no"].ToString() == "")
                 {
                     Title_text = "فاتورة ضريبية مبسطة - " + dt.Rows[0]["tr_name"]?.ToString();
                 }
@@ -486,7 +487,7 @@ and br_id={1}", sql_name(get_param(ext_params, "p_table")), sql_num(get_param(ex
                     Title_text = "فاتورة  " + dt.Rows[0]["tr_name"]?.ToString();
                 }
                 else
-                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "1" && dt.Rows[0]["vat_no"] == null)
+                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "1" && dt.Rows[0]["vat_no"].ToString() == "")
                 {
                     Title_text = "فاتورة ضريبية مبسطة - " + dt.Rows[0]["tr_name"]?.ToString() + " مرتجع";
                 }
@@ -496,12 +497,12 @@ and br_id={1}", sql_name(get_param(ext_params, "p_table")), sql_num(get_param(ex
                     Title_text = "فاتورة  " + dt.Rows[0]["tr_name"]?.ToString() + " مرتجع";
                 }
                 else
-                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "0" && dt.Rows[0]["vat_no"] != null)
+                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "0" && dt.Rows[0]["vat_no"].ToString() != "")
                 {
                     Title_text = "فاتورة ضريبية  - " + dt.Rows[0]["tr_name"]?.ToString();
                 }
                 else
-                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "1" && dt.Rows[0]["vat_no"] != null)
+                if (dt.Rows[0]["qr_flag"].ToString() == "1" && dt.Rows[0]["is_back"].ToString() == "1" && dt.Rows[0]["vat_no"].ToString() != "")
                 {
                     Title_text = "فاتورة ضريبية  - " + dt.Rows[0]["tr_name"]?.ToString() + " مرتجع";
                 }
@@ -1039,7 +1040,7 @@ and a.item_id=b.id and a.unit_id=c.id
                     itemTable.AddCell(temp_cell24);
 
                 }
-                if (double.Parse(dt_bill_hdr.Rows[0]["cost2"].ToString()) > 0)
+                if (double.Parse(dt_bill_hdr.Rows[0]["cost2"].ToString()=="" ? "0" : dt_bill_hdr.Rows[0]["cost2"].ToString()) > 0)
                 {
                     empty_cells(itemTable, 3);
                     PdfPTable temp_cell5 = new PdfPTable(2);
@@ -1085,7 +1086,7 @@ and a.item_id=b.id and a.unit_id=c.id
                 double nt = double.Parse(dt_bill_hdr.Rows[0]["amount"].ToString()) +
                     double.Parse(dt_bill_hdr.Rows[0]["d_amount"].ToString()) 
                    - double.Parse(dt_bill_hdr.Rows[0]["tax_amount"].ToString())
-                   - double.Parse(dt_bill_hdr.Rows[0]["cost2"].ToString());
+                   - double.Parse(dt_bill_hdr.Rows[0]["cost2"].ToString()=="" ? "0" : dt_bill_hdr.Rows[0]["cost2"].ToString());
 
                 if (double.Parse(dt_bill_hdr.Rows[0]["amount"].ToString()) == (nt +
                     double.Parse(dt_bill_hdr.Rows[0]["tax_amount"].ToString()) 
@@ -2281,8 +2282,8 @@ and a.p_id={2}
            )
        );
             HttpContext.Current.Response.OutputStream.Write(
-                PDFData.GetBuffer(),0,
-                PDFData.GetBuffer().Length
+                PDFData.ToArray(),0,
+                PDFData.ToArray().Length
             );
             HttpContext.Current.Response.OutputStream.Flush();
             HttpContext.Current.Response.OutputStream.Close();

@@ -201,6 +201,9 @@ public class StockTests : IDisposable
         site.Get("/pages/add_inv.aspx?id=0");
         Assert.Contains("<div class=\"dx-summary\">7.00</div>", Html(site.Callback(Grid, "batch:" + Batch(Line(7)), Header)));
         Assert.Equal("/pages/contact_us.aspx", site.Callback(Panel, "1", Header)["redirect"]);
+        // the branch's balances are read on the request: with no branch chosen that callback fails alone and the site answers on
+        site.Callback(Panel, "7", Uc + "br_name", "");
+        Assert.True(site.Get("/pages/add_inv.aspx?id=0").IsSuccessStatusCode);
 
         string id = Doc(7, 12, 0);
         Assert.Equal(10, Qty(1));

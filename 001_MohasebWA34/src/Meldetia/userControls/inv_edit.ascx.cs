@@ -98,9 +98,7 @@ public partial class userControls_inv_edit : mohaseb.ControlBase
     private void item_qty_thread()
     {
         
-             System.Threading.ThreadStart myThreadDelegate = new System.Threading.ThreadStart(update_item_qty);
-         System.Threading.Thread trhead = new System.Threading.Thread(myThreadDelegate);
-         trhead.Start();
+        update_item_qty();
 
     }
 
@@ -479,7 +477,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", vals);
         vals[13] = Math.Abs(double.Parse(GetTotalSummaryValue2().ToString()));
         vals[17] = 0;
 
-        vals[18] = br_name.Value;
+        vals[18] = long.Parse(br_name.Value.ToString());
         vals[20] = 0;
         int ret = 0;
         if (opt == "2" && Session["inv_tr_id"] != null && Session["inv_tr_id"].ToString() != "")
@@ -491,7 +489,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", vals);
             string strSQL = String.Format(@"update bills2 set date_=date('{4}')
 ,cus_id=0,tran_status=2,amount={1},
 bill_no2='{3}',remarks='{2}',curr_id={17},br_id={18},
-bill_no={20} ,user_id={10}
+bill_no={20} ,user_id={11}
 where id={21}", vals);
 
             string del_strSQL = String.Format(@"delete from bill_transactions2 where bill_id={21}", vals);
@@ -512,7 +510,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
         }
         else
         {
-            vals[21] = db.excute_query("select COALESCE(max(id),0) +1  from bills2 ");
+            vals[21] = "(select COALESCE(max(id),0) +1  from bills2 )";
 
             string strSQL = string.Format(@"insert into bills2(id,tr_type,date_,tran_status,amount,
 bill_type,bill_no2,remarks,curr_id,br_id,bill_no,comp_id,user_id) 
@@ -526,7 +524,7 @@ values({21},{12},date('{4}')
             {
                 sql = string.Format(@"insert into bill_transactions2(bill_id,item_id,item_type_id,
 qty,qty_t,qty_pr,cost_price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,discount_id,d_val,e_date)
-select {21},item_id,item_type_id,
+select (select max(id) from bills2),item_id,item_type_id,
 qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,discount_id,d_val,e_date
  from items_temp where session_id='{8}' and user_id='{9}' ", vals);
             }
@@ -537,7 +535,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
 
 
-            ret = db.ExecuteTransaction(new string[] {  strSQL 
+            ret = db.ExecuteTransaction(new string[] { "lock table bills2 in share row exclusive mode", strSQL 
                 ,
                 sql            });
         }
@@ -583,7 +581,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
         }
         object[] vals = new object[11];
 
-        vals[0] = tr_id.Text;
+        vals[0] = long.Parse(tr_id.Text);
         vals[1] = GetTotalSummaryValue();
         vals[2] = remarks.Text;
         
@@ -603,7 +601,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
 
         string strSQL = string.Format(@"delete from bill_transactions2 
-where bill_id={0}
+where bill_id={0} and exists(select 1 from bills2 b where b.id=bill_transactions2.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", vals);
 
         string sql = string.Format(@"delete from bills2 
@@ -685,7 +683,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
             else if (e.Parameter.ToString().Equals("5"))
             {
 
-                Session["inv_tr_id"] = tr_id.Text;
+                Session["inv_tr_id"] = long.Parse(tr_id.Text).ToString();
                 Session["tr_type"] = 3;
                 ASPxCallbackPanel1.JSProperties["cp_redirect"] = true;
                 ASPxCallbackPanel1.JSProperties["cp_redirect_url"] = "print_inv.aspx";

@@ -51,10 +51,7 @@ public partial class userControls_inv_check_edit : mohaseb.ControlBase
 
     private void item_qty_thread()
     {
-        ThreadStart childref = new ThreadStart(update_item_qty);
-
-        Thread childThread = new Thread(childref);
-        childThread.Start();
+        update_item_qty();
 
 
     }
@@ -225,13 +222,13 @@ user_id, Session["session_id"], NewValues["id"]);
         DB.fun db = define_db();
 
         date_.Text = db.excute_query(@"select max(date_)::text from bills2 " +
-             @" where tr_type=7 and br_id= " + br_name.Value?.ToString()
-             + @" and id between  " + f_bill_no.Value?.ToString() + @" and " + t_bill_no.Value?.ToString());
+             @" where tr_type=7 and br_id= " + Convert.ToInt64(br_name.Value)
+             + @" and id between  " + Convert.ToInt64(f_bill_no.Value) + @" and " + Convert.ToInt64(t_bill_no.Value));
         date_.Value = Convert.ToDateTime(date_.Text.Length == 0 ? null : date_.Text);
 
 
-        object[] vals = { br_name.Value,  date_.Text, f_bill_no.Value == null ? (object)(-1) : f_bill_no.Value,
-                                                                                       t_bill_no.Value == null ? (object)(-1) : t_bill_no.Value};
+        object[] vals = { Convert.ToInt64(br_name.Value),  date_.Text, f_bill_no.Value == null ? (object)(-1) : Convert.ToInt64(f_bill_no.Value),
+                                                                                       t_bill_no.Value == null ? (object)(-1) : Convert.ToInt64(t_bill_no.Value)};
 
         db.recreate_items_calc();
 
@@ -303,9 +300,10 @@ user_id, Session["session_id"], NewValues["id"]);
 
         if (ASPxGridView1.VisibleRowCount == 0) return;
 
-        if (db.create_inv_check_view(br_name.Value.ToString(), f_bill_no.Value.ToString(), t_bill_no.Value.ToString(), date_.Text) == 0)
+        if (db.create_inv_check_view(long.Parse(br_name.Value.ToString()).ToString(), long.Parse(f_bill_no.Value.ToString()).ToString(), long.Parse(t_bill_no.Value.ToString()).ToString(), date_.Text) == 0)
         {
             error_label.Text = " *** فشلت العملية";
+            return;
         }
 
         int done = inv_adj_bill(" <0 ", 1);
@@ -337,25 +335,25 @@ user_id, Session["session_id"], NewValues["id"]);
         int recs = 0;
         DB.fun db = define_db();
 
-        if (db.get_inv_check_cnt(cond, br_name.Value.ToString()) != 0)
+        if (db.get_inv_check_cnt(cond, Convert.ToInt64(br_name.Value).ToString()) != 0)
         {
-            int no = db.get_bill_tr_id();
+            string no = "(select COALESCE(max(a.id),0)+1 from bills a)";
 
-            int bill_no2 = db.get_bill_tr_id(4, 0, br_name.Value.ToString());
+            int bill_no2 = db.get_bill_tr_id(4, 0, Convert.ToInt64(br_name.Value).ToString());
 
             sqlTransaction = @"insert into bills  (id, tr_type, date_, amount, br_id, adj_id, tran_status, bill_type,bill_no2,remarks,curr_id,bill_no,comp_id) " +
-                         " values(" + no + "," + 4 + ",'" + date_.Text + @"',(select sum(diff_qty*item_cost) from inv_check_v_" + br_name.Value.ToString() + @" where  round(diff_qty::numeric, 7) " + cond + @" and br_id = '" + br_name.Value.ToString() + @"'),
-    " + br_name.Value + "," + adj_id + @" ," + 2 + @",0,'" + bill_no2 + @"','ترحيل فوارق الجرد:" + f_bill_no.Text + ":" + t_bill_no.Text + "#" + date_.Text + @"',0,0 ,'" + Session["comp_id"].ToString() + @"') ";
+                         " values(" + no + "," + 4 + ",'" + date_.Text.Replace("'", "''") + @"',(select sum(diff_qty*item_cost) from inv_check_v_" + Convert.ToInt64(br_name.Value) + @" where  round(diff_qty::numeric, 7) " + cond + @" and br_id = '" + Convert.ToInt64(br_name.Value) + @"'),
+    " + Convert.ToInt64(br_name.Value) + "," + adj_id + @" ," + 2 + @",0,'" + bill_no2 + @"','ترحيل فوارق الجرد:" + f_bill_no.Text.Replace("'", "''") + ":" + t_bill_no.Text.Replace("'", "''") + "#" + date_.Text.Replace("'", "''") + @"',0,0 ,'" + Session["comp_id"].ToString() + @"') ";
 
 
-            sqlItems = @"insert into bill_transactions(bill_id, item_id, item_type_id, qty, qty_t, cost_price, curr_id, remark,unit_id,u_val,base_unit,qty_pr,e_date)  select " + no + @",b.item_id ,(select c.item_type_id from items c where c.id = b.item_id) ,round(abs(b.diff_qty)::numeric,7) ,round(abs(b.diff_qty)::numeric,7),b.item_cost ,0,'',(select c.unit_id from items
+            sqlItems = @"insert into bill_transactions(bill_id, item_id, item_type_id, qty, qty_t, cost_price, curr_id, remark,unit_id,u_val,base_unit,qty_pr,e_date)  select (select max(id) from bills),b.item_id ,(select c.item_type_id from items c where c.id = b.item_id) ,round(abs(b.diff_qty)::numeric,7) ,round(abs(b.diff_qty)::numeric,7),b.item_cost ,0,'',(select c.unit_id from items
         c where  c.id = b.item_id),(select c.u_val from items c where c.id = b.item_id),(select id from units
     where name=b.unit_item),round(abs(b.diff_qty)::numeric, 7),(case when e_date='' then null else date(e_date) end) e_date  " +
-                           @" from inv_check_v_" + br_name.Value.ToString() + @" b  
-    where round(b.diff_qty::numeric,7) " + cond + @" and br_id='" + br_name.Value.ToString() + @"'";
+                           @" from inv_check_v_" + Convert.ToInt64(br_name.Value) + @" b  
+    where round(b.diff_qty::numeric,7) " + cond + @" and br_id='" + Convert.ToInt64(br_name.Value) + @"'";
             
 
-            recs = db.ExecuteTransaction(new string[] { sqlTransaction, sqlItems });
+            recs = db.ExecuteTransaction(new string[] { "lock table bills in share row exclusive mode", sqlTransaction, sqlItems });
 
         }
 
@@ -374,13 +372,13 @@ user_id, Session["session_id"], NewValues["id"]);
 
         if (ASPxGridView1.VisibleRowCount == 0) return;
         object[] vals = {
-            tr_id.Text, GetTotalSummaryValue(),
+            long.Parse(tr_id.Text), GetTotalSummaryValue(),
            "0","0", date_.Text,"-3", Session["tr_type"], "0", Session["session_id"],
            user_id,comp_id
         };
 
         var sqlTransaction = string.Format(@"delete from bill_transactions2 
-where bill_id={0}
+where bill_id={0} and exists(select 1 from bills2 b where b.id=bill_transactions2.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", vals);
         var sqlBills = string.Format(@"delete from bills2 
 where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})

@@ -262,6 +262,12 @@ public class StockTests : IDisposable
         Assert.Contains(Name, pdf);
         Assert.True(Deleted("/pages/report_move.aspx", id, "bills"));
         Assert.Equal(10, Qty(1));
+        // Edit with no row focused (as an empty list posts it) opens a new transfer
+        site.Post("/pages/report_move.aspx", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Edit", Grid, "-1|0");
+        Assert.Equal("/pages/add_move.aspx", site.Path);
+        // a blank source branch fails that callback only: the site goes on answering
+        site.Callback(Panel, "7", With(Uc + "br_name", ""));
+        Assert.Contains("تحويل مخزني", site.Get("/pages/add_move.aspx?id=0").Content.ReadAsStringAsync().Result);
     }
 
     [Fact]
@@ -283,6 +289,14 @@ public class StockTests : IDisposable
         string pdf = Printed("/pages/report_offer.aspx?t=8", id, "print_offer.aspx");
         Assert.Contains(Name, pdf);
         Assert.Contains("عرض سعر", pdf);
+        // its delete while the session's type is 9 (the purchase requests' list opened since) leaves it whole
+        site.Get("/pages/report_offer.aspx?t=9");
+        Html(site.Callback(Grid, "delete:{\"keys\":{\"id\":" + id + "}}"));
+        Assert.Equal("1", Q("select count(*) from bill_transactions2 where bill_id = " + id));
+        // Edit with no row focused (as an empty list posts it) opens a new quotation
+        site.Get("/pages/report_offer.aspx?t=8");
+        site.Post("/pages/report_offer.aspx?t=8", "__EVENTTARGET", Grid, "__EVENTARGUMENT", "toolbar:Edit", Grid, "-1|0");
+        Assert.Equal("/pages/add_offer.aspx?t=8", site.Path);
         Assert.True(Deleted("/pages/report_offer.aspx?t=8", id, "bills2"));
     }
 }

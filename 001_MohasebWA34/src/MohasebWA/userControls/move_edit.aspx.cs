@@ -131,11 +131,7 @@ public class userControls_move_edit : mohaseb.ControlBase
     }
     private void item_qty_thread()
     {
-        System.Threading.ThreadStart ths = new System.Threading.ThreadStart(update_item_qty);
-
-        System.Threading.Thread th = new System.Threading.Thread(ths);
-
-        th.Start();
+        update_item_qty();
     }
     private void update_item_qty()
     {
@@ -248,7 +244,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     {
         DB.fun c = define_db();
 
-        string SQL6 = c.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1}", comp_id, Session["tr_type"].ToString()));
+        string SQL6 = c.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Session["tr_type"])));
 
         doc_ref_no.Text = (SQL6 == null || SQL6.Length == 0) ? "1" : SQL6;
 
@@ -265,7 +261,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
         }
         DB.fun c = define_db();
 
-        object[] values = new object[]{NewValues["item_id"], escape_sql(NewValues["unit_id"]), Math.Abs(double.Parse(NewValues["qty"].ToString()))
+        object[] values = new object[]{Convert.ToInt64(NewValues["item_id"]), escape_sql(NewValues["unit_id"]), Math.Abs(double.Parse(NewValues["qty"].ToString()))
                     , 0, escape_sql(NewValues["remark"]), 0, 0, comp_id, 0, 0, user_id,Session["session_id"]
                 ,0,(NewValues["item_date"] == null|| NewValues["item_date"].ToString().Length==0) ? "null": "date('" + Convert.ToDateTime(NewValues["item_date"]).ToString("yyyy-MM-dd") + "')"};
         string SQL7 = string.Format(@"insert into items_temp(item_id,item_type_id,qty,qty_t,curr_id,remark,unit_id,u_val,
@@ -293,10 +289,10 @@ user_id,session_id)
         }
         DB.fun c = define_db();
 
-        object[] values = new object[]{NewValues["item_id"], escape_sql(NewValues["unit_id"]), Math.Abs(double.Parse(NewValues["qty"].ToString()))
+        object[] values = new object[]{Convert.ToInt64(NewValues["item_id"]), escape_sql(NewValues["unit_id"]), Math.Abs(double.Parse(NewValues["qty"].ToString()))
                     , 0, escape_sql(NewValues["remark"]), 0, 0, comp_id, 0, 0, user_id,Session["session_id"]
          ,0,"","","" ,
-                    Keys["id"]
+                    Convert.ToInt64(Keys["id"])
                 ,(NewValues["item_date"] == null|| NewValues["item_date"].ToString().Length==0) ? "null": "date('" + Convert.ToDateTime(NewValues["item_date"]).ToString("yyyy-MM-dd") + "')"
         };
 
@@ -332,7 +328,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", values);
 
         object[] values = new object[]{null, null, null
                     , null, null, null, null, null, null, null, user_id,Session["session_id"]
-                , NewValues["id"]
+                , Convert.ToInt64(NewValues["id"])
         };
 
 
@@ -440,7 +436,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", values);
                                             null,  to_br_name.Value,
                                             null, Session["session_id"],
                                             user_id,comp_id,user_id,
-                                            Session["tr_type"],
+                                            Convert.ToInt64(Session["tr_type"]),
                                             Math.Abs(double.Parse(GetTotalSummaryValue2().ToString()))
                                             , null, null, null, 0, br_name.Value, null
                                             , 0, null
@@ -527,19 +523,19 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
             return;
         }
 
-        object[] params_ = new object[]{tr_id.Text,
+        object[] params_ = new object[]{long.Parse(tr_id.Text),
                                             GetTotalSummaryValue(),
                                             remarks.Text,doc_ref_no.Text,date_.Text,
                                             
                                             "-3"
-                                            ,Session["tr_type"]
+                                            ,Convert.ToInt64(Session["tr_type"])
                                             , "0",Session["session_id"],
                                             user_id,comp_id
         };
 
 
         string SQL2 = string.Format(@"delete from bill_transactions 
-where bill_id={0}
+where bill_id={0} and exists(select 1 from bills b where b.id=bill_transactions.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", params_);
 
         string SQL4 = string.Format(@"delete from bills 
@@ -618,7 +614,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
             }else if (e.Parameter.ToString().Equals("5"))
             {
                
-                Session["move_tr_id"] = tr_id.Text;
+                Session["move_tr_id"] = define_db().excute_query("select id from bills where id=" + long.Parse(tr_id.Text) + " and comp_id=" + comp_id + " and tr_type=3 and check_user(r_user_id," + user_id + ")");
                 Session["tr_type"] = 3;
                 ASPxCallbackPanel1.JSProperties["cp_redirect"] = true;
                 ASPxCallbackPanel1.JSProperties["cp_redirect_url"] ="print_move.aspx";

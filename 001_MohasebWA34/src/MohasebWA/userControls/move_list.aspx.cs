@@ -55,12 +55,12 @@ public partial class userControls_move_list : mohaseb.ControlBase
                 Response.Redirect("add_move.aspx");
                 break;
             case "Edit":
-                Session["move_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString();
+                Session["move_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id"));
                 Session["tr_type"] = 3;
                 Response.Redirect("add_move.aspx");
                 break;
             case "Print":
-                Session["move_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString();
+                Session["move_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id"));
                 ASPxGridView1.JSProperties["cp_redirect"] = true;
                 ASPxGridView1.JSProperties["cp_redirect_url"] = "print_move.aspx";
                 break;
@@ -70,7 +70,7 @@ public partial class userControls_move_list : mohaseb.ControlBase
     {
         if (e.Parameters.Length > 0 && e.Parameters == "1")
         {
-            Session["move_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id").ToString();
+            Session["move_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, "id"));
             Session["tr_type"] = 3;
             ASPxWebControl.RedirectOnCallback("add_move.aspx");
         }

@@ -308,7 +308,7 @@ where bill_id={0}  "
 
             DB.fun db = define_db();
 
-            string sql = db.excute_query(string.Format(@"select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Request.QueryString["t"]));
+            string sql = db.excute_query(string.Format(@"select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Request.QueryString["t"])));
             doc_ref_no.Text = (sql == null || sql.Length == 0) ? "1" : sql;
 
             if (tr_id.Text.Length == 0 | force_update)
@@ -332,14 +332,14 @@ where bill_id={0}  "
 
             object[] objs = new object[16];
 
-            objs[0] = NewValues["item_id"];
-            objs[1] = NewValues["unit_id"];
+            objs[0] = Convert.ToInt64(NewValues["item_id"]);
+            objs[1] = sql_text(NewValues["unit_id"]);
 
             objs[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
             objs[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
             objs[4] = sql_text(NewValues["remark"]);
 
-            objs[5] = NewValues["tax_id"];
+            objs[5] = Convert.ToInt64(NewValues["tax_id"]);
             objs[6] = NewValues["item_total"];
 
             objs[7] = comp_id;
@@ -347,7 +347,7 @@ where bill_id={0}  "
 
             objs[10] = user_id;
             objs[11] = Session["session_id"];
-            objs[12] = curr.Value;
+            objs[12] = Convert.ToInt64(curr.Value);
             if (Session["tr_type"].ToString() == "9")
             {
                 objs[13] = NewValues["e_date"] == null || NewValues["e_date"].ToString().Length == 0 ? "null" : "date('" + Convert.ToDateTime(NewValues["e_date"]).ToString("yyyy-MM-dd") + "')";
@@ -392,14 +392,14 @@ get_tax_value({5},{2}*{3}),{13},
 
             object[] objs = new object[20];
 
-            objs[0] = NewValues["item_id"];
-            objs[1] = NewValues["unit_id"];
+            objs[0] = Convert.ToInt64(NewValues["item_id"]);
+            objs[1] = sql_text(NewValues["unit_id"]);
 
             objs[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
             objs[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
             objs[4] = sql_text(NewValues["remark"]);
 
-            objs[5] = NewValues["tax_id"];
+            objs[5] = Convert.ToInt64(NewValues["tax_id"]);
             objs[6] = NewValues["item_total"];
 
             objs[7] = comp_id;
@@ -407,8 +407,8 @@ get_tax_value({5},{2}*{3}),{13},
 
             objs[10] = user_id;
             objs[11] = Session["session_id"];
-            objs[12] = curr.Value;
-            objs[16] = Keys["id"];
+            objs[12] = Convert.ToInt64(curr.Value);
+            objs[16] = Convert.ToInt64(Keys["id"]);
             if (Session["tr_type"].ToString() == "9")
             {
                 objs[18] = NewValues["e_date"] == null || NewValues["e_date"].ToString().Length == 0 ? "null" : "date('" + Convert.ToDateTime(NewValues["e_date"]).ToString("yyyy-MM-dd") + "')";
@@ -464,7 +464,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", objs);
             objs[10] = user_id;
             objs[11] = Session["session_id"];
 
-            objs[12] = NewValues["id"];
+            objs[12] = Convert.ToInt64(NewValues["id"]);
 
             string sql1 = string.Format(@"delete from  items_temp  where no_='{12}' and session_id='{11}'
         and user_id={10};", objs);
@@ -585,9 +585,9 @@ where no_='{16}' and session_id='{11}' and user_id={10};", objs);
             double discount_value = Math.Abs(double.Parse((discount.Text.Length == 0 ? "0" : discount.Text)));
 
             {
-                sql = string.Format(@"update items_temp set  curr_id='" + curr.Value + "',discount_id='" + discount_type.Value + "',d_val="
-                    + (discount_type.Value.ToString() == "0" ? "get_disc_value(" + discount_type.Value + ", " + discount_value + ", (qty * price * u_val)::numeric)"
-                    + "" : "get_disc_value(" + discount_type.Value + ", " + discount_value + "/(select count(*)::numeric from items_temp where session_id='{0}' and user_id={1}), (qty * price * u_val)::numeric)"
+                sql = string.Format(@"update items_temp set  curr_id='" + Convert.ToInt64(curr.Value) + "',discount_id='" + Convert.ToInt64(discount_type.Value) + "',d_val="
+                    + (discount_type.Value.ToString() == "0" ? "get_disc_value(" + Convert.ToInt64(discount_type.Value) + ", " + discount_value + ", (qty * price * u_val)::numeric)"
+                    + "" : "get_disc_value(" + Convert.ToInt64(discount_type.Value) + ", " + discount_value + "/(select count(*)::numeric from items_temp where session_id='{0}' and user_id={1}), (qty * price * u_val)::numeric)"
                     + "") + "   where session_id='{0}' and user_id={1}", Session["session_id"], user_id);
 
             }
@@ -651,12 +651,12 @@ where no_='{16}' and session_id='{11}' and user_id={10};", objs);
             objs[9] = user_id;
             objs[10] = comp_id;
             objs[11] = user_id;
-            objs[12] = Session["tr_type"];
+            objs[12] = Convert.ToInt64(Session["tr_type"]);
             objs[13] = Math.Abs(double.Parse(GetTotalSummaryValue2().ToString()));//tax_amount
-            objs[14] = discount_type.Value;//discount_id
+            objs[14] = Convert.ToInt64(discount_type.Value);//discount_id
             objs[15] = GetTotalSummaryValue3();//d_amount
             objs[16] = cus_name.Value;
-            objs[17] = curr.Value;
+            objs[17] = Convert.ToInt64(curr.Value);
             objs[18] = br_name.Value;
             objs[19] = 0;
             objs[20] = "0";
@@ -677,7 +677,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", objs);
 string.Format(@"update bills2 set date_=date('{4}')
 ,amount={1},discount_id={14},d_amount={15},tax_amount={13},cus_id={16},tran_status=2,bill_type={6},
 bill_no2='{3}',remarks='{2}',curr_id={17},br_id={18},cash_id=(select id from customers where name='{7}' and comp_id='{10}'),
-is_back={19},bill_no={20},user_id={10} ,param2='{22}'
+is_back={19},bill_no={20},user_id={11} ,param2='{22}'
 where id={21}"
     , objs);
 
@@ -757,6 +757,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
                 else
                 {
                     Session["offer_tr_id"] = objs[21];
+                    tr_id.Text = objs[21].ToString();
                     ASPxFormLayout1.DataBind();
                     reset_fields(false);
                 }
@@ -797,13 +798,13 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
             object[] objs = new object[11];
 
-            objs[0] = tr_id.Text;
+            objs[0] = long.Parse(tr_id.Text);
             objs[1] = GetTotalSummaryValue();
             objs[2] = remarks.Text;
             objs[3] = doc_ref_no.Text;
             objs[4] = (date_.Text);
             objs[5] = "-3";
-            objs[6] = Session["tr_type"];
+            objs[6] = Convert.ToInt64(Session["tr_type"]);
             objs[7] = fund_name.Text;
             objs[8] = Session["session_id"];
             objs[9] = user_id;
@@ -811,7 +812,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
             string sql1 =
             string.Format(@"delete from bill_transactions2 
-where bill_id={0}
+where bill_id={0} and exists(select 1 from bills2 b where b.id=bill_transactions2.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", objs);
 
             string sql2 =
@@ -919,7 +920,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
             if (hf_opt.Get("cbVal").ToString() == "2") //edit
             {
-                Session["offer_tr_id"] = tr_id.Text;
+                Session["offer_tr_id"] = define_db().excute_query("select id from bills2 where id=" + long.Parse(tr_id.Text) + " and comp_id=" + comp_id + " and tr_type=" + Convert.ToInt64(Session["tr_type"]) + " and check_user(r_user_id," + user_id + ")");
             }
             ASPxCallbackPanel1.JSProperties["cp_redirect"] = true;
             ASPxCallbackPanel1.JSProperties["cp_redirect_url"] = "print_offer.aspx";

@@ -127,13 +127,13 @@ public partial class userControls_offer_list : mohaseb.ControlBase
 
             case "Edit":
 
-                Session["offer_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }).ToString();
+                Session["offer_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }));
                 Session["tr_type"] = Request.QueryString["t"].ToString();
                 Response.Redirect("add_offer.aspx?t=" + Request.QueryString["t"].ToString());
                 break;
 
             case "Print":
-                Session["offer_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }).ToString();
+                Session["offer_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }));
                 Session["tr_type"] = Request.QueryString["t"].ToString();
 
                 ASPxGridView1.JSProperties["cp_redirect"] = true;
@@ -154,7 +154,7 @@ public partial class userControls_offer_list : mohaseb.ControlBase
     {
         if (e.Parameters.Length > 0 && e.Parameters == "1")
         {
-            Session["offer_tr_id"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }).ToString();
+            Session["offer_tr_id"] = Convert.ToString(ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }));
             Session["tr_type"] = Request.QueryString["t"].ToString();
             ASPxWebControl.RedirectOnCallback("add_offer.aspx?t=" + Request.QueryString["t"].ToString());
 
@@ -166,13 +166,13 @@ public partial class userControls_offer_list : mohaseb.ControlBase
         DB.fun f = define_db();
 
         object[] values = new object[11];
-        values[0] = e.Keys["id"];
-        values[6] = Session["tr_type"];
+        values[0] = Convert.ToInt64(e.Keys["id"]);
+        values[6] = Convert.ToInt64(Session["tr_type"]);
         values[9] = Session["user_id"];
         values[10] = Session["comp_id"];
 
         string sql = string.Format(@"delete from bill_transactions2 
-where bill_id={0}
+where bill_id={0} and exists(select 1 from bills2 b where b.id=bill_transactions2.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", values);
 
 

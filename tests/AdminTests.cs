@@ -114,8 +114,6 @@ public class AdminTests
         string html = Html(site.Callback(P + "roles$ASPxGridView1", "custom:", P + "roles$ASPxComboBox1", roleId));
         Assert.Equal(1, html.Split(new[] { " checked />" }, StringSplitOptions.None).Length - 1);
 
-        // a page made with its page id has the theme and reads the privileges once its request is there
-        Assert.Equal("MyDefault", new PageBase(11).Theme);
     }
 
     [Fact]

@@ -109,10 +109,10 @@ namespace mohaseb
         public int check_curr_price_exist(string curr_id, string date_)
         {
             string ret = define_db().excute_query(string.Format(@"select count(*) from currency_price
-		where curr_id={0} and
+		where curr_id='{0}' and
 		date('{1}')
 		between f_date and
-		COALESCE(t_date,date('{1}'))", curr_id, date_));
+		COALESCE(t_date,date('{1}'))", curr_id.Replace("'", "''"), date_.Replace("'", "''")));
             return ret == null ? 0 : int.Parse(ret);
         }
 

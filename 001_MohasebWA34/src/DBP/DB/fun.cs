@@ -469,7 +469,7 @@ namespace DB
                    AS f2
      FROM cus_tr_curr_view a
    where  a.a_id is not null
-and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'", "''") + "' and d_id = '" + curr_id + "' ";
+and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'", "''") + "' and d_id = '" + (curr_id ?? "").Replace("'", "''") + "' ";
 
             string str = excute_query(query);
             if (str != null)
@@ -618,7 +618,7 @@ and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'"
         {
             int _ret_ = 0;
 
-            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and tr_type=" + tr_type.ToString() + " and p_id=" + tr_id + " and comp_id=" + comp_id;
+            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and tr_type=" + tr_type.ToString() + " and p_id=" + long.Parse(tr_id) + " and comp_id=" + comp_id;
 
             _ret_ = int.Parse(excute_query(sql));
 
@@ -629,7 +629,7 @@ and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'"
         {
             int _ret_ = 0;
 
-            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and tr_type=" + tr_type.ToString() + " and p_id!=" + tr_id + " and comp_id=" + comp_id + " and cash_id=(select id from customers where name='" + (fund_name ?? "").Replace("'", "''") + "' and comp_id=" + comp_id + ") ";
+            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and tr_type=" + tr_type.ToString() + " and p_id!=" + long.Parse(tr_id) + " and comp_id=" + comp_id + " and cash_id=(select id from customers where name='" + (fund_name ?? "").Replace("'", "''") + "' and comp_id=" + comp_id + ") ";
 
             _ret_ = int.Parse(excute_query(sql));
 
@@ -668,7 +668,7 @@ and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'"
         {
             int _ret_ = 0;
 
-            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and bill_id=" + bill_id.ToString() + " and p_id=" + tr_id + " and comp_id=" + comp_id;
+            string sql = "select count(*) from transactions where p_ref_no='" + (bill_no ?? "").Replace("'", "''") + "' and bill_id=" + bill_id.ToString() + " and p_id=" + long.Parse(tr_id) + " and comp_id=" + comp_id;
 
             _ret_ = int.Parse(excute_query(sql));
 

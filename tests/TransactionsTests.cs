@@ -43,6 +43,7 @@ public class TransactionsTests
     static object Cp(Dictionary<string, object> r, string name) => ((Dictionary<string, object>)r["cp"]).TryGetValue(name, out object v) ? v : null;
     static string Html(Dictionary<string, object> r) => (string)r["html"];
     static string Batch(params string[] rows) => "batch:{\"insert\":[" + string.Join(",", rows) + "],\"update\":[],\"delete\":[]}";
+    static string Update(string no, string row) => "batch:{\"insert\":[],\"update\":[{\"keys\":{\"id\":" + no + "},\"values\":" + row + "}],\"delete\":[]}";
     static string Doc(string cus, string amount) => "{\"cus_name\":\"" + cus + "\",\"amount\":\"" + amount + "\",\"curr_name\":\"0\",\"remarks\":\"\"}";
     static string Daily(string cus, string debit, string credit, string curr) =>
         "{\"cus_name\":\"" + cus + "\",\"cr_amount\":\"" + debit + "\",\"db_amount\":\"" + credit + "\",\"curr_name\":\"" + curr + "\",\"remarks\":\"\"}";
@@ -75,6 +76,8 @@ public class TransactionsTests
         Dictionary<string, object> r = Call(Grid, Batch(Doc(zaid, "150")), P + "hf", fund);
         Assert.Equal("150.00", Summaries(r));
         Assert.Equal("150|-1|-3|5", Sql("select out::float||'|'||in_||'|'||cash_id||'|'||tr_type from tr_p_temps where cus_id=" + zaid));
+        // the line's amount changed in the grid (its hidden cheque and cost-centre cells empty) is stored
+        Assert.Equal("160.00", Summaries(Call(Grid, Update(Sql("select no_ from tr_p_temps where cus_id=" + zaid), Doc(zaid, "160")), P + "hf", fund)));
 
         // a name that is no account: the grid refuses the line, the panel opens the add-account popup with it
         r = Call(Grid, Batch(Doc("Nobody", "5")), P + "hf", fund);
@@ -160,6 +163,8 @@ select p_id," + total + ",p_remarks,p_ref_no,cash_id," + total + ",-in_,p_curr_i
         Assert.Null(r["redirect"]);
         Assert.Contains("* لم يتم الحفظ: القيد غير متزن:-10", Html(r));
         Assert.Contains("*Credit/Debit Amount", Html(Call(Grid, Batch(Daily(rent, "5", "5", "0")), P + "date_", "2025-03-01")));
+        // a line's amount changed in the grid is stored: the entry balances
+        Assert.Equal("100|100", Summaries(Call(Grid, Update(Sql("select max(no_) from tr_p_temps where cus_id=-3 and out=90"), Daily("-3", "0", "100", "0")), P + "date_", "2025-03-01")));
 
         // a dollar line on a day without a rate asks for the rate of the dollar by its name
         r = Call(Grid, Batch(Daily("-20", "0", "10", "1")), P + "date_", "1999-06-01");
@@ -221,6 +226,7 @@ select p_id,75,p_remarks,p_ref_no,cus_id,out,in_,curr_id,p_curr_id,-2,remarks,da
         string fund = "{\"cbVal\":\"الأرصدة الافتتاحية\"}";
         Assert.Equal("/pages/contact_us.aspx", Call(Panel, "1", P + "acc_name", customer, P + "amount", "300", P + "hf", fund)["redirect"]);
         Assert.Equal("Nobody", Cp(Call(Panel, "1", P + "acc_name", "", P + "acc_name$T", "Nobody", P + "amount", "5", P + "hf", fund), "cp_add_account"));
+        Assert.DoesNotContain("error", Call(Panel, "1", P + "acc_name", "", P + "acc_name$T", "", P + "amount", "5", P + "hf", fund).Keys);   // no account chosen
         // a new counter account from the fund popup's button (a postback) becomes the fund; the chosen account stays
         string partner = "Partner " + Guid.NewGuid().ToString("N").Substring(0, 6);
         site.Post("/pages/add_open_tr.aspx", Form("__EVENTTARGET", P + "account_money", "__EVENTARGUMENT", "btn:0", P + "account_money", partner, P + "acc_name", customer));

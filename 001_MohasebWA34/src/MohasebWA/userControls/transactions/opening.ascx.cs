@@ -178,8 +178,8 @@ public partial class userControls_transactions_opening : ControlBase
         {
             object[] vals = { sql_text(acc_name.Value), sql_text(date_.Text), 1
             ,Math.Abs( double.Parse(amount.Text)), sql_text(remarks.Text), -1
-            ,sql_text((hf.Get("cbVal") == null)? fund_name.Text:hf.Get("cbVal")), comp_id,curr.Value,sql_text(tr_id.Text),user_id
-            ,cc_cus_id.Value
+            ,sql_text((hf.Get("cbVal") == null)? fund_name.Text:hf.Get("cbVal")), comp_id,Convert.ToInt64(curr.Value),sql_text(tr_id.Text),user_id
+            ,cc_cus_id.Value == null ? null : (object)Convert.ToInt64(cc_cus_id.Value)
             };
             vals[11] = vals[11] ?? System.Data.SqlTypes.SqlBoolean.Null;
             String query = "";
@@ -226,10 +226,10 @@ and bill_id=-1 and check_user(r_user_id,{2})", vals);
         }
         else
         {
-            object[] vals = { sql_text(acc_name.Value), sql_text(date_.Text), bill_id
+            object[] vals = { sql_text(acc_name.Value), sql_text(date_.Text), int.Parse(bill_id)
             ,Math.Abs( double.Parse(amount.Text)), sql_text(remarks.Text), -1
-            ,sql_text((hf.Get("cbVal") == null)? fund_name.Text:hf.Get("cbVal")), comp_id,curr.Value,user_id
-            ,cc_cus_id.Value
+            ,sql_text((hf.Get("cbVal") == null)? fund_name.Text:hf.Get("cbVal")), comp_id,Convert.ToInt64(curr.Value),user_id
+            ,cc_cus_id.Value == null ? null : (object)Convert.ToInt64(cc_cus_id.Value)
             };
             vals[10] = vals[10] ?? System.Data.SqlTypes.SqlBoolean.Null;
             int s = db.excute_query_update_del(string.Format(@"insert into transactions
@@ -320,7 +320,7 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
                 reset_fields(false);
                 return;
             }
-            if (!is_number(acc_name.Value.ToString()))
+            if (!is_number(Convert.ToString(acc_name.Value)))
             {
                 if (check_cus_exist(acc_name.Text, comp_id) == 0)
                 {

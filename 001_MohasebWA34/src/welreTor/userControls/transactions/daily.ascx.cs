@@ -267,7 +267,7 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
         {
             return;
         }
-        string sql_ = string.Format(sql_search + @" where (a.phone||a.acc_id::text||a.acc_name) like '%{1}%'", comp_id, sql_escape(e.Filter));
+        string sql_ = string.Format(sql_search + @" where (a.phone||a.acc_id::text||a.doc_ref_no) like '%{1}%'", comp_id, sql_escape(e.Filter));
         DataTable dt = dbfun.Get_Data(sql_);
         comboBox.DataSource = dt;
         comboBox.DataBind();
@@ -302,8 +302,8 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
         }
         DB.fun dbfun = define_db();
         object[] args = new object[20];
-        args[0] = NewValues["cus_name"];
-        args[1] = date_.Text;
+        args[0] = long.Parse(NewValues["cus_name"].ToString());
+        args[1] = sql_escape(date_.Text);
 
         if (NewValues["cr_amount"]==null || Math.Abs(double.Parse(NewValues["cr_amount"].ToString())) == 0)
         {
@@ -318,14 +318,14 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
         args[4] = sql_escape(NewValues["remarks"]);
         args[5] = "-2";
         args[7] = comp_id;
-        args[8] = NewValues["curr_name"];
+        args[8] = Convert.ToInt64(NewValues["curr_name"]);
         args[10] = user_id;
         args[11] = Session["session_id"];
-        args[12] = curr.Value;
-        args[13] = tr_id.Text;
+        args[12] = Convert.ToInt64(curr.Value);
+        args[13] = long.Parse(tr_id.Text);
         args[14] = sql_escape(remarks.Text);
-        args[15] = doc_ref_no.Text;
-        args[16] = NewValues["cc_cus_id"];
+        args[15] = sql_escape(doc_ref_no.Text);
+        args[16] = NewValues["cc_cus_id"] == null ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"]);
         if (args[16] == null)
         {
             args[16] = System.Data.SqlTypes.SqlBoolean.Null;
@@ -364,8 +364,8 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
         
         DB.fun dbfun = define_db();
         object[] args = new object[20];
-        args[0] = NewValues["cus_name"];
-        args[1] = date_.Text;
+        args[0] = long.Parse(NewValues["cus_name"].ToString());
+        args[1] = sql_escape(date_.Text);
 
         if (Math.Abs(double.Parse(NewValues["cr_amount"].ToString())) == 0)
         {
@@ -380,15 +380,15 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
         args[4] = sql_escape(NewValues["remarks"]);
         args[5] = "-2";
         args[7] = comp_id;
-        args[8] = NewValues["curr_name"].ToString();
+        args[8] = Convert.ToInt64(NewValues["curr_name"]);
         args[10] = user_id;
         args[11] = Session["session_id"];
-        args[12] = curr.Value;
+        args[12] = Convert.ToInt64(curr.Value);
         args[13] = tr_id.Text;
         args[14] = sql_escape(remarks.Text);
         args[15] = doc_ref_no.Text;
-        args[16] = Keys["id"];
-        args[17] = NewValues["cc_cus_id"];
+        args[16] = Convert.ToInt64(Keys["id"]);
+        args[17] = NewValues["cc_cus_id"] == null || NewValues["cc_cus_id"] is DBNull ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"]);
         if (args[17] == null)
         {
             args[17] = System.Data.SqlTypes.SqlBoolean.Null;
@@ -507,9 +507,9 @@ where no_='{16}' and session_id='{11}' and user_id={10};", args);
         if (!new_p_id)
         {
             sql_update = string.Format(
-                "update tr_p_temps set curr_price=0,p_date=date('" + date_.Text
-                + "'),date_=date('" + date_.Text + "'),p_curr_id='" + curr.Value?.ToString() + "',p_curr_price=0,curr_mod=0 " +
-                "  where p_id=" + tr_id.Text + " and session_id='{0}' and user_id={1}"
+                "update tr_p_temps set curr_price=0,p_date=date('" + sql_escape(date_.Text)
+                + "'),date_=date('" + sql_escape(date_.Text) + "'),p_curr_id='" + Convert.ToInt64(curr.Value) + "',p_curr_price=0,curr_mod=0 " +
+                "  where p_id=" + long.Parse(tr_id.Text) + " and session_id='{0}' and user_id={1}"
                 , Session["session_id"], user_id);
         }
 
@@ -541,11 +541,11 @@ where no_='{16}' and session_id='{11}' and user_id={10};", args);
             return;
         }
         object[] args = new object[12];
-        args[0] = tr_id.Text;
+        args[0] = long.Parse(tr_id.Text);
         args[1] = GetTotalSummaryValue();
         args[2] = sql_escape(remarks.Text);
-        args[3] = doc_ref_no.Text;
-        args[4] = date_.Text;
+        args[3] = sql_escape(doc_ref_no.Text);
+        args[4] = sql_escape(date_.Text);
         args[5] = "-2";
         args[8] = Session["session_id"];
         args[9] = user_id;
@@ -640,7 +640,7 @@ curr_mod ,param1,param2,user_id,{11},{10} ,cc_cus_id
             return;
         }
         object[] args = new object[11];
-        args[0] = tr_id.Text;
+        args[0] = long.Parse(tr_id.Text);
         args[1] = GetTotalSummaryValue();
         args[2] = remarks.Text;
         args[3] = doc_ref_no.Text;

@@ -209,7 +209,7 @@ public partial class userControls_transactions_doc_in : ControlBase
     }
     string update_p_remarks()
     {
-        string q = string.Format("update tr_p_temps set remarks='" + sql_text(remarks.Text) + "' where (remarks is null or remarks='') and user_id={0} and session_id='{1}' and p_id='" + tr_id.Text + "' ", user_id, Session["session_id"]);
+        string q = string.Format("update tr_p_temps set remarks='" + sql_text(remarks.Text) + "' where (remarks is null or remarks='') and user_id={0} and session_id='{1}' and p_id='" + long.Parse(tr_id.Text) + "' ", user_id, Session["session_id"]);
 
        
         return q;
@@ -237,7 +237,7 @@ insert into tr_p_temps(p_id,p_amount,date_,p_date,p_remarks,p_ref_no
 where bill_id=-3 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}') 
  and tr_type={4}
 
-", tr_id_, comp_id_, session_id, user_id_, tr_type_);
+", tr_id_, comp_id_, session_id, user_id_, int.Parse(tr_type_));
 
 
 
@@ -386,7 +386,7 @@ where bill_id=-3 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
     {
         fun f = define_db();
 
-        string d = f.excute_query(string.Format(@"select max(COALESCE(p_ref_no,0)::numeric)+1  from transactions where comp_id={0} and tr_type={1} and cash_id=(select id from customers where name='{2}' and comp_id={0})",comp_id,ASPxRadioButtonList2.Value.ToString(),sql_text(fund_name.Text)));
+        string d = f.excute_query(string.Format(@"select max(COALESCE(p_ref_no,0)::numeric)+1  from transactions where comp_id={0} and tr_type={1} and cash_id=(select id from customers where name='{2}' and comp_id={0})",comp_id,int.Parse(ASPxRadioButtonList2.Value.ToString()),sql_text(fund_name.Text)));
 
         doc_ref_no.Text = d == null || d.Length == 0 ? "1" : d;
 
@@ -418,12 +418,12 @@ where bill_id=-3 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
 
         var v = new object[]
        {
-            NewValues["cus_name"], date_.Text.ToString(),
+            long.Parse(NewValues["cus_name"].ToString()), sql_text(date_.Text.ToString()),
             int.Parse(ASPxRadioButtonList2.Value.ToString()) == 5 ? "-1" : "1",
             Math.Abs(double.Parse(NewValues["amount"].ToString())),
-            sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,NewValues["curr_name"]
+            sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,Convert.ToInt64(NewValues["curr_name"])
            ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id.ToString() , Session["session_id"]
-           ,curr.Value,tr_id.Text,sql_text(remarks.Text),doc_ref_no.Text,NewValues["cc_cus_id"]
+           ,Convert.ToInt64(curr.Value),long.Parse(tr_id.Text),sql_text(remarks.Text),sql_text(doc_ref_no.Text),NewValues["cc_cus_id"] == null ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"])
            ,int.Parse(ASPxRadioButtonList3.Value.ToString()),sql_text(NewValues["cheque_no"]),NewValues["cheque_date"]
        };
 
@@ -489,12 +489,12 @@ date(case when length('{19}')=0 then null else '{19}' end)
         fun f = define_db();
         var v = new object[]
        {
-            NewValues["cus_name"], date_.Text.ToString(),
+            long.Parse(NewValues["cus_name"].ToString()), sql_text(date_.Text.ToString()),
             int.Parse(ASPxRadioButtonList2.Value.ToString()) == 5 ? "-1" : "1",
             Math.Abs(double.Parse(NewValues["amount"].ToString())),
-            sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,NewValues["curr_name"].ToString()
+            sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,Convert.ToInt64(NewValues["curr_name"])
            ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id.ToString() , Session["session_id"]
-           ,curr.Value,tr_id.Text,sql_text(remarks.Text),doc_ref_no.Text,Keys["id"],NewValues["cc_cus_id"]
+           ,Convert.ToInt64(curr.Value),tr_id.Text,sql_text(remarks.Text),doc_ref_no.Text,Convert.ToInt64(Keys["id"]),NewValues["cc_cus_id"] == null || NewValues["cc_cus_id"] is DBNull ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"])
            ,int.Parse(ASPxRadioButtonList3.Value.ToString()),sql_text(NewValues["cheque_no"]),NewValues["cheque_date"]
        };
 
@@ -509,7 +509,7 @@ date(case when length('{19}')=0 then null else '{19}' end)
             v[18] = System.Data.SqlTypes.SqlBoolean.Null;
         }
 
-        if (NewValues["cheque_date"] != null)
+        if (NewValues["cheque_date"] != null && !(NewValues["cheque_date"] is DBNull))
         {
             v[20] = Convert.ToDateTime(NewValues["cheque_date"]).ToString("yyyy-MM-dd");
         }
@@ -669,15 +669,15 @@ where no_='{16}' and session_id='{11}' and user_id={10};", v);
 
         if (!new_p_id)
         {
-            q = string.Format("update tr_p_temps set curr_price=0,p_date=date('" + date_.Text + "'),date_=date('" + date_.Text + "'),p_curr_id='"
-              + curr.Value + "',p_curr_price=0,curr_mod=0,cash_id=(select id from customers where name='" + sql_text(fund_name.Text) + "'" +
-                " and comp_id='" + comp_id + "')   where p_id=" + tr_id.Text + " and session_id='{0}' and user_id={1}", Session["session_id"], user_id);
+            q = string.Format("update tr_p_temps set curr_price=0,p_date=date('" + sql_text(date_.Text) + "'),date_=date('" + sql_text(date_.Text) + "'),p_curr_id='"
+              + Convert.ToInt64(curr.Value) + "',p_curr_price=0,curr_mod=0,cash_id=(select id from customers where name='" + sql_text(fund_name.Text) + "'" +
+                " and comp_id='" + comp_id + "')   where p_id=" + long.Parse(tr_id.Text) + " and session_id='{0}' and user_id={1}", Session["session_id"], user_id);
         }
         else
         {
-            q = string.Format("update tr_p_temps set curr_price=0,p_date=date('" + date_.Text + "'),date_=date('" + date_.Text + "'),p_curr_id='"
-            + curr.Value + "',p_curr_price=0,curr_mod=0,cash_id=(select id from customers where name='" + sql_text(fund_name.Text) + "'" +
-              " and comp_id='" + comp_id + "')   , p_id=" + tr_id.Text + ",tr_type=" + ASPxRadioButtonList2.Value.ToString() + ",in_=" + in_ + " where session_id='{0}' and user_id={1}", Session["session_id"], user_id);
+            q = string.Format("update tr_p_temps set curr_price=0,p_date=date('" + sql_text(date_.Text) + "'),date_=date('" + sql_text(date_.Text) + "'),p_curr_id='"
+            + Convert.ToInt64(curr.Value) + "',p_curr_price=0,curr_mod=0,cash_id=(select id from customers where name='" + sql_text(fund_name.Text) + "'" +
+              " and comp_id='" + comp_id + "')   , p_id=" + long.Parse(tr_id.Text) + ",tr_type=" + int.Parse(ASPxRadioButtonList2.Value.ToString()) + ",in_=" + in_ + " where session_id='{0}' and user_id={1}", Session["session_id"], user_id);
 
           
         }
@@ -763,9 +763,9 @@ where no_='{16}' and session_id='{11}' and user_id={10};", v);
 
         var v = new object[]
        {
-           tr_id.Text,f.get_doc_account_pending(Session["session_id"].ToString(),user_id,tr_id.Text,comp_id),sql_text(remarks.Text),doc_ref_no.Text,date_.Text.ToString(),"-3"
-           ,int.Parse(ASPxRadioButtonList2.Value.ToString()),sql_text(fund_name.Text),Session["session_id"],user_id,comp_id,user_id,cc_cus_id.Value
-           ,ASPxRadioButtonList3.Value,
+           long.Parse(tr_id.Text),f.get_doc_account_pending(Session["session_id"].ToString(),user_id,tr_id.Text,comp_id),sql_text(remarks.Text),sql_text(doc_ref_no.Text),sql_text(date_.Text.ToString()),"-3"
+           ,int.Parse(ASPxRadioButtonList2.Value.ToString()),sql_text(fund_name.Text),Session["session_id"],user_id,comp_id,user_id,cc_cus_id.Value == null ? null : (object)Convert.ToInt64(cc_cus_id.Value)
+           ,ASPxRadioButtonList3.Value == null ? null : (object)Convert.ToInt64(ASPxRadioButtonList3.Value),
        };
 
         if (v[12] == null)
@@ -878,7 +878,7 @@ order by p_id desc limit 1 ", v);
 
         var v = new object[]
        {
-           tr_id.Text,this.GetTotalSummaryValue(),remarks.Text,doc_ref_no.Text,date_.Text.ToString(),"-3"
+           long.Parse(tr_id.Text),this.GetTotalSummaryValue(),remarks.Text,doc_ref_no.Text,date_.Text.ToString(),"-3"
            ,int.Parse(ASPxRadioButtonList2.Value.ToString()),fund_name.Text,Session["session_id"],user_id,comp_id
        };
 

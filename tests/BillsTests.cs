@@ -107,6 +107,11 @@ values({1},{2},1,{4},{4},{4},{6},0,'',(select id from units where name='{3}'),{5
         r = Call(Panel, "1", P + "discount", "10", P + "discount_type", "0");
         Assert.Equal("/pages/contact_us.aspx", r["redirect"]);
         Assert.Equal(bills, Sql("select count(*) from bills"));
+
+        // the branch emptied: the balance read fails on the request itself, and the site stays up
+        site.Post(site.Path, "__CALLBACKID", Panel, "__CALLBACKPARAM", "7", P + "br_name", "");
+        System.Threading.Thread.Sleep(1000);
+        Assert.Contains("فاتورة بيع", site.Get("/pages/add_bill.aspx?t=1&id=0").Content.ReadAsStringAsync().Result);
     }
 
     [Fact]

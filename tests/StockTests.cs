@@ -165,6 +165,10 @@ public class StockTests : IDisposable
             Assert.Contains("<div class=\"dx-summary\">260.00</div>", Html(site.Callback(Panel, "10", With(Grid + "$batch", Batch(Line(65, 4))))));
         }
         finally { Run("update sys_conf set value_ = '" + allow + "' where id = 7"); }
+        // the branch emptied: the balance read fails on the request itself, and the site stays up
+        site.Post(site.Path, "__CALLBACKID", Panel, "__CALLBACKPARAM", "7", Uc + "br_name", "");
+        Thread.Sleep(1000);
+        Assert.Contains("صرف مخزني", site.Get("/pages/add_adj2.aspx?t=11&id=0").Content.ReadAsStringAsync().Result);
     }
 
     [Fact]

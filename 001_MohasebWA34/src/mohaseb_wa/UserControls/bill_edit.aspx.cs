@@ -210,9 +210,7 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
     }
     void get_params_thread()
     {
-        ThreadStart starter = new ThreadStart(get_params);
-        Thread myThread = new Thread(starter);
-        myThread.Start();
+        get_params();
 
     }
     void get_params()
@@ -296,16 +294,12 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
     }
     void check_permissions_thread()
     {
-        ThreadStart starter = new ThreadStart(check_permissions);
-        Thread myThread = new Thread(starter);
-        myThread.Start();
+        check_permissions();
 
     }
     void item_qty_thread()
     {
-        ThreadStart starter = new ThreadStart(update_item_qty);
-        Thread myThread = new Thread(starter);
-        myThread.Start();
+        update_item_qty();
 
     }
     void update_item_qty()
@@ -613,7 +607,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
         }
         DB.fun f = define_db();
         object[] arr = new object[16];
-        arr[0] = NewValues["item_id"];
+        arr[0] = Convert.ToInt64(NewValues["item_id"]);
         arr[1] = escape_sql(NewValues["unit_id"]);
         arr[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
         arr[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
@@ -669,7 +663,7 @@ get_tax_value({5},{2}*{3}),(select tax_type_id from tax where id={5}),{13},
         }
         DB.fun f = define_db();
         object[] arr = new object[20];
-        arr[0] = NewValues["item_id"];
+        arr[0] = Convert.ToInt64(NewValues["item_id"]);
         arr[1] = escape_sql(NewValues["unit_id"]);
         arr[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
          arr[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
@@ -882,9 +876,9 @@ where no_='{16}' and session_id='{11}' and user_id={10};", arr);
 
        
         arr[2] = escape_sql(remarks.Text);
-        arr[3] = doc_ref_no.Text;
-        arr[4] = date_.Text;
-        arr[5] = due_date.Text;
+        arr[3] = escape_sql(doc_ref_no.Text);
+        arr[4] = escape_sql(date_.Text);
+        arr[5] = escape_sql(due_date.Text);
 
         arr[6] = int.Parse(ASPxRadioButtonList_cash.Value.ToString());
        
@@ -914,14 +908,14 @@ where no_='{16}' and session_id='{11}' and user_id={10};", arr);
         {
             arr[23] = SqlBoolean.Null;
         }
-        arr[24] = cost2.Text.Length == 0 ? "0" : cost2.Text;
+        arr[24] = double.Parse(cost2.Text.Length == 0 ? "0" : cost2.Text);
         arr[25] = cost_id.Value;
         if (arr[25] == null)
         {
             arr[25] = -24;
         }
-        arr[26] = discount.Text.Length == 0 ? "0" : discount.Text;
-        arr[27] = p_amount.Text.Length == 0 ? "0" : p_amount.Text;
+        arr[26] = double.Parse(discount.Text.Length == 0 ? "0" : discount.Text);
+        arr[27] = double.Parse(p_amount.Text.Length == 0 ? "0" : p_amount.Text);
         int res = 0;
 
 
@@ -1018,6 +1012,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
             }
             else
             {
+                Session["p_tr_id"] = arr[21];
                 Session["bill_tr_id"] = arr[21];
                 Session["bill_gv_info"] = arr[21];
                 tr_id.Text = Session["bill_tr_id"].ToString();
@@ -1081,19 +1076,20 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
             return;
         }
         object[] arr = new object[11];
-        arr[0] = tr_id.Text;
+        arr[0] = long.Parse(tr_id.Text);
         arr[1] = GetTotalSummaryValue();
         arr[2] = remarks.Text;
         arr[3] = doc_ref_no.Text;
         arr[4] = date_.Text;
         arr[5] = "-3";
-        arr[6] = Session["tr_type"];
+        arr[6] = int.Parse(Session["tr_type"].ToString());
         arr[7] = fund_name.Text;
         arr[8] = Session["session_id"];
         arr[9] = user_id;
         arr[10] = comp_id;
         string sql = string.Format(@"delete from bill_transactions 
-where bill_id={0}
+where bill_id={0} and 
+exists(select * from bills b where b.id=bill_transactions.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", arr);
 
         string sql2 = string.Format(@"delete from bills 

@@ -297,9 +297,7 @@ a left join (select  d.id item_id,d.item_type_id,c.name _id,d.name item_name , f
     }
     private void get_params_thread()
     {
-        ThreadStart ts = new ThreadStart(get_params);
-        Thread t = new Thread(ts);
-        t.Start();
+        get_params();
     }
 
     private void get_params()
@@ -392,15 +390,11 @@ a left join (select  d.id item_id,d.item_type_id,c.name _id,d.name item_name , f
 
     private void check_permissions_thread()
     {
-        ThreadStart ts = new ThreadStart(check_permissions);
-        Thread t = new Thread(ts);
-        t.Start();
+        check_permissions();
     }
     private void item_qty_thread()
     {
-        ThreadStart ts = new ThreadStart(update_item_qty);
-        Thread t = new Thread(ts);
-        t.Start();
+        update_item_qty();
     }
     private void update_item_qty()
     {
@@ -666,7 +660,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
 
         object[] data = new object[16];
 
-        data[0] = NewValues["item_id"];
+        data[0] = Convert.ToInt64(NewValues["item_id"]);
         data[1] = sql_text(NewValues["unit_id"]);
         data[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
         data[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
@@ -723,7 +717,7 @@ get_tax_value({5},{2}*{3}),{13},
 
         object[] data = new object[20];
 
-        data[0] = NewValues["item_id"];
+        data[0] = Convert.ToInt64(NewValues["item_id"]);
         data[1] = sql_text(NewValues["unit_id"]);
         data[2] = Math.Abs(double.Parse(NewValues["qty"].ToString()));
         data[3] = Math.Abs(double.Parse(NewValues["item_price"].ToString()));
@@ -975,12 +969,12 @@ where no_='{16}' and session_id='{11}' and user_id={10};", data);
 
 
         data[22] = sql_text(cus_name.Text);
-        data[23] = cost2.Text.Length == 0 ? "0" : cost2.Text;
+        data[23] = double.Parse(cost2.Text.Length == 0 ? "0" : cost2.Text);
 
         data[25] = cost_id.Value;
         if (data[25] == null) data[25] = -24;
 
-        data[26] = discount.Text.Length == 0 ? "0" : discount.Text;
+        data[26] = double.Parse(discount.Text.Length == 0 ? "0" : discount.Text);
 
         int result = 0;
 
@@ -1121,14 +1115,14 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
         object[] data = new object[11];
 
 
-        data[0] = tr_id.Text;
+        data[0] = long.Parse(tr_id.Text);
         data[1] = GetTotalSummaryValue();
         data[2] = remarks.Text;
         data[3] = doc_ref_no.Text;
         data[4] = date_.Text;
         data[5] = "-3";
        
-        data[6] = Session["tr_type"];
+        data[6] = int.Parse(Session["tr_type"].ToString());
        
         
         data[8] = Session["session_id"];
@@ -1137,7 +1131,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
         string sql = string.Format(@"delete from bill_transactions 
 where bill_id={0} and  
-exists(select * from bills b where b.id=bill_transactions.bill_id and b.tr_type={6})
+exists(select * from bills b where b.id=bill_transactions.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))
 ", data);
 
         string sql_2 = string.Format(@"delete from bills 

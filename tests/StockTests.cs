@@ -132,7 +132,9 @@ public class StockTests : IDisposable
         Assert.Equal("/pages/contact_us.aspx", site.Callback(Panel, "1", With(Uc + "cus_name", "-14"))["redirect"]);
 
         string id = Doc(11, 5, 4);
+        Run("update bills set tax_amount = null, curr_price = null where id = " + id);   // no tax or rate stored: summed as 0 and 1
         Assert.Contains("مستند " + id, site.Get("/pages/report_adj2.aspx?t=11").Content.ReadAsStringAsync().Result);
+        Assert.Contains("<div class=\"dx-summary\">20.00</div>", site.Html);
         Toolbar("/pages/report_adj2.aspx?t=11", id, "Edit");
         Assert.Equal("/pages/add_adj2.aspx?t=11", site.Path);
         Assert.Contains("value=\"مستند " + id + "\"", site.Html);
@@ -196,6 +198,10 @@ public class StockTests : IDisposable
         Assert.Contains("عجز", pdf);
         Assert.True(Deleted("/pages/report_adj.aspx", id, "bills"));
         Assert.Equal(10, Qty(1));
+        // an issue is no adjustment: the list's delete leaves it whole
+        string issue = Doc(11, 1, 4);
+        Assert.False(Deleted("/pages/report_adj.aspx", issue, "bills"));
+        Assert.Equal(9, Qty(1));
     }
 
     [Fact]

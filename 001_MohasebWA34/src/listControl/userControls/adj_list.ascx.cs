@@ -97,11 +97,11 @@ public partial class userControls_adj_list : mohaseb.ControlBase
     {
         DB.fun a_ = define_db();
         object[] args_ = new object[11];
-        args_[0] = e.Keys["id"];
+        args_[0] = Convert.ToInt64(e.Keys["id"]);
         args_[6] = 4;
         args_[9] = Session["user_id"];
         args_[10] = Session["comp_id"];
-        string _q = string.Format("delete from bill_transactions \r\nwhere bill_id={0}\r\n", args_);
+        string _q = string.Format("delete from bill_transactions \r\nwhere bill_id={0} and exists(select * from bills b where b.id=bill_transactions.bill_id and b.comp_id='{10}' and b.tr_type={6} and check_user(b.r_user_id,{9}))\r\n", args_);
 
         string _q2 = string.Format("delete from bills \r\nwhere id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})\r\n", args_);
 

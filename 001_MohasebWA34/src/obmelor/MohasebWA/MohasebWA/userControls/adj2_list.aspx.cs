@@ -146,11 +146,11 @@ public partial class userControls_adj2_list : mohaseb.ControlBase
             }
             else if (e.SummaryProcess == CustomSummaryProcess.Calculate)
             {
-                total_bill = total_bill + (Convert.ToDecimal(e.GetValue("amount") == null ? "0" : e.GetValue("amount"))
-                                            - Convert.ToDecimal(e.GetValue("d_amount") == null ? "0" : e.GetValue("d_amount"))
-                                            - Convert.ToDecimal(e.GetValue("tax_amount") == null ? "0" : e.GetValue("tax_amount")))
-                                            * Convert.ToDecimal(e.GetValue("curr_price").ToString() == "0" ? "1" : e.GetValue("curr_price"))
-                                            * Convert.ToDecimal(e.GetValue("is_back").ToString() == "0" ? "1" : "-1");
+                total_bill = total_bill + (Convert.ToDecimal(e.GetValue("amount") is DBNull ? "0" : e.GetValue("amount"))
+                                            - Convert.ToDecimal(e.GetValue("d_amount") is DBNull ? "0" : e.GetValue("d_amount"))
+                                            - Convert.ToDecimal(e.GetValue("tax_amount") is DBNull ? "0" : e.GetValue("tax_amount")))
+                                            * Convert.ToDecimal(e.GetValue("curr_price") is DBNull || e.GetValue("curr_price").ToString() == "0" ? "1" : e.GetValue("curr_price"))
+                                            * Convert.ToDecimal(e.GetValue("is_back").ToString() == "1" ? "-1" : "1");
             }
             else if (e.SummaryProcess == CustomSummaryProcess.Finalize)
             {

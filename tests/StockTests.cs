@@ -132,7 +132,9 @@ public class StockTests : IDisposable
         Assert.Equal("/pages/contact_us.aspx", site.Callback(Panel, "1", With(Uc + "cus_name", "-14"))["redirect"]);
 
         string id = Doc(11, 5, 4);
+        Run("update bills set tax_amount = null, curr_price = null where id = " + id);   // no tax or rate stored: summed as 0 and 1
         Assert.Contains("مستند " + id, site.Get("/pages/report_adj2.aspx?t=11").Content.ReadAsStringAsync().Result);
+        Assert.Contains("<div class=\"dx-summary\">20.00</div>", site.Html);
         Toolbar("/pages/report_adj2.aspx?t=11", id, "Edit");
         Assert.Equal("/pages/add_adj2.aspx?t=11", site.Path);
         Assert.Contains("value=\"مستند " + id + "\"", site.Html);
@@ -165,6 +167,10 @@ public class StockTests : IDisposable
             Assert.Contains("<div class=\"dx-summary\">260.00</div>", Html(site.Callback(Panel, "10", With(Grid + "$batch", Batch(Line(65, 4))))));
         }
         finally { Run("update sys_conf set value_ = '" + allow + "' where id = 7"); }
+        // the branch emptied: the balance read fails on the request itself, and the site stays up
+        site.Post(site.Path, "__CALLBACKID", Panel, "__CALLBACKPARAM", "7", Uc + "br_name", "");
+        Thread.Sleep(1000);
+        Assert.Contains("صرف مخزني", site.Get("/pages/add_adj2.aspx?t=11&id=0").Content.ReadAsStringAsync().Result);
     }
 
     [Fact]
@@ -192,6 +198,10 @@ public class StockTests : IDisposable
         Assert.Contains("عجز", pdf);
         Assert.True(Deleted("/pages/report_adj.aspx", id, "bills"));
         Assert.Equal(10, Qty(1));
+        // an issue is no adjustment: the list's delete leaves it whole
+        string issue = Doc(11, 1, 4);
+        Assert.False(Deleted("/pages/report_adj.aspx", issue, "bills"));
+        Assert.Equal(9, Qty(1));
     }
 
     [Fact]

@@ -863,7 +863,7 @@ and   a.name = '{1}'  limit  1 ", comp_id_, (item_name_ ?? "").Replace("'", "''"
 
         public double get_item_cost(string item_id,string date_,string comp_id_)
         {
-            string sql_ = string.Format(" select d.n_u as _id from items_cost_calc d,items a where d.item_id=a.id and a.comp_id='{2}' and d.item_id={0}  and d.date_<=date('{1}')  order by d.ctid desc limit 1 ", item_id, date_,comp_id_);
+            string sql_ = string.Format(" select d.n_u as _id from items_cost_calc d,items a where d.item_id=a.id and a.comp_id='{2}' and d.item_id={0}  and d.date_<=date('{1}')  order by d.ctid desc limit 1 ", item_id, (date_ ?? "").Replace("'", "''"),comp_id_);
             string cost_ = excute_query(sql_);
 
             if (cost_ == null)
@@ -895,10 +895,10 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
         public double get_currency_price(string curr_id, string date_)
         {
             string sql_ = string.Format(@" select price from currency_price
-		where curr_id={0} and
+		where curr_id='{0}' and
 		date('{1}')
 		between f_date and
-		COALESCE(t_date,date('{2}'))",curr_id,date_,date_);
+		COALESCE(t_date,date('{2}'))",(curr_id ?? "").Replace("'", "''"),(date_ ?? "").Replace("'", "''"),(date_ ?? "").Replace("'", "''"));
             string ret = excute_query(sql_);
             if (ret == null)
             {
@@ -1581,7 +1581,7 @@ e.name unit_name,c.qty qty,(c.cost_price+c.sls_u_price)*c.u_val unit_price,
 from bills a,companies b,bill_transactions c,items d,units e
 where a.comp_id=b.id and c.bill_id=a.id 
 and c.item_id=d.id and c.unit_id=e.id and c.t_val>0
-and a.id={0} and a.tr_type={1} and b.id={2}", bill_id_, tr_type_, comp_id_);
+and a.id={0} and a.tr_type={1} and b.id={2}", long.Parse(bill_id_), long.Parse(tr_type_), long.Parse(comp_id_));
             DataTable dt = Get_Data(query);
             invoice_item[] _ret = new invoice_item[dt.Rows.Count];
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -1605,7 +1605,7 @@ a.time_||'Z' date_time
 from bill_transactions b where b.bill_id=a.id order by t_val desc limit 1) order by id limit 1) tax_per
 ,COALESCE((select c.vat_no from customers c where c.id=a.cus_id),'') cus_vat_no
 from bills a,companies b
-where a.comp_id=b.id and a.id={0} and a.tr_type={1} and b.id={2}", bill_id_, tr_type_, comp_id_);
+where a.comp_id=b.id and a.id={0} and a.tr_type={1} and b.id={2}", long.Parse(bill_id_), long.Parse(tr_type_), long.Parse(comp_id_));
             DataTable dt = Get_Data(query);
 
 

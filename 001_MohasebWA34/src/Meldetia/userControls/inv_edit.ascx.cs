@@ -233,7 +233,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     private void set_doc_no(Boolean force_update)
     {
         DB.fun db = define_db();
-        string tmp = db.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Session["tr_type"].ToString()));
+        string tmp = db.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Session["tr_type"])));
         doc_ref_no.Text = tmp == null || tmp.Length == 0 ? "1" : tmp;
         if (tr_id.Text.Length == 0 || force_update)
         {
@@ -589,7 +589,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
         vals[4] = date_.Text;
         vals[5] = "-3";
        
-        vals[6] =Session["tr_type"];
+        vals[6] =Convert.ToInt64(Session["tr_type"]);
 
         vals[8] = Session["session_id"];
 

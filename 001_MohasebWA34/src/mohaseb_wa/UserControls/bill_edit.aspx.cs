@@ -592,7 +592,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     {
         DB.fun f = define_db();
 
-        string doc_no = f.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1} and br_id={2} and is_back={3}", comp_id, Session["tr_type"], br_name.Value,chk_is_back.Checked ? 1 : 0));
+        string doc_no = f.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1} and br_id={2} and is_back={3}", comp_id, Convert.ToInt64(Session["tr_type"]), br_name.Value,chk_is_back.Checked ? 1 : 0));
         doc_ref_no.Text = doc_no == null || doc_no.Length == 0 ? "1" : doc_no;
         if (tr_id.Text.Length == 0 | force_update)
         {

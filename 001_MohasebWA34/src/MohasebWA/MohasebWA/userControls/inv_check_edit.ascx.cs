@@ -373,7 +373,7 @@ user_id, Session["session_id"], NewValues["id"]);
         if (ASPxGridView1.VisibleRowCount == 0) return;
         object[] vals = {
             long.Parse(tr_id.Text), GetTotalSummaryValue(),
-           "0","0", date_.Text,"-3", Session["tr_type"], "0", Session["session_id"],
+           "0","0", date_.Text,"-3", Convert.ToInt64(Session["tr_type"]), "0", Session["session_id"],
            user_id,comp_id
         };
 

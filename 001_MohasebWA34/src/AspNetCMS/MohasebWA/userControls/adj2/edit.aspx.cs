@@ -635,7 +635,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     {
         DB.fun db = define_db();
         string doc_no_2 = db.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1}", comp_id,
-            Session["tr_type"]));
+            Convert.ToInt64(Session["tr_type"])));
 
         doc_ref_no.Text = (doc_no_2 == null || doc_no_2.Length == 0) ? "1" : doc_no_2;
 

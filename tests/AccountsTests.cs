@@ -64,7 +64,8 @@ public class AccountsTests : IDisposable
     [Fact]
     public void The_chart_adds_a_main_account_and_numbered_sub_accounts_shown_in_its_detail_row()
     {
-        Run("insert into account_tree(id,name,parent_id) values (" + parent + ",'" + parentName + "',12)");
+        // a sibling numbered 2 is there already (the first was deleted): the new main account takes the free number 1
+        Run("insert into account_tree(id,name,parent_id) values (" + parent + ",'" + parentName + "',12), (" + parent + "2,'" + Word() + "'," + parent + ")");
         site.Login("admin", "admin", "/pages/add_account_tree.aspx");
         string main = "سلف " + Word(), sub = "موظف " + Word(), mainId = parent + "1";
 

@@ -1049,7 +1049,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
                 decimal net_amount = decimal.Parse(dt1.Rows[0]["tot_amount"].ToString()) - decimal.Parse(dt1.Rows[0]["tax_amount"].ToString())
                     + decimal.Parse(dt1.Rows[0]["d_amount"].ToString());
                 ubl.Create_ubl_simple(dt1, s, dt1.Rows[0]["comp_name"].ToString(), dt1.Rows[0]["tax_no"].ToString(), date_.Text,
-                    dt1.Rows[0]["time_"].ToString(), Guid.NewGuid().ToString(), "SAR", "1", lst, "1", "cus1", decimal.Parse(dt1.Rows[0]["d_amount"].ToString()), decimal.Parse(dt1.Rows[0]["tax_amount"].ToString()),
+                    dt1.Rows[0]["time_"].ToString(), Guid.NewGuid().ToString(), "SAR", "1", lst, Convert.ToString(cus_name.Value), cus_name.Text, decimal.Parse(dt1.Rows[0]["d_amount"].ToString()), decimal.Parse(dt1.Rows[0]["tax_amount"].ToString()),
                     decimal.Parse(dt1.Rows[0]["tax_per"].ToString()), net_amount, items, MapPath("~/UploadFiles/"), xmlinv, f);
             }
         }

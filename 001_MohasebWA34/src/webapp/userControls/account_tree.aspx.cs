@@ -96,7 +96,7 @@ id as acc_id, name as acc_name, parent_id::text,
 
 
             String str_insert = "insert into account_tree(id,name,parent_id,p) values(('" + parent_id.ToString() +
-                "'||(select count(*)+1 from account_tree where parent_id=" + parent_id.ToString() + "))::integer,'" +
+                "'||(select min(n) from generate_series(1,(select count(*)+1 from account_tree)) n where ('" + parent_id.ToString() + "'||n)::bigint not in (select id from account_tree)))::integer,'" +
                 sql_text(e.NewValues["acc_name"]) + "'," + parent_id.ToString() + ",1)";
 
             db.excute_query_update_del(str_insert);
@@ -246,7 +246,7 @@ id as acc_id, name as acc_name, parent_id::text,
                     String sql1 = "";
                     if (array[1] == "0")
                     {
-                        sql1 = "select '" + parent_no.ToString() + "'||count(*)+1 from account_tree where parent_id=" + parent_no.ToString();
+                        sql1 = "select '" + parent_no.ToString() + "'||(select min(n) from generate_series(1,(select count(*)+1 from account_tree)) n where ('" + parent_no.ToString() + "'||n)::bigint not in (select id from account_tree))";
 
                     }
                     else

@@ -113,7 +113,6 @@ public class AdminTests
         // the grid shows the chosen role's privileges
         string html = Html(site.Callback(P + "roles$ASPxGridView1", "custom:", P + "roles$ASPxComboBox1", roleId));
         Assert.Equal(1, html.Split(new[] { " checked />" }, StringSplitOptions.None).Length - 1);
-
     }
 
     [Fact]

@@ -35,14 +35,14 @@ public class RootMaster3 : System.Web.UI.MasterPage
 
         DB.fun fn = new DB.fun();
         fn.conn_string = System.Configuration.ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString;
-        string setup = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-        fn.conn_string = "Dsn=" + setup + ";" + System.Configuration.ConfigurationManager.AppSettings["db_login"];
-        string defaultthem = fn.get_sys_conf("23");
-        if (defaultthem == null)
-            defaultthem = "Default";
+        string dsn = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
+        fn.conn_string = "Dsn=" + dsn + ";" + System.Configuration.ConfigurationManager.AppSettings["db_login"];
+        string default_theme = fn.get_sys_conf("23");
+        if (default_theme == null)
+            default_theme = "Default";
 
-        themeLink.Attributes["href"] = string.Format("~/SwitcherResources/Content/{0}/bootstrap.min.css", defaultthem);
-        if (!defaultthem.Contains("-"))
+        themeLink.Attributes["href"] = string.Format("~/SwitcherResources/Content/{0}/bootstrap.min.css", default_theme);
+        if (!default_theme.Contains("-"))
         {
             themeLink2.Attributes["href"] = "~/Content/bootstrap.css";
         }

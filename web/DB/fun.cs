@@ -816,13 +816,13 @@ and a.comp_id = '" + comp_id + "' and a.b_name = '" + (cus_id ?? "").Replace("'"
             return ret;
         }
 
-        public string[] get_item_id(string item_name_, string  comp_id_)
+        public string[] get_item_id(string barcode_, string  comp_id_)
         {
             string[] ret = excute_query_row(string.Format(
 @"select a.id,a.name,b.barcode,a.name||b.barcode name_,b.unit_id unit_id,c.name unit_name
 from items a,unit_item b,units c
 where a.is_active=1 and a.id=b.item_id and b.unit_id=c.id and a.comp_id={0} 
-and   b.barcode = '{1}'  limit  1 ", comp_id_,(item_name_ ?? "").Replace("'", "''")));
+and   b.barcode = '{1}'  limit  1 ", comp_id_,(barcode_ ?? "").Replace("'", "''")));
             return ret;
         }
 
@@ -836,13 +836,13 @@ and   a.name = '{1}'  limit  1 ", comp_id_, (item_name_ ?? "").Replace("'", "''"
             return ret;
         }
 
-        public string[] get_account_id(string item_name_, string comp_id_)
+        public string[] get_account_id(string account_name_, string comp_id_)
         {
             string[] ret = excute_query_row(string.Format(
 @"select a.id,a.name
 from customers a
 where a.comp_id={0} 
-and   a.name = '{1}'  limit  1 ", comp_id_, (item_name_ ?? "").Replace("'", "''")));
+and   a.name = '{1}'  limit  1 ", comp_id_, (account_name_ ?? "").Replace("'", "''")));
             return ret;
         }
 
@@ -949,7 +949,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
             }
         }
 
-        public DataTable get_tr_currency_list(string bill_id,string usre_id,string session_id)
+        public DataTable get_tr_currency_list(string bill_id,string user_id,string session_id)
         {
             DataTable dt = Get_Data(string.Format(@"select  a.curr_id as _id,b.name  
           ,a.curr_price price from tr_p_temps a,currency b 
@@ -960,7 +960,7 @@ where a.unit_id = b.id and a.item_id=c.id and c.comp_id='{2}'
                          from tr_p_temps a,currency b 
                          where a.bill_id={0} and a.p_curr_id=b.id and a.p_curr_id<>0 
             and user_id={1} and session_id='{2}'
-                         order by 1 desc ", bill_id,usre_id,session_id));
+                         order by 1 desc ", bill_id,user_id,session_id));
             return dt;
         }
 
@@ -1425,7 +1425,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
                 link.PrintingSystemBase.Document.RightToLeftLayout = true;
                 link.PrintingSystemBase.Document.AutoFitToPagesWidth = 1;
                 link.ExportToPdf(stream, new PdfExportOptions { });
-                WriteResponse(page_.Response, stream.ToArray(), DispositionTypeNames.Attachment.ToString(), filename_);
+                WriteResponse(page_.Response, stream.ToArray(), DispositionTypeNames.Attachment, filename_);
 
 
             }
@@ -1464,7 +1464,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
                 link.PrintingSystemBase.Document.RightToLeftLayout = true;
                 link.PrintingSystemBase.Document.AutoFitToPagesWidth = 1;
                 link.ExportToPdf(stream);
-                WriteResponse(page_.Response, stream.ToArray(), DispositionTypeNames.Attachment.ToString(), filename_);
+                WriteResponse(page_.Response, stream.ToArray(), DispositionTypeNames.Attachment, filename_);
 
 
             }
@@ -1499,24 +1499,22 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
 
         public byte[] TLV(int tag, string value_)
         {
-            var ey = new System.Text.UTF8Encoding();
+            var encoding = new System.Text.UTF8Encoding();
 
             byte[] tag_array = null;
             try
             {
-                tag_array = new byte[2] { (byte)tag, (byte)ey.GetBytes(value_).Length };
+                tag_array = new byte[2] { (byte)tag, (byte)encoding.GetBytes(value_).Length };
             }
             catch (Exception)
             {
             }
-            byte[] tlv = new byte[0];
-            tlv = append_bytes(tag_array, ey.GetBytes(value_));
+            byte[] tlv = append_bytes(tag_array, encoding.GetBytes(value_));
             return tlv;
         }
 
         public byte[] TLV(int tag, byte[] value_)
         {
-            var ey = new System.Text.UTF8Encoding();
 
             byte[] tag_array = null;
             try
@@ -1526,8 +1524,7 @@ action_type,action_det,date_) values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','
             catch (Exception)
             {
             }
-            byte[] tlv = new byte[0];
-            tlv = append_bytes(tag_array, value_);
+            byte[] tlv = append_bytes(tag_array, value_);
             return tlv;
         }
 

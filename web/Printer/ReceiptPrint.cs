@@ -231,7 +231,7 @@ namespace Printer
                 return;
             if (dt_bill != null && dt_bill.Rows.Count > 0)
             {
-                string itm_no = dt_bill2.Rows[0]["f2"].ToString();
+                string bill_no = dt_bill2.Rows[0]["f2"].ToString();
                 string dte = dt_bill2.Rows[0]["f3"].ToString();
                 string tbl = dt_bill2.Rows[0]["f4"].ToString();
                 //
@@ -242,12 +242,12 @@ namespace Printer
                 //
                 if (width > 49)
                 {
-                    y += DrawTextColumns(g, y, new TextColumn(dte + ": التاريخ", 0.60f, StringAlignment.Far, fnt_s), new TextColumn(itm_no + " :رقم الفاتورة", 0.40f, StringAlignment.Far, fnt_s));
+                    y += DrawTextColumns(g, y, new TextColumn(dte + ": التاريخ", 0.60f, StringAlignment.Far, fnt_s), new TextColumn(bill_no + " :رقم الفاتورة", 0.40f, StringAlignment.Far, fnt_s));
                 }
                 else
                 {
                     y += DrawTextColumns(g, y, new TextColumn(dte, 0.50f, StringAlignment.Far, fnt_s), new TextColumn(":التاريخ", 0.50f, StringAlignment.Far, fnt_h));
-                    y += DrawTextColumns(g, y, new TextColumn(itm_no, 0.50f, StringAlignment.Far, fnt_s), new TextColumn(":رقم الفاتورة", 0.50f, StringAlignment.Far, fnt_h));
+                    y += DrawTextColumns(g, y, new TextColumn(bill_no, 0.50f, StringAlignment.Far, fnt_s), new TextColumn(":رقم الفاتورة", 0.50f, StringAlignment.Far, fnt_h));
                 }
                 
 
@@ -264,16 +264,16 @@ namespace Printer
                                             new TextColumn("الصنف", 0.30f, StringAlignment.Far, fnt_h));
 
                 //5th row:product 
-                string vv;
+                string item_name;
                 for (int i = 0; i < dt_bill2.Rows.Count; i++)
                 {
-                    vv = (dt_bill2.Rows[i]["f13"] == null || dt_bill2.Rows[i]["f13"].ToString() == "." ? "" : dt_bill2.Rows[i]["f13"].ToString()+" ") + dt_bill2.Rows[i]["f5"].ToString() + dt_bill2.Rows[i]["f15"].ToString();
+                    item_name = (dt_bill2.Rows[i]["f13"] == null || dt_bill2.Rows[i]["f13"].ToString() == "." ? "" : dt_bill2.Rows[i]["f13"].ToString()+" ") + dt_bill2.Rows[i]["f5"].ToString() + dt_bill2.Rows[i]["f15"].ToString();
                     y += DrawTextColumns(g, y, new TextColumn(dt_bill2.Rows[i]["f7"].ToString(), 0.25f, StringAlignment.Near, fnt_s),
 
                                                        new TextColumn(dt_bill2.Rows[i]["f14"].ToString(), 0.25f, StringAlignment.Near, fnt_s),
                                                        new TextColumn(dt_bill2.Rows[i]["f6"].ToString(), 0.20f, StringAlignment.Near, fnt_s),
 
-                                                       new TextColumn(vv, 0.30f, StringAlignment.Far, fnt_s));
+                                                       new TextColumn(item_name, 0.30f, StringAlignment.Far, fnt_s));
 
                 }
             }
@@ -365,8 +365,8 @@ namespace Printer
             cell_h = (cell_h / 2.539993f) * 10;
             cell_padding = (cell_padding / 2.539993f) * 10;
             //
-            float login_y = cell_padding;//1fst row
-            float login_x = cell_padding;
+            float cell_y = cell_padding;//1fst row
+            float cell_x = cell_padding;
             //
             if (!qr_path.Equals("0"))
             {
@@ -403,27 +403,27 @@ namespace Printer
                 //
                 for (int i = 0; i < cells_cnt; i++)
                 {
-                    float drawn_h = DrawQR_code_(g, login_x, login_y, qr_path.Replace(".png", "_.png"));   // the cell as drawn, in millimetres
-                    f.insert_log("y=" + login_y.ToString());
+                    float drawn_h = DrawQR_code_(g, cell_x, cell_y, qr_path.Replace(".png", "_.png"));   // the cell as drawn, in millimetres
+                    f.insert_log("y=" + cell_y.ToString());
                     //
-                    login_x += drawn_h * cell_w / cell_h + cell_padding;
+                    cell_x += drawn_h * cell_w / cell_h + cell_padding;
                     //
                     if ((i + 1) % x_each_row == 0)
                     {
-                        login_x = cell_padding;
+                        cell_x = cell_padding;
                         //
-                        login_y += drawn_h + cell_padding;
+                        cell_y += drawn_h + cell_padding;
                     }
-                    if (login_x > width)//next line
+                    if (cell_x > width)//next line
                     {
-                        login_x = cell_padding;
+                        cell_x = cell_padding;
                         //
-                        login_y += drawn_h + cell_padding;
+                        cell_y += drawn_h + cell_padding;
                     }
                 }
             }
 
-                login_y += DrawTextColumns(g, login_y, new TextColumn("\u001bi", 1, StringAlignment.Center, fnt_s2));
+                cell_y += DrawTextColumns(g, cell_y, new TextColumn("\u001bi", 1, StringAlignment.Center, fnt_s2));
             
         }
     }

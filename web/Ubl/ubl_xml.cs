@@ -81,12 +81,12 @@ public class ubl_xml
             {
                 return null;
             }
-            using (SHA256Managed stream_ = new SHA256Managed())
+            using (SHA256Managed sha256 = new SHA256Managed())
             {
-                var textData = stream_.ComputeHash(encoding.GetBytes( canonicalizedText));
+                var hash = sha256.ComputeHash(encoding.GetBytes( canonicalizedText));
 
                 string value = string.Empty;
-                foreach (byte b in textData)
+                foreach (byte b in hash)
                 {
                     value += b.ToString("x2");
                 }
@@ -94,7 +94,7 @@ public class ubl_xml
                 byte[] bytes = Encoding.UTF8.GetBytes(value);
                 if (type_bytes == 1)
                 {
-                    return textData;
+                    return hash;
                 }
                 else
                 {
@@ -124,13 +124,13 @@ public class ubl_xml
             {
                 return null;
             }
-            using (SHA256Managed stream_ = new SHA256Managed())
+            using (SHA256Managed sha256 = new SHA256Managed())
             {
                 Stream stream = (Stream)transform.GetOutput(typeof(Stream));
-                var textData = stream_.ComputeHash(stream);
+                var hash = sha256.ComputeHash(stream);
 
                 string value = string.Empty;
-                foreach (byte b in textData)
+                foreach (byte b in hash)
                 {
                     value += b.ToString("x2");
                 }
@@ -138,7 +138,7 @@ public class ubl_xml
                 byte[] bytes = Encoding.UTF8.GetBytes(value);
                 if (type_bytes == 1)
                 {
-                    return textData;
+                    return hash;
                 }
                 else
                 {
@@ -188,13 +188,13 @@ public class ubl_xml
             {
                 return null;
             }
-            using (SHA256 stream = SHA256.Create())
+            using (SHA256 sha256 = SHA256.Create())
             {
                 var textData = Encoding.UTF8.GetBytes(text);
                 string value = string.Empty;
-                var textData2 = stream.ComputeHash(textData);
+                var hash = sha256.ComputeHash(textData);
 
-                foreach (byte b in textData2)
+                foreach (byte b in hash)
                 {
                     value += b.ToString("x2");
                 }
@@ -202,7 +202,7 @@ public class ubl_xml
                 byte[] bytes = Encoding.UTF8.GetBytes(value);
                 if (type_bytes == 1)
                 {
-                    return textData2;
+                    return hash;
                 }
                 else
                 {
@@ -226,12 +226,12 @@ public class ubl_xml
             {
                 return null;
             }
-            using (SHA256 stream = SHA256.Create())
+            using (SHA256 sha256 = SHA256.Create())
             {
                 string value = string.Empty;
-                var textData2 = stream.ComputeHash(textData);
+                var hash = sha256.ComputeHash(textData);
 
-                foreach (byte b in textData2)
+                foreach (byte b in hash)
                 {
                     value += b.ToString("x2");
                 }
@@ -239,7 +239,7 @@ public class ubl_xml
                 byte[] bytes = Encoding.UTF8.GetBytes(value);
                 if (type_bytes == 1)
                 {
-                    return textData2;
+                    return hash;
                 }
                 else
                 {
@@ -257,7 +257,6 @@ public class ubl_xml
     {
         try
         {
-            KeyInfo keyInfo = new KeyInfo();
             X509Certificate x509 = X509Certificate.CreateFromCertFile(cert_path);
             return x509.GetRawCertData();
         }
@@ -297,7 +296,6 @@ public class ubl_xml
     {
         string value = "";
         try{
-        KeyInfo keyInfo = new KeyInfo();
             X509Certificate x509 = X509Certificate.CreateFromCertFile(cert_path);
             value = x509.GetPublicKeyString();
 
@@ -615,8 +613,7 @@ public class ubl_xml
             // ext:UBLExtensions            
             inv.UBLExtensions = new UBLExtensionType[0];
             
-            SupplierPartyType suppp = new SupplierPartyType();
-            SupplierPartyType sup_party = suppp;
+            SupplierPartyType sup_party = new SupplierPartyType();
             PartyType supPartyT = new PartyType();
             supPartyT.PartyIdentification = new PartyIdentificationType[] {
                          new PartyIdentificationType()
@@ -681,8 +678,7 @@ public class ubl_xml
             sup_party.Party = supPartyT;
             inv.AccountingSupplierParty = sup_party;
 
-            CustomerPartyType customerp = new CustomerPartyType();
-            CustomerPartyType cus_party2 = customerp;
+            CustomerPartyType cus_party2 = new CustomerPartyType();
             supPartyT = new PartyType();
             supPartyT.PartyIdentification = new PartyIdentificationType[] {
                        new PartyIdentificationType()
@@ -902,9 +898,8 @@ public class ubl_xml
             XmlWriterSettings settings = get_xml_write_setting();
             StreamWriter sw = new StreamWriter(file_out);
             XmlWriter    write_ = XmlWriter.Create(sw, settings);
-            InvoiceType invoice = inv;
             var xsr = new XmlSerializer(typeof(InvoiceType));
-            xsr.Serialize(write_ ,invoice, ns);
+            xsr.Serialize(write_ ,inv, ns);
             write_.Dispose();
             sw.Close();
 
@@ -934,8 +929,7 @@ public class ubl_xml
             ns2.Add("sbc", "urn:oasis:names:specification:ubl:schema:xsd:SignatureBasicComponents-2");
             XmlDocument xm = new XmlDocument();
             xm.PreserveWhitespace = true;
-            var inv2 = inv;
-            xm.LoadXml(SerializeToXml(inv2));
+            xm.LoadXml(SerializeToXml(inv));
 
             XmlElement xmlU = xm.CreateElement("sig", "UBLDocumentSignatures", "urn:oasis:names:specification:ubl:schema:xsd:CommonSignatureComponents-2");            
             XmlElement xmlH = xm.CreateElement("sac", "SignatureInformation", "urn:oasis:names:specification:ubl:schema:xsd:SignatureAggregateComponents-2");            
@@ -972,13 +966,11 @@ public class ubl_xml
             sw = new StreamWriter(file_out2);
             var settings2 = get_xml_write_setting();
             write_ = XmlWriter.Create(sw, settings);
-            var invoice2 = inv;
-            xsr.Serialize(write_, invoice2, ns);
+            xsr.Serialize(write_, inv, ns);
             write_.Dispose();
             sw.Close();
 
             var invoice_xml = System.IO.File.ReadAllText(file_out2);
-            System.Text.UTF8Encoding encoding2 = new System.Text.UTF8Encoding();
             byte[] sign_hash = ECDSA_Sign2(invoice_hash2, get_config(vat_conf,"pem")); 
             var value = SignDocument2(invoice_xml, cert2, sign_hash, invoice_hash2);
             invoice_xml = invoice_xml.Replace("\r\n", "\n");
@@ -1006,8 +998,7 @@ public class ubl_xml
             sw = new StreamWriter(file_out2);
             settings2 = get_xml_write_setting();
             write_ = XmlWriter.Create(sw, settings);
-            invoice2 = inv;
-            xsr.Serialize(write_, invoice2, ns);
+            xsr.Serialize(write_, inv, ns);
             write_.Dispose();
             sw.Close();
             if (value.Signature.SignedInfo.References.Count > 1 && value.Signature.ObjectList.Count > 0)
@@ -1136,13 +1127,11 @@ public class ubl_xml
     {
         try
         {
-            StringBuilder output;
-            output = new StringBuilder(string.Empty);
+            StringBuilder output = new StringBuilder(string.Empty);
             if (e == null)
             {
                 return;
             }
-            string printdeader = e.Data;
             if (output.ToString().ToUpper().IndexOf("ERROR") > 0)
             {
                 ff.insert_log("fatoora_error=" + output.ToString());
@@ -1292,10 +1281,10 @@ public class ubl_xml
     }
     public byte[] sign_ECDsa( byte[] data)
     {
-        using (ECDsaCng stream = new ECDsaCng())
+        using (ECDsaCng ecdsa = new ECDsaCng())
         {            
-            stream.HashAlgorithm = CngAlgorithm.Sha256;
-            byte[] signature = stream.SignData(data);
+            ecdsa.HashAlgorithm = CngAlgorithm.Sha256;
+            byte[] signature = ecdsa.SignData(data);
             return signature;
         }
     }

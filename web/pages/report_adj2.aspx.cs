@@ -17,7 +17,7 @@ public class pages_report_adj2 : PageBase
         {
             if (Request.QueryString["t"] != null)
             {
-                if (Request.QueryString["t"].ToString() == "21")
+                if (Request.QueryString["t"] == "21")
                 {
                     VerifyPermission(28);
                 }

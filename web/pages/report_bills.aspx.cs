@@ -17,7 +17,7 @@ public class pages_report_bills : PageBase
         {
             if (Request.QueryString["t"] != null)
             {
-                if (Request.QueryString["t"].ToString() == "1")
+                if (Request.QueryString["t"] == "1")
                     VerifyPermission(15);
                 else
                     VerifyPermission(16);

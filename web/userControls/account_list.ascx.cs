@@ -106,23 +106,23 @@ public partial class userControls_account_list : mohaseb.ControlBase
 
     protected void ASPxGridView1_ToolbarItemClick(object source, DevExpress.Web.Bootstrap.BootstrapGridViewToolbarItemClickEventArgs e)
     {
-        string filePath = "حركة الحسابات";
+        string export_name = "حركة الحسابات";
         DB.fun db;
 
         switch (e.Item.Name)
         {
             case "ExportToPDF":
                 db = new DB.fun();
-                db.export_pdf(this, ASPxGridView1, filePath);
+                db.export_pdf(this, ASPxGridView1, export_name);
                 break;
             case "ExportToXLS":
                 db = new DB.fun();
 
-                db.export_xls(ASPxGridView1, filePath);
+                db.export_xls(ASPxGridView1, export_name);
                 break;
             case "ExportToXLSX":
                 db = new DB.fun();
-                db.export_xlsx(ASPxGridView1, filePath);
+                db.export_xlsx(ASPxGridView1, export_name);
                 break;
             case "Import":
                 Response.Redirect("excel_import_account.aspx");

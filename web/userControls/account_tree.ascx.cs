@@ -134,8 +134,7 @@ id as acc_id, name as acc_name, parent_id::text,
             DB.fun db = define_db();
             int parent_id = int.Parse(e.NewValues["parent_id"].ToString());
 
-            String str_update;
-            str_update = string.Format("update account_tree set name='{0}' where id={1} and admin<>1",
+            String str_update = string.Format("update account_tree set name='{0}' where id={1} and admin<>1",
                 sql_text(e.NewValues["acc_name"]),keyValue);
             db.excute_query_update_del(str_update);
 
@@ -148,8 +147,7 @@ id as acc_id, name as acc_name, parent_id::text,
             DB.fun db = define_db();
             int parent_id = int.Parse(e.NewValues["parent_id"].ToString());
 
-            String str_update;
-            str_update =string.Format( @"update customers set name='{0}',gsm='{1}',address='{2}',email='{3}'
+            String str_update =string.Format( @"update customers set name='{0}',gsm='{1}',address='{2}',email='{3}'
 
             ,acc_p_id='{4}',acc_no='{6}',vat_no='{7}' where id_no={5} and id>0"
             , sql_text(e.NewValues["acc_name"]), sql_text(e.NewValues["phone"]), sql_text(e.NewValues["address"]), sql_text(e.NewValues["email"]),
@@ -271,22 +269,22 @@ id as acc_id, name as acc_name, parent_id::text,
 
     protected void ASPxGridView1_ToolbarItemClick(object source, DevExpress.Web.ASPxGridToolbarItemClickEventArgs e)
     {
-        string filePath = "دليل الحسابات";
+        string file_name = "دليل الحسابات";
         DB.fun db;
         switch (e.Item.Name)
         {
             case "ExportToPDF":
                 db = new DB.fun();
-                db.export_pdf(this, ASPxGridView1, filePath);
+                db.export_pdf(this, ASPxGridView1, file_name);
                 break;
             case "ExportToXLS":
                 db = new DB.fun();
 
-                db.export_xls(ASPxGridView1, filePath);
+                db.export_xls(ASPxGridView1, file_name);
                 break;
             case "ExportToXLSX":
                 db = new DB.fun();
-                db.export_xlsx(ASPxGridView1, filePath);
+                db.export_xlsx(ASPxGridView1, file_name);
                 break;
             case "Import":
                 Response.Redirect("excel_import_account.aspx");
@@ -306,7 +304,6 @@ id as acc_id, name as acc_name, parent_id::text,
 
     protected void ASPxGridView1_ContextMenuInitialize(object sender, BootstrapGridViewContextMenuInitializeEventArgs e)
     {
-        var type = e.MenuType;
     }
 
 

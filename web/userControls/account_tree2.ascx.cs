@@ -342,8 +342,8 @@ select a.acc_no as acc_id, acc_p_id::text order_id ,a.id order_id2,name acc_name
     {
         if (e.VisibleIndex>=0)
         {
-            object acc_id = ASPxGridView1.GetRowValues(e.VisibleIndex, new string[] { "acc_type" });
-            if (acc_id.ToString()== "1")
+            object acc_type = ASPxGridView1.GetRowValues(e.VisibleIndex, new string[] { "acc_type" });
+            if (acc_type.ToString()== "1")
             {
                 ASPxGridView1.SettingsDataSecurity.AllowDelete = false;
             }

@@ -47,7 +47,7 @@ public partial class userControls_add_curr_price : mohaseb.ControlBase
             user_id = Session["user_id"].ToString();
             DB.fun myDB = define_db();
             string Sql = string.Format(@"insert into currency_price(curr_id,f_date,price)
-values((select id from currency where name='{0}'),'{1}',abs({2}))", curr_name_.Text?.Replace("'", "''"), curr_price_date_.Text?.ToString().Replace("'", "''"), curr_price_value.Text);
+values((select id from currency where name='{0}'),'{1}',abs({2}))", curr_name_.Text?.Replace("'", "''"), curr_price_date_.Text?.Replace("'", "''"), curr_price_value.Text);
             int n = myDB.excute_query_update_del(Sql);
             myDB.excute_query("update tr_p_temps set curr_id=curr_id,p_curr_id=p_curr_id where (curr_id!=0 or p_curr_id!=0) ;");
             if (n > 0)

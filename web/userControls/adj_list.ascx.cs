@@ -95,7 +95,7 @@ public partial class userControls_adj_list : mohaseb.ControlBase
     }
     protected void ASPxGridView1_RowDeleting(object sender, DevExpress.Web.Data.ASPxDataDeletingEventArgs e)
     {
-        DB.fun a_ = define_db();
+        DB.fun db = define_db();
         object[] args_ = new object[11];
         args_[0] = Convert.ToInt64(e.Keys["id"]);
         args_[6] = 4;
@@ -105,7 +105,7 @@ public partial class userControls_adj_list : mohaseb.ControlBase
 
         string _q2 = string.Format("delete from bills \r\nwhere id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})\r\n", args_);
 
-        int effect_ = a_.ExecuteTransaction(new[] {_q, _q2});
+        int effect_ = db.ExecuteTransaction(new[] {_q, _q2});
         if (effect_ > 0)
         {
             e.Cancel = true;

@@ -38,11 +38,11 @@ public partial class userControls_backup_db : mohaseb.ControlBase
         pgstore.Control.Backup(path, back_file_, true);
         return back_file_;
     }
-    private void restore_db(string path)
+    private void restore_db(string file_path)
     {
         backup_db();
         SetConf();
-        pgstore.Control.Restaure(path, false);
+        pgstore.Control.Restaure(file_path, false);
     }
     protected void btn_save_Click(object sender, EventArgs e)
     {
@@ -54,9 +54,8 @@ public partial class userControls_backup_db : mohaseb.ControlBase
         {
 
             DB.fun fun_ = define_db();
-            string dt_ = "";
-            dt_ = "update sys_conf set value_=to_char(now(),'yyyy-mm-dd') where id=22";
-            fun_.excute_query_update_del(dt_);
+            string sql = "update sys_conf set value_=to_char(now(),'yyyy-mm-dd') where id=22";
+            fun_.excute_query_update_del(sql);
             Response.AppendHeader("Content-Disposition", "attachment; filename=" + back_file_ + @".backup");
             Response.WriteFile(path_);
             Response.End();
@@ -79,11 +78,10 @@ public partial class userControls_backup_db : mohaseb.ControlBase
             return;
 
         string p1 = Path.GetFullPath(e.UploadedFile.FileName);
-        string t = e.UploadedFile.FileName;
-        string extension1 = Path.GetExtension(e.UploadedFile.FileName);
-        string delimited_path2 = Path.ChangeExtension("bk_db", extension1);
-        string delimited_path1 = UploadDirectory + delimited_path2;
-        string path2 = MapPath(delimited_path1);
+        string extension = Path.GetExtension(e.UploadedFile.FileName);
+        string file_name = Path.ChangeExtension("bk_db", extension);
+        string virtual_path = UploadDirectory + file_name;
+        string path2 = MapPath(virtual_path);
         DB.fun fun_ = define_db();
 
         if (File.Exists(path2))

@@ -500,7 +500,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
             c_amount.Text = "";
             p_amount.Text = "";
         }
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
         {
             doc_ref_no.Focus();
         }
@@ -1271,13 +1271,13 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                     json.total = dt1.Rows[0]["total"].ToString();
                     json.remarks = db.get_thermal_remarks();
                 }
-                string json_file_name = JsonConvert.SerializeObject(json); ;
+                string json_text = JsonConvert.SerializeObject(json); ;
                 Random random = new Random();
                 int rand_num = random.Next();
                 db.excute_query_update_del(string.Format(@"delete from thr_bills 
 where user_id={0} and session_id='{1}'", user_id, Session["session_id"].ToString()));
                 db.excute_query_update_del(string.Format(@"insert into thr_bills(user_id,session_id,json_,file_name) 
-values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape_sql(json_file_name), rand_num));
+values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape_sql(json_text), rand_num));
 
                 ASPxCallbackPanel1.JSProperties["cp_print_file"] = rand_num;
                 ASPxCallbackPanel1.JSProperties["cp_print_thr"] = true;
@@ -1295,16 +1295,16 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
 
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
 
                 hide_controls(true);
             }
-            else if (e.Parameter.ToString().Equals("-300"))
+            else if (e.Parameter.Equals("-300"))
             {
                reset_fields(false);
             }
-            else if (e.Parameter.ToString().Equals("1"))
+            else if (e.Parameter.Equals("1"))
             {
                 if (curr.Value.ToString() != "0")
                 {
@@ -1337,15 +1337,15 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
                     }
                 
             }
-            else if (e.Parameter.ToString().Equals("-1"))
+            else if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
             }
-            else if (e.Parameter.ToString().Equals("2"))
+            else if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
             }
-            else if (e.Parameter.ToString().Equals("3"))
+            else if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
@@ -1354,7 +1354,7 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
 
                 }
             }
-            else if (e.Parameter.ToString().Equals("4"))
+            else if (e.Parameter.Equals("4"))
             {
                 if (ASPxRadioButtonList_cash.Value.ToString() == "1")
                 {
@@ -1365,20 +1365,20 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
                     fund_name.ClientVisible = false;
                 }
             }
-            else if (e.Parameter.ToString().Equals("5"))
+            else if (e.Parameter.Equals("5"))
             {
                 print_bill();
             }
-            else if (e.Parameter.ToString().Equals("13"))
+            else if (e.Parameter.Equals("13"))
             {
                 print_bill2();
             }
             
-            else if (e.Parameter.ToString().Equals("20"))
+            else if (e.Parameter.Equals("20"))
             {
                 bill_info();
             }
-            else if (e.Parameter.ToString().Equals("6"))
+            else if (e.Parameter.Equals("6"))
             {
                
                 Session["b_tr_id"] = Session["bill_tr_id"];
@@ -1390,28 +1390,28 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
                 item_qty_thread();
                 
             }
-            else if (e.Parameter.ToString().Equals("7"))
+            else if (e.Parameter.Equals("7"))
             {
                 item_qty_thread();
             }
-            else if (e.Parameter.ToString().Equals("10"))
+            else if (e.Parameter.Equals("10"))
             {
                 ASPxGridView1.UpdateEdit();
             }
-            else if (e.Parameter.ToString().Equals("11"))
+            else if (e.Parameter.Equals("11"))
             {
                 update_reset_amount();
             }
-            else if (e.Parameter.ToString().Equals("12"))
+            else if (e.Parameter.Equals("12"))
             {
                 update_reset_amount();
             }
            
-            else if (!is_number(e.Parameter.ToString()))
+            else if (!is_number(e.Parameter))
             {
-                if (check_item_exist(e.Parameter.ToString(), comp_id) == 0)
+                if (check_item_exist(e.Parameter, comp_id) == 0)
                 {
-                    add_item_screen(e.Parameter.ToString());
+                    add_item_screen(e.Parameter);
                     return;
                 }
             }
@@ -1464,7 +1464,7 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
         foreach (DevExpress.Web.Data.ASPxDataDeleteValues values in e.DeleteValues)
         {
             res = delete_row(values.Values, values.Keys);
-            ((BootstrapGridView)gv).JSProperties["cpHasChnage"] = true;
+            gv.JSProperties["cpHasChnage"] = true;
 
 
         }
@@ -1482,7 +1482,7 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
             {
                 ASPxGridView1.PageIndex = ASPxGridView1.PageCount - 1;
                 hasNewValue = true;
-                ((BootstrapGridView)gv).JSProperties["cpHasChnage"] = true;
+                gv.JSProperties["cpHasChnage"] = true;
             }
         }
         foreach (DevExpress.Web.Data.ASPxDataUpdateValues values in e.UpdateValues)
@@ -1490,13 +1490,13 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
             res = update_row(values.NewValues, values.Keys);
             if (res > 0)
             {
-                ((BootstrapGridView)gv).JSProperties["cpHasChnage"] = true;
+                gv.JSProperties["cpHasChnage"] = true;
                 hasNewValue = true;
             }
         }
         if (hasNewValue)
         {
-            ((BootstrapGridView)gv).JSProperties["cpNew"] = true;
+            gv.JSProperties["cpNew"] = true;
             hasNewValue = false;
         }
         e.Handled = true;
@@ -1756,37 +1756,37 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
     protected object GetTotalSummaryValue1()
     {
         ASPxSummaryItem summaryItem = ASPxGridView1.TotalSummary.First(i => i.Tag == "C1_Sum");
-        object text1 = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(summaryItem).ToString()));
-        return text1;
+        object value = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(summaryItem).ToString()));
+        return value;
     }
     protected object GetTotalSummaryValue2()
     {
         ASPxSummaryItem summaryItem = ASPxGridView1.TotalSummary.First(i => i.Tag == "C2_Sum");
-        object text1 = double.Parse(ASPxGridView1.GetTotalSummaryValue(summaryItem).ToString());
-        return text1;
+        object value = double.Parse(ASPxGridView1.GetTotalSummaryValue(summaryItem).ToString());
+        return value;
     }
     protected object GetTotalSummaryValue3()
     {
         // compute discount
-        object text1 = Math.Abs(double.Parse(discount.Text.Length == 0 ? "0" : discount.Text));
+        object value = Math.Abs(double.Parse(discount.Text.Length == 0 ? "0" : discount.Text));
 
-        if (discount_type.Value != null && discount_type.Value.ToString() == "0" && double.Parse(text1.ToString()) <= 100)
+        if (discount_type.Value != null && discount_type.Value.ToString() == "0" && double.Parse(value.ToString()) <= 100)
 
         {
 
-            text1 = double.Parse(text1.ToString()) * double.Parse(GetTotalSummaryValue1().ToString()) / 100;
+            value = double.Parse(value.ToString()) * double.Parse(GetTotalSummaryValue1().ToString()) / 100;
 
         }
-        else if (discount_type.Value != null && discount_type.Value.ToString() == "0" && double.Parse(text1.ToString()) > 100)
+        else if (discount_type.Value != null && discount_type.Value.ToString() == "0" && double.Parse(value.ToString()) > 100)
         {
-            text1 = 0;
+            value = 0;
         }
-        return text1;
+        return value;
     }
     protected object GetTotalSummaryValue4()
     {
-        object text1 = Math.Abs(double.Parse(cost2.Text.Length == 0 ? "0" : cost2.Text));
-        return text1;
+        object value = Math.Abs(double.Parse(cost2.Text.Length == 0 ? "0" : cost2.Text));
+        return value;
     }
     protected void btnAdd_Load(object sender, EventArgs e)
     {

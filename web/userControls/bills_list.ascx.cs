@@ -70,8 +70,8 @@ public partial class userControls_bills_list : ControlBase
         string fid = container.Grid.GetRowValues(n, "xml_file").ToString();
         string id = container.Grid.GetRowValues(n, "id").ToString();
 
-        string imgPath = String.Format("~/pages/download_.aspx?name={0}&fid={1}&&id={2}", nam, fid,id);
-        hl.NavigateUrl = imgPath;
+        string download_url = String.Format("~/pages/download_.aspx?name={0}&fid={1}&&id={2}", nam, fid,id);
+        hl.NavigateUrl = download_url;
         hl.Text = String.Format(nam);
     }
 
@@ -198,8 +198,8 @@ public partial class userControls_bills_list : ControlBase
                             {
                                 Session["qr_code"] = "0";
                             }
-                            Printer.ReceiptPrint ss = new ReceiptPrint();
-                            ss.Print(printerName, Session["p_tr_id"].ToString(), Int32.Parse(Session["tr_type"].ToString()), Session["comp_id"].ToString(), Session["qr_code"].ToString(), MapPath("~/UploadFiles/"));
+                            Printer.ReceiptPrint receipt_printer = new ReceiptPrint();
+                            receipt_printer.Print(printerName, Session["p_tr_id"].ToString(), Int32.Parse(Session["tr_type"].ToString()), Session["comp_id"].ToString(), Session["qr_code"].ToString(), MapPath("~/UploadFiles/"));
                         }
                     }
                 }
@@ -270,11 +270,11 @@ public partial class userControls_bills_list : ControlBase
                     jb.total = dt_info.Rows[0]["total"].ToString();
                     jb.remarks = fun.get_thermal_remarks();
                 }
-                string ss = JsonConvert.SerializeObject(jb);
+                string bill_json = JsonConvert.SerializeObject(jb);
                 Random generator = new Random();
                 int r = generator.Next();
                 fun.excute_query_update_del("delete from thr_bills \r\nwhere user_id=" + Session["user_id"].ToString() + " and session_id='" + Session["session_id"].ToString() + "'");
-                fun.excute_query_update_del("insert into thr_bills(user_id,session_id,json_,file_name) \r\nvalues(" + Session["user_id"].ToString() + ",'" + Session["session_id"].ToString() + "','" + ss.Replace("'", "''") + "'," + r + ") ");
+                fun.excute_query_update_del("insert into thr_bills(user_id,session_id,json_,file_name) \r\nvalues(" + Session["user_id"].ToString() + ",'" + Session["session_id"].ToString() + "','" + bill_json.Replace("'", "''") + "'," + r + ") ");
                 ASPxGridView1.JSProperties["cp_print_file"] = r;
                 ASPxGridView1.JSProperties["cp_print_thr"] = true;
             }

@@ -311,14 +311,14 @@ public partial class userControls_cost_details_list : ControlBase
     {
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString() == "100")
+            if (e.Parameter == "100")
             {
 
                 Session["cost_details_id"] = inp_cus_name.Value; 
                 bind_gv();
 
             }
-            if (e.Parameter.ToString() == "200")
+            if (e.Parameter == "200")
             {
                 print_bill();
             }

@@ -93,7 +93,7 @@ public partial class userControls_cost_list : ControlBase
   
     protected void ASPxGridView1_ToolbarItemClick(object source, DevExpress.Web.Bootstrap.BootstrapGridViewToolbarItemClickEventArgs e)
     {
-        string cust_name ="حركة مراكز التكلفة" ;
+        string title ="حركة مراكز التكلفة" ;
 
 
         switch (e.Item.Name)
@@ -102,7 +102,7 @@ public partial class userControls_cost_list : ControlBase
             case "ExportToPDF":
                 {
                     DB.fun f = new fun();
-                    f.export_pdf(this, ASPxGridView1, cust_name);
+                    f.export_pdf(this, ASPxGridView1, title);
 
                     break;
                 }
@@ -112,7 +112,7 @@ public partial class userControls_cost_list : ControlBase
 
 
                     fun f = new fun();
-                    f.export_xls(ASPxGridView1, cust_name);
+                    f.export_xls(ASPxGridView1, title);
 
                     break;
                 }
@@ -121,7 +121,7 @@ public partial class userControls_cost_list : ControlBase
 
 
                     fun f = new fun();
-                    f.export_xlsx(ASPxGridView1, cust_name);
+                    f.export_xlsx(ASPxGridView1, title);
 
                     break;
                 }
@@ -186,8 +186,8 @@ and comp_id={2} and id not in (select cc_cus_id from cc_transactions where cc_cu
                 and id not in (select cc_t_cus_id from cc_transactions where cc_t_cus_id is not null) 
                 and id not in (select cc_cus_id from bills where cc_cus_id is not null)
 ", System.Convert.ToInt64(e.Keys["id"]), System.Convert.ToInt64(e.Keys["id_no"]) ,Session["comp_id"]);
-        int insertResult = f.excute_query_update_del(q);
-        if (insertResult > 0)
+        int deleteResult = f.excute_query_update_del(q);
+        if (deleteResult > 0)
         {
             e.Cancel = true;
 

@@ -56,9 +56,9 @@ public partial class userControls_currency : mohaseb.ControlBase
         if (e.Parameters.Length > 0)
         {
 
-            SqlDataSource2.SelectParameters["curr_id"].DefaultValue = e.Parameters.ToString();
-            SqlDataSource2.SelectParameters["curr_id2"].DefaultValue = e.Parameters.ToString();
-            Session["curr_id"] = e.Parameters.ToString();
+            SqlDataSource2.SelectParameters["curr_id"].DefaultValue = e.Parameters;
+            SqlDataSource2.SelectParameters["curr_id2"].DefaultValue = e.Parameters;
+            Session["curr_id"] = e.Parameters;
             ASPxGridView2.DataBind();
         }
     }

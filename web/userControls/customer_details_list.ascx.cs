@@ -273,14 +273,14 @@ public partial class userControls_customer_details_list : mohaseb.ControlBase
     {
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString() == "100")
+            if (e.Parameter == "100")
             {
                 Session["cus_details_id"] = inp_cus_name.Value;
                 bind_gv();
 
             }
             else
-            if (e.Parameter.ToString() == "200")
+            if (e.Parameter == "200")
             {
                 print_bill();
 

@@ -189,7 +189,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};
         if (recs > 0) refresh_gv();
         return recs;
     }
-    private int delete_row(OrderedDictionary NewValues, OrderedDictionary Keys)
+    private int delete_row(OrderedDictionary Values, OrderedDictionary Keys)
     {
         if (Keys["id"] == null) return 0;
         DB.fun db = define_db();
@@ -198,7 +198,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};
         var sqlStr = string.Format(@"delete from  items_temp  where no_='{12}' and session_id='{11}'
         and user_id={10};
     ", "", "", "", "", "", "", "", "", "", "",
-user_id, Session["session_id"], NewValues["id"]);
+user_id, Session["session_id"], Values["id"]);
 
         int recs = db.excute_query_update_del(sqlStr);
 
@@ -416,33 +416,33 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         {
 
 
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
                 return;
             }
-            if (e.Parameter.ToString().Equals("-300"))
+            if (e.Parameter.Equals("-300"))
             {
                 reset_fields(false);
                 return;
             }
-            if (e.Parameter.ToString().Equals("1"))//save bill
+            if (e.Parameter.Equals("1"))//save bill
             {
                 bill_save();
                 return;
             }
-            if (e.Parameter.ToString().Equals("-1"))//delete bill
+            if (e.Parameter.Equals("-1"))//delete bill
             {
                 bill_delete();
                 return;
             }
-            if (e.Parameter.ToString().Equals("2"))
+            if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
 
                 return;
             }
-            if (e.Parameter.ToString().Equals("3"))
+            if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
@@ -450,12 +450,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 }
                 return;
             }
-            if (e.Parameter.ToString().Equals("4"))
+            if (e.Parameter.Equals("4"))
             {
                 update_doc_total(true);
                 return;
             }
-            if (e.Parameter.ToString().Equals("5"))
+            if (e.Parameter.Equals("5"))
             {
                 //print doc
 
@@ -468,7 +468,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 ASPxCallbackPanel1.JSProperties["cp_redirect_url"] = "print_inv_check.aspx";
                 return;
             }
-            if (e.Parameter.ToString().Equals("7"))
+            if (e.Parameter.Equals("7"))
             {
                 refresh_gv();
                 return;
@@ -494,12 +494,11 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         DB.fun db = define_db();
         ASPxGridView gv = sender as ASPxGridView;
-        int recs = 0;
 
 
         foreach (ASPxDataDeleteValues values in e.DeleteValues)
         {
-            recs = delete_row(values.Values, values.Keys);
+            delete_row(values.Values, values.Keys);
 
         }
         if (gv.JSProperties.ContainsKey("cpHasErrors") && ((bool)gv.JSProperties["cpHasErrors"]))
@@ -511,12 +510,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         foreach (ASPxDataInsertValues values in e.InsertValues)
         {
-            recs = insert_row(values.NewValues);
+            insert_row(values.NewValues);
         }
         foreach (ASPxDataUpdateValues values in e.UpdateValues)
         {
    
-            recs = update_row(values.NewValues, values.Keys);
+            update_row(values.NewValues, values.Keys);
 
         }
         e.Handled = true;
@@ -625,7 +624,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         col_names.Add("unit_id");
         col_names.Add("qty"); ;
 
-        Boolean hasErrors = true;
+        Boolean isValid = true;
         foreach (GridViewColumn col in ASPxGridView1.Columns)
         {
             GridViewDataColumn dataColumn = col as GridViewDataColumn;
@@ -635,14 +634,14 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 if (e.NewValues[dataColumn.FieldName] == null)
                 {
                     e.Errors[dataColumn] = "*Required";
-                    hasErrors = false;
+                    isValid = false;
                 }
 
 
         }
 
 
-        if (!hasErrors) return;
+        if (!isValid) return;
 
 
         if (e.NewValues["item_id"] == null || e.NewValues["unit_id"] == null) return;

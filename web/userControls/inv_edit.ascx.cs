@@ -217,7 +217,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
 
         br_name.Value = br_name.Value == null ? br_id : br_name.Value;
         }
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
         {
             doc_ref_no.Focus();
         }
@@ -459,7 +459,6 @@ where no_='{16}' and session_id='{11}' and user_id={10};", vals);
             return;
         }
         string opt = hf_opt.Get("cbVal").ToString();
-        bool isNew = opt == "1";
         object[] vals = new object[30];
         vals[0] = tr_id.Text;
         vals[1] = GetTotalSummaryValue1();
@@ -641,38 +640,38 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         if (e.Parameter.Length > 0)
         {
 
-            if (e.Parameter.ToString().Equals("-200")) // edit mode
+            if (e.Parameter.Equals("-200")) // edit mode
             {
 
                 hide_controls(true);
 
             }
-            else if (e.Parameter.ToString().Equals("-300"))
+            else if (e.Parameter.Equals("-300"))
             {
 
                 reset_fields(false);
 
             }
-            else if (e.Parameter.ToString().Equals("1"))
+            else if (e.Parameter.Equals("1"))
             {
                 bill_save();
             }
-            else if (e.Parameter.ToString().Equals("-1"))
+            else if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
             }
-            else if (e.Parameter.ToString().Equals("2"))
+            else if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
             }
-            else if (e.Parameter.ToString().Equals("3"))
+            else if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
                     update_doc_total(false);
                 }
             }
-            else if (e.Parameter.ToString().Equals("4"))
+            else if (e.Parameter.Equals("4"))
             {
 
                 set_doc_no(true);
@@ -680,7 +679,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
 
             }
-            else if (e.Parameter.ToString().Equals("5"))
+            else if (e.Parameter.Equals("5"))
             {
 
                 Session["inv_tr_id"] = long.Parse(tr_id.Text).ToString();
@@ -691,14 +690,14 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
 
             }
-            else if (e.Parameter.ToString().Equals("7"))
+            else if (e.Parameter.Equals("7"))
             {
                 item_qty_thread();
             }
-            else if (!is_number(e.Parameter.ToString()) && check_item_exist(e.Parameter.ToString(),comp_id)==0)
+            else if (!is_number(e.Parameter) && check_item_exist(e.Parameter,comp_id)==0)
             {
 
-                add_item_screen(e.Parameter.ToString());
+                add_item_screen(e.Parameter);
 
 
 
@@ -983,16 +982,16 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     {
         ASPxSummaryItem item = ASPxGridView1.TotalSummary.First(i => i.Tag == "C1_Sum");
 
-        var taxt_val = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
-        return taxt_val;
+        var summary_val = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
+        return summary_val;
 
     }
     protected object GetTotalSummaryValue2()
     {
         ASPxSummaryItem item = ASPxGridView1.TotalSummary.First(i => i.Tag == "C2_Sum");
 
-        var taxt_val = double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString());
-        return taxt_val;
+        var summary_val = double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString());
+        return summary_val;
 
     }
 
@@ -1000,8 +999,8 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     {
         ASPxSummaryItem item = ASPxGridView1.TotalSummary.First(i => i.Tag == "C3_Sum");
 
-        var taxt_val = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
-        return taxt_val;
+        var summary_val = Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
+        return summary_val;
 
     }
 
@@ -1021,7 +1020,6 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     }
     protected void ASPxGridView1_StartRowEditing(object sender, ASPxStartRowEditingEventArgs e)
     {
-        bool isNewItem = ASPxGridView1.IsNewRowEditing;
     }
     protected void amount_ButtonClick(object source, ButtonEditClickEventArgs e)
     {

@@ -97,8 +97,8 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 ", bill_id, 0, null, null, 0, 0, 7, 0, 0, Session["user_id"], comp_id);
 
 
-        int reslt = db.ExecuteTransaction(new string[] { st1, st2 });
-        if (reslt > 0)
+        int result = db.ExecuteTransaction(new string[] { st1, st2 });
+        if (result > 0)
             e.Cancel = true;
     }
     protected void ASPxGridView1_CustomColumnDisplayText(object sender, DevExpress.Web.ASPxGridViewColumnDisplayTextEventArgs e)

@@ -314,7 +314,6 @@ public partial class userControls_items : mohaseb.ControlBase
 
             iTextSharp.text.Phrase textPhrase = new Phrase(barcodetext, font);
 
-            iTextSharp.text.Chunk textpash = new Chunk();
             Paragraph paragh = new Paragraph(textPhrase);
             paragh.Alignment = Element.ALIGN_CENTER;
             cellText.AddElement(paragh);
@@ -366,7 +365,6 @@ public partial class userControls_items : mohaseb.ControlBase
             string barcodetext =
                 s.Rows[0]["barcode"].ToString() + "\n" +
                 s.Rows[0]["name"].ToString() + "\n" + price.ToString() + " " + s.Rows[0]["curr_code"].ToString();
-            string filename = s.Rows[0]["name"].ToString();
 
 
             // Create barcode
@@ -514,7 +512,7 @@ public partial class userControls_items : mohaseb.ControlBase
         DB.fun d = define_db();
 
         string q = string.Format("delete from unit_item  where id={0} ", nv);
-        int qr = d.excute_query_update_del(q);
+        d.excute_query_update_del(q);
 
         ASPxGridView4.JSProperties["cpUpdate"] = true;
         e.Cancel = true;
@@ -639,7 +637,7 @@ where id='{14}'", nv);
         string q4 = string.Format("delete from items  where id={0} and comp_id={1}  and not exists(select * from bill_transactions where bill_transactions.item_id=items.id) ",  nv);
         
 
-        int qr = d.ExecuteTransaction(new string[] { q1 ,q2, q3, q4});
+        d.ExecuteTransaction(new string[] { q1 ,q2, q3, q4});
 
         int check = int.Parse(d.excute_query(string.Format("select count(*) from items where id={0} and comp_id={1}", nv)));
         if (check > 0)

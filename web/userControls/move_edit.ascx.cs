@@ -233,7 +233,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
                 to_br_name.SelectedIndex = 0;
         }
 
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
             doc_ref_no.Focus();
         Session["tr_type"] = 3;
        
@@ -244,12 +244,12 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
     {
         DB.fun c = define_db();
 
-        string SQL6 = c.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Session["tr_type"])));
+        string next_no = c.excute_query(string.Format("select max(COALESCE(bill_no2,0)::numeric)+1  from bills where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Session["tr_type"])));
 
-        doc_ref_no.Text = (SQL6 == null || SQL6.Length == 0) ? "1" : SQL6;
+        doc_ref_no.Text = (next_no == null || next_no.Length == 0) ? "1" : next_no;
 
         if ((tr_id.Text.Length == 0) | (force_update == true))
-            tr_id.Text = (SQL6 == null || SQL6.Length == 0) ? "1" : SQL6;
+            tr_id.Text = (next_no == null || next_no.Length == 0) ? "1" : next_no;
     }
     private int insert_row(System.Collections.Specialized.OrderedDictionary NewValues)
     {
@@ -573,45 +573,45 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("-300"))
+            else if (e.Parameter.Equals("-300"))
             {
                 reset_fields(false);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("1"))
+            else if (e.Parameter.Equals("1"))
             {
                 bill_save();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("-1"))
+            else if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("2"))
+            else if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("3"))
+            else if (e.Parameter.Equals("3"))
             {
-                if ((object)hf.Get("cbVal") != null)
+                if (hf.Get("cbVal") != null)
                 {
                     update_doc_total(false);
                     return;
                 }
             }
-            else if (e.Parameter.ToString().Equals("4"))
+            else if (e.Parameter.Equals("4"))
             {
                 set_doc_no(true);
                 update_doc_total(true);
                 return;
-            }else if (e.Parameter.ToString().Equals("5"))
+            }else if (e.Parameter.Equals("5"))
             {
                
                 Session["move_tr_id"] = define_db().excute_query("select id from bills where id=" + long.Parse(tr_id.Text) + " and comp_id=" + comp_id + " and tr_type=3 and check_user(r_user_id," + user_id + ")");
@@ -620,7 +620,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 ASPxCallbackPanel1.JSProperties["cp_redirect_url"] ="print_move.aspx";
                 return;
             }
-            else if (e.Parameter.ToString().Equals("7"))
+            else if (e.Parameter.Equals("7"))
             {
                 to_br_name.DataBind();
                 if(to_br_name.Items.Count>0)
@@ -629,10 +629,10 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 return;
             }else
             {
-                if (!is_number(e.Parameter.ToString()) && check_item_exist(e.Parameter.ToString(), comp_id) == 0)
+                if (!is_number(e.Parameter) && check_item_exist(e.Parameter, comp_id) == 0)
                 {
 
-                    add_item_screen(e.Parameter.ToString());
+                    add_item_screen(e.Parameter);
                     return;
                 }
             }
@@ -825,10 +825,10 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
                         GetTotalSummaryValue3().ToString()};
 
-        double vv = (double.Parse(temp[1]) < 0 ?
+        double total_amount = (double.Parse(temp[1]) < 0 ?
            double.Parse(temp[0]) - Math.Abs(double.Parse(temp[1])) : double.Parse(temp[0])) + Math.Abs(double.Parse(temp[1]))
             - Math.Round(double.Parse(temp[2]), round);
-        return vv;
+        return total_amount;
     }
     protected object GetTotalSummaryValue()
     {
@@ -894,18 +894,18 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     }
     protected void amount_Validation(object sender, ValidationEventArgs e)
     {
-        string sss = GetTotalSummaryValue().ToString();
+        string total_text = GetTotalSummaryValue().ToString();
 
-        if (sss.Length == 0)
+        if (total_text.Length == 0)
         {
             e.IsValid = true;
             return;
         }
-        if (!amount.Text.Equals(sss))
+        if (!amount.Text.Equals(total_text))
         {
             e.IsValid = false;
 
-            e.ErrorText = "*" + sss;
+            e.ErrorText = "*" + total_text;
         }
         else
         {
@@ -913,7 +913,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
             if (amount.Text.Length == 0)
             {
-                amount.Text = sss;
+                amount.Text = total_text;
             }
         }
 

@@ -85,8 +85,8 @@ where bill_id={0} and bill_id in (select id from bills where id={0} and comp_id=
         string q2 = string.Format(@"delete from bills 
 where id={0} and comp_id='{3}'  and tr_type={1} and check_user(r_user_id,{2})
 ",       SqlNumber(e.Keys["id"]), 3, SqlNumber(Session["user_id"]), SqlText(Session["comp_id"]));
-        int cha = fun.ExecuteTransaction(new string[] { q, q2 });
-        if (cha > 0) e.Cancel = true;
+        int result = fun.ExecuteTransaction(new string[] { q, q2 });
+        if (result > 0) e.Cancel = true;
     }
 
     private static string SqlNumber(object value)

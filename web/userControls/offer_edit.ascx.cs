@@ -291,7 +291,7 @@ where bill_id={0}  "
 
 
             }
-            if (doc_ref_no.Text.ToString().Length == 0)
+            if (doc_ref_no.Text.Length == 0)
             {
                 doc_ref_no.Focus();
             }
@@ -308,12 +308,12 @@ where bill_id={0}  "
 
             DB.fun db = define_db();
 
-            string sql = db.excute_query(string.Format(@"select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Request.QueryString["t"])));
-            doc_ref_no.Text = (sql == null || sql.Length == 0) ? "1" : sql;
+            string next_no = db.excute_query(string.Format(@"select max(COALESCE(bill_no2,0)::numeric)+1  from bills2 where comp_id={0} and tr_type={1}", comp_id, Convert.ToInt64(Request.QueryString["t"])));
+            doc_ref_no.Text = (next_no == null || next_no.Length == 0) ? "1" : next_no;
 
             if (tr_id.Text.Length == 0 | force_update)
             {
-                tr_id.Text = (sql == null || sql.Length == 0) ? "1" : sql;
+                tr_id.Text = (next_no == null || next_no.Length == 0) ? "1" : next_no;
             }
         }
 
@@ -856,27 +856,27 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
             if (e.Parameter.Length > 0)
             {
-                if (e.Parameter.ToString().Equals("-200")) //hide opt
+                if (e.Parameter.Equals("-200")) //hide opt
                 {
                     hide_controls(true);
                 }
-                else if (e.Parameter.ToString().Equals("-300"))
+                else if (e.Parameter.Equals("-300"))
                 {
                     reset_fields(false);
                 }
-                else if (e.Parameter.ToString().Equals("1")) //save
+                else if (e.Parameter.Equals("1")) //save
                 {
                     bill_save(true);
                 }
-                else if (e.Parameter.ToString().Equals("-1")) //del
+                else if (e.Parameter.Equals("-1")) //del
                 {
                     bill_delete();
                 }
-                else if (e.Parameter.ToString().Equals("2")) //calculate_total
+                else if (e.Parameter.Equals("2")) //calculate_total
                 {
                     update_doc_total(false);
                 }
-                else if (e.Parameter.ToString().Equals("3"))//change_cus_name
+                else if (e.Parameter.Equals("3"))//change_cus_name
                 {
                     if (hf.Get("cbVal") != null)
                     {
@@ -884,17 +884,17 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                         update_doc_total(false);
                     }
                 }
-                else if (e.Parameter.ToString().Equals("4"))//new_tr_no
+                else if (e.Parameter.Equals("4"))//new_tr_no
                 {
                     fund_name.ClientVisible = false;
                     set_doc_no(true);
                     update_doc_total(true);
                 }
-                else if (e.Parameter.ToString().Equals("5"))
+                else if (e.Parameter.Equals("5"))
                 {
                     print_bill();
                 }
-                else if (e.Parameter.ToString().Equals("13"))
+                else if (e.Parameter.Equals("13"))
                 {
                     print_bill2();
                 }
@@ -1304,7 +1304,6 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         protected void ASPxGridView1_StartRowEditing(object sender, ASPxStartRowEditingEventArgs e)
         {
-            bool isNew = ASPxGridView1.IsNewRowEditing;
 
         }
 

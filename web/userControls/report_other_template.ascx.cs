@@ -1188,21 +1188,21 @@ from items_cost_calc a,tran_type b,items c,branches d
         return textColumn;
     }
     protected DevExpress.Web.Bootstrap.BootstrapGridViewBandColumn CreateBand(string caption) {
-        DevExpress.Web.Bootstrap.BootstrapGridViewBandColumn textColumn =
+        DevExpress.Web.Bootstrap.BootstrapGridViewBandColumn bandColumn =
             new DevExpress.Web.Bootstrap.BootstrapGridViewBandColumn();
 
-        textColumn.Caption = caption;
+        bandColumn.Caption = caption;
 
-        return textColumn;
+        return bandColumn;
     }
     protected DevExpress.Web.Bootstrap.BootstrapGridViewDateColumn CreateColumn_date(String fieldName, string caption) {
-        DevExpress.Web.Bootstrap.BootstrapGridViewDateColumn textColumn =
+        DevExpress.Web.Bootstrap.BootstrapGridViewDateColumn dateColumn =
             new DevExpress.Web.Bootstrap.BootstrapGridViewDateColumn();
-        textColumn.FieldName = fieldName;
-        textColumn.Caption = caption;
-        textColumn.PropertiesDateEdit.DisplayFormatString = "dd/MM/yyyy";
+        dateColumn.FieldName = fieldName;
+        dateColumn.Caption = caption;
+        dateColumn.PropertiesDateEdit.DisplayFormatString = "dd/MM/yyyy";
 
-        return textColumn;
+        return dateColumn;
     }
 
 
@@ -1262,8 +1262,8 @@ from items_cost_calc a,tran_type b,items c,branches d
                     ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "_id" }).ToString();
                 Session["tr_type"] = "1";
 
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = "add_bill.aspx?t=1";
+                ASPxGridView1.JSProperties["cp_redirect"] = true;
+                ASPxGridView1.JSProperties["cp_redirect_url"] = "add_bill.aspx?t=1";
             }
 
             else if (Request.QueryString["id"] == "3")
@@ -1297,8 +1297,8 @@ from items_cost_calc a,tran_type b,items c,branches d
                 Session["tr_type"] =
                     ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "tr_type" }).ToString();
 
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = 
+                ASPxGridView1.JSProperties["cp_redirect"] = true;
+                ASPxGridView1.JSProperties["cp_redirect_url"] = 
                     "add_bill.aspx?t=" + Session["tr_type"].ToString();
             }
             else if (Request.QueryString["id"] == "10") {
@@ -1307,14 +1307,14 @@ from items_cost_calc a,tran_type b,items c,branches d
                 if (int.Parse(Session["bill_tr_id"].ToString()) > 0) {
                     Session["tr_type"] =
                         ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "b_tr_type" }).ToString();
-                    ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
+                    ASPxGridView1.JSProperties["cp_redirect"] = true;
                     if (Session["tr_type"].ToString() == "1" || Session["tr_type"].ToString() == "2") {
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] =
+                        ASPxGridView1.JSProperties["cp_redirect_url"] =
                         "add_bill.aspx?t=" + Session["tr_type"].ToString();
                     }
                     else if (Session["tr_type"].ToString() == "11" || Session["tr_type"].ToString() == "21") {
                         Session["adj2_tr_id"] = Session["bill_tr_id"];
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] =
+                        ASPxGridView1.JSProperties["cp_redirect_url"] =
                         "add_adj2.aspx?t=" + Session["tr_type"].ToString();
                     }
                 }
@@ -1323,8 +1323,8 @@ from items_cost_calc a,tran_type b,items c,branches d
                         Session["daily_tr_id"] =
                         ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "p_id2" }).ToString();
 
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = "add_daily.aspx";
+                        ASPxGridView1.JSProperties["cp_redirect"] = true;
+                        ASPxGridView1.JSProperties["cp_redirect_url"] = "add_daily.aspx";
                     }
                     else if (int.Parse(Session["bill_tr_id"].ToString()) == -1) {
                         if (!ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "cus_name" }).ToString()
@@ -1336,8 +1336,8 @@ from items_cost_calc a,tran_type b,items c,branches d
 
                             Session["tr_row"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, flds) as object[];
 
-                            ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                            ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = "add_open_tr.aspx";
+                            ASPxGridView1.JSProperties["cp_redirect"] = true;
+                            ASPxGridView1.JSProperties["cp_redirect_url"] = "add_open_tr.aspx";
                         }
                         else {
                             Session["opening_tr_id"] =
@@ -1346,9 +1346,9 @@ from items_cost_calc a,tran_type b,items c,branches d
 
                             Session["tr_row"] = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, flds) as object[];
 
-                            ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
+                            ASPxGridView1.JSProperties["cp_redirect"] = true;
 
-                            ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = "add_open_tr.aspx";
+                            ASPxGridView1.JSProperties["cp_redirect_url"] = "add_open_tr.aspx";
                         }
                     }
                     else if (int.Parse(Session["bill_tr_id"].ToString()) == -3) {
@@ -1356,8 +1356,8 @@ from items_cost_calc a,tran_type b,items c,branches d
                          ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "p_id2" }).ToString();
                         Session["tr_type"] =
                         ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "tr_type" }).ToString();
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                        ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] =
+                        ASPxGridView1.JSProperties["cp_redirect"] = true;
+                        ASPxGridView1.JSProperties["cp_redirect_url"] =
                             "add_doc.aspx?t=" + Session["tr_type"].ToString();
                     }
                 }
@@ -1366,8 +1366,8 @@ from items_cost_calc a,tran_type b,items c,branches d
                 Session["daily_tr_id"] =
                     ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "p_id" }).ToString();
 
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = "add_daily.aspx";
+                ASPxGridView1.JSProperties["cp_redirect"] = true;
+                ASPxGridView1.JSProperties["cp_redirect_url"] = "add_daily.aspx";
             }
             else if (Request.QueryString["id"] == "12") {
                 Session["br_name_inp"] =
@@ -1383,10 +1383,10 @@ from items_cost_calc a,tran_type b,items c,branches d
                 DevExpress.Web.ASPxWebControl.RedirectOnCallback("report_other_template.aspx?id=13");
             }
             else if (Request.QueryString["id"] == "13" || Request.QueryString["id"] == "15") {
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect"] = true;
+                ASPxGridView1.JSProperties["cp_redirect"] = true;
                 string str_url = get_tr_url(ASPxGridView1);
 
-                ((IDictionary<String, Object>)ASPxGridView1.JSProperties)["cp_redirect_url"] = str_url;
+                ASPxGridView1.JSProperties["cp_redirect_url"] = str_url;
             }
             else if (Request.QueryString["id"] == "14") {
                 Session["item_id_inp"] =

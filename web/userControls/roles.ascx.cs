@@ -84,7 +84,7 @@ id as acc_id, name as acc_name, parent_id::text,
 
 
         DB.fun f = define_db();
-        int result = f.ExecuteTransaction(queries);
+        f.ExecuteTransaction(queries);
     }
     protected void ASPxGridView1_DataBinding(object sender, EventArgs e)
     {
@@ -96,7 +96,6 @@ id as acc_id, name as acc_name, parent_id::text,
     }
     protected void ASPxGridView2_CustomCallback(object sender, DevExpress.Web.ASPxGridViewCustomCallbackEventArgs e)
     {
-        DevExpress.Web.ASPxGridView gv = sender as DevExpress.Web.ASPxGridView;
     }
     protected void ASPxGridView1_HtmlDataCellPrepared(object sender, DevExpress.Web.ASPxGridViewTableDataCellEventArgs e)
     {

@@ -56,7 +56,6 @@ id as acc_id, name as acc_name, parent_id::text,
     }
     protected void ASPxGridView1_BatchUpdate(object sender, DevExpress.Web.Data.ASPxDataBatchUpdateEventArgs e)
     {
-        DevExpress.Web.Bootstrap.BootstrapGridView gv = sender as DevExpress.Web.Bootstrap.BootstrapGridView;
         string role_id = this.ASPxComboBox1.Value.ToString();
 
         foreach (var item in e.UpdateValues)
@@ -75,7 +74,6 @@ id as acc_id, name as acc_name, parent_id::text,
         object[] values = new object[]{Convert.ToInt64(Keys["id"]), Convert.ToInt64(role_id), NewValues["p1"],
             NewValues["p2"],NewValues["p3"],NewValues["p4"]};
         string[] queries = new string[2];
-        int result = 0;
         for (int j = 1;j<=4;j++)
         {
             queries[0]= string.Format(@"delete from role_privilege where role_id={1} 
@@ -92,7 +90,7 @@ id as acc_id, name as acc_name, parent_id::text,
                 queries[1] = queries[0];
             }
             DB.fun f = define_db();
-            result = f.ExecuteTransaction(queries);
+            f.ExecuteTransaction(queries);
         }
         
 
@@ -108,11 +106,9 @@ id as acc_id, name as acc_name, parent_id::text,
     }
     protected void ASPxGridView2_CustomCallback(object sender, DevExpress.Web.ASPxGridViewCustomCallbackEventArgs e)
     {
-        DevExpress.Web.ASPxGridView gv = sender as DevExpress.Web.ASPxGridView;
     }
     protected void ASPxGridView1_HtmlDataCellPrepared(object sender, DevExpress.Web.ASPxGridViewTableDataCellEventArgs e)
     {
-        DevExpress.Web.Bootstrap.BootstrapGridView gv = sender as DevExpress.Web.Bootstrap.BootstrapGridView;
         if (e.DataColumn.FieldName == "p1" && Convert.ToInt32(e.GetValue("p1")) == -1)
         {
             e.Cell.Visible = false;
@@ -152,7 +148,6 @@ id as acc_id, name as acc_name, parent_id::text,
     {
         string role_id = this.ASPxComboBox1.Value.ToString();
         string page_priv_id = e.Keys[0].ToString();
-        DevExpress.Web.ASPxGridView gv = sender as DevExpress.Web.ASPxGridView;
         int status = (int)(e.NewValues["enable_"]);
 
         e.Cancel = true;

@@ -18,7 +18,7 @@ public partial class userControls_setting_others : mohaseb.ControlBase
             foreach (string item in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
                 this.thermal_printer_name.Items.Add(item);
             
-            fetch_date();
+            fetch_data();
         }
     }
 
@@ -27,7 +27,7 @@ public partial class userControls_setting_others : mohaseb.ControlBase
         GridViewFeaturesHelper.SetupGlobalGridViewBehavior(this.ASPxGridView1, "", false);
     }
 
-    private void fetch_date()
+    private void fetch_data()
     {
         DB.fun cls = define_db();
         DataTable t = cls.Get_Data("select * from sys_conf");
@@ -176,7 +176,7 @@ public partial class userControls_setting_others : mohaseb.ControlBase
             }
         }
     }
-    private void save_date()
+    private void save_data()
     {
         DB.fun cls = define_db();
         string query = "";
@@ -245,7 +245,7 @@ public partial class userControls_setting_others : mohaseb.ControlBase
     }
     protected void ASPxFormLayout1_E2_Click(object sender, EventArgs e)
     {
-        save_date();
+        save_data();
     }
 	
 	

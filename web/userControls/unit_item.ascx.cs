@@ -40,7 +40,6 @@ public partial class userControls_unit_item : ControlBase
 
     protected void ASPxGridView1_ToolbarItemClick(object source, DevExpress.Web.Data.ASPxGridViewToolbarItemClickEventArgs e)
     {
-        String cp = "وحدات الصنف";
             switch (e.Item.Name)
             {
 

@@ -161,15 +161,15 @@ namespace MohasebWA.wsrv
             header.AddCell(cell_r);
             try
             {
-                iTextSharp.text.Image paper_gif = null;
+                iTextSharp.text.Image logo_img = null;
                 Byte[] png_bytes = (Byte[])dt.Rows[0]["logo"];
                 using (MemoryStream mm = new MemoryStream(png_bytes))
                 {
                     System.Drawing.Image im = System.Drawing.Image.FromStream(mm);
-                    paper_gif = pdf_image(im, bkcolor);
+                    logo_img = pdf_image(im, bkcolor);
                 }
-                paper_gif.ScaleToFit(150f, 75f);
-                PdfPCell cell_logo = new PdfPCell(paper_gif)
+                logo_img.ScaleToFit(150f, 75f);
+                PdfPCell cell_logo = new PdfPCell(logo_img)
                 {
                     PaddingTop = 5,
                     Border = 0,
@@ -190,12 +190,12 @@ namespace MohasebWA.wsrv
             }
             catch (Exception)
             {
-                iTextSharp.text.Image paper_gif = null;
+                iTextSharp.text.Image logo_img = null;
                 Bitmap im = new Bitmap(1, 1);
                 im.SetPixel(0, 0, System.Drawing.Color.White);
-                paper_gif = pdf_image(im, bkcolor);
-                paper_gif.ScaleToFit(90f, 45f);
-                PdfPCell cell_logo = new PdfPCell(paper_gif)
+                logo_img = pdf_image(im, bkcolor);
+                logo_img.ScaleToFit(90f, 45f);
+                PdfPCell cell_logo = new PdfPCell(logo_img)
                 {
                     PaddingTop = 5,
                     Border = 0,
@@ -799,7 +799,7 @@ and a.item_id=b.id and a.unit_id=c.id
 
             }
 
-            double src_qty = 0;
+            double total_diff_qty = 0;
             foreach (DataRow item_row in (ext_params == null ? dt.Rows : dt_bill_hdr.Rows))
             {
                 Phrase p = new Phrase();
@@ -819,7 +819,7 @@ and a.item_id=b.id and a.unit_id=c.id
                 itemTable.AddCell(cell);
                 if (ext_params != null)
                 {
-                    src_qty += double.Parse(item_row["diff_qty"].ToString());
+                    total_diff_qty += double.Parse(item_row["diff_qty"].ToString());
                 }
                 cell = new PdfPCell(new Phrase(num_format(item_row[ext_params == null ? "qty_pr" : "inv_qty"].ToString()), header_f));
                 cell.HorizontalAlignment = 1;
@@ -931,7 +931,7 @@ and a.item_id=b.id and a.unit_id=c.id
                 }
                 else
                 {
-                    total_ = src_qty;
+                    total_ = total_diff_qty;
                 }
             }
             else
@@ -1983,7 +1983,6 @@ and a.p_id={2}
             writer1.RunDirection = PdfWriter.RUN_DIRECTION_RTL;
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
 
-            Rectangle documentRectangle = writer1.PageSize;
 
             doc.Open();
             PdfPTable temp_cell_h = print_header(comp_id);
@@ -2035,7 +2034,6 @@ and a.p_id={2}
             PdfWriter writer1 = PdfWriter.GetInstance(doc, PDFData);
             writer1.RunDirection = PdfWriter.RUN_DIRECTION_RTL;
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            Rectangle documentRectangle = writer1.PageSize;
 
 
 
@@ -2077,23 +2075,20 @@ and a.p_id={2}
                 if (dt.Rows[0]["tr_type"].ToString() == "6") {
 
 
-                    Phrase r = new Phrase();
-                    r.Add(new Chunk("أمين الصندوق: ", header_f));
-                    Phrase r1 = r;
+                    Phrase r1 = new Phrase();
+                    r1.Add(new Chunk("أمين الصندوق: ", header_f));
                     Phrase r2 = new Phrase();
                     r2.Add(new Chunk("..........................", header_f));
-                    Phrase text1 = r2;
 
                     ColumnText.ShowTextAligned(writer1.DirectContent, Element.ALIGN_RIGHT, r1, doc.PageSize.Width - 40, 50, 0, PdfWriter.RUN_DIRECTION_RTL, 0);
-                    ColumnText.ShowTextAligned(writer1.DirectContent, Element.ALIGN_RIGHT, text1, doc.PageSize.Width - 40, 20, 0, PdfWriter.RUN_DIRECTION_RTL, 0);
+                    ColumnText.ShowTextAligned(writer1.DirectContent, Element.ALIGN_RIGHT, r2, doc.PageSize.Width - 40, 20, 0, PdfWriter.RUN_DIRECTION_RTL, 0);
 
                 }
                 else
                 if (dt.Rows[0]["tr_type"].ToString() == "5")
                 {
-                    Phrase r = new Phrase();
-                    r.Add(new Chunk("أمين الصندوق: ", header_f));
-                    Phrase r1 = r;
+                    Phrase r1 = new Phrase();
+                    r1.Add(new Chunk("أمين الصندوق: ", header_f));
                     Phrase r2 = new Phrase();
                     r2.Add(new Chunk("..........................", header_f));
 
@@ -2139,7 +2134,6 @@ and a.p_id={2}
 
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            Rectangle documentRectangle = writer1.PageSize;
             doc.Open();
             PdfPTable temp_cell_h = print_header(comp_id);
             DataTable dt;
@@ -2227,7 +2221,6 @@ and a.p_id={2}
 
             BaseColor bkcolor = WebColors.GetRgbColor("#EEEEEE");
             BaseColor border_color = new BaseColor(System.Drawing.Color.Gray);
-            Rectangle documentRectangle = writer1.PageSize;
 
 
 
@@ -2272,7 +2265,7 @@ and a.p_id={2}
             HttpContext.Current.Response.Cache.SetCacheability(System.Web.HttpCacheability.Public);
             System.Net.Mime.ContentDisposition contentDisposition = new System.Net.Mime.ContentDisposition();
             contentDisposition.FileName="Invoice.pdf";
-            contentDisposition.DispositionType = System.Net.Mime.DispositionTypeNames.Attachment.ToString();
+            contentDisposition.DispositionType = System.Net.Mime.DispositionTypeNames.Attachment;
 
 
             HttpContext.Current.Response.AddHeader(

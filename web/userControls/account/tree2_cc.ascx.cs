@@ -61,7 +61,7 @@ public partial class userControls_account_tree2_cc : mohaseb.ControlBase
         DataTable dt = (DataTable)Session["Nodes"];
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            string NodeName = e.NodeName == null ? "0" : e.NodeName.ToString();
+            string NodeName = e.NodeName == null ? "0" : e.NodeName;
             if (dt.Rows[i]["ParentID"].ToString() == NodeName)
             {
                 TreeViewVirtualNode node = new TreeViewVirtualNode(dt.Rows[i]["ID"].ToString(), dt.Rows[i]["Title"].ToString());
@@ -81,7 +81,7 @@ public partial class userControls_account_tree2_cc : mohaseb.ControlBase
     }
     DataTable GetDataTable()
     {
-        DataTable dt = new DataTable();
+        DataTable dt;
 
         string Sql = string.Format(@"select a.acc_id id,a.acc_name title,a.parent_id parentid,a.id_no
 from
@@ -207,10 +207,10 @@ select a.id::text,  a.id::text order_id
 
     protected void ASPxGridView1_CustomCallback(object sender, DevExpress.Web.ASPxGridViewCustomCallbackEventArgs e)
     {
-        if (e.Parameters.ToString().Length > 0)
+        if (e.Parameters.Length > 0)
         {
             DB.fun myDB = define_db();
-            string Sql = string.Format(@"select id from cc_account_tree where name='{0}' and comp_id={1} ", e.Parameters.ToString().Replace("'", "''"), ASPxComboBox1.Value);
+            string Sql = string.Format(@"select id from cc_account_tree where name='{0}' and comp_id={1} ", e.Parameters.Replace("'", "''"), ASPxComboBox1.Value);
             parent_id = myDB.excute_query(Sql);
             if (parent_id == null)
             {
@@ -271,8 +271,7 @@ select a.acc_no as acc_id, acc_p_id::text order_id ,a.id order_id2,name acc_name
         (select b.name from cc_account_tree b where b.id = a.parent_id and b.comp_id=a.comp_id ) acc_parent,0 acc_type,'' phone,'' email,'' address
       from cc_account_tree a where a.comp_id={0}  order by  order_id,order_id2 desc
 ) as a where (a.acc_id::text||a.acc_name||a.acc_parent) like '%{1}%'", ASPxComboBox1.Value.ToString(), e.Filter?.Replace("'", "''"));
-        DataTable dt;
-        dt = myDB.Get_Data(Sql);
+        DataTable dt = myDB.Get_Data(Sql);
 
         ASPxComboBox2.DataSource = dt;
         ASPxComboBox2.DataBind();
@@ -300,8 +299,7 @@ select a.acc_no as acc_id, acc_p_id::text order_id ,a.id order_id2,name acc_name
         (select b.name from cc_account_tree b where b.id = a.parent_id and b.comp_id=a.comp_id ) acc_parent,0 acc_type,'' phone,'' email,'' address
       from cc_account_tree a where a.comp_id={0}  order by  order_id,order_id2 desc
 ) as a", ASPxComboBox1.Value.ToString());
-        DataTable dt;
-        dt = myDB.Get_Data(Sql);
+        DataTable dt = myDB.Get_Data(Sql);
         ASPxComboBox2.DataSource = dt;
         ASPxComboBox2.DataBind();
     }

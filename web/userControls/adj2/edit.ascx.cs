@@ -544,7 +544,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
             cus_name.Value = "";
             br_name.Value = br_name.Value == null ? int.Parse(br_id) : br_name.Value;
 
-            if (doc_ref_no.Text.ToString().Length == 0)
+            if (doc_ref_no.Text.Length == 0)
                 doc_ref_no.Focus();
 
             discount_type.Value = discount_type.Value == null ? "1" : discount_type.Value;
@@ -556,7 +556,7 @@ where bill_id={0}  ", tr_id_, comp_id_, session_id, user_id_);
         }
 
 
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
             doc_ref_no.Focus();
 
 
@@ -1141,9 +1141,9 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         int result = db.ExecuteTransaction(new string[] { sql, sql_2 });
 
 
-        string cound_rows= db.excute_query("select count(*) from bills where id=" + data[0].ToString());
+        string count_rows= db.excute_query("select count(*) from bills where id=" + data[0].ToString());
 
-        if (result>0 && cound_rows.Equals("0"))
+        if (result>0 && count_rows.Equals("0"))
         {
 
 
@@ -1219,17 +1219,17 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         get_user_info();
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("-300"))
+            else if (e.Parameter.Equals("-300"))
             {
                 reset_fields(false);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("1"))
+            else if (e.Parameter.Equals("1"))
             {
                 if (curr.Value.ToString() != "0" && check_curr_price_exist(curr.Value.ToString(), date_.Text.ToString()) == 0)
                 {
@@ -1251,17 +1251,17 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 bill_save(true);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("-1"))
+            else if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("2"))
+            else if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
                 return;
             }
-            else if (e.Parameter.ToString().Equals("3"))
+            else if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
@@ -1275,12 +1275,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 }
             }
             else
-            if (e.Parameter.ToString().Equals("5"))
+            if (e.Parameter.Equals("5"))
             {
                 print_bill();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("13"))
+            else if (e.Parameter.Equals("13"))
             {
                 print_bill2();
                 return;
@@ -1288,11 +1288,11 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
             else
 
-            if (e.Parameter.ToString().Equals("4"))
+            if (e.Parameter.Equals("4"))
             {
                 return;
             }
-            else if (e.Parameter.ToString().Equals("6"))
+            else if (e.Parameter.Equals("6"))
             {
                 Session["b_tr_id"] = Session["adj2_tr_id"];
                 hf_b_tr_id.Set("cbVal", Session["adj2_tr_id"].ToString());
@@ -1306,19 +1306,19 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
             }
 
             else
-            if (e.Parameter.ToString().Equals("7"))
+            if (e.Parameter.Equals("7"))
             {
                 item_qty_thread();
                 return;
             }
             else
 
-            if (e.Parameter.ToString().Equals("10"))
+            if (e.Parameter.Equals("10"))
             {
                 ASPxGridView1.UpdateEdit();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("11"))
+            else if (e.Parameter.Equals("11"))
             {
 
 
@@ -1335,28 +1335,28 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
                 return;
             }
-            else if (e.Parameter.ToString().Equals("12"))
+            else if (e.Parameter.Equals("12"))
             {
                 update_reset_amount();
                 return;
             }
-            else if (e.Parameter.ToString().Equals("14"))
+            else if (e.Parameter.Equals("14"))
             {
                 update_doc_total(false);
                 return;
             }
-            if (e.Parameter.ToString().Equals("20"))
+            if (e.Parameter.Equals("20"))
             {
                 bill_info();
                 return;
             }
              else
             {
-                if (!is_number(e.Parameter.ToString()))
+                if (!is_number(e.Parameter))
                 {
-                    if (check_item_exist(e.Parameter.ToString(), comp_id) == 0)
+                    if (check_item_exist(e.Parameter, comp_id) == 0)
                     {
-                        add_item_screen(e.Parameter.ToString());
+                        add_item_screen(e.Parameter);
                         return;
                     }
                 }
@@ -1671,19 +1671,19 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
                     if (Session["param_13"].ToString() == "0")
                     {
-                        double item_balance_cost_qty = 0;
+                        double item_cost = 0;
 
                         double u_v = db.get_item_u_val(e.NewValues["item_id"].ToString(), e.NewValues["unit_id"].ToString(), comp_id);
 
-                         item_balance_cost_qty = db.get_item_cost(e.NewValues["item_id"].ToString(), date_.Text.ToString(), comp_id);
+                         item_cost = db.get_item_cost(e.NewValues["item_id"].ToString(), date_.Text.ToString(), comp_id);
                         double exc_ = db.get_currency_price(curr.Value.ToString(), date_.Text);
-                        item_balance_cost_qty = item_balance_cost_qty / exc_;
+                        item_cost = item_cost / exc_;
 
                         double i_price = double.Parse(e.NewValues["item_price"].ToString()) / u_v;
 
-                        if (i_price < item_balance_cost_qty)
+                        if (i_price < item_cost)
                         {
-                            e.Errors[ASPxGridView1.Columns["item_price"]] = "سعر التكلفة : " + item_balance_cost_qty.ToString() + ":" + i_price.ToString();
+                            e.Errors[ASPxGridView1.Columns["item_price"]] = "سعر التكلفة : " + item_cost.ToString() + ":" + i_price.ToString();
                         }
 
                     }

@@ -15,11 +15,11 @@ namespace MohasebWA {
 			
 		}
 		protected void ASPxCallbackPanel_bill_info_Callback(object sender, CallbackEventArgsBase e) {
-			DB.fun conn = define_db();
+			DB.fun db = define_db();
 			long billId;
 			long.TryParse(Convert.ToString(Session["bill_gv_info"]), out billId);
 			if (e.Parameter.Length == 0) {
-				DataTable T_bill_det = conn.Get_Data(
+				DataTable T_bill_det = db.Get_Data(
 				String.Format(@"
 select b_name الحساب,d_name العملة,
 (case when a.""in"" = 1 and (a.t_cus_id!=a.b_id or a.t_cus_id is null) then out else 0 end ) مدين
@@ -33,7 +33,7 @@ where bill_id={0}
 			}
 			else if (e.Parameter == "-3") {
 
-				DataTable T_bill_det = conn.Get_Data(
+				DataTable T_bill_det = db.Get_Data(
 				String.Format(@"
 select b_name الحساب,d_name العملة,
 (case when a.""in"" = 1 and (a.t_cus_id!=a.b_id or a.t_cus_id is null) then out else 0 end ) مدين

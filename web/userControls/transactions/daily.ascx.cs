@@ -204,7 +204,7 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
             tr_id.Text = "";
         }
 
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
         {
             doc_ref_no.Focus();
         }
@@ -229,8 +229,8 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
             curr.Buttons[0].ClientVisible = true;
             return true;
         }
-        int tr_id = check_curr_price_exist_trs2(date_.Text.ToString(), user_id, comp_id, "0", "-2", Session["session_id"].ToString());
-        if (tr_id > 0)
+        int curr_id = check_curr_price_exist_trs2(date_.Text.ToString(), user_id, comp_id, "0", "-2", Session["session_id"].ToString());
+        if (curr_id > 0)
         {
             curr.Buttons[0].ClientVisible = true;
             return true;
@@ -331,14 +331,14 @@ where bill_id=-2 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
             args[16] = System.Data.SqlTypes.SqlBoolean.Null;
         }
 
-        string sql_update = string.Format(@"insert into tr_p_temps(cus_id,date_,p_date,""in_"",out,remarks,bill_id,
+        string sql_insert = string.Format(@"insert into tr_p_temps(cus_id,date_,p_date,""in_"",out,remarks,bill_id,
             curr_id,user_id,session_id,param2,p_curr_id,p_id,p_remarks,p_ref_no,cc_cus_id)
             values('{0}',date('{1}'),date('{1}'),'{2}','{3}','{4}','{5}'
             ,{8},{10},'{11}',''
             ,{12},'{13}','{14}','{15}',{16})
  ", args);
 
-        int row_id = dbfun.excute_query_update_del(sql_update);
+        int row_id = dbfun.excute_query_update_del(sql_insert);
 
         return row_id;
     }
@@ -654,11 +654,11 @@ curr_mod ,param1,param2,user_id,{11},{10} ,cc_cus_id
        
 
 
-        string sql_insert = string.Format(@"delete from transactions 
+        string sql_delete = string.Format(@"delete from transactions 
 where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0 
 ", args);
 
-        int row_id = dbfun.ExecuteTransaction(new string[] {  sql_insert });
+        int row_id = dbfun.ExecuteTransaction(new string[] {  sql_delete });
 
         if (row_id > 0)
         {
@@ -678,16 +678,16 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
         get_user_info();
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
                 return;
-            }else  if (e.Parameter.ToString().Equals("-300"))
+            }else  if (e.Parameter.Equals("-300"))
             {
                 reset_fields(false);
                 return;
             }
-            if (e.Parameter.ToString().Equals("1"))
+            if (e.Parameter.Equals("1"))
             {
                 if (Math.Round(double.Parse(GetTotalSummaryValue().ToString()), 2) == Math.Round(double.Parse(GetTotalSummaryValue1().ToString()), 2))
                 {
@@ -699,10 +699,10 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
                         return;
                     }
 
-                    int tr_id=check_curr_price_exist_trs(date_.Text.ToString(),user_id,comp_id,"0","-2",Session["session_id"].ToString());
-                    if (tr_id > 0)
+                    int curr_id=check_curr_price_exist_trs(date_.Text.ToString(),user_id,comp_id,"0","-2",Session["session_id"].ToString());
+                    if (curr_id > 0)
                     {
-                        add_currency_price(get_text_by_value("curr_name", tr_id, ASPxGridView1), true);
+                        add_currency_price(get_text_by_value("curr_name", curr_id, ASPxGridView1), true);
                         return;
                     }
                     bill_save(true);
@@ -715,38 +715,38 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
                 }
                 return;
             }
-            else  if (e.Parameter.ToString().Equals("-1"))
+            else  if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
                 
                 return;
             }
           
-            else if (e.Parameter.ToString().Equals("2"))
+            else if (e.Parameter.Equals("2"))
             {
                 update_doc_total(false);
             }
-            else if (e.Parameter.ToString().Equals("3"))
+            else if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
                     update_doc_total(false);
                 }
             }
-            else if (e.Parameter.ToString().Equals("5"))
+            else if (e.Parameter.Equals("5"))
             {
                 print_bill();
             }
-            else if (e.Parameter.ToString().Equals("13"))
+            else if (e.Parameter.Equals("13"))
             {
                 print_bill2();
             }
             else if (
-               !is_number(e.Parameter.ToString())
+               !is_number(e.Parameter)
                
-                &&  check_cus_exist(e.Parameter.ToString(),comp_id)==0)
+                &&  check_cus_exist(e.Parameter,comp_id)==0)
             {
-                add_account_screen(e.Parameter.ToString());
+                add_account_screen(e.Parameter);
             }
         }
     }
@@ -760,10 +760,10 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
                 add_currency_price(null, false);
                 return;
             }
-            int tr_id = check_curr_price_exist_trs(date_.Text.ToString(), user_id, comp_id, "0", "-2",Session["session_id"].ToString());
-            if (tr_id > 0)
+            int curr_id = check_curr_price_exist_trs(date_.Text.ToString(), user_id, comp_id, "0", "-2",Session["session_id"].ToString());
+            if (curr_id > 0)
             {
-                add_currency_price(get_text_by_value("curr_name", tr_id, ASPxGridView1), true);
+                add_currency_price(get_text_by_value("curr_name", curr_id, ASPxGridView1), true);
                 return;
             }
             bill_save(false);
@@ -956,14 +956,12 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
     protected object GetTotalSummaryValue()
     {
         var item = ASPxGridView1.TotalSummary.First(i => i.Tag == "C2_Sum");
-        object getTotalSummaryValue = (object)Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
-        return getTotalSummaryValue;
+        return Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
     }
     protected object GetTotalSummaryValue1()
     {
         var item = ASPxGridView1.TotalSummary.First(i => i.Tag == "C1_Sum");
-        object getTotalSummaryValue = (object)Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
-        return getTotalSummaryValue;
+        return Math.Abs(double.Parse(ASPxGridView1.GetTotalSummaryValue(item).ToString()));
     }
     protected void btnAdd_Load(object sender, EventArgs e)
     {
@@ -982,7 +980,6 @@ where p_id={0} and comp_id='{10}' and bill_id=-2 and p_id<>0
 
     protected void ASPxGridView1_StartRowEditing(object sender, DevExpress.Web.Data.ASPxStartRowEditingEventArgs e)
     {
-        bool isNewRow = ASPxGridView1.IsNewRowEditing;
 
     }
 

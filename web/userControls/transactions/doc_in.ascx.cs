@@ -280,7 +280,7 @@ where bill_id=-3 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
               tr_id.Text = "";
         }
 
-        if (doc_ref_no.Text.ToString().Length == 0)
+        if (doc_ref_no.Text.Length == 0)
         {
 
             doc_ref_no.Focus();
@@ -422,7 +422,7 @@ where bill_id=-3 and p_id={0} and comp_id='{1}' and check_user(r_user_id,'{3}')
             int.Parse(ASPxRadioButtonList2.Value.ToString()) == 5 ? "-1" : "1",
             Math.Abs(double.Parse(NewValues["amount"].ToString())),
             sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,Convert.ToInt64(NewValues["curr_name"])
-           ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id.ToString() , Session["session_id"]
+           ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id , Session["session_id"]
            ,Convert.ToInt64(curr.Value),long.Parse(tr_id.Text),sql_text(remarks.Text),sql_text(doc_ref_no.Text),NewValues["cc_cus_id"] == null ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"])
            ,int.Parse(ASPxRadioButtonList3.Value.ToString()),sql_text(NewValues["cheque_no"]),NewValues["cheque_date"]
        };
@@ -493,7 +493,7 @@ date(case when length('{19}')=0 then null else '{19}' end)
             int.Parse(ASPxRadioButtonList2.Value.ToString()) == 5 ? "-1" : "1",
             Math.Abs(double.Parse(NewValues["amount"].ToString())),
             sql_text(NewValues["remarks"]), "-3",sql_text(fund_name.Text) ,comp_id,Convert.ToInt64(NewValues["curr_name"])
-           ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id.ToString() , Session["session_id"]
+           ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id , Session["session_id"]
            ,Convert.ToInt64(curr.Value),tr_id.Text,sql_text(remarks.Text),doc_ref_no.Text,Convert.ToInt64(Keys["id"]),NewValues["cc_cus_id"] == null || NewValues["cc_cus_id"] is DBNull ? null : (object)Convert.ToInt64(NewValues["cc_cus_id"])
            ,int.Parse(ASPxRadioButtonList3.Value.ToString()),sql_text(NewValues["cheque_no"]),NewValues["cheque_date"]
        };
@@ -552,7 +552,7 @@ where no_='{16}' and session_id='{11}' and user_id={10};", v);
             int.Parse(ASPxRadioButtonList2.Value.ToString()) == 5 ? "-1" : "1",
             Math.Abs(double.Parse(NewValues["amount"].ToString())),
             NewValues["remarks"], "-3",fund_name.Text ,comp_id,NewValues["curr_name"]
-          ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id.ToString() , Session["session_id"],NewValues["id"]
+          ,int.Parse(ASPxRadioButtonList2.Value.ToString()), user_id , Session["session_id"],NewValues["id"]
        };
 
         string q = string.Format(@"delete from  tr_p_temps  where no_='{12}' and session_id='{11}'
@@ -917,14 +917,14 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
 
         if (e.Parameter.Length > 0)
         {
-            if (e.Parameter.ToString().Equals("-200"))
+            if (e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
 
                 return;
             }
 
-            if (e.Parameter.ToString().Equals("-300"))
+            if (e.Parameter.Equals("-300"))
             {
 
                 reset_fields(false);
@@ -932,7 +932,7 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
             }
 
 
-            if (e.Parameter.ToString().Equals("1"))
+            if (e.Parameter.Equals("1"))
             {
                 if (curr.Value.ToString() != "0" && check_curr_price_exist(curr.Value.ToString(), date_.Text.ToString()) == 0)
                 {
@@ -954,19 +954,19 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
                 return ;
             }
 
-            if (e.Parameter.ToString().Equals("-1"))
+            if (e.Parameter.Equals("-1"))
             {
                 bill_delete();
                 return ;
             }
 
-            if (e.Parameter.ToString().Equals("2"))
+            if (e.Parameter.Equals("2"))
             {
 
                 update_doc_total(false);
                 return ;
             }
-            if (e.Parameter.ToString().Equals("3"))
+            if (e.Parameter.Equals("3"))
             {
                 if (hf.Get("cbVal") != null)
                 {
@@ -978,7 +978,7 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
                 return;
             }
 
-            if (e.Parameter.ToString().Equals("4"))
+            if (e.Parameter.Equals("4"))
             {
                 Session["tr_type"] = ASPxRadioButtonList2.Value;
                 if (Session["doc_tr_id"] == null || Session["doc_tr_id"].ToString() == "")
@@ -996,28 +996,28 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
                 
             }
 
-            if (e.Parameter.ToString().Equals("5"))
+            if (e.Parameter.Equals("5"))
             {
 
                 print_bill();
                 return ;
             }
 
-            if (e.Parameter.ToString().Equals("13"))
+            if (e.Parameter.Equals("13"))
             {
 
                 print_bill2();
                 return ;
             }
 
-            if (e.Parameter.ToString().Equals("20"))
+            if (e.Parameter.Equals("20"))
             {
 
                 bill_info();
                 return ;
             }
 
-            if (e.Parameter.ToString().Equals("14"))
+            if (e.Parameter.Equals("14"))
             {
 
                 cheque_feature();
@@ -1036,14 +1036,14 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
 
             }
             // unknown account name: open the add-account screen
-            if ( !(is_number(e.Parameter.ToString())) && check_cus_exist(e.Parameter.ToString(), comp_id) == 0)
+            if ( !(is_number(e.Parameter)) && check_cus_exist(e.Parameter, comp_id) == 0)
             {
                 if (Convert.ToString(ASPxRadioButtonList2.Value) != Request.QueryString["t"])
                 {
                     ASPxFormLayout1.DataBind();
                     reset_fields(true);
                 }
-                add_account_screen(e.Parameter.ToString());
+                add_account_screen(e.Parameter);
                 return;
             }
 
@@ -1154,7 +1154,6 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
          if(res)
         {
             view.JSProperties["cpNew"] = true;
-            res = false;
         }
 
         e.Handled = true;
@@ -1226,17 +1225,16 @@ where p_id={0} and comp_id='{10}' and bill_id=-3 and p_id<>0 and tr_type={6}
             if(p == "0") // don;t allow transfer money if not enough
             {
                 double money_left = f.get_account_bal(fund_name.Text, comp_id,curr.Value.ToString());
-                double money_transfered = 0.0;
-                money_transfered = f.get_doc_account_pending(Session["session_id"].ToString(), user_id, tr_id.Text, comp_id);
+                double money_transferred = f.get_doc_account_pending(Session["session_id"].ToString(), user_id, tr_id.Text, comp_id);
                 double new_money = double.Parse(e.NewValues["amount"].ToString()); 
                 if (!e.IsNewRow)
                 {
                     //update val
-                    money_transfered = money_transfered - double.Parse(e.OldValues["amount"].ToString());
+                    money_transferred = money_transferred - double.Parse(e.OldValues["amount"].ToString());
                 }
-                double money_left2 = money_left - money_transfered;
+                double money_left2 = money_left - money_transferred;
                 
-                if ((money_transfered + new_money) > money_left )
+                if ((money_transferred + new_money) > money_left )
                     e.Errors[ASPxGridView1.Columns["amount"]] = "" + "رصيد "+fund_name.Text+" المتبقي: " +  money_left2;
                     
             }

@@ -118,7 +118,7 @@ public partial class userControls_transactions_opening : ControlBase
         remarks.Text = "";
         tr_id.Text = "";
 
-        if (acc_name.Text.ToString().Length == 0)
+        if (acc_name.Text.Length == 0)
         {
             acc_name.Focus();
         }
@@ -213,8 +213,7 @@ comp_id={7},
         else if (bill_id.Equals("-400"))
         {
             object[] vals = { sql_text(tr_id.Text), comp_id, user_id };
-            String query = "";
-            query = string.Format(@"delete from transactions where id='{0}' and comp_id={1} 
+            String query = string.Format(@"delete from transactions where id='{0}' and comp_id={1} 
 and bill_id=-1 and check_user(r_user_id,{2})", vals);
             int s = db.excute_query_update_del(query);
             if (s > 0)
@@ -248,7 +247,7 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
 
     private void refresh_gv()
     {
-        if (acc_name.Value == null || acc_name.Text.ToString().Length == 0) return;
+        if (acc_name.Value == null || acc_name.Text.Length == 0) return;
         if (!is_number(acc_name.Value.ToString())) return;
 
         SqlDataSource_gv.SelectParameters["comp_id"].DefaultValue = comp_id;
@@ -286,7 +285,7 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
         {
             if (!is_number(acc_name.Value.ToString())) return;
             SqlDataSource_gv.SelectParameters["comp_id"].DefaultValue = comp_id;
-            SqlDataSource_gv.SelectParameters["b_id"].DefaultValue = e.Parameters.ToString();
+            SqlDataSource_gv.SelectParameters["b_id"].DefaultValue = e.Parameters;
             ASPxGridView1.DataBind();
         }
         else
@@ -309,13 +308,13 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
         get_user_info();
         if (e.Parameter.Length > 0)
         {
-            if(e.Parameter.ToString().Equals("-200"))
+            if(e.Parameter.Equals("-200"))
             {
                 hide_controls(true);
                 fund_name.Text = hf.Get("cbVal").ToString();
                 return;
             }else
-            if (e.Parameter.ToString().Equals("-300"))
+            if (e.Parameter.Equals("-300"))
             {
                 reset_fields(false);
                 return;
@@ -346,7 +345,7 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
                 }
             }
 
-            add_tran(e.Parameter.ToString());
+            add_tran(e.Parameter);
             Session["tr_row"] = null;
         }
     }
@@ -375,8 +374,7 @@ values('{0}','{1}','{2}','{3}','{4}','{5}'
     {
         DB.fun db = define_db();
         object[] vals = { e.Keys["id"], comp_id, user_id };
-        String query = "";
-        query = string.Format(@"delete from transactions where id={0} 
+        String query = string.Format(@"delete from transactions where id={0} 
 and comp_id={1} and check_user(r_user_id,{2}) and bill_id=-1", vals);
         int s = db.excute_query_update_del(query);
         if (s > 0)

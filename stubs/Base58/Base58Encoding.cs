@@ -1,4 +1,4 @@
-// Stands in for WorkingWithSignatures.Base58Encoding, the Base58 helper of a blog sample that Controllers/ubl_xml.cs
+// Stands in for WorkingWithSignatures.Base58Encoding, the Base58 helper of a blog sample that web/Ubl/ubl_xml.cs
 // calls (GetPublicKeyFromPrivateKeyEx, GetSignature); no NuGet package served here gives it for net48. Written anew:
 // Base58 with the Bitcoin alphabet, each leading zero byte written as '1'. Only Encode, which is what the code calls.
 using System.Numerics;

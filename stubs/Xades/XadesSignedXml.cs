@@ -1,5 +1,5 @@
 // Stands in for the XAdES helper class XadesSignedXml (the SignedXml subclass from the public ZATCA/XAdES signing
-// samples) that Controllers/ubl_xml.cs uses in SignDocument2/AddXAdESProperties. It holds what that class does for
+// samples) that web/Ubl/ubl_xml.cs uses in SignDocument2/AddXAdESProperties. It holds what that class does for
 // ubl_xml.cs: a reference such as "#xadesSignedProperties" points at an element (xades:SignedProperties) inside a
 // DataObject added with AddObject, which the plain SignedXml cannot find, so GetIdElement also looks there.
 using System.Security.Cryptography.Xml;

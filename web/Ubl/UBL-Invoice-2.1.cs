@@ -1,5 +1,5 @@
 // UBL 2.1 Invoice classes in the form xsd.exe gives them (xsd.exe /c on UBL-Invoice-2.1.xsd with its imports),
-// cut down to the types and members that Controllers/ubl_xml.cs and the two files beside this one use
+// cut down to the types and members that ubl_xml.cs and the two schema files beside this one use
 // (CommonAggregateComponents-2.1.cs: ServiceFrequencyType; CommonBasicComponents-2.1.cs: WeekDayCodeType, CodeType1).
 // Element names, element order and namespaces follow the UBL 2.1 schemas, so XmlSerializer writes a UBL invoice:
 //   Invoice root = urn:oasis:names:specification:ubl:schema:xsd:Invoice-2, cac = CommonAggregateComponents-2,

@@ -8,7 +8,7 @@ public class pages_account_tree2 : PageBase
     {
         if (!IsPostBack)
         {
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             if (pageView == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
         }

@@ -15,7 +15,7 @@ public class pages_add_open_tr : PageBase
     {
         if (!IsPostBack)
         {
-            VerifyPermission(4);
+            VerifyPermission(Permissions.TransactionsOpening);
             if (pageView == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
         }

@@ -8,7 +8,7 @@ public class pages_excel_import_account : PageBase
     {
         if (!IsPostBack)
         {
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             if (pageAdd == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
         }

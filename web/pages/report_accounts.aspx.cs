@@ -15,7 +15,7 @@ public class pages_report_accounts : PageBase
         if (!IsPostBack)
         {
 
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             if (pageView == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
         }

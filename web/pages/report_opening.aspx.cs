@@ -15,7 +15,7 @@ public class pages_report_opening : PageBase
         if (!IsPostBack)
         {
 
-            VerifyPermission(4);
+            VerifyPermission(Permissions.TransactionsOpening);
             if (pageView == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
 

@@ -15,7 +15,7 @@ public class pages_units : PageBase
         if (!IsPostBack)
         {
           
-            VerifyPermission(11);
+            VerifyPermission(Permissions.Units);
             if (pageView == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
 

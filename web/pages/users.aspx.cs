@@ -15,7 +15,7 @@ public class pages_users : PageBase
         if (!IsPostBack)
         {
 
-            VerifyPermission(22);
+            VerifyPermission(Permissions.Users);
             if (pageAdd == false)
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri));
 

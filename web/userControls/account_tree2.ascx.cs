@@ -30,14 +30,14 @@ public class userControls_account_tree2 : mohaseb.ControlBase
     protected void Page_Load(object sender, EventArgs e)
     {
         reset_sessions_info();
-        VerifyPermission(1);
+        VerifyPermission(PagesNames.setup_page);
         comp_id = Session["comp_id"].ToString();
         user_id = Session["user_id"].ToString();
-        VerifyPermission(1);
+        VerifyPermission(PagesNames.setup_page);
         if (!IsPostBack)
         {            
             reset_sessions_info();
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             ASPxGridView1.SettingsDataSecurity.AllowInsert = pageAdd;
             ASPxGridView1.SettingsDataSecurity.AllowEdit = pageEdit;
 

@@ -19,11 +19,11 @@ public partial class userControls_add_account : mohaseb.ControlBase
         comp_id = Session["comp_id"].ToString();
         user_id = Session["user_id"].ToString();
 
-        VerifyPermission(1);
+        VerifyPermission(PagesNames.setup_page);
         if (!IsPostBack)
         {
             reset_sessions_info();
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             comp_id = Session["comp_id"].ToString();
             user_id = Session["user_id"].ToString();
             acc_parent_add.ClientSideEvents.KeyDown = "editor_KeyDown";

@@ -49,7 +49,7 @@ public partial class userControls_adj2_list : mohaseb.ControlBase
     {
         if (Request.QueryString["t"] != null)
         {
-            if (Request.QueryString["t"].ToString() == "21") { VerifyPermission(28); } else VerifyPermission(29);
+            if (Request.QueryString["t"] == "21") { VerifyPermission(28); } else VerifyPermission(29);
         }
         else
             VerifyPermission(28);

@@ -17,7 +17,7 @@ public partial class userControls_comp_branch : ControlBase
     {
         if (!IsPostBack)
         {
-            VerifyPermission(22);
+            VerifyPermission(Permissions.Users);
             if (!pageAdd) { Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri)); };
             if (Session["user_id"] != null && !Session["user_id"].ToString().Equals("0"))
             {

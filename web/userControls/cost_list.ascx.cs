@@ -17,12 +17,12 @@ public partial class userControls_cost_list : ControlBase
     protected void Page_Load(object sender, EventArgs e)
     {
         get_user_info();
-        VerifyPermission(1);
+        VerifyPermission(PagesNames.setup_page);
         if (!IsPostBack)
         {
 
             get_user_info();
-            VerifyPermission(1);
+            VerifyPermission(PagesNames.setup_page);
             ASPxGridView1.Toolbars.FindByName("toolbar").Items.FindByName("New").ClientVisible = pageAdd;
             ASPxGridView1.Toolbars.FindByName("toolbar").Items.FindByName("Import").ClientVisible = pageAdd;
             ASPxGridView1.Toolbars.FindByName("toolbar").Items.FindByName("Edit").ClientVisible = pageEdit;

@@ -24,7 +24,7 @@ public partial class userControls_opening_list : mohaseb.ControlBase
     protected void Page_Load(object sender, EventArgs e)
     {
         reset_sessions_info();
-        VerifyPermission(4);
+        VerifyPermission(Permissions.TransactionsOpening);
 
         
 
@@ -33,7 +33,7 @@ public partial class userControls_opening_list : mohaseb.ControlBase
 
             reset_sessions_info();
 
-            VerifyPermission(4);
+            VerifyPermission(Permissions.TransactionsOpening);
 
 
             ASPxGridView1.Toolbars.FindByName("toolbar").Items.FindByName("New").ClientVisible = pageAdd;

@@ -11,7 +11,7 @@ public partial class userControls_user_setting : mohaseb.ControlBase
     {
         if (!IsPostBack)
         {
-            VerifyPermission(22);//22	استخدامي
+            VerifyPermission(Permissions.Users);//22	استخدامي
             if (!pageAdd)
             {
                 Response.Redirect("../Account/Login.aspx?url=" + Server.UrlEncode(Request.Url.AbsoluteUri)); 

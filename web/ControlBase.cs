@@ -62,16 +62,6 @@ namespace mohaseb
             return Fun;
         }
 
-        public static fun define_db2()
-        {
-            return define_db();
-        }
-
-        public fun define_db3()
-        {
-            return define_db();
-        }
-
         public void reset_sessions_info()
         {
             if (Session["comp_id"] == null || Session["br_id"] == null || Session["user_id"] == null || Session["session_id"] == null)

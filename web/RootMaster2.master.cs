@@ -34,7 +34,7 @@ public class RootMaster2 : System.Web.UI.MasterPage
     {
 
         string sql = "select ver from app_notif where action_type=1 order by id desc limit 1";
-        DB.fun f = ControlBase.define_db2();
+        DB.fun f = ControlBase.define_db();
         return f.excute_query(sql);
 
     }

@@ -162,7 +162,7 @@ namespace Printer
         {
             float y = 0;            
 
-            DB.fun f2 =  mohaseb.ControlBase.define_db2();
+            DB.fun f2 =  mohaseb.ControlBase.define_db();
             float thr_empty_line = float.Parse(System.Configuration.ConfigurationManager.AppSettings["thr_empty_line"]);
 
             ///2nd row-date & bill cde & Logo
@@ -351,7 +351,7 @@ namespace Printer
 
         private void Print_BARCODE(Graphics g)
         {
-            DB.fun f =  mohaseb.ControlBase.define_db2();
+            DB.fun f =  mohaseb.ControlBase.define_db();
             float x_each_row = float.Parse(System.Configuration.ConfigurationManager.AppSettings["thr_each_row"]);
             float cells_cnt = float.Parse(System.Configuration.ConfigurationManager.AppSettings["thr_cells_cnt"]);
 

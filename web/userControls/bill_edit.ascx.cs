@@ -152,7 +152,7 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
             Session["tr_type"] = Request.QueryString["t"];
         }
         check_item_price_edit();
-        get_params_thread();
+        get_params();
         if (Session["bill_tr_id"] != null && Session["bill_tr_id"].ToString() != "" && Session["tr_type"] != null && Session["bill_tr_id"].ToString().Length > 0)
         {
             tr_id.Text = Session["bill_tr_id"].ToString();
@@ -185,7 +185,7 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
             ASPxFormLayout1.DataBind();
             reset_fields(true);
         }
-        item_qty_thread();
+        update_item_qty();
         if (Session["tr_type"] != null && Session["tr_type"].ToString() == "1")
         {
 
@@ -207,11 +207,6 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
                 ASPxGridView1.Columns["item_date"].Visible = true;
             }
         }
-    }
-    void get_params_thread()
-    {
-        get_params();
-
     }
     void get_params()
     {
@@ -291,16 +286,6 @@ public partial class userControls_bill_edit : mohaseb.ControlBase
         {
             VerifyPermission(16);
         }
-    }
-    void check_permissions_thread()
-    {
-        check_permissions();
-
-    }
-    void item_qty_thread()
-    {
-        update_item_qty();
-
     }
     void update_item_qty()
     {
@@ -1008,7 +993,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
                 hf_tr_id.Set("cbVal", null);
                 ASPxFormLayout1.DataBind();
                 reset_fields(true);
-                item_qty_thread();
+                update_item_qty();
             }
             else
             {
@@ -1387,12 +1372,12 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
                 date_.Value = DateTime.Now.Date;
                 due_date.Value = DateTime.Now.Date;
                
-                item_qty_thread();
+                update_item_qty();
                 
             }
             else if (e.Parameter.Equals("7"))
             {
-                item_qty_thread();
+                update_item_qty();
             }
             else if (e.Parameter.Equals("10"))
             {
@@ -1502,7 +1487,7 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
         e.Handled = true;
 
         update_doc_total(false);
-        item_qty_thread();
+        update_item_qty();
     }
     protected void OnInit_unit(object sender, EventArgs e)
     {

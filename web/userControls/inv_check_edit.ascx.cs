@@ -49,12 +49,6 @@ public partial class userControls_inv_check_edit : mohaseb.ControlBase
 
 
 
-    private void item_qty_thread()
-    {
-        update_item_qty();
-
-
-    }
 
     private void update_item_qty()
     {
@@ -520,7 +514,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         }
         e.Handled = true;
 
-        item_qty_thread();
+        update_item_qty();
 
 
     }

@@ -69,7 +69,7 @@ public partial class userControls_inv_edit : mohaseb.ControlBase
                 reset_fields(true);
 
             }
-            item_qty_thread();
+            update_item_qty();
 
             if (get_sys_conf("25") == "1")
             {
@@ -95,12 +95,6 @@ public partial class userControls_inv_edit : mohaseb.ControlBase
         GridViewFeaturesHelper.SetupGlobalGridViewBehavior(ASPxGridView1, "", false);
     }
 
-    private void item_qty_thread()
-    {
-        
-        update_item_qty();
-
-    }
 
     private void update_item_qty() {
         DB.fun db = define_db();
@@ -552,7 +546,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
 
             get_user_info();
             refresh_gv();
-            item_qty_thread();
+            update_item_qty();
 
         }
         else
@@ -692,7 +686,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
             }
             else if (e.Parameter.Equals("7"))
             {
-                item_qty_thread();
+                update_item_qty();
             }
             else if (!is_number(e.Parameter) && check_item_exist(e.Parameter,comp_id)==0)
             {
@@ -763,7 +757,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         }
 
         e.Handled = true;
-        item_qty_thread();
+        update_item_qty();
     }
     protected void ASPxGridView1_CellEditorInitialize(object sender, ASPxGridViewEditorEventArgs e)
     {

@@ -108,7 +108,7 @@ public class userControls_move_edit : mohaseb.ControlBase
                 ASPxFormLayout1.DataBind();
                 reset_fields(true);
             }
-            item_qty_thread();
+            update_item_qty();
             this.Page.Title = "تحويل مخزني";
             
 
@@ -128,10 +128,6 @@ public class userControls_move_edit : mohaseb.ControlBase
     protected void Page_Init(object sender, EventArgs e)
     {
         GridViewFeaturesHelper.SetupGlobalGridViewBehavior(this.ASPxGridView1, "", false);
-    }
-    private void item_qty_thread()
-    {
-        update_item_qty();
     }
     private void update_item_qty()
     {
@@ -498,7 +494,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
             reset_fields(true);
             refresh_gv();
             get_user_info();
-            item_qty_thread();
+            update_item_qty();
         }else
             ASPxCallbackPanel1.JSProperties["cp_error"] = true;
 
@@ -625,7 +621,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 to_br_name.DataBind();
                 if(to_br_name.Items.Count>0)
                 to_br_name.SelectedIndex = 0;
-                item_qty_thread();
+                update_item_qty();
                 return;
             }else
             {
@@ -689,7 +685,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
             update_array = false;
         }
         e.Handled = true;
-        item_qty_thread();
+        update_item_qty();
         get_user_info();
     }
     protected void ASPxGridView1_CellEditorInitialize(object sender, ASPxGridViewEditorEventArgs e)

@@ -156,7 +156,7 @@ public class userControls_adj2_edit : mohaseb.ControlBase
            
             check_item_price_edit();
 
-            get_params_thread();
+            get_params();
 
             if ((Session["adj2_tr_id"] != null && Session["adj2_tr_id"].ToString() != "" && Session["tr_type"] != null && Session["adj2_tr_id"].ToString().Length > 0))
             {
@@ -203,7 +203,7 @@ public class userControls_adj2_edit : mohaseb.ControlBase
 
                 reset_fields(true);
             }
-            item_qty_thread();
+            update_item_qty();
             if (Session["tr_type"] != null && Session["tr_type"].ToString() == "11")
             {
                 this.Page.Title = "صرف مخزني";
@@ -217,7 +217,7 @@ public class userControls_adj2_edit : mohaseb.ControlBase
             int r_id;
             if (Request.QueryString["r"] != null && int.TryParse(Request.QueryString["r"], out r_id))
             {
-                DB.fun db3 = define_db3();
+                DB.fun db3 = define_db();
                 DataTable TRS_data = db3.Get_Data("select a.* from bills3 a  where  a.tr_type=42 and a.comp_id='" + comp_id + "' and a.id=" + r_id);
                 if (TRS_data != null && TRS_data.Rows.Count > 0)
                 {
@@ -290,14 +290,10 @@ public class userControls_adj2_edit : mohaseb.ControlBase
 COALESCE(b.curr_id,a.curr_id_) curr_id ,COALESCE(b.remarks,a.remark) remarks ,a.unit_id,a.u_val,a.base_unit, COALESCE(b.item_qty,a.qty_pr*a.u_val*a.c_val)  qty_pr  
 from  (select a.*,b.curr_id curr_id_ from bill_transactions3_v a,bills3 b   where a.bill_id=b.id and b.id= "+ tr_id_ + @" and comp_id=" + comp_id_ + @" and b.tr_type=42 ) 
 a left join (select  d.id item_id,d.item_type_id,c.name _id,d.name item_name , f. qty_pr- round(sum(case when substring(a.tr_type::text,1,1)='2' and a.is_back=0 then b.qty_pr*b.u_val*b.c_val  when a.tr_type=2 and a.is_back=1 then b.qty_pr*-1*b.u_val*b.c_val  when substring(a.tr_type::text,1,1)='1' and a.is_back=0 then b.qty_pr*-1*b.u_val*b.c_val when a.tr_type=1 and a.is_back=1 then b.qty_pr*b.u_val*b.c_val when substring(a.tr_type::text,1,1)='3' and a.is_back=0 and c.id=a.br_id then b.qty_pr*-1*b.u_val*b.c_val  when a.tr_type=4 and a.adj_id in(2,4) and c.id=a.br_id then b.qty_pr*b.u_val*b.c_val  when a.tr_type=4 and a.adj_id not in(2,4) and c.id=a.br_id then b.qty_pr*-1*b.u_val*b.c_val  when substring(a.tr_type::text,1,1)='3' and a.is_back=0 and c.id=a.to_br_id then b.qty_pr*b.u_val*b.c_val else 0 end )::numeric,2)*f.u_val*f.c_val  as item_qty,h.curr_id,'' remarks,f.unit_id,f.u_val,f.base_unit,f.cost_price from bills a,bill_transactions_v b,branches c,items d ,bill_transactions3_v f,bills3 h where a.id=b.bill_id  and (c.id=a.br_id or c.id=a.to_br_id)  and b.item_id=d.id and f.item_id=d.id and f.bill_id=h.id and h.tr_type=42 and c.id= "+br_id_+@" and c.comp_id= "+comp_id_+@" and h.id="+tr_id_+ @" and h.comp_id=" + comp_id_ + @" and c.comp_id=h.comp_id  group by c.name,d.name,d.id ,d.item_type_id,f.item_id,h.curr_id,f.unit_id,f.u_val,f.c_val,f.base_unit,f.qty_pr,f.cost_price) b on (a.item_id=b.item_id )   where COALESCE(b.item_qty,a.qty_pr)  >0 ";
-        DB.fun db = define_db3();
+        DB.fun db = define_db();
         int result = db.excute_query_update_del(q);
         if (result > 0)
             refresh_gv();
-    }
-    private void get_params_thread()
-    {
-        get_params();
     }
 
     private void get_params()
@@ -388,14 +384,6 @@ a left join (select  d.id item_id,d.item_type_id,c.name _id,d.name item_name , f
 
     }
 
-    private void check_permissions_thread()
-    {
-        check_permissions();
-    }
-    private void item_qty_thread()
-    {
-        update_item_qty();
-    }
     private void update_item_qty()
     {
         DB.fun db = define_db();
@@ -1064,7 +1052,7 @@ qty,qty_t,qty_pr,price,curr_id,remark,unit_id,u_val,base_unit,tax_id,t_val,disco
                 ASPxFormLayout1.DataBind();
 
                 reset_fields(true);
-                item_qty_thread();
+                update_item_qty();
 
             }
             else
@@ -1301,14 +1289,14 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 date_.Value = DateTime.Now.Date;
 
           
-                item_qty_thread();
+                update_item_qty();
                 return;
             }
 
             else
             if (e.Parameter.Equals("7"))
             {
-                item_qty_thread();
+                update_item_qty();
                 return;
             }
             else
@@ -1460,7 +1448,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         e.Handled = true;
         update_doc_total(false);
-        item_qty_thread();
+        update_item_qty();
     }
 
     protected void OnInit_unit(object sender, System.EventArgs e)

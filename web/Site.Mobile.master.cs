@@ -2,7 +2,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-namespace ASP
+namespace Mohaseb
 {
     public partial class Site_Mobile : System.Web.UI.MasterPage
     {

@@ -34,7 +34,7 @@ public class ubl_xml
     public ubl_xml()
     {
     }
-    public string CN14(string text) {
+    public string C14N(string text) {
         try
         {
             text = text.Replace("\r\n", "\n");

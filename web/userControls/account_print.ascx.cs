@@ -42,7 +42,7 @@ public partial class userControls_account_print : mohaseb.ControlBase
                 return;
 
 
-            load_crystal();
+            load_pdf();
 
         }
 
@@ -51,7 +51,7 @@ public partial class userControls_account_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
 

@@ -19,7 +19,7 @@ public partial class userControls_account_tree : mohaseb.ControlBase
 {
     String comp_id = "0", user_id = "1";
 
-    public static DataView GetData(int reportsTo,object comp_id)
+    public static DataView GetData(int parent_id,object comp_id)
     {
 
        SqlDataSource table = new SqlDataSource();
@@ -37,7 +37,7 @@ union
 select 
 id as acc_id, name as acc_name, parent_id::text,
 (select b.name from account_tree b where b.id = a.parent_id ) acc_parent,'رئيسي' acc_type,'' phone,'' email,'' address
-  from account_tree a where a.parent_id={2}  order by  acc_id ",reportsTo,Convert.ToInt64(comp_id),reportsTo);
+  from account_tree a where a.parent_id={2}  order by  acc_id ",parent_id,Convert.ToInt64(comp_id),parent_id);
 
 
        DataView view = table.Select(DataSourceSelectArguments.Empty) as DataView;

@@ -51,7 +51,7 @@ public partial class userControls_adj_print : mohaseb.ControlBase
 
             
 
-            load_crystal();
+            load_pdf();
              
 
         }
@@ -61,7 +61,7 @@ public partial class userControls_adj_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
 

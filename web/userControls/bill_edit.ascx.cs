@@ -1505,12 +1505,12 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
     protected void OnItemsRequestedByFilterConditionX(object source, DevExpress.Web.ListEditItemsRequestedByFilterConditionEventArgs e)
     {
         ASPxComboBox comboBox = source as ASPxComboBox;
-        int iCountryCode = GetCurrentCountry();
+        int item_id = GetCurrentItemId();
         string current_item_price = GetCurrentParam();
-        if (iCountryCode != -1)
+        if (item_id != -1)
         {
             h_item_id.Set("cbVal", "-1");
-            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = iCountryCode.ToString();
+            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id.ToString();
             comboBox.DataSource = SqlDataSource_units;
             comboBox.DataBind();
         }
@@ -1530,7 +1530,7 @@ values({0},'{1}','{2}',{3}) ", user_id, Session["session_id"].ToString(), escape
             }
         }
     }
-    int GetCurrentCountry()
+    int GetCurrentItemId()
     {
         object obj = null;
         if (h_item_id.TryGet("cbVal", out obj))

@@ -50,7 +50,7 @@ public partial class userControls_bill_print : mohaseb.ControlBase
 
 
 
-            load_crystal();
+            load_pdf();
 
 
         }
@@ -60,7 +60,7 @@ public partial class userControls_bill_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         System.Drawing.Printing.PrinterSettings printerSettings = new System.Drawing.Printing.PrinterSettings();

@@ -44,7 +44,7 @@ public partial class userControls_cost_print : mohaseb.ControlBase
                 return;
 
 
-            load_crystal();
+            load_pdf();
 
         }
 
@@ -53,7 +53,7 @@ public partial class userControls_cost_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         Print_pdf pdf = new Print_pdf();

@@ -43,7 +43,7 @@ public partial class userControls_doc_print : mohaseb.ControlBase
             if (Session["doc_p_tr_id"] == null || Session["doc_p_tr_id"].ToString().Length == 0)
                 return;
  
-            load_crystal();
+            load_pdf();
 
 
         }
@@ -53,7 +53,7 @@ public partial class userControls_doc_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         Print_pdf pdf = new Print_pdf();

@@ -540,12 +540,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     protected void OnItemsRequestedByFilterCondition(object source, ListEditItemsRequestedByFilterConditionEventArgs e)
     {
         ASPxComboBox comboBox = source as ASPxComboBox;
-        int selCountry = GetCurrentCountry();
+        int item_id = GetCurrentItemId();
         string param = GetCurrentParam();
-        if (selCountry != -1)
+        if (item_id != -1)
         {
             h_item_id.Set("cbVal", "-1");
-            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = selCountry.ToString();
+            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id.ToString();
             comboBox.DataSource = SqlDataSource_units;
             comboBox.DataBind();
 
@@ -576,12 +576,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     }
 
 
-    private int GetCurrentCountry()
+    private int GetCurrentItemId()
     {
-        object selCountry = null;
-        if (h_item_id.TryGet("cbVal", out selCountry))
-            if (is_number(selCountry.ToString()))
-                return Convert.ToInt32(selCountry);
+        object value = null;
+        if (h_item_id.TryGet("cbVal", out value))
+            if (is_number(value.ToString()))
+                return Convert.ToInt32(value);
             else
                 return -1;
         else

@@ -45,7 +45,7 @@ public partial class userControls_inv_check_print : mohaseb.ControlBase
                 return;
 
 
-            load_crystal();
+            load_pdf();
 
 
         }
@@ -55,7 +55,7 @@ public partial class userControls_inv_check_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         System.Collections.Generic.Dictionary<string, string> paramFields = new System.Collections.Generic.Dictionary<string, string>();

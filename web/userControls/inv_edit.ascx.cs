@@ -780,7 +780,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     {
        
         ASPxComboBox comboBox = (ASPxComboBox)source;
-        int item_id = GetCurrentCountry();
+        int item_id = GetCurrentItemId();
         string parms = GetCurrentParam();
 
         if (item_id != -1)
@@ -826,7 +826,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
     }
 
-    private int GetCurrentCountry()
+    private int GetCurrentItemId()
     {
         object value;
 

@@ -41,7 +41,7 @@ public partial class userControls_inv_print : mohaseb.ControlBase
             if (Session["inv_tr_id"] == null || Session["inv_tr_id"].ToString().Length == 0)
                 return;
  
-            load_crystal();
+            load_pdf();
 
 
         }
@@ -51,7 +51,7 @@ public partial class userControls_inv_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         Print_pdf pdf = new Print_pdf();

@@ -14,7 +14,7 @@ public partial class userControls_item_price : mohaseb.ControlBase
     string comp_id = "0";
     string user_id = "1";
     string br_id = "0";
-    string lastValidCountry;
+    string lastValidItemId;
     bool hasValidationErrors;
 
     protected void Page_Load(object sender, EventArgs e)
@@ -190,7 +190,7 @@ public partial class userControls_item_price : mohaseb.ControlBase
         };
         fun db = define_db();
         string sql_ = string.Format("insert into unit_item(item_id,unit_id,u_val) values({0},{1},abs({2}))", values_);
-        int ret_ = db.excute_query_update_del(sql_);
+        db.excute_query_update_del(sql_);
         ASPxGridView4.JSProperties["cpUpdate"] = true;
         e.Cancel = true;
 
@@ -210,7 +210,7 @@ public partial class userControls_item_price : mohaseb.ControlBase
         };
         fun db = define_db();
         string sql_ = string.Format("update unit_item set item_id={0},unit_id={1},u_val=abs({2}) where id={3} ", values_);
-        int ret_ = db.excute_query_update_del(sql_);
+        db.excute_query_update_del(sql_);
         ASPxGridView4.JSProperties["cpUpdate"] = true;
         e.Cancel = true;
     }
@@ -223,7 +223,7 @@ public partial class userControls_item_price : mohaseb.ControlBase
         };
         fun db = define_db();
         string sql_ = string.Format("delete from unit_item  where id={0} ", values_);
-        int ret_ = db.excute_query_update_del(sql_);
+        db.excute_query_update_del(sql_);
         ASPxGridView4.JSProperties["cpUpdate"] = true;
         e.Cancel = true;
     }
@@ -302,15 +302,15 @@ public partial class userControls_item_price : mohaseb.ControlBase
         if (gv.IsEditing && e.Column.FieldName == "unit_id")
         {
             ASPxComboBox cmb = e.Editor as ASPxComboBox;
-            cmb.Callback += new CallbackEventHandlerBase(cmbCity_OnCallback);
-            object country = gv.GetRowValues(e.VisibleIndex, "item_id");
+            cmb.Callback += new CallbackEventHandlerBase(cmbUnit_OnCallback);
+            object item_id = gv.GetRowValues(e.VisibleIndex, "item_id");
             if (hasValidationErrors)
             {
-                FillCityCombo(cmb, lastValidCountry);
+                FillUnitCombo(cmb, lastValidItemId);
             }
-            else if (e.KeyValue != DBNull.Value && e.KeyValue != null && country != null && country != DBNull.Value)
+            else if (e.KeyValue != DBNull.Value && e.KeyValue != null && item_id != null && item_id != DBNull.Value)
             {
-                FillCityCombo(cmb, country.ToString());
+                FillUnitCombo(cmb, item_id.ToString());
             }
             else
             {
@@ -319,18 +319,18 @@ public partial class userControls_item_price : mohaseb.ControlBase
             }
         }
     }
-    protected void FillCityCombo(ASPxComboBox cmb, string country)
+    protected void FillUnitCombo(ASPxComboBox cmb, string item_id)
     {
-        if (string.IsNullOrEmpty(country)) return;
+        if (string.IsNullOrEmpty(item_id)) return;
         cmb.DataSourceID = null;
         cmb.DataSource = SqlDataSource_units;
-        SqlDataSource_units.SelectParameters["item_id"].DefaultValue = country;
+        SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id;
         SqlDataSource_units.DataBind();
         cmb.DataBindItems();
     }
-    void cmbCity_OnCallback(object source, CallbackEventArgsBase e)
+    void cmbUnit_OnCallback(object source, CallbackEventArgsBase e)
     {
-        FillCityCombo(source as ASPxComboBox, e.Parameter);
+        FillUnitCombo(source as ASPxComboBox, e.Parameter);
     }
 
 

@@ -705,12 +705,12 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     protected void OnItemsRequestedByFilterCondition(object source, DevExpress.Web.ListEditItemsRequestedByFilterConditionEventArgs e)
     {
         DevExpress.Web.ASPxComboBox cmb = source as DevExpress.Web.ASPxComboBox;
-        int CurrentCountry = GetCurrentCountry();
+        int item_id = GetCurrentItemId();
         string CurrentParam = GetCurrentParam();
-        if (CurrentCountry != -1)
+        if (item_id != -1)
         {
             h_item_id.Set("cbVal", "-1");
-            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = CurrentCountry.ToString();
+            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id.ToString();
             cmb.DataSource = SqlDataSource_units;
             cmb.DataBind();
             return;
@@ -734,7 +734,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         }
 
     }
-    private int GetCurrentCountry()
+    private int GetCurrentItemId()
     {
         object val = null;
         if (h_item_id.TryGet("cbVal", out val))

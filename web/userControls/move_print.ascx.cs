@@ -42,7 +42,7 @@ public partial class userControls_move_print : mohaseb.ControlBase
                 return;
 
 
-            load_crystal();
+            load_pdf();
 
 
         }
@@ -52,7 +52,7 @@ public partial class userControls_move_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         Print_pdf pdf = new Print_pdf();

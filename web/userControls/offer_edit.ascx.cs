@@ -1059,7 +1059,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
         protected void OnItemsRequestedByFilterCondition(object source, ListEditItemsRequestedByFilterConditionEventArgs e)
         {
             ASPxComboBox comboBox = source as ASPxComboBox;
-            int item_id = GetCurrentCountry();
+            int item_id = GetCurrentItemId();
             if (item_id != -1)
             {
                 SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id.ToString();
@@ -1091,9 +1091,9 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
         #endregion OnItemsRequestedByFilterCondition
 
-        #region GetCurrentCountry
+        #region GetCurrentItemId
 
-        private int GetCurrentCountry()
+        private int GetCurrentItemId()
         {
             object value = null;
             if (h_item_id.TryGet("cbVal", out value))
@@ -1106,7 +1106,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
                 return -1;
         }
 
-        #endregion GetCurrentCountry
+        #endregion GetCurrentItemId
 
         #region GetCurrentParam
 

@@ -43,7 +43,7 @@ public partial class userControls_offer_print : mohaseb.ControlBase
 
              
            
-                    load_crystal();
+                    load_pdf();
  
         }
 
@@ -52,7 +52,7 @@ public partial class userControls_offer_print : mohaseb.ControlBase
     }
 
 
-    private void load_crystal()
+    private void load_pdf()
     {
 
         string tr_id = Session["offer_tr_id"].ToString();

@@ -8,7 +8,7 @@ using System.Data;
 
 public partial class userControls_roles : mohaseb.ControlBase
 {
-    public static DataView GetData(int reportsTo,object comp_id)
+    public static DataView GetData(int parent_id,object comp_id)
     {
         SqlDataSource ds = new SqlDataSource();
         ds.ConnectionString = System.Configuration.ConfigurationManager.
@@ -24,7 +24,7 @@ union
 select 
 id as acc_id, name as acc_name, parent_id::text,
 (select b.name from account_tree b where b.id = a.parent_id ) acc_parent,'رئيسي' acc_type,'' phone,'' email,'' address
-  from account_tree a where a.parent_id={2}  order by  acc_id ", reportsTo, comp_id,reportsTo);
+  from account_tree a where a.parent_id={2}  order by  acc_id ", parent_id, comp_id,parent_id);
 
 
 

@@ -44,7 +44,7 @@
         <asp:Parameter Name="br_id" /><asp:Parameter Name="is_active" /><asp:Parameter Name="all_br" /><asp:Parameter Name="id" />
     </UpdateParameters>
 </asp:SqlDataSource>
-<%-- the branches of the company the code gives (FillCityCombo), all of them when none is given --%>
+<%-- the branches of the company the code gives (FillBranchCombo), all of them when none is given --%>
 <asp:SqlDataSource ID="SqlDataSource_branches" runat="server" ConnectionString="<%$ ConnectionStrings:ConnectionString %>" ProviderName="System.Data.Odbc"
     CancelSelectOnNullParameter="false" SelectCommand="SELECT id, name FROM branches WHERE comp_id = ? OR cast(? AS int) IS NULL ORDER BY id">
     <SelectParameters>

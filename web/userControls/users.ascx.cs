@@ -34,29 +34,29 @@ public partial class userControls_users : ControlBase
         if (!grid.IsEditing || e.Column.FieldName != "br_id")
             return;
         ASPxComboBox cmb = e.Editor as ASPxComboBox;
-        cmb.Callback += new DevExpress.Web.CallbackEventHandlerBase(cmbCity_OnCallback);
+        cmb.Callback += new DevExpress.Web.CallbackEventHandlerBase(cmbBranch_OnCallback);
         if (e.KeyValue == DBNull.Value || e.KeyValue == null)
             return;
         
         var rowKeyValue = grid.GetRowValuesByKeyValue(e.KeyValue, "comp_id");
         if (rowKeyValue == System.DBNull.Value)
             return;
-        int country = (int)rowKeyValue;
-        FillCityCombo(cmb, country);
+        int comp_id = (int)rowKeyValue;
+        FillBranchCombo(cmb, comp_id);
     }
-    protected void FillCityCombo(ASPxComboBox cmb, int country)
+    protected void FillBranchCombo(ASPxComboBox cmb, int comp_id)
     {
-        if (string.IsNullOrEmpty(country.ToString()))
+        if (string.IsNullOrEmpty(comp_id.ToString()))
             return;
-        SqlDataSource_branches.SelectParameters["comp_id"].DefaultValue = country.ToString();
-        SqlDataSource_branches.SelectParameters["comp_id2"].DefaultValue = country.ToString();
+        SqlDataSource_branches.SelectParameters["comp_id"].DefaultValue = comp_id.ToString();
+        SqlDataSource_branches.SelectParameters["comp_id2"].DefaultValue = comp_id.ToString();
         cmb.DataBindItems();
     }
-    void cmbCity_OnCallback(object source, DevExpress.Web.CallbackEventArgsBase e)
+    void cmbBranch_OnCallback(object source, DevExpress.Web.CallbackEventArgsBase e)
     {
-        int country = -1;
-        int.TryParse(e.Parameter, out country);
-        FillCityCombo(source as ASPxComboBox, country);
+        int comp_id = -1;
+        int.TryParse(e.Parameter, out comp_id);
+        FillBranchCombo(source as ASPxComboBox, comp_id);
     }
     protected void grid_InitNewRow(object sender, ASPxDataInitNewRowEventArgs e)
     {

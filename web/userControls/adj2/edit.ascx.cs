@@ -1474,16 +1474,16 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
     {
         ASPxComboBox comboBox = (source as ASPxComboBox);
 
-        int itemId = GetCurrentCountry();
+        int item_id = GetCurrentItemId();
 
         string param_ = GetCurrentParam();
 
-        if (itemId != -1)
+        if (item_id != -1)
         {
 
             h_item_id.Set("cbVal", "-1");
 
-            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = itemId.ToString();
+            SqlDataSource_units.SelectParameters["item_id"].DefaultValue = item_id.ToString();
 
             comboBox.DataSource = SqlDataSource_units;
             comboBox.DataBind();
@@ -1523,7 +1523,7 @@ where id={0} and comp_id='{10}'  and tr_type={6} and check_user(r_user_id,{9})
 
 
 
-    private int GetCurrentCountry()
+    private int GetCurrentItemId()
     {
         object clientStateObject = null;
         if (h_item_id.TryGet("cbVal", out clientStateObject))

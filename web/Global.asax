@@ -1,1 +1,1 @@
-<%@ Application Language="C#" Inherits="Mohaseb.global_asax" %>
+<%@ Application Language="C#" Inherits="Mohaseb.Global" %>

@@ -10,7 +10,7 @@ using System.Web.Routing;
 
 namespace Mohaseb
 {
-    public class global_asax : System.Web.HttpApplication
+    public class Global : System.Web.HttpApplication
     {
         private void Application_Start(object sender, EventArgs e)
         {

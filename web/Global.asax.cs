@@ -41,11 +41,11 @@ namespace Mohaseb
         {
             DB.fun fn = new DB.fun();
             fn.conn_string = ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString;
-            String db = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
-            fn.conn_string = "Dsn=" + db + ";" + ConfigurationManager.AppSettings["db_login"];
-            String devex = fn.get_sys_conf("23");
-            if (devex == null)
-                devex = "DevEx";
+            String dsn = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString.Replace("Dsn=", "");
+            fn.conn_string = "Dsn=" + dsn + ";" + ConfigurationManager.AppSettings["db_login"];
+            String default_theme = fn.get_sys_conf("23");
+            if (default_theme == null)
+                default_theme = "DevEx";
 
         }
 
